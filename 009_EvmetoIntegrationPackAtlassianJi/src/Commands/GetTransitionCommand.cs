@@ -1,0 +1,9 @@
+using Microsoft.SystemCenter.Orchestrator.Integration;
+
+namespace Evmeto.IntegrationPack.Atlassian.Jira.Commands
+{
+	public class GetTransitionCommand : IJiraCommand
+	{
+		public string IssueId { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+using Microsoft.SystemCenter.Orchestrator.Integration;
+
+namespace Evmeto.IntegrationPack.Atlassian.Jira.Commands
+{
+    public class GetUserCommand : IJiraCommand
+    {
+        public string Project { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Models
+{
+    /// <summary>
+    /// Hosting model of the connected service, as reported by the provider.
+    /// </summary>
+    public enum JiraDeploymentType
+    {
+        /// <summary>
+        /// Self-hosted server environment
+        /// </summary>
+        Server,
+        /// <summary>
+        /// Hosted server on Atlassian's cloud service
+        /// </summary>
+        Cloud,
+    }
+}

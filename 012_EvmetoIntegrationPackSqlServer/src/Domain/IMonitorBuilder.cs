@@ -1,0 +1,13 @@
+using System;
+
+
+namespace Evmeto.IntegrationPack.SqlServer.Domain
+{
+    /// <summary>
+    /// A select builder plus the interval between monitor polls.
+    /// </summary>
+    internal interface IMonitorBuilder : ISelectCommandBuilder
+    {
+        TimeSpan MonitorInterval { get; set; }
+    }
+}

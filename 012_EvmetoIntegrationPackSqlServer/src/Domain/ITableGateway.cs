@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using System.Data;
+using Microsoft.SystemCenter.Orchestrator.Integration;
+
+namespace Evmeto.IntegrationPack.SqlServer.Domain
+{
+    /// <summary>
+    /// Table operations used by TableExecutionContext. Insert returns the new identity as a string,
+    /// and the int results are row counts.
+    /// </summary>
+    public interface ITableGateway
+    {
+        string Insert(IInputCollection inputs);
+        IEnumerable<IDataRecord> SelectRecords(IInputCollection inputs, IFilterCollection filters);
+        int UpdateRecords(IInputCollection inputs, IFilterCollection filters);
+        IEnumerable<IDataRecord> MonitorRecords(IInputCollection inputs, IFilterCollection filters);
+        string GetIdentityColumn();
+        int DeleteRecords(IFilterCollection filters);
+    }
+}

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using Evmeto.IntegrationModule.Common.Extensions;
+using Evmeto.IntegrationModule.Discovery;
+
+namespace Evmeto.Atlassian.Jira.Discovery
+{
+    /// <summary>
+    /// Finalizer for the <see cref="AddIssueWorklogActivityDesigner"/> activity
+    /// </summary>
+    public sealed class AddIssueWorklogFinalizer : ActivityFinalizerBase
+    {
+        /// <inheritdoc/>
+        public AddIssueWorklogFinalizer(IFinalizeContext context)
+            : base(context)
+        {
+        }
+
+        /// <inheritdoc />
+        public override void FinalizeActivity()
+        {
+            // When no Adjust Estimate property is set, the parameter set for leaving the estimate
+            // unchanged is used.
+            var estimateHandling = Properties.GetValueOrDefault("Adjust Estimate") ?? "Leave estimate unchanged";
+
+            FinalizeUsingParameterSet(estimateHandling);
+        }
+    }
+}

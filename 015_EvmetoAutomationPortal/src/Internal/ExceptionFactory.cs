@@ -1,0 +1,22 @@
+using Evmeto.AutomationPortal.Core;
+using Evmeto.IntegrationModule.Common;
+
+namespace Evmeto.AutomationPortal.Internal
+{
+    /// <summary>
+    /// Keeps the messages of the errors raised by the domain mapper in one place.
+    /// </summary>
+    internal static class ExceptionFactory
+    {
+        public static AutomationResourceNotFoundException OfferingNotFound(string name)
+        {
+            return new AutomationResourceNotFoundException($"No offering found with the name '{name}'.");
+        }
+
+        public static RejectReasonRequiredException RejectReasonRequest(int requestId)
+        {
+            // Example: request 42 produces "Request #42 requires a rejection reason."
+            return new RejectReasonRequiredException($"Request #{requestId} requires a rejection reason.");
+        }
+    }
+}

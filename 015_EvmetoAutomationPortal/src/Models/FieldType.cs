@@ -1,0 +1,25 @@
+namespace Evmeto.AutomationPortal.Models
+{
+    /// <summary>
+    /// Member order fixes the underlying numbers, so inserting or reordering members changes any
+    /// value stored or compared as an integer.
+    /// </summary>
+    public enum FieldType
+    {
+        TextBox,
+        DateTime,
+        CheckBox,
+        ListSingleSelection,
+        ListMultipleSelection,
+        RadioButton,
+        Date,
+        Time,
+        TextArea,
+        TableSingleSelection,
+        TableMultipleSelection,
+        Hidden,
+        FileAttachment,
+        TableDisplayOnly,
+        SecureTextBox
+    }
+}

@@ -1,0 +1,97 @@
+using Evmeto.Common.Extensions;
+using Evmeto.Common.Integration.Exception;
+
+namespace Evmeto.Common.Integration.Verify
+{
+    /// <summary>
+    /// Extension methods for verifying decimal values.
+    /// </summary>
+    public static class VerifyDecimalExtensions
+    {
+        /// <summary>
+        /// Verify that the number is less than the specified limit.
+        /// </summary>
+        /// <param name="param">Parameter.</param>
+        /// <param name="limit">Limit the parameter must be less than.</param>
+        /// <returns>The supplied parameter.</returns>
+        public static VerifyContext<decimal> IsLessThan(this VerifyContext<decimal> param, decimal limit)
+        {
+            // The comparison is strict, so a value equal to the limit throws.
+            if (param.Value < limit)
+            {
+                return param;
+            }
+
+            throw new RunbookException(ExceptionMessages.Verify_LessThan.FormatWith(param.Name, limit));
+        }
+
+        /// <summary>
+        /// Verify that the number is less than or equal to the specified limit.
+        /// </summary>
+        /// <param name="param">Parameter.</param>
+        /// <param name="limit">Limit the parameter must be less than or equal to.</param>
+        /// <returns>The supplied parameter.</returns>
+        public static VerifyContext<decimal> IsLessThanOrEqualTo(this VerifyContext<decimal> param, decimal limit)
+        {
+            // Equal to the limit passes here, unlike IsLessThan.
+            if (param.Value <= limit)
+            {
+                return param;
+            }
+
+            throw new RunbookException(ExceptionMessages.Verify_LessThanOrEqualTo.FormatWith(param.Name, limit));
+        }
+
+        /// <summary>
+        /// Verify that the number is greater than the specified limit.
+        /// </summary>
+        /// <param name="param">Parameter.</param>
+        /// <param name="limit">Limit the parameter must be greater than.</param>
+        /// <returns>The supplied parameter.</returns>
+        public static VerifyContext<decimal> IsGreaterThan(this VerifyContext<decimal> param, decimal limit)
+        {
+            // Strict comparison, so a value equal to the limit throws.
+            if (param.Value > limit)
+            {
+                return param;
+            }
+
+            throw new RunbookException(ExceptionMessages.Verify_LessThan.FormatWith(param.Name, limit));
+        }
+
+        /// <summary>
+        /// Verify that the number is greater than or equal to the specified limit.
+        /// </summary>
+        /// <param name="param">Parameter.</param>
+        /// <param name="limit">Limit the parameter must be greater than or equal to.</param>
+        /// <returns>The supplied parameter.</returns>
+        public static VerifyContext<decimal> IsGreaterThanOrEqualTo(this VerifyContext<decimal> param, decimal limit)
+        {
+            // Equal to the limit passes.
+            if (param.Value >= limit)
+            {
+                return param;
+            }
+
+            throw new RunbookException(ExceptionMessages.Verify_LessThan.FormatWith(param.Name, limit));
+        }
+
+        /// <summary>
+        /// Verify that the number is within the specified limits.
+        /// </summary>
+        /// <param name="param">Parameter.</param>
+        /// <param name="lowerLimit">Lower limit the parameter must be greater than or equal to.</param>
+        /// <param name="upperLimit">Upper limit the parameter must be less than or equal to.</param>
+        /// <returns>The supplied parameter.</returns>
+        public static VerifyContext<decimal> IsBetween(this VerifyContext<decimal> param, decimal lowerLimit, decimal upperLimit)
+        {
+            // Both ends are inclusive; if lowerLimit is above upperLimit, every value fails.
+            if (lowerLimit <= param.Value && param.Value <= upperLimit)
+            {
+                return param;
+            }
+
+            throw new RunbookException(ExceptionMessages.Verify_IsWithin.FormatWith(param.Name, lowerLimit, upperLimit));
+        }
+    }
+}

@@ -1,0 +1,119 @@
+using Evmeto.DalnoVik.Common;
+using Evmeto.DalnoVik.Extensions;
+using Evmeto.IntegrationLibrary.DalnoVik.Data;
+using Evmeto.IntegrationLibrary.DalnoVik.Service;
+
+using Evmeto.IntegrationModule.Common.Extensions;
+
+using System.Collections.Generic;
+using System.Linq;
+using System.Management.Automation;
+
+namespace Evmeto.DalnoVik.Commands
+{
+    /// <summary>
+    /// Emits one PSObject per record, shaped by the provider's department output list; lookup by ID
+    /// or a filtered, sorted, limited query.
+    /// </summary>
+    [OutputType(typeof(PSObject))]
+    [Cmdlet(VerbsCommon.Get, "DalnoVikDepartment")]
+    public class GetDepartmentCommand : DalnoVikCommandBase
+    {
+        public const int LimitDefault = 1000;
+
+        [Alias("Department ID")]
+        [Parameter(ParameterSetName = "ByDepartmentId", Mandatory = true, ValueFromPipeline = true, ValueFromPipelineByPropertyName = true)]
+        [ValidateNotNull]
+        public long[] DepartmentId { get; set; }
+
+        [Parameter(ParameterSetName = "ByFilter", Mandatory = true)]
+        [ValidateNotNull]
+        public PSObject[] Filters { get; set; }
+
+        /// <summary>
+        /// Sent as the row cap of the query; ignored when looking up by ID.
+        /// </summary>
+        [Parameter(ParameterSetName = "Default", Mandatory = false)]
+        [Parameter(ParameterSetName = "ByFilter", Mandatory = false)]
+        public int Limit { get; set; } = LimitDefault;
+
+        /// <summary>
+        /// Resolved through the metadata to a full field name before it is sent as the sort field.
+        /// </summary>
+        [Parameter(ParameterSetName = "Default", Mandatory = false)]
+        [Parameter(ParameterSetName = "ByFilter", Mandatory = false)]
+        [ValidateNotNullOrEmpty()]
+        public string OrderBy { get; set; }
+
+        /// <summary>
+        /// Only takes effect when OrderBy is given.
+        /// </summary>
+        [Parameter(ParameterSetName = "Default", Mandatory = false)]
+        [Parameter(ParameterSetName = "ByFilter", Mandatory = false)]
+        public SwitchParameter Descending { get; set; } = false;
+
+        /// <summary>
+        /// Runs once per pipeline input, so piped IDs each get a fresh service and provider.
+        /// </summary>
+        protected override void ProcessRecord()
+        {
+            // Checked before any service call, so an invalid licence stops the command before
+            // anything is read.
+            ValidateLicense();
+
+            var service = new DalnoVikService(ServiceConfig);
+            var provider = new DalnoVikProvider(service);
+
+            var monitorOuputs = provider.GetDepartmentOutputs;
+            var metadata = provider.Metadata;
+
+            // Both "Default" and "ByFilter" fall through to the query path; Filters is null in
+            // "Default".
+            if (ParameterSetName == "ByDepartmentId")
+            {
+                GetDepartment(service, monitorOuputs);
+            }
+            else
+            {
+                GetDepartments(service, monitorOuputs, metadata);
+            }
+        }
+
+        private void GetDepartment(IDalnoVikService service, IList<OutputInfo> outputs)
+        {
+            foreach (var departmentId in DepartmentId)
+            {
+                var department = service.GetDepartment(departmentId);
+
+                WriteObject(ToPsObject(department, outputs));
+            }
+        }
+
+        private void GetDepartments(IDalnoVikService service, IList<OutputInfo> outputs, DalnoVikMetadata metadata)
+        {
+            var getParams = new GetParams
+            {
+                MaxRows = Limit,
+                Fields = GetFieldNames(outputs)
+            };
+
+            // With no filters the query returns up to Limit rows of all departments.
+            if (!Filters.IsNullOrEmpty())
+            {
+                getParams.Filters = BuildDalnoVikFilters("Get-DalnoVikDepartment", Filters, metadata);
+            }
+
+            if (!OrderBy.IsNullOrEmpty())
+            {
+                getParams.SortField = GetFullName("Get-DalnoVikDepartment", OrderBy, metadata);
+                getParams.Descending = Descending;
+            }
+
+            var records = service.GetDepartments(getParams).Records;
+
+            // The true flag enumerates the sequence, so each record reaches the pipeline as its
+            // own object.
+            WriteObject(records.Select(record => ToPsObject(record, outputs)), true);
+        }
+    }
+}

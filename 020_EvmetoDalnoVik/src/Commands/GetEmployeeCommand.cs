@@ -1,0 +1,116 @@
+using Evmeto.DalnoVik.Common;
+using Evmeto.DalnoVik.Extensions;
+using Evmeto.IntegrationLibrary.DalnoVik.Data;
+using Evmeto.IntegrationLibrary.DalnoVik.Service;
+
+using Evmeto.IntegrationModule.Common.Extensions;
+
+using System.Collections.Generic;
+using System.Linq;
+using System.Management.Automation;
+
+namespace Evmeto.DalnoVik.Commands
+{
+    /// <summary>
+    /// Emits one PSObject per record, shaped by the provider's employee output list; lookup by ID
+    /// or a filtered, sorted, limited query.
+    /// </summary>
+    [OutputType(typeof(PSObject))]
+    [Cmdlet(VerbsCommon.Get, "DalnoVikEmployee")]
+    public class GetEmployeeCommand : DalnoVikCommandBase
+    {
+        public const int LimitDefault = 1000;
+
+        [Alias("Employee ID")]
+        [Parameter(ParameterSetName = "ByEmployeeId", Mandatory = true, ValueFromPipeline = true, ValueFromPipelineByPropertyName = true)]
+        [ValidateNotNull]
+        public long[] EmployeeId { get; set; }
+
+        [Parameter(ParameterSetName = "ByFilter", Mandatory = true)]
+        [ValidateNotNull]
+        public PSObject[] Filters { get; set; }
+
+        /// <summary>
+        /// Sent as the row cap of the query; ignored when looking up by ID.
+        /// </summary>
+        [Parameter(ParameterSetName = "Default", Mandatory = false)]
+        [Parameter(ParameterSetName = "ByFilter", Mandatory = false)]
+        public int Limit { get; set; } = LimitDefault;
+
+        /// <summary>
+        /// Resolved through the metadata to a full field name before it is sent as the sort field.
+        /// </summary>
+        [Parameter(ParameterSetName = "Default", Mandatory = false)]
+        [Parameter(ParameterSetName ="ByFilter", Mandatory = false)]
+        [ValidateNotNullOrEmpty()]
+        public string OrderBy { get; set; }
+
+        [Parameter(ParameterSetName = "Default", Mandatory = false)]
+        [Parameter(ParameterSetName = "ByFilter", Mandatory = false)]
+        public SwitchParameter Descending { get; set; } = false;
+
+        /// <summary>
+        /// Runs once per pipeline input, so piped IDs each get a fresh service and provider.
+        /// </summary>
+        protected override void ProcessRecord()
+        {
+            // Checked before any service call, so an invalid licence stops the command before
+            // anything is read.
+            ValidateLicense();
+
+            var service = new DalnoVikService(ServiceConfig);
+            var provider = new DalnoVikProvider(service);
+
+            var monitorOuputs = provider.GetEmployeeOutputs;
+            var metadata = provider.Metadata;
+
+            // Both "Default" and "ByFilter" fall through to the query path; Filters is null in
+            // "Default".
+            if (ParameterSetName == "ByEmployeeId")
+            {
+                GetEmployee(service, monitorOuputs);
+            }
+            else
+            {
+                GetEmployees(service, monitorOuputs, metadata);
+            }
+        }
+
+        private void GetEmployee(IDalnoVikService service, IList<OutputInfo> outputs)
+        {
+            foreach (var employeeId in EmployeeId)
+            {
+                var employee = service.GetEmployee(employeeId);
+
+                WriteObject(ToPsObject(employee, outputs));
+            }
+        }
+
+        private void GetEmployees(IDalnoVikService service, IList<OutputInfo> outputs, DalnoVikMetadata metadata)
+        {
+            var getParams = new GetParams
+            {
+                MaxRows = Limit,
+                Fields = GetFieldNames(outputs)
+            };
+
+            if (!Filters.IsNullOrEmpty())
+            {
+                getParams.Filters = BuildDalnoVikFilters("Get-DalnoVikEmployee", Filters, metadata);
+            }
+
+            // Descending only takes effect when OrderBy is given.
+            if (!OrderBy.IsNullOrEmpty())
+            {
+                getParams.SortField = GetFullName("Get-DalnoVikEmployee", OrderBy, metadata);
+                getParams.Descending = Descending;
+            }
+
+            var records = service.GetEmployees(getParams).Records;
+
+            // The true flag enumerates the sequence, so each record reaches the pipeline as its
+            // own object.
+            WriteObject(records.Select(record => ToPsObject(record, outputs)), true);
+        }
+    }
+}

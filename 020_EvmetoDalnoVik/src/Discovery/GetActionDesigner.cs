@@ -1,0 +1,82 @@
+using System.Collections;
+using System.Collections.Generic;
+
+using Evmeto.DalnoVik.Exceptions;
+using Evmeto.IntegrationModule.Discovery;
+using Evmeto.DalnoVik.Common;
+using Evmeto.DalnoVik.Common.Strings.Display;
+
+using Evmeto.DalnoVik.Extensions;
+
+namespace Evmeto.DalnoVik.Discovery
+{
+    public class GetActionDesigner : ActivityDesignerBase
+    {
+        public GetActionDesigner(IDesignContext context, IDalnoVikProvider provider) : base(context, provider)
+        {
+        }
+        
+        /// <summary>
+        /// Search By is read first because it decides which parameters and outputs are added.
+        /// </summary>
+        public override void DesignActivity()
+        {
+            string searchBy = DesignSearchBy();
+
+            DesignParameters(searchBy);
+        }
+
+        private void DesignParameters(string searchBy)
+        {
+            Context.AddParameter("Connection").WithDataType(typeof(Hashtable)).IsMandatory(true);
+
+            // The case strings must match SearchByOptionsAction.List and the cases in
+            // GetActionFinalizer; any other selection throws.
+            switch (searchBy)
+            {
+                case "Action ID":
+                    DesignSearchByActionId();
+                    break;
+                case "Filter":
+                    DesignSearchByFilter();
+                    break;
+                default:
+                    throw ExceptionFactory.InvalidOption("Search By", searchBy);
+            }
+        }
+
+        private void DesignSearchByFilter()
+        {
+            // Record Limit defaults to 1000. Order By choices come from OrderByValues over the
+            // action outputs.
+            Context.AddParameter("Record Limit").WithDataType(typeof(int)).WithDefaultValue(1000);
+            Context.AddParameter("Order By").WithDataType(typeof(string)).WithValues(OrderByValues(Provider.GetActionOutputs));
+            Context.AddParameter("Descending").WithDataType(typeof(bool)).WithDefaultValue(false);
+
+            DesignDynamicOutputsAndFilters(Provider.GetActionOutputs);
+        }
+
+        private void DesignSearchByActionId()
+        {
+            Context.AddParameter("Action ID").WithDataType(typeof(long)).IsMandatory(true);
+
+            // A lookup by a single ID gets outputs but no filters.
+            DesignDynamicOutputs(Provider.GetActionOutputs);
+        }
+
+        private string DesignSearchBy()
+        {
+            // Defaults to "Action ID" until the user chooses.
+            string selectedItem = Context.GetSelectionOrDefault("Search By", "Action ID");
+
+            Context
+                .AddDiscovery("Search By")
+                .WithValues(SearchByOptions)
+                .WithValue(selectedItem);
+
+            return selectedItem;
+        }
+
+        static readonly List<string> SearchByOptions = SearchByOptionsAction.List;
+    }
+}

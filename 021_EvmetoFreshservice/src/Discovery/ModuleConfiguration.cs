@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using Evmeto.Freshservice.Core.Data;
+using Newtonsoft.Json;
+
+namespace Evmeto.Freshservice.Discovery
+{
+    public class ModuleConfiguration
+    {
+        public List<ActivityConfiguration> Activities;
+
+        /// <summary>
+        /// Returns whatever the JSON yields, so Activities, Filters and Views stay null when absent
+        /// from the input.
+        /// </summary>
+        public static ModuleConfiguration Parse(string json)
+        {
+            var config = JsonConvert.DeserializeObject<ModuleConfiguration>(json);
+
+            return config;
+        }
+
+        public class ActivityConfiguration
+        {
+            public string Name { get; set; }
+            public List<Choice> Filters { get; set; }
+            public List<Choice> Views { get; set; }
+        }
+    }
+}

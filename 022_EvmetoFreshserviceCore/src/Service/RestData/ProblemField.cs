@@ -1,0 +1,7 @@
+namespace Evmeto.Freshservice.Core.Service.RestData
+{
+    class ProblemField : FreshserviceField
+    {
+        public bool Required { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Evmeto.HaloItsm.Core.Models
+{
+    /// <summary>
+    /// How a field's choices are supplied, numbered from 1, so 0 matches no member.
+    /// </summary>
+    public enum LookupType
+    {
+        StaticList = 1,
+        DynamicList = 2
+    }
+}

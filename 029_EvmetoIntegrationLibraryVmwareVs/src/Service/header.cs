@@ -1,0 +1,3 @@
+namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
+{
+}

@@ -1,0 +1,25 @@
+using Evmeto.IntegrationPack.Azure.DevOps.Common;
+using Evmeto.IntegrationPack.Azure.DevOps.Domain.Commands;
+using Microsoft.SystemCenter.Orchestrator.Integration;
+
+namespace Evmeto.IntegrationPack.Azure.DevOps.Activities
+{
+    /// <summary>
+    /// Thin wrapper that hands design and run to a new GetAttachmentsCommand each time.
+    /// </summary>
+    [Activity("Get Attachment Activity", ShowFilters = false, ShowInputs = true)]
+    public class GetAttachmentActivity : MicrosoftTfsActivityBase
+    {
+        protected override void Design(IDesignContext designContext)
+        {
+            var command = new GetAttachmentsCommand();
+            command.Design(designContext);
+        }
+
+        protected override void Execute(IExecuteContext executeContext)
+        {
+            var command = new GetAttachmentsCommand();
+            command.Execute(executeContext);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using Evmeto.IntegrationPack.SolarWinds.Command;
+using Evmeto.IntegrationPack.SolarWinds.Context;
+using Evmeto.IntegrationPack.SolarWinds.Strings;
+
+using Microsoft.SystemCenter.Orchestrator.Integration;
+
+namespace Evmeto.IntegrationPack.SolarWinds.Activities
+{
+    /// <summary>
+    /// Activity name and factory key are the same Display constant; renaming it changes both the
+    /// runbook label and the command that gets picked.
+    /// </summary>
+    [Activity(Display.GetAlert, ShowFilters = true)]
+    public class GetAlert : ActivityBase
+    {
+        protected override void Design(IDesignContext ctx)
+        {
+            // A fresh command is built for each design pass, so nothing carries over between
+            // passes.
+            var request = CommandFactory.CreateCommand(Display.GetAlert);
+
+            request.Design(ctx);
+        }
+
+        protected override void Execute(IExecuteContext ctx)
+        {
+            // A new command is created on every run, so no state survives from one run to the
+            // next.
+            var request = CommandFactory.CreateCommand(Display.GetAlert);
+
+            request.Execute(ctx);
+        }
+    }
+}

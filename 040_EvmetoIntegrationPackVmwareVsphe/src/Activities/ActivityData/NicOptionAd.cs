@@ -1,0 +1,49 @@
+using Microsoft.SystemCenter.Orchestrator.Integration;
+using System;
+using Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface.VsphereObjects;
+
+namespace Evmeto.IntegrationPack.Vmware.Vsphere.Activities.ActivityData
+{
+  /// <summary>
+  /// Wraps an IVsphereNicOption and republishes its members as filterable outputs; values are read
+  /// through on each access.
+  /// </summary>
+  [ActivityData]
+  public class NicOptionAd : ActivityData, IVsphereNicOption
+  {
+    private readonly IVsphereNicOption _nicOption;
+
+    public NicOptionAd(IVsphereNicOption nicOption)
+    {
+      _nicOption = nicOption;
+    }
+
+    [ActivityOutput("Type")]
+    [ActivityFilter("Type", Relations = Relation.String)]
+    public string Type => _nicOption.Type;
+
+    [ActivityOutput("Recommended")]
+    [ActivityFilter("Recommended", Relations = Relation.Equality)]
+    public bool Recommended => _nicOption.Recommended;
+
+    [ActivityOutput("Deprecated")]
+    [ActivityFilter("Deprecated", Relations = Relation.Equality)]
+    public bool Deprecated => _nicOption.Deprecated;
+
+    [ActivityOutput("Connectable")]
+    [ActivityFilter("Connectable", Relations = Relation.Equality)]
+    public bool Conectable => _nicOption.Conectable;
+
+    [ActivityOutput("Wake-on-LAN Supported")]
+    [ActivityFilter("Wake-on-LAN Supported", Relations = Relation.Equality, Options = "True,False")]
+    public bool? WakeOnLanSupported => _nicOption.WakeOnLanSupported;
+
+    [ActivityOutput("MAC Options")]
+    [ActivityFilter("MAC Options", Relations = Relation.String)]
+    public string MacOptions => _nicOption.MacOptions;
+
+    [ActivityOutput("MAC Option Default")]
+    [ActivityFilter("MAC Option Default", Relations = Relation.String)]
+    public string MacOptionDefault => _nicOption.MacOptionDefault;
+  }
+}

@@ -1,0 +1,56 @@
+using EnsureThat;
+
+namespace Evmeto.BMC.Helix.Itsm.Core
+{
+    /// <summary>
+    /// Represents a character field on a Remedy form.
+    /// </summary>
+    public sealed class DiaryField : HelixField
+    {
+        /// <summary>
+        /// Initializes a new instance of the
+        /// <see cref="DiaryField" /> class using the
+        /// specified field id and name.
+        /// </summary>
+        /// <inheritdoc />
+        public DiaryField(int id, string name)
+            : base(id, name)
+        {
+        }
+
+        #region Public Methods
+
+        /// <summary>
+        /// Executes the operation using the provided <see cref="IFieldVisitor" />.
+        /// </summary>
+        /// <param name="visitor">
+        /// The visitor, must not be <c>null</c>.
+        /// </param>
+        public override void Accept(IFieldVisitor visitor)
+        {
+            // Rejects a null visitor before it is dispatched to the DiaryField overload.
+            Ensure.That(visitor, nameof(visitor)).IsNotNull();
+
+            visitor.Visit(this);
+        }
+
+        /// <summary>
+        /// Executes the operation using the provided <see cref="IFieldVisitor" />.
+        /// </summary>
+        /// <param name="visitor">
+        /// The visitor, must not be <c>null</c>.
+        /// </param>
+        /// <returns>
+        /// A value.
+        /// </returns>
+        public override T Accept<T>(IFieldVisitor<T> visitor)
+        {
+            Ensure.That(visitor, nameof(visitor)).IsNotNull();
+
+            // Returns the typed visitor's result for diary fields unchanged.
+            return visitor.Visit(this);
+        }
+
+        #endregion
+    }
+}

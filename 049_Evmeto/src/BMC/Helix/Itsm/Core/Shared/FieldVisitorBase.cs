@@ -1,0 +1,63 @@
+namespace Evmeto.BMC.Helix.Itsm.Core.Shared
+{
+    /// <summary>
+    /// A visitor that overrides and does-nothing to all the methods in <see cref="IFieldVisitor"/>
+    /// </summary>
+    public abstract class FieldVisitorBase : IFieldVisitor
+    {
+        public virtual void Visit(IntegerField field)
+        {
+        }
+
+        public virtual void Visit(RealField field)
+        {
+        }
+
+        public virtual void Visit(CharacterField field)
+        {
+        }
+
+        public virtual void Visit(DiaryField field)
+        {
+        }
+
+        public virtual void Visit(EnumField field)
+        {
+        }
+
+        public virtual void Visit(TimeField field)
+        {
+        }
+
+        public virtual void Visit(BitmaskField field)
+        {
+        }
+
+        public virtual void Visit(BytesField field)
+        {
+        }
+
+        public virtual void Visit(DecimalField field)
+        {
+        }
+
+        public virtual void Visit(CurrencyField field)
+        {
+        }
+
+        public virtual void Visit(DateField field)
+        {
+        }
+
+        public virtual void Visit(TimeOfDayField field)
+        {
+        }
+
+        /// <summary>
+        /// Not virtual, so subclasses cannot handle attachment fields through this base.
+        /// </summary>
+        public void Visit(AttachmentField field)
+        {
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Net;
+
+namespace Evmeto.BMC.Helix.Itsm.Core.Shared
+{
+    public sealed class HelixClientSettings
+    {
+        public HelixClientSettings(Uri baseurl, IAuthenticator authenticator)
+        {
+            Baseurl = baseurl;
+            Authenticator = authenticator;
+        }
+
+        public Uri Baseurl { get; }
+
+        public Uri ProxyServer { get; set; }
+        public NetworkCredential ProxyCredentials { get; set; }
+        public IAuthenticator Authenticator { get; }
+        public bool DisableCertificateValiation { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service
+{
+	/// <summary>
+	/// Log methods take a format message with arguments; Report methods add a summary line.
+	/// </summary>
+	public interface ILogger
+	{
+		void LogInfo(string message, params object[] arguments);
+		void LogWarning(string message, params object[] arguments);
+		void LogError(string message, params object[] arguments);
+		void ReportInfo(string summary, string message, params object[] arguments);
+		void ReportWarning(string summary, string message, params object[] arguments);
+		void ReportError(string summary, string message, params object[] arguments);
+	}
+}

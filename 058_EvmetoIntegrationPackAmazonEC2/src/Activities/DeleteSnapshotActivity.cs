@@ -1,0 +1,29 @@
+namespace Evmeto.IntegrationPack.Amazon.EC2.Activities
+{
+    using Evmeto.IntegrationPack.Amazon.EC2.Common;
+    using Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands;
+
+    using Microsoft.SystemCenter.Orchestrator.Integration;
+
+    /// <summary>
+    /// Thin wrapper. The command defines the inputs and performs the delete, and this class only
+    /// selects the command for each phase.
+    /// </summary>
+    [Activity("Delete Snapshot", ShowFilters = false, ShowInputs = true)]
+    public class DeleteSnapshotActivity : ActivityBase
+    {
+        protected override void Design(IDesignContext designContext)
+        {
+            var command = new DeleteSnapshotCommand();
+
+            command.Design(designContext);
+        }
+
+        protected override void Execute(IExecuteContext executeContext)
+        {
+            var command = new DeleteSnapshotCommand();
+
+            command.Execute(executeContext);
+        }
+    }
+}

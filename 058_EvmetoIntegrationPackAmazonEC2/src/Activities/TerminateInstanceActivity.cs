@@ -1,0 +1,27 @@
+using Evmeto.IntegrationPack.Amazon.EC2.Common;
+using Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands;
+using Microsoft.SystemCenter.Orchestrator.Integration;
+
+namespace Evmeto.IntegrationPack.Amazon.EC2.Activities
+{
+    [Activity("Terminate Instance", ShowInputs = true, ShowFilters = false)]
+    public class TerminateInstanceActivity : ActivityBase
+    {
+        /// <summary>
+        /// Design and execute each create their own command, so no state is shared between phases.
+        /// </summary>
+        protected override void Design(IDesignContext designContext)
+        {
+            var command = new TerminateInstanceCommand();
+
+            command.Design(designContext);
+        }
+
+        protected override void Execute(IExecuteContext executeContext)
+        {
+            var command = new TerminateInstanceCommand();
+
+            command.Execute(executeContext);
+        }
+    }
+}

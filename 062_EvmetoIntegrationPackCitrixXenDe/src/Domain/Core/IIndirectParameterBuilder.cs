@@ -1,0 +1,10 @@
+namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.Core
+{
+    /// <summary>
+    /// Binds an indirect input to the name the activity shows for it.
+    /// </summary>
+    public interface IIndirectParameterBuilder
+    {
+        IndirectInputBinding To(string displayName);
+    }
+}

@@ -1,0 +1,12 @@
+namespace Evmeto.DataManipulation.Domain
+{
+    /// <summary>
+    /// Severity levels for logged events.
+    /// </summary>
+    public enum EventSeverity
+    {
+        Error,
+        Warning,
+        Info
+    }
+}

@@ -1,0 +1,32 @@
+using Evmeto.IntegrationLibrary.Ivanti.Metadata;
+using Microsoft.SystemCenter.Orchestrator.Integration;
+
+
+namespace Evmeto.IntegrationPack.Ivanti.Publisher
+{
+    /// <summary>
+    /// Publishes both record ids of a removed relation so the workflow can see which link was
+    /// deleted.
+    /// </summary>
+    public class DeleteRelationPublisher : IPublisher
+    {
+        protected BusinessObject BusinessObject { get; }
+        protected string RecId { get; }
+        protected Relation Relation { get; }
+        protected string RelatedRecId { get; }
+
+        public DeleteRelationPublisher(BusinessObject businessObject, string recId, Relation relation, string relatedRecId)
+        {
+            BusinessObject = businessObject;
+            RecId = recId;
+            Relation = relation;
+            RelatedRecId = relatedRecId;
+        }
+
+        public void Publish(IActivityResponse response)
+        {
+            response.Publish(BusinessObject.RecIdField.DisplayName, RecId);
+            response.Publish(Relation.RelatedBusinessObjectIdDisplayName, RelatedRecId);
+        }
+    }
+}

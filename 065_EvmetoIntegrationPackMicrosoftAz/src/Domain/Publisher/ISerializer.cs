@@ -1,0 +1,10 @@
+namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Publisher
+{
+    /// <summary>
+    /// Turns an output object into one text value for publishing.
+    /// </summary>
+    public interface ISerializer
+    {
+        string Serialize(object value);
+    }
+}

@@ -1,0 +1,62 @@
+namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Context
+{
+	using Common.Integration.Activity.Null;
+	using global::Microsoft.SystemCenter.Orchestrator.Integration;
+
+	/// <summary>
+	/// Reads activity inputs and gives a shared null value for absent names instead of failing.
+	/// </summary>
+	public class InputContext : IInputContext
+    {
+        private readonly IFilterCollection _activityFilters;
+        private readonly IInputCollection _activityInputs;
+        
+		public InputContext(IInputCollection activityInputs, IFilterCollection activityFilters)
+        {
+            _activityInputs = activityInputs;
+            _activityFilters = activityFilters;
+        }
+
+        public InputContext(IActivityRequest activityRequest)
+            : this(activityRequest.Inputs, activityRequest.Filters)
+        {
+        }
+
+        /// <summary>
+        /// Design-time form: filters stay null, so ActivityFilters returns null here.
+        /// </summary>
+        public InputContext(IInputCollection activityInputs) :
+            this(activityInputs, null)
+        {
+        }
+       
+		public bool ContainsInput(string propertyName)
+        {
+            return _activityInputs.Contains(propertyName);
+        }
+
+        public IRuntimeValue this[string name] => GetInputValue(name);
+
+	    public IRuntimeValue GetInputValue(string name)
+        {
+            // The collection is read before the presence check, so the indexer result is used only
+            // if the name exists.
+            IRuntimeValue runtimeValue = _activityInputs[name];
+            return ContainsInput(name) ? runtimeValue : NullRuntimeValue.Instance;
+        }
+
+	    public IFilterCollection ActivityFilters => _activityFilters;
+
+	    public bool IsNullOrEmpty(string name)
+        {
+            if (!ContainsInput(name))
+            {
+                return true;
+            }
+
+            var runtimeValue = GetInputValue(name);
+            // Empty means absent, null or an empty string form; whitespace counts as a value.
+            return runtimeValue == null || string.IsNullOrEmpty(runtimeValue.AsString());
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Evmeto.IntegrationPack.NagiosXi.Domain;
+using Microsoft.SystemCenter.Orchestrator.Integration;
+
+namespace Evmeto.IntegrationPack.NagiosXi.Activities
+{
+    /// <summary>
+    /// The command name must match a name that CommandFactory recognises.
+    /// </summary>
+    [Activity("Get Scheduled Downtime", ShowInputs = true, ShowFilters = true)]
+    public class GetScheduledDowntimeActivity : ActivityBase
+    {
+        protected override void Design(IDesignContext ctx)
+        {
+            // Design and Execute each create their own command instance.
+            CommandFactory.CreateCommand("Get Scheduled Downtime").Design(ctx);
+        }
+
+        protected override void Execute(IExecuteContext ctx)
+        {
+            CommandFactory.CreateCommand("Get Scheduled Downtime").Execute(ctx);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Evmeto.IntegrationPack.TextManipulation.Activities
+{
+    /// <summary>
+    /// The two targets a case conversion can choose between.
+    /// </summary>
+    public enum Case
+    {
+        Lowercase,
+        Uppercase
+    }
+}

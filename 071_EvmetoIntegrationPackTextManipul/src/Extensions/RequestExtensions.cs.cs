@@ -1,0 +1,30 @@
+using Microsoft.SystemCenter.Orchestrator.Integration;
+using System;
+
+namespace Evmeto.IntegrationPack.TextManipulation.Extensions
+{
+    /// <summary>
+    /// Reads an activity input converted to a type given at run time.
+    /// </summary>
+    public static class RequestExtensions
+    {
+        public static T GetValue<T>(this IActivityRequest @this, string name)
+        {
+            return (T) @this.GetValue(name, typeof (T));
+        }
+
+        /// <summary>
+        /// The result of the nested call is discarded; the conversion always uses the type as
+        /// passed.
+        /// </summary>
+        public static object GetValue(this IActivityRequest @this, string name, Type type)
+        {
+            if (type.IsNullable())
+            {
+                @this.GetValue(name, Nullable.GetUnderlyingType(type));
+            }
+            
+            return @this.Inputs[name].As(type);
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using Evmeto.IntegrationModule.Common;
+using Evmeto.IntegrationModule.Common.Extensions;
+using Evmeto.IntegrationModule.Discovery;
+using Evmeto.Oracle.Domain;
+
+namespace Evmeto.Oracle.Discovery
+{
+    /// <summary>
+    /// Maps an update design onto the "Default" parameter set. Values and Filters share one
+    /// formatter.
+    /// </summary>
+    public class UpdateActivityFinalizer : OracleActivityFinalizer
+    {
+        public UpdateActivityFinalizer(
+            IDatabaseGateway database)
+            : base(database)
+        {
+        }
+
+        public override void FinalizeActivity(IFinalizeContext context)
+        {
+            context.Properties.TryGetValue(Names.TableName, out var tableName);
+
+            // Fails at finalize time when no table was chosen.
+            if (tableName.IsNullOrEmpty())
+            {
+                throw ExceptionFactory.MissingRequiredParameterException(
+                    Names.TableName);
+            }
+
+            var formatter = new PowerShellFormatProvider();
+
+            context
+                .UseParameterSet("Default")
+                .SetParameter("Connection")
+                    .ToParameter(Names.Connection)
+                .SetParameter("TableName")
+                    .ToConstantValue(tableName)
+                .SetParameter("CommandTimeout")
+                    .ToParameter(Names.CommandTimeout)
+                .SetParameter("Values")
+                    .ToHashTableExpression(formatter)
+                .SetParameter("Filters")
+                    .ToFilterExpression(formatter);
+        }
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Management.Automation;
+
+using Evmeto.IntegrationLibrary.Salesforce.Service.Schema.SObject;
+
+using System.Web.Script.Serialization;
+using Evmeto.Salesforce.Common;
+
+namespace Evmeto.Salesforce.Command
+{
+    #region Class: RecordPublisher
+    /// <summary>
+    /// Writes each queried record to the pipeline as a PSObject whose property names are field
+    /// labels.
+    /// </summary>
+    public class RecordPublisher
+    {
+        #region Class Members
+        private readonly IList<FieldInfo> _fields;
+        private readonly PSCmdlet _cmd;
+        #endregion
+
+        #region Constructors: RecordPublisher(fields, cmd)
+        public RecordPublisher(IList<FieldInfo> fields, PSCmdlet cmd)
+        {
+            _fields = fields;
+            _cmd = cmd;
+        }
+        #endregion
+
+        #region Method: Publish()
+        public void Publish(IEnumerable<IDictionary<string, object>> records)
+        {
+            foreach (IDictionary<string, object> record in records)
+            {
+                var dic = new Dictionary<string, object>();
+
+                foreach (FieldInfo field in _fields)
+                {
+                    object value = GetFieldValue(record, field);
+                    // Add throws on a duplicate key, so two published fields sharing a label make
+                    // publishing fail.
+                    dic.Add(field.Label, value);
+                }
+
+                var psObj = new PSObject();
+
+                foreach (var keyValue in dic)
+                {
+                    psObj.Properties.Add(new PSNoteProperty(keyValue.Key, keyValue.Value));
+                }
+
+                _cmd.WriteObject(psObj);
+            }
+        }
+        #endregion
+
+        #region Method: GetFieldValue()
+        private static object GetFieldValue(IDictionary<string, object> record, FieldInfo field)
+        {
+            // https://developer.salesforce.com/docs/atlas.en-us.soql_sosl.meta/soql_sosl/sforce_api_calls_soql_datetime_functions.htm#localize-dates
+            // The datetime fields are serialized into text using:
+            // ToString("yyyy-MM-ddTHH:mm:ss.fff") or
+            // ToString("yyyy-MM-ddTHH:mm:ss")
+            // Ignore the trailing Z
+            // The timezone is in UTC.
+
+            object value = record[field.Name];
+
+            if (value == null)
+                return null;
+
+            // Datetimes arrive in UTC and are shown in local time; for example 12:53Z in a UTC+2
+            // zone becomes 14:53.
+            if (field.Type == "datetime")
+            {
+                var dt = DateTime.Parse(value.ToString());
+                return dt.ToLocalTime();
+            }
+
+            // Time values are converted back to UTC before taking the time of day, so parsing in
+            // the local zone does not shift the shown time.
+            if (field.Type == "time")
+            {
+                var time = DateTime.Parse(value.ToString());
+                var utc = time.ToUniversalTime();
+                return utc.TimeOfDay;
+            }
+
+            if (field.Type == "date")
+            {
+                var dt = DateTime.Parse(value.ToString());
+                return dt.Date;
+            }
+
+            // Compound values such as addresses are flattened to a JSON string so they fit a
+            // single property.
+            if (field.Type == "address" || field.Type == "complexvalue")
+            {
+                var serializer = new JavaScriptSerializer();
+                return serializer.Serialize(value);
+            }
+
+            // Stored picklist values are replaced by their labels for readable output.
+            if (FieldType.IsPicklistType(field.Type))
+            {
+                string label = field.GetPicklistLabel(value.ToString());
+                return label;
+            }
+
+            return value;
+        }
+        #endregion
+    }
+    #endregion
+}

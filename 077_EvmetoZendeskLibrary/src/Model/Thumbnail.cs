@@ -1,0 +1,40 @@
+using Newtonsoft.Json;
+
+namespace Evmeto.Zendesk.Library.Model
+{
+    /// <summary>
+    /// The details of an individual thumbnail view of an attachment uploaded to Zendesk
+    /// </summary>
+    public class Thumbnail
+    {
+        /// <summary>
+        /// The ID of the thumbnail attachment.
+        /// </summary>
+        [JsonProperty("id")]
+        public long Id { get; set; }
+
+        /// <summary>
+        /// The name of the attachment file.
+        /// </summary>
+        [JsonProperty("file_name")]
+        public string FileName { get; set; }
+
+        /// <summary>
+        /// The URL of the attachment file.
+        /// </summary>
+        [JsonProperty("content_url")]
+        public string ContentUrl { get; set; }
+
+        /// <summary>
+        /// The content type of the attachment. Example: image/png
+        /// </summary>
+        [JsonProperty("content_type")]
+        public string ContentType { get; set; }
+
+        /// <summary>
+        /// The size of the attachment file in bytes.
+        /// </summary>
+        [JsonProperty("size")]
+        public long Size { get; set; }
+    }
+}
