@@ -28,6 +28,11 @@ namespace Evmeto.Management.Data
         /// <summary>
         /// Secure
         /// </summary>
-        Secure
+        Secure,
+
+        /// <summary>
+        /// Standard
+        /// </summary>
+        Standard
     }
 }

@@ -59,9 +59,9 @@ namespace Evmeto.IntegrationPack.TextManipulation.Activities
             var match = InputText.Substring(indexOfFirstChar, numberOfNumbers);
             var afterMatch = InputText.Substring(indexOfFirstChar + numberOfNumbers);
 
-            // Any value other than LowerCase converts to upper case; invariant casing keeps
+            // Any value other than Lowercase converts to upper case; invariant casing keeps
             // results independent of server culture.
-            match = Case == Case.LowerCase
+            match = Case == Case.Lowercase
                 ? match.ToLowerInvariant()
                 : match.ToUpperInvariant();
 

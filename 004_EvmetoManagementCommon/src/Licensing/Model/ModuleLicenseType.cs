@@ -9,6 +9,7 @@ namespace Evmeto.Management.Common.Licensing.Model
         Subscription = 0,
         Tenant = 1,
         Secure = 2,
-        Evaluation = 3
+        Evaluation = 3,
+        AzureSubscription = 4
     }
 }
