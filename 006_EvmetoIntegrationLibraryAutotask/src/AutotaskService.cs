@@ -7,7 +7,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using Ensure.That;
+using EnsureThat;
 using Flurl.Http;
 using Flurl.Http.Configuration;
 using Evmeto.IntegrationLibrary.Autotask.Metadata;

@@ -1,6 +1,6 @@
 using System;
 using System.Text.Json.Serialization;
-using Ensure.That;
+using EnsureThat;
 using Flurl;
 using Evmeto.HaloItsm.Core.Discovery;
 using Evmeto.HaloItsm.Core.Internal;

@@ -1,3 +1,4 @@
+using System;
 using Evmeto.IntegrationPack.TextManipulation.Extensions;
 using Evmeto.IntegrationPack.TextManipulation.Helpers;
 using Microsoft.SystemCenter.Orchestrator.Integration;
@@ -16,6 +17,7 @@ namespace Evmeto.IntegrationPack.TextManipulation.Activities
             designer.AddInput("Find this");
             designer.AddInput("Case sensitive").WithBooleanBrowser();
             designer.AddInput("Search").WithListBrowser(Options.SearchFrom()).WithRedesign();
+            AddOutputs(designer);
         }
 
         public void Redesign(IActivityDesigner designer, IRedesignRequest request)
@@ -32,21 +34,48 @@ namespace Evmeto.IntegrationPack.TextManipulation.Activities
             var search = request.RedesignInputs.GetString("Search", "Contains");
             designer.AddInput("Search").WithListBrowser(Options.SearchFrom()).WithDefaultValue(search).WithRedesign();
 
-            // Only the "Starting at" choice adds an extra input. Its default is read from "Starts
-            // With Text", which is a different key from the input it fills.
+            // Only the "Starting at" choice adds an extra input, keeping the value already entered.
             if (search == "Starting at")
             {
-                var startsWithText = request.RedesignInputs.GetString("Starts With Text");
+                var startsWithText = request.RedesignInputs.GetString("Starting at");
                 designer.AddInput("Starting at").WithDefaultValue(startsWithText);
             }
+            AddOutputs(designer);
+        }
+
+        static void AddOutputs(IActivityDesigner designer)
+        {
+            designer.AddOutput(Names.InputText).WithDescription(Descriptions.InputText);
+            designer.AddOutput(Names.FindThis).WithDescription(Descriptions.FindThis);
+            designer.AddOutput(Names.Found).WithDescription(Descriptions.Found);
+            designer.AddOutput(Names.FoundAt).AsNumber().WithDescription("The position where the text was found, or 0.");
         }
 
         /// <summary>
-        /// Apart from the licence check this step produces no outputs.
+        /// The inputs are published back first. As in Contains Text, an empty text or find text is
+        /// not found; "Found at" is 1-based like "Starting at", and 0 when the text is not found.
         /// </summary>
         public void Execute(IActivityRequest request, IActivityResponse response)
         {
             ValidateLicense();
+
+            var inputText = request.Inputs.GetString(Names.InputText);
+            var findThis = request.Inputs.GetString(Names.FindThis);
+            response.Publish(Names.InputText, inputText);
+            response.Publish(Names.FindThis, findThis);
+
+            var index = -1;
+            if (!string.IsNullOrEmpty(inputText) && !string.IsNullOrEmpty(findThis))
+            {
+                var comparison = request.Inputs.GetValue(Names.CaseSensitive, true)
+                    ? StringComparison.Ordinal
+                    : StringComparison.OrdinalIgnoreCase;
+                var search = request.Inputs.GetString(Names.SearchFrom, Options.SearchAnywhere);
+                index = inputText.Find(findThis, search, request.Inputs.GetInt(Names.StartingAt) - 1, comparison);
+            }
+
+            response.Publish(Names.Found, index >= 0);
+            response.Publish(Names.FoundAt, index + 1);
         }
     }
 }

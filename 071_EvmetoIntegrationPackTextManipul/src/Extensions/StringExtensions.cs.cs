@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Evmeto.IntegrationPack.TextManipulation.Helpers;
 
 namespace Evmeto.IntegrationPack.TextManipulation.Extensions
 {
@@ -34,6 +35,31 @@ namespace Evmeto.IntegrationPack.TextManipulation.Extensions
             return options == StringSplitOptions.RemoveEmptyEntries
                 ? result.WhereNotEmpty()
                 : result;
+        }
+
+        /// <summary>
+        /// Finds value as a Find Text "Search" option says and gives its index, or -1 when not
+        /// found; "Starting at" searches from startIndex, which must fall on a character.
+        /// </summary>
+        public static int Find(this string source, string value, string search, int startIndex, StringComparison comparison)
+        {
+            switch (search)
+            {
+                case Options.SearchAnywhere:
+                    return source.IndexOf(value, comparison);
+                case Options.SearchFromStart:
+                    return source.StartsWith(value, comparison) ? 0 : -1;
+                case Options.SearchFromEnd:
+                    return source.EndsWith(value, comparison) ? source.Length - value.Length : -1;
+                case Options.SearchStartingAt:
+                    if (startIndex < 0 || source.Length <= startIndex)
+                    {
+                        throw ExceptionFactory.InputOutOfRangeException(Names.StartingAt);
+                    }
+                    return source.IndexOf(value, startIndex, comparison);
+                default:
+                    throw ExceptionFactory.MissingRequiredInputException(Names.SearchFrom);
+            }
         }
 
         public static IEnumerable<string> WhereNotEmpty(this IEnumerable<string> source)

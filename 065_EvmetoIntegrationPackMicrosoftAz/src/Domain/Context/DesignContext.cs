@@ -1,6 +1,6 @@
 using System.Linq;
 using Microsoft.SystemCenter.Orchestrator.Integration;
-using Ensure.That;
+using EnsureThat;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.AdService;
 
 namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context

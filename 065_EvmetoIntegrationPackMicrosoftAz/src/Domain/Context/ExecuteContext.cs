@@ -1,5 +1,5 @@
 using Microsoft.SystemCenter.Orchestrator.Integration;
-using Ensure.That;
+using EnsureThat;
 using Evmeto.Common.Integration.Activity.Log;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.AdService;
 

@@ -1,5 +1,5 @@
 using Microsoft.SystemCenter.Orchestrator.Integration;
-using Ensure.That;
+using EnsureThat;
 using System.Collections.Generic;
 using System.Linq;
 using System;

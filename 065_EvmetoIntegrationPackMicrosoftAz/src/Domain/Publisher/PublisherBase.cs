@@ -1,4 +1,4 @@
-using Ensure.That;
+using EnsureThat;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context;
 

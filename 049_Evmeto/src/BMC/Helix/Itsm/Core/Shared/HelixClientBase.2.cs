@@ -6,7 +6,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Ensure.That;
+using EnsureThat;
 using Flurl;
 using Flurl.Http;
 using Flurl.Http.Configuration;

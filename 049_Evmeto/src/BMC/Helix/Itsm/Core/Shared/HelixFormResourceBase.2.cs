@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ensure.That;
+using EnsureThat;
 
 namespace Evmeto.Bmc.Helix.Itsm.Core.Shared
 {
