@@ -1,12 +1,13 @@
 // Stand-in for the Orchestrator designer: records the inputs, outputs and filters an activity designs.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Orchestrator.Host
 {
-    public class DesignedInput : IActivityInputBuilder
+    public class DesignedInput : IActivityInput
     {
         public string Name { get; set; }
         public object Default { get; set; }
@@ -14,53 +15,72 @@ namespace Orchestrator.Host
         public List<string> Options { get; } = new List<string>();
         public bool Redesign { get; set; }
         public bool Optional { get; set; }
+        public bool Password { get; set; }
 
-        public IActivityInputBuilder WithDefaultValue(object value) { Default = value; return this; }
-        public IActivityInputBuilder WithBooleanBrowser() { Browser = "boolean"; return this; }
-        public IActivityInputBuilder WithListBrowser(params object[] options)
+        public IActivityInput PasswordProtect() { Password = true; return this; }
+        public IActivityInput NotRequired() { Optional = true; return this; }
+        public IActivityInput WithListBrowser(IEnumerable options) => WithListBrowser(options.Cast<object>().ToArray());
+        public IActivityInput WithListBrowser(params object[] options)
         {
             Browser = "list";
             Options.AddRange(Flatten(options));
             return this;
         }
-        public IActivityInputBuilder WithFileBrowser() { Browser = "file"; return this; }
-        public IActivityInputBuilder WithRedesign() { Redesign = true; return this; }
-        public IActivityInputBuilder NotRequired() { Optional = true; return this; }
+        public IActivityInput WithEnumBrowser(Type enumType) => WithListBrowser(Enum.GetNames(enumType));
+        public IActivityInput WithDefaultValue(object defaultValue) { Default = defaultValue; return this; }
+        public IActivityInput WithFileBrowser() { Browser = "file"; return this; }
+        public IActivityInput WithFolderBrowser() { Browser = "folder"; return this; }
+        public IActivityInput WithDateTimeBrowser() { Browser = "datetime"; return this; }
+        public IActivityInput WithComputerBrowser() { Browser = "computer"; return this; }
+        public IActivityInput WithBooleanBrowser() { Browser = "boolean"; return this; }
+        public IActivityInput WithRedesign() { Redesign = true; return this; }
 
         internal static IEnumerable<string> Flatten(IEnumerable<object> options) =>
-            options.SelectMany(o => o is System.Collections.IEnumerable many && !(o is string) ? many.Cast<object>() : new[] { o })
+            options.SelectMany(o => o is IEnumerable many && !(o is string) ? many.Cast<object>() : new[] { o })
                    .Select(o => Convert.ToString(o));
 
         public override string ToString() =>
-            $"input  {Name}{(Optional ? " (optional)" : "")}{(Browser != null ? $" [{Browser}{(Options.Any() ? ": " + string.Join(", ", Options) : "")}]" : "")}{(Default != null ? $" = {Default}" : "")}{(Redesign ? " (redesign)" : "")}";
+            $"input  {Name}{(Optional ? " (optional)" : "")}{(Password ? " (password)" : "")}{(Browser != null ? $" [{Browser}{(Options.Any() ? ": " + string.Join(", ", Options) : "")}]" : "")}{(Default != null ? $" = {Default}" : "")}{(Redesign ? " (redesign)" : "")}";
     }
 
-    public class DesignedOutput : IActivityOutputBuilder
+    public class DesignedOutput : IActivityOutput
     {
+        private readonly ActivityDesigner designer;
+
+        public DesignedOutput(ActivityDesigner designer) { this.designer = designer; }
+
         public string Name { get; set; }
         public string Description { get; set; }
         public string Type { get; set; } = "string";
-        public bool Filter { get; set; }
 
-        public IActivityOutputBuilder WithDescription(string description) { Description = description; return this; }
-        public IActivityOutputBuilder AsString() { Type = "string"; return this; }
-        public IActivityOutputBuilder AsNumber() { Type = "number"; return this; }
-        public IActivityOutputBuilder AsDateTime() { Type = "datetime"; return this; }
-        public IActivityOutputBuilder WithFilter() { Filter = true; return this; }
+        public IActivityOutput AsNumber() { Type = "number"; return this; }
+        public IActivityOutput AsDateTime() { Type = "datetime"; return this; }
+        public IActivityOutput AsString() { Type = "string"; return this; }
+        public IActivityOutput WithDescription(string description) { Description = description; return this; }
+        public IActivityFilter WithFilter() => designer.AddFilter(Name);
+        public IActivityFilter WithFilter(Relation relations) => designer.AddFilter(Name).WithRelations(relations);
 
         public override string ToString() => $"output {Name} ({Type}){(Description != null ? " - " + Description : "")}";
     }
 
-    public class DesignedFilter : IActivityFilterBuilder
+    public class DesignedFilter : IActivityFilter
     {
         public string Name { get; set; }
         public Relation Relations { get; set; }
+        public string Browser { get; set; }
         public List<string> Options { get; } = new List<string>();
 
-        public IActivityFilterBuilder WithDefaultRelation(Relation relation) { Relations |= relation; return this; }
-        public IActivityFilterBuilder WithListBrowser(params object[] options) { Options.AddRange(DesignedInput.Flatten(options)); return this; }
+        public IActivityFilter WithDateTimeBrowser() { Browser = "datetime"; return this; }
+        public IActivityFilter WithEnumBrowser(Type type) => WithListBrowser(Enum.GetNames(type));
+        public IActivityFilter WithListBrowser(IEnumerable items) => WithListBrowser(items.Cast<object>().ToArray());
+        public IActivityFilter WithListBrowser(params object[] items) { Browser = "list"; Options.AddRange(DesignedInput.Flatten(items)); return this; }
+        public IActivityFilter WithBooleanBrowser() { Browser = "boolean"; return this; }
+        public IActivityFilter WithFileBrowser() { Browser = "file"; return this; }
+        public IActivityFilter WithFolderBrowser() { Browser = "folder"; return this; }
+        public IActivityFilter WithRelations(Relation relations) { Relations = relations; return this; }
 
-        public override string ToString() => $"filter {Name}{(Relations != 0 ? $" [{Relations}]" : "")}{(Options.Any() ? " options: " + string.Join(", ", Options) : "")}";
+        public override string ToString() =>
+            $"filter {Name}{(Relations != 0 ? $" [{Relations}]" : "")}{(Browser != null ? $" [{Browser}{(Options.Any() ? ": " + string.Join(", ", Options) : "")}]" : "")}";
     }
 
     public class ActivityDesigner : IActivityDesigner
@@ -70,21 +90,21 @@ namespace Orchestrator.Host
         public List<DesignedFilter> Filters { get; } = new List<DesignedFilter>();
         public List<Type> CorrelatedData { get; } = new List<Type>();
 
-        public IActivityInputBuilder AddInput(string name)
+        public IActivityInput AddInput(string name)
         {
             var input = new DesignedInput { Name = name };
             Inputs.Add(input);
             return input;
         }
 
-        public IActivityOutputBuilder AddOutput(string name)
+        public IActivityOutput AddOutput(string name)
         {
-            var output = new DesignedOutput { Name = name };
+            var output = new DesignedOutput(this) { Name = name };
             Outputs.Add(output);
             return output;
         }
 
-        public IActivityFilterBuilder AddFilter(string name)
+        public IActivityFilter AddFilter(string name)
         {
             var filter = new DesignedFilter { Name = name };
             Filters.Add(filter);

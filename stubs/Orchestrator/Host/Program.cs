@@ -49,6 +49,7 @@ namespace Orchestrator.Host
                 }
                 if (args[0] != "run") { Console.Error.WriteLine(Usage); return 2; }
                 var response = ActivityHost.Run(type, settings, inputs, filters);
+                foreach (var line in response.Log) Console.WriteLine(line);
                 foreach (var value in response.Published) Console.WriteLine($"{value.Key} = {Format(value.Value)}");
                 for (var n = 0; n < response.Items.Count; n++)
                 {

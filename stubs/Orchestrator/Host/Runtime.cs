@@ -16,13 +16,10 @@ namespace Orchestrator.Host
     {
         private readonly string value;
 
-        public RuntimeValue(string name, string value)
+        public RuntimeValue(string value)
         {
-            Name = name;
             this.value = value;
         }
-
-        public string Name { get; }
 
         public T As<T>() => (T)As(typeof(T));
 
@@ -30,9 +27,18 @@ namespace Orchestrator.Host
 
         public string AsString() => value;
 
-        public int AsInt32() => As<int>();
-
         public bool AsBoolean() => As<bool>();
+        public byte AsByte() => As<byte>();
+        public sbyte AsSByte() => As<sbyte>();
+        public short AsInt16() => As<short>();
+        public ushort AsUInt16() => As<ushort>();
+        public int AsInt32() => As<int>();
+        public uint AsUInt32() => As<uint>();
+        public long AsInt64() => As<long>();
+        public ulong AsUInt64() => As<ulong>();
+        public float AsSingle() => As<float>();
+        public double AsDouble() => As<double>();
+        public decimal AsDecimal() => As<decimal>();
 
         public DateTime AsDateTime() => As<DateTime>();
 
@@ -64,19 +70,21 @@ namespace Orchestrator.Host
 
     public class InputCollection : IInputCollection
     {
-        private readonly List<IRuntimeValue> values;
+        private readonly Dictionary<string, IRuntimeValue> values;
 
         public InputCollection(IDictionary<string, string> inputs)
         {
-            values = inputs.Select(i => (IRuntimeValue)new RuntimeValue(i.Key, i.Value)).ToList();
+            values = inputs.ToDictionary(i => i.Key, i => (IRuntimeValue)new RuntimeValue(i.Value));
         }
 
         public IRuntimeValue this[string name] =>
-            values.FirstOrDefault(v => v.Name == name) ?? throw new KeyNotFoundException($"The input '{name}' is not set.");
+            values.TryGetValue(name, out var value) ? value : throw new KeyNotFoundException($"The input '{name}' is not set.");
 
-        public bool Contains(string name) => values.Any(v => v.Name == name);
+        public bool Contains(string name) => values.ContainsKey(name);
 
-        public IEnumerator<IRuntimeValue> GetEnumerator() => values.GetEnumerator();
+        public IEnumerable<string> Names => values.Keys;
+
+        public IEnumerator<KeyValuePair<string, IRuntimeValue>> GetEnumerator() => values.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -87,7 +95,7 @@ namespace Orchestrator.Host
         {
             Name = name;
             Relation = relation;
-            Value = new RuntimeValue(name, value);
+            Value = new RuntimeValue(value);
         }
 
         public string Name { get; }
@@ -95,7 +103,7 @@ namespace Orchestrator.Host
         public IRuntimeValue Value { get; }
 
         /// <summary>Whether a published value meets this criterion, compared as a number or date where both sides read as one.</summary>
-        public bool IsMetBy(object published)
+        public bool Matches(object published)
         {
             var left = published is DateTime d ? d.ToString("o") : System.Convert.ToString(published, CultureInfo.InvariantCulture) ?? string.Empty;
             var right = Value.AsString() ?? string.Empty;
@@ -113,6 +121,8 @@ namespace Orchestrator.Host
                 case Relation.DoesNotContain: return left.IndexOf(right, StringComparison.OrdinalIgnoreCase) < 0;
                 case Relation.StartsWith: return left.StartsWith(right, StringComparison.OrdinalIgnoreCase);
                 case Relation.EndsWith: return left.EndsWith(right, StringComparison.OrdinalIgnoreCase);
+                case Relation.DoesNotStartWith: return !left.StartsWith(right, StringComparison.OrdinalIgnoreCase);
+                case Relation.DoesNotEndWith: return !left.EndsWith(right, StringComparison.OrdinalIgnoreCase);
                 case Relation.Matches: return Regex.IsMatch(left, right);
                 case Relation.DoesNotMatch: return !Regex.IsMatch(left, right);
                 case Relation.LessThan: case Relation.Before: return Compare() < 0;
@@ -133,7 +143,19 @@ namespace Orchestrator.Host
             this.filters = filters.ToList();
         }
 
-        public bool Contains(string name) => filters.Any(f => f.Name == name);
+        public int Count => filters.Count;
+
+        /// <summary>Whether every filter on this name is met by the value.</summary>
+        public bool Matches(string name, object value) => filters.Where(f => f.Name == name).All(f => f.Matches(value));
+
+        /// <summary>Whether an item's outputs meet every filter.</summary>
+        public bool Matches(object value)
+        {
+            var outputs = value is IDictionary dictionary
+                ? dictionary.Keys.Cast<object>().Select(k => new KeyValuePair<string, object>(k.ToString(), dictionary[k])).ToList()
+                : ActivityResponse.Outputs(value).ToList();
+            return filters.All(f => outputs.Where(o => o.Key == f.Name).Any(o => f.Matches(o.Value)));
+        }
 
         public IEnumerator<IFilterCriteria> GetEnumerator() => filters.GetEnumerator();
 
@@ -142,6 +164,8 @@ namespace Orchestrator.Host
 
     public class ActivityRequest : IActivityRequest, IRedesignRequest
     {
+        public string ChangedPropertyName { get; set; }
+
         public ActivityRequest(IDictionary<string, string> inputs, IEnumerable<IFilterCriteria> filters = null)
         {
             Inputs = new InputCollection(inputs);
@@ -170,27 +194,46 @@ namespace Orchestrator.Host
             filtering = true;
             Published = owner.Published;
             Items = owner.Items;
+            Log = owner.Log;
         }
 
         public List<KeyValuePair<string, object>> Published { get; } = new List<KeyValuePair<string, object>>();
         public List<List<KeyValuePair<string, object>>> Items { get; } = new List<List<KeyValuePair<string, object>>>();
+        public List<string> Log { get; } = new List<string>();
 
         public void Publish(string name, object value) => Published.Add(new KeyValuePair<string, object>(name, value));
 
         /// <summary>Publishes one item; a filtering response keeps only items that meet every filter of the request.</summary>
-        public void Publish(object data)
+        public void Publish(object data) => Add(Outputs(data).ToList());
+
+        public void Publish(IDictionary values) =>
+            Add(values.Keys.Cast<object>().Select(k => new KeyValuePair<string, object>(k.ToString(), values[k])).ToList());
+
+        private bool Add(List<KeyValuePair<string, object>> item)
         {
-            var item = Outputs(data).ToList();
-            if (!filtering || filters == null || filters.All(f => item.Where(o => o.Key == f.Name).Any(o => ((FilterCriteria)f).IsMetBy(o.Value))))
-            {
-                Items.Add(item);
-            }
+            if (filtering && filters != null && !filters.All(f => item.Where(o => o.Key == f.Name).Any(o => f.Matches(o.Value)))) return false;
+            Items.Add(item);
+            return true;
         }
 
-        public void PublishRange(IEnumerable items)
+        public int PublishRange(IEnumerable items) =>
+            items.Cast<object>().Count(item => item is IDictionary values
+                ? Add(values.Keys.Cast<object>().Select(k => new KeyValuePair<string, object>(k.ToString(), values[k])).ToList())
+                : Add(Outputs(item).ToList()));
+
+        public int PublishRange(string name, IEnumerable values)
         {
-            foreach (var item in items) Publish(item);
+            var count = 0;
+            foreach (var value in values) { Publish(name, value); count++; }
+            return count;
         }
+
+        public void LogInfoMessage(string message) => Log.Add("info: " + message);
+        public void LogWarningMessage(string message) => Log.Add("warning: " + message);
+        public void LogErrorMessage(string message) => Log.Add("error: " + message);
+        public void ReportInfoEvent(string summary, string details) => Log.Add($"event info: {summary}: {details}");
+        public void ReportWarningEvent(string summary, string details) => Log.Add($"event warning: {summary}: {details}");
+        public void ReportErrorEvent(string summary, string details) => Log.Add($"event error: {summary}: {details}");
 
         public IActivityResponse WithFiltering() => new ActivityResponse(this);
 

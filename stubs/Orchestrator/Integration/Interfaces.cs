@@ -1,6 +1,7 @@
 // Stand-in for the interfaces of the Orchestrator Integration Toolkit SDK: only the members the packs call.
 // The host in stubs/Orchestrator/Host implements them.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace Microsoft.SystemCenter.Orchestrator.Integration
@@ -18,52 +19,75 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
 
     public interface IActivityDesigner
     {
-        IActivityInputBuilder AddInput(string name);
-        IActivityOutputBuilder AddOutput(string name);
-        IActivityFilterBuilder AddFilter(string name);
+        IActivityInput AddInput(string name);
+        IActivityOutput AddOutput(string name);
+        IActivityFilter AddFilter(string name);
         void AddCorellatedData(Type type);
     }
 
-    public interface IActivityInputBuilder
+    public interface IActivityInput
     {
-        IActivityInputBuilder WithDefaultValue(object value);
-        IActivityInputBuilder WithBooleanBrowser();
-        IActivityInputBuilder WithListBrowser(params object[] options);
-        IActivityInputBuilder WithFileBrowser();
-        IActivityInputBuilder WithRedesign();
-        IActivityInputBuilder NotRequired();
+        IActivityInput PasswordProtect();
+        IActivityInput NotRequired();
+        IActivityInput WithListBrowser(IEnumerable options);
+        IActivityInput WithListBrowser(params object[] options);
+        IActivityInput WithEnumBrowser(Type enumType);
+        IActivityInput WithDefaultValue(object defaultValue);
+        IActivityInput WithFileBrowser();
+        IActivityInput WithFolderBrowser();
+        IActivityInput WithDateTimeBrowser();
+        IActivityInput WithComputerBrowser();
+        IActivityInput WithBooleanBrowser();
+        IActivityInput WithRedesign();
     }
 
-    public interface IActivityOutputBuilder
+    public interface IActivityOutput
     {
-        IActivityOutputBuilder WithDescription(string description);
-        IActivityOutputBuilder AsString();
-        IActivityOutputBuilder AsNumber();
-        IActivityOutputBuilder AsDateTime();
-        IActivityOutputBuilder WithFilter();
+        IActivityOutput AsNumber();
+        IActivityOutput AsDateTime();
+        IActivityOutput AsString();
+        IActivityOutput WithDescription(string description);
+        IActivityFilter WithFilter();
+        IActivityFilter WithFilter(Relation relations);
     }
 
-    public interface IActivityFilterBuilder
+    public interface IActivityFilter
     {
-        IActivityFilterBuilder WithDefaultRelation(Relation relation);
-        IActivityFilterBuilder WithListBrowser(params object[] options);
+        IActivityFilter WithDateTimeBrowser();
+        IActivityFilter WithEnumBrowser(Type type);
+        IActivityFilter WithListBrowser(IEnumerable items);
+        IActivityFilter WithListBrowser(params object[] items);
+        IActivityFilter WithBooleanBrowser();
+        IActivityFilter WithFileBrowser();
+        IActivityFilter WithFolderBrowser();
+        IActivityFilter WithRelations(Relation relations);
     }
 
     public interface IRuntimeValue
     {
-        string Name { get; }
         T As<T>();
         object As(Type type);
         string AsString();
-        int AsInt32();
         bool AsBoolean();
+        byte AsByte();
+        sbyte AsSByte();
+        short AsInt16();
+        ushort AsUInt16();
+        int AsInt32();
+        uint AsUInt32();
+        long AsInt64();
+        ulong AsUInt64();
+        float AsSingle();
+        double AsDouble();
+        decimal AsDecimal();
         DateTime AsDateTime();
     }
 
-    public interface IInputCollection : IEnumerable<IRuntimeValue>
+    public interface IInputCollection : IEnumerable<KeyValuePair<string, IRuntimeValue>>
     {
         IRuntimeValue this[string name] { get; }
         bool Contains(string name);
+        IEnumerable<string> Names { get; }
     }
 
     public interface IFilterCriteria
@@ -71,11 +95,14 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         string Name { get; }
         Relation Relation { get; }
         IRuntimeValue Value { get; }
+        bool Matches(object value);
     }
 
     public interface IFilterCollection : IEnumerable<IFilterCriteria>
     {
-        bool Contains(string name);
+        int Count { get; }
+        bool Matches(string name, object value);
+        bool Matches(object value);
     }
 
     public interface IActivityRequest
@@ -87,14 +114,23 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
     public interface IRedesignRequest
     {
         IInputCollection RedesignInputs { get; }
+        string ChangedPropertyName { get; }
     }
 
     public interface IActivityResponse
     {
         void Publish(string name, object value);
         void Publish(object data);
-        void PublishRange(System.Collections.IEnumerable items);
+        void Publish(IDictionary values);
+        int PublishRange(IEnumerable items);
+        int PublishRange(string name, IEnumerable values);
         IActivityResponse WithFiltering();
+        void LogInfoMessage(string message);
+        void LogWarningMessage(string message);
+        void LogErrorMessage(string message);
+        void ReportInfoEvent(string summary, string details);
+        void ReportWarningEvent(string summary, string details);
+        void ReportErrorEvent(string summary, string details);
     }
 
     [Flags]
@@ -113,6 +149,10 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         GreaterThan = 1024,
         GreaterThanOrEqualTo = 2048,
         After = 4096,
-        Before = 8192
+        Before = 8192,
+        DoesNotStartWith = 16384,
+        DoesNotEndWith = 32768,
+        MatchesPattern = Matches,
+        DoesNotMatchPattern = DoesNotMatch
     }
 }

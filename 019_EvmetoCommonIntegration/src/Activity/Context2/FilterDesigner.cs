@@ -14,7 +14,7 @@ namespace Evmeto.Common.Integration.Activity.Context2
         /// <summary>
         /// Ordering relations only; equality is not included for date/time filters.
         /// </summary>
-        public const Relation DateTimeRelations = Relation.LessThan | Relation.GreaterThan | Relation.LessThanEqualTo | Relation.GreaterThanEqualTo;
+        public const Relation DateTimeRelations = Relation.LessThan | Relation.GreaterThan | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo;
         public const Relation BooleanRelation = Relation.EqualTo | Relation.NotEqualTo;
         /// <summary>
         /// Same set as BooleanRelation; kept as a separate name for identifier filters.

@@ -1,6 +1,7 @@
 namespace Evmeto.Common.Integration.Activity.Context2
 {
     using Extensions;
+    using Evmeto.Common.Extensions;
     using Microsoft.SystemCenter.Orchestrator.Integration;
     using System;
     using System.Collections;
