@@ -40,6 +40,9 @@ namespace Evmeto.IntegrationModule.Discovery
         IsOneOf = 0x200000,
         IsNotOneOf = 0x400000,
 
+        DoesNotStartWith = 0x800000,
+        DoesNotEndWith = 0x1000000,
+
         /// <summary>
         /// Preset sets for common data types. For example, Numeric is the six bits 0x0002 through
         /// 0x0040, which is 0x7E.

@@ -212,5 +212,11 @@ namespace Evmeto.IntegrationModule.Common.Extensions
 			// This also drops ticks below one millisecond, and the Kind is kept.
 			return new DateTime(value.Year, value.Month, value.Day, value.Hour, value.Minute, value.Second, 0, value.Kind);
 		}
+
+		public static DateTimeOffset TrimMilliseconds(this DateTimeOffset value)
+		{
+			// The offset is kept, as the Kind is kept for DateTime.
+			return new DateTimeOffset(value.DateTime.TrimMilliseconds(), value.Offset);
+		}
 	}
 }

@@ -34,10 +34,19 @@ namespace System.Management.Automation
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class OutputTypeAttribute : Attribute
     {
-        public OutputTypeAttribute(params Type[] type) { Type = type; }
-        public OutputTypeAttribute(params string[] type) { }
-        public Type[] Type { get; }
+        public OutputTypeAttribute(params Type[] type) { Type = type.Select(t => new PSTypeName(t)).ToArray(); }
+        public OutputTypeAttribute(params string[] type) { Type = type.Select(t => new PSTypeName(t)).ToArray(); }
+        public PSTypeName[] Type { get; }
         public string[] ParameterSetName { get; set; }
+    }
+
+    /// <summary>A type named by an OutputType attribute.</summary>
+    public class PSTypeName
+    {
+        public PSTypeName(Type type) { Type = type; Name = type.FullName; }
+        public PSTypeName(string name) { Name = name; }
+        public string Name { get; }
+        public Type Type { get; }
     }
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = true)]
