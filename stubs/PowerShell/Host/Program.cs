@@ -66,7 +66,7 @@ namespace PowerShell.Host
 
         private static void Print(object item)
         {
-            if (item is PSObject ps && ps.BaseObject == ps || item != null && !(item is string) && !item.GetType().IsPrimitive && item.GetType().GetProperties().Any() && !(item is IEnumerable))
+            if (item is PSObject ps && ps.BaseObject is PSCustomObject || item != null && !(item is string) && !item.GetType().IsPrimitive && item.GetType().GetProperties().Any() && !(item is IEnumerable))
             {
                 foreach (var property in PSObject.AsPSObject(item).Properties) Console.WriteLine($"{property.Name} : {Format(property.Value)}");
                 Console.WriteLine();

@@ -77,7 +77,7 @@ namespace System.Management.Automation
 
         public PSObject(object obj)
         {
-            BaseObject = obj is PSObject other ? other.BaseObject : obj ?? this;
+            BaseObject = obj is PSObject other ? other.BaseObject : obj ?? new PSCustomObject();
             ImmediateBaseObject = BaseObject;
         }
 
@@ -104,14 +104,19 @@ namespace System.Management.Automation
             var own = notes.OfType<PSPropertyInfo>().ToList();
             if (BaseObject is IDictionary dictionary && !(BaseObject is PSObject))
                 return own;
-            var adapted = BaseObject == this || BaseObject is string || BaseObject.GetType().IsPrimitive
+            var adapted = BaseObject is PSCustomObject || BaseObject is string || BaseObject.GetType().IsPrimitive
                 ? Enumerable.Empty<PSPropertyInfo>()
                 : BaseObject.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0).Select(p => (PSPropertyInfo)new PSAdaptedProperty(BaseObject, p));
             return own.Concat(adapted.Where(a => own.All(o => !string.Equals(o.Name, a.Name, StringComparison.OrdinalIgnoreCase))));
         }
 
         public override string ToString() =>
-            BaseObject == this ? "@{" + string.Join("; ", Properties.Select(p => p.ToString())) + "}" : BaseObject.ToString();
+            BaseObject is PSCustomObject ? "@{" + string.Join("; ", Properties.Select(p => p.ToString())) + "}" : BaseObject.ToString();
+    }
+
+    /// <summary>What a PSObject made without an object wraps: it has only the note properties added to it.</summary>
+    public class PSCustomObject
+    {
     }
 
     public sealed class PSCredential
