@@ -6,6 +6,7 @@ using System.Xml.Linq;
 using System.Xml.Xsl;
 using Evmeto.DataManipulation.Domain.Specification;
 using Evmeto.DataManipulation.Log;
+using Evmeto.DataManipulation.Qik;
 
 namespace Evmeto.DataManipulation.Domain
 {

@@ -59,13 +59,14 @@ namespace Evmeto.DataManipulation.Objects
         }
 
         /// <summary>
-        /// Redesign reads the chosen name before it checks that the name is present.
+        /// Redesign shows the picker, and adds the chosen configuration's inputs and outputs once a
+        /// name is present.
         /// </summary>
         public void Redesign(IActivityDesigner designer, IRedesignRequest request)
         {
             var specification = LoadSpecification();
             var configurationNames = specification.ComposeTextSpecification.Select(c => c.Name);
-            var configurationName = request.RedesignInputs["Compose Configuration"].AsString();
+            var configurationName = request.RedesignInputs.Contains("Compose Configuration") ? request.RedesignInputs["Compose Configuration"].AsString() : null;
 
             WithDesigner(designer).AddConfigurationWithDefaultValue("Compose Configuration", configurationNames,
                 configurationName);

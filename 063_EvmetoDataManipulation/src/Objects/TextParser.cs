@@ -32,9 +32,7 @@ namespace Evmeto.DataManipulation.Objects
             
             using (new OpalisLogger(response))
             {
-                // Here the input is read with ToString, not with AsString as the other activities
-                // read theirs.
-                var text = request.Inputs["Text"].ToString();
+                var text = request.Inputs["Text"].AsString();
                 var builder = new DataSetBuilder(parseSpecification.Outputs, text);
 
                 // Filters run on the built set before publishing, so only rows that pass are
@@ -55,7 +53,7 @@ namespace Evmeto.DataManipulation.Objects
         {
             var specification = LoadSpecification();
             var configurationNames = specification.ParseTextSpecification.Select(c => c.Name);
-            var configurationName = request.RedesignInputs["Parse Configuration"].AsString();
+            var configurationName = request.RedesignInputs.Contains("Parse Configuration") ? request.RedesignInputs["Parse Configuration"].AsString() : null;
 
             WithDesigner(designer).AddConfigurationWithDefaultValue("Parse Configuration", configurationNames, configurationName);
 

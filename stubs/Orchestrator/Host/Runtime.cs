@@ -42,7 +42,6 @@ namespace Orchestrator.Host
 
         public DateTime AsDateTime() => As<DateTime>();
 
-        public override string ToString() => value;
 
         public static object Convert(string text, Type type)
         {

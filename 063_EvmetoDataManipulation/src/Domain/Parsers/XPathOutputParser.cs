@@ -55,8 +55,8 @@ namespace Evmeto.DataManipulation.Domain.Parsers
             {
                 foreach (XmlNode xmlNode in xmlNodeList)
                 {
-                    // The default namespace comes through with an empty local name.
-                    xmlNamespaceManager.AddNamespace(xmlNode.LocalName, xmlNode.Value);
+                    // The default namespace (xmlns, with no prefix) is added under the empty prefix.
+                    xmlNamespaceManager.AddNamespace(xmlNode.Prefix == "xmlns" ? xmlNode.LocalName : string.Empty, xmlNode.Value);
                 }
             }
 
