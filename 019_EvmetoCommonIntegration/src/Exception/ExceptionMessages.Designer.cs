@@ -70,6 +70,24 @@ namespace Evmeto.Common.Integration.Exception {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The supplied value of &quot;{1}&quot; must be greater than &quot;{2}&quot;..
+        /// </summary>
+        internal static string Verify_GreaterThan {
+            get {
+                return ResourceManager.GetString("Verify_GreaterThan", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The supplied value of &quot;{1}&quot; must be greater than or equal to &quot;{2}&quot;..
+        /// </summary>
+        internal static string Verify_GreaterThanOrEqualTo {
+            get {
+                return ResourceManager.GetString("Verify_GreaterThanOrEqualTo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to The supplied value cannot be converted to a Boolean value..
         /// </summary>
         internal static string Verify_IsBool {

@@ -23,7 +23,7 @@ namespace Evmeto.Common.Integration.Verify
                 return param;
             }
 
-            throw new RunbookException(ExceptionMessages.Verify_LessThan.FormatWith(param.Name, limit));
+            throw new RunbookException(ExceptionMessages.Verify_LessThan.FormatWith(param.Name, param.Value, limit));
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace Evmeto.Common.Integration.Verify
                 return param;
             }
 
-            throw new RunbookException(ExceptionMessages.Verify_LessThanOrEqualTo.FormatWith(param.Name, limit));
+            throw new RunbookException(ExceptionMessages.Verify_LessThanOrEqualTo.FormatWith(param.Name, param.Value, limit));
         }
 
         /// <summary>
@@ -57,9 +57,7 @@ namespace Evmeto.Common.Integration.Verify
                 return param;
             }
 
-            // The message is formatted with the name and limit only, so the value itself never
-            // appears in it.
-            throw new RunbookException(ExceptionMessages.Verify_LessThan.FormatWith(param.Name, limit));
+            throw new RunbookException(ExceptionMessages.Verify_GreaterThan.FormatWith(param.Name, param.Value, limit));
         }
 
         /// <summary>
@@ -76,7 +74,7 @@ namespace Evmeto.Common.Integration.Verify
                 return param;
             }
 
-            throw new RunbookException(ExceptionMessages.Verify_LessThan.FormatWith(param.Name, limit));
+            throw new RunbookException(ExceptionMessages.Verify_GreaterThanOrEqualTo.FormatWith(param.Name, param.Value, limit));
         }
 
         /// <summary>
@@ -94,7 +92,7 @@ namespace Evmeto.Common.Integration.Verify
                 return param;
             }
 
-            throw new RunbookException(ExceptionMessages.Verify_IsWithin.FormatWith(param.Name, lowerLimit, upperLimit));
+            throw new RunbookException(ExceptionMessages.Verify_IsWithin.FormatWith(param.Name, param.Value, lowerLimit, upperLimit));
         }
     }
 }

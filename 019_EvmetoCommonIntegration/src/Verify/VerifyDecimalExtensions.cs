@@ -22,7 +22,7 @@ namespace Evmeto.Common.Integration.Verify
                 return param;
             }
 
-            throw new RunbookException(ExceptionMessages.Verify_LessThan.FormatWith(param.Name, limit));
+            throw new RunbookException(ExceptionMessages.Verify_LessThan.FormatWith(param.Name, param.Value, limit));
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Evmeto.Common.Integration.Verify
                 return param;
             }
 
-            throw new RunbookException(ExceptionMessages.Verify_LessThanOrEqualTo.FormatWith(param.Name, limit));
+            throw new RunbookException(ExceptionMessages.Verify_LessThanOrEqualTo.FormatWith(param.Name, param.Value, limit));
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace Evmeto.Common.Integration.Verify
                 return param;
             }
 
-            throw new RunbookException(ExceptionMessages.Verify_LessThan.FormatWith(param.Name, limit));
+            throw new RunbookException(ExceptionMessages.Verify_GreaterThan.FormatWith(param.Name, param.Value, limit));
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace Evmeto.Common.Integration.Verify
                 return param;
             }
 
-            throw new RunbookException(ExceptionMessages.Verify_LessThan.FormatWith(param.Name, limit));
+            throw new RunbookException(ExceptionMessages.Verify_GreaterThanOrEqualTo.FormatWith(param.Name, param.Value, limit));
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace Evmeto.Common.Integration.Verify
                 return param;
             }
 
-            throw new RunbookException(ExceptionMessages.Verify_IsWithin.FormatWith(param.Name, lowerLimit, upperLimit));
+            throw new RunbookException(ExceptionMessages.Verify_IsWithin.FormatWith(param.Name, param.Value, lowerLimit, upperLimit));
         }
     }
 }

@@ -120,7 +120,7 @@ namespace Evmeto.IntegrationPack.Common.Data
                 // A non-empty value is parsed as the underlying type, so a nullable int follows
                 // the int path.
                 return string.IsNullOrEmpty(this._value) 
-                    ? string.Empty 
+                    ? null
                     : this.As(Nullable.GetUnderlyingType(type));
             }
 
@@ -149,8 +149,8 @@ namespace Evmeto.IntegrationPack.Common.Data
                 return method.Invoke(null, new[] { _value });
             }
 
-            string msg = string.Format("Unable to parse value '{0}' with type {1}", _value, _value.GetType());
-            return new ArgumentException(msg);
+            string msg = string.Format("Unable to parse value '{0}' with type {1}", _value, type);
+            throw new ArgumentException(msg);
         }
 
         public T As<T>()

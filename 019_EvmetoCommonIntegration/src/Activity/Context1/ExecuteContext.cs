@@ -76,9 +76,8 @@ namespace Evmeto.Common.Integration.Activity.Context1
 
         public virtual IVerifyContext VerifyThat(string name)
         {
-            // Verifies the stored input directly; a missing name depends on InputCollection's
-            // indexer.
-            return new VerifyContext(name, Inputs[name]);
+            // A missing input is verified as an empty value.
+            return new VerifyContext(name, this[name]);
         }
 
         public virtual VerifyContext<T> VerifyThat<T>(string name, T value)

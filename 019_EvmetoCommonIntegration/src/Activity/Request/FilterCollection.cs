@@ -55,13 +55,13 @@ namespace Evmeto.Common.Integration.Activity.Request
                     // The attribute's name wins when it is set; a blank name falls back to the
                     // property name.
                     var vName = (vType.Name).IfNullOrWhiteSpace(vProperty.Name);
-                    // Returns on the first attributed property found, so any later attributed
-                    // properties are never checked.
-                    return Matches(vName, vProperty.GetValue(value, null));
+                    // Every attributed property must match.
+                    if (!Matches(vName, vProperty.GetValue(value, null)))
+                        return false;
                 }
             }
 
-            // An object with no attributed properties always matches.
+            // An object with no attributed properties, or all of them matching, matches.
             return true;
         }
 
