@@ -60,8 +60,7 @@ namespace Evmeto.DataManipulation.Commands
                                    .ComposeTextSpecification.Where(c => c.Name == ConfigurationName);
             if (!result.Any())
             {
-                // This reuses the ParseText exception for a missing ComposeText configuration.
-                throw ExceptionFactory.ConfigurationXmlDoesNotContainParseTextSpecificationException(ConfigurationName);
+                throw ExceptionFactory.ConfigurationXmlDoesNotContainComposeTextSpecificationException(ConfigurationName);
             }
 
             // Single throws if several configurations share the name.

@@ -16,11 +16,9 @@ namespace Evmeto.DataManipulation.Discovery
         public override void FinalizeActivity(IFinalizeContext context)
         {
             var parseConfiguration = context.Properties.GetValueOrDefault(Names.Parameters.ParseConfiguration);
-            // This check throws the compose-configuration exception even though it guards the
-            // parse configuration.
             if(parseConfiguration.IsNullOrEmpty())
             {
-                throw ExceptionFactory.EmptyComposeConfigurationException();
+                throw ExceptionFactory.EmptyParameterException(Names.Parameters.ParseConfiguration);
             }
 
             context.Properties.TryGetValue(Names.Configuration.SpecificationFile, out var specFile);

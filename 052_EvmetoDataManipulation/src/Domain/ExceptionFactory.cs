@@ -28,6 +28,9 @@ namespace Evmeto.DataManipulation.Domain
         public static Exception ConfigurationXmlDoesNotContainParseTextSpecificationException(string name) =>
             new InvalidOperationException("ConfigurationXml does not contain a <ParseText> element with the name: " + name + ".");
 
+        public static Exception ConfigurationXmlDoesNotContainComposeTextSpecificationException(string name) =>
+            new InvalidOperationException("ConfigurationXml does not contain a <ComposeText> element with the name: " + name + ".");
+
         /// <summary>
         /// Discovery-time error for a connection field left empty at design time.
         /// </summary>

@@ -97,8 +97,8 @@ namespace Evmeto.NetworkMessaging.Activities
                     qikInput.WithListBrowser(GetValues(input.Values));
                     break;
             }
-            // Inputs are required unless the configuration marks them Optional.
-            if (input.Mandatory == Required.Optional)
+            // Inputs are required unless the configuration marks them mandatory="no".
+            if (input.Mandatory == YesNoType.No)
             {
                 qikInput.NotRequired();
             }

@@ -23,6 +23,7 @@ namespace Evmeto.NetworkMessaging.Activities
             designer.AddInput("Text Encoding").WithListBrowser(TextEncoding.Names).WithDefaultValue("UTF-8");
             designer.AddInput("Control Character Handling").WithListBrowser(ControlCharacterHandling.Names).WithDefaultValue("Remove Characters").WithRedesign();
             designer.AddCorellatedData(typeof(Monitor.Data));
+            Configuration.Design(designer);
         }
 
         /// <summary>
@@ -38,6 +39,7 @@ namespace Evmeto.NetworkMessaging.Activities
             // An empty prior value falls back to "Remove Characters", matching the default set in
             // Design.
             designer.AddInput("Control Character Handling").WithListBrowser(ControlCharacterHandling.Names).WithDefaultValue(string.IsNullOrEmpty(priorValue) ? "Remove Characters" : priorValue).WithRedesign();
+            Configuration.Design(designer);
 
             // Without a prior handling choice, no correlated data is added.
             if (!request.RedesignInputs.Contains("Control Character Handling"))

@@ -392,7 +392,7 @@ namespace Evmeto.NetworkMessaging.Configuration
       public string Encoding { get; set; }
 
       [XmlAttribute("indent")]
-      private YesNoType IndentXml { get; set; }
+      public YesNoType IndentXml { get; set; }
 
       /// <summary>
       /// Boolean view of the yes/no value. Setting true stores Yes and false stores No.

@@ -122,9 +122,9 @@ namespace Evmeto.NetworkMessaging.Monitor
             }
             else
             {
-                // When filters exist, triggering also needs at least one correlated row left after
-                // filtering. A message with only Common data never triggers under filters.
-                bool shouldTrigger = false;
+                // When filters exist and correlated tables were built, triggering also needs at
+                // least one correlated row left after filtering; Common data alone has matched.
+                bool shouldTrigger = dataSet.Tables.Count == 1;
 
                 foreach (DataTable dataTable in dataSet.Tables)
                 {

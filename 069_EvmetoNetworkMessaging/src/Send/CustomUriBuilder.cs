@@ -42,7 +42,7 @@ namespace Evmeto.NetworkMessaging.Send
 
             // Without a path template, only GET puts inputs into the query; other methods keep the
             // base address.
-            if (Configuration.CustomRequestMethod.Get != _sendRequest.Method)
+            if (Configuration.RequestMethod.Get != _sendRequest.Method)
             {
                 return builder.Uri;
             }

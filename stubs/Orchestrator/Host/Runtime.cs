@@ -203,7 +203,11 @@ namespace Orchestrator.Host
         public void Publish(string name, object value) => Published.Add(new KeyValuePair<string, object>(name, value));
 
         /// <summary>Publishes one item; a filtering response keeps only items that meet every filter of the request.</summary>
-        public void Publish(object data) => Add(Outputs(data).ToList());
+        public void Publish(object data)
+        {
+            if (data is IDictionary values) Publish(values);
+            else Add(Outputs(data).ToList());
+        }
 
         public void Publish(IDictionary values) =>
             Add(values.Keys.Cast<object>().Select(k => new KeyValuePair<string, object>(k.ToString(), values[k])).ToList());

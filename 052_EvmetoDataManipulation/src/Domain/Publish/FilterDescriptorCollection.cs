@@ -142,7 +142,7 @@ namespace Evmeto.DataManipulation.Domain.Publish
                                 return true;
 
                             return false;
-                        case FilterOperator.BeginsWith:
+                        case FilterOperator.StartsWith:
                             if (x.StartsWith(y))
                                 return true;
 
