@@ -1,4 +1,5 @@
 using System;
+using Evmeto.Common.Integration.Activity.Null;
 using Evmeto.Common.Integration.Extensions;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 

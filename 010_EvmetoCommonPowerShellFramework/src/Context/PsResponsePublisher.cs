@@ -16,18 +16,18 @@ namespace Evmeto.Common.PowerShellFramework.Context
     /// </summary>
     public class PsResponsePublisher : PsObjectPublisherBase
     {
-        private readonly IActivityLogger _logger;
+        private readonly Evmeto.Common.Integration.Activity.Log.IActivityLogger _logger;
 
         public static string ResultObjectCount = "Result Object Count";
         public static string ResultObject = "Result Object";
         public static string ResultText = "Result Text";
 
-        public PsResponsePublisher(PsResponse psResponse, IActivityLogger logger) : base(psResponse)
+        public PsResponsePublisher(PsResponse psResponse, Evmeto.Common.Integration.Activity.Log.IActivityLogger logger) : base(psResponse)
         {
             _logger = logger;
         }
 
-        public PsResponsePublisher(PsResponse psResponse, IActivityLogger logger, ISerializer serializer) : base(psResponse, serializer)
+        public PsResponsePublisher(PsResponse psResponse, Evmeto.Common.Integration.Activity.Log.IActivityLogger logger, ISerializer serializer) : base(psResponse, serializer)
         {
             _logger = logger;
         }

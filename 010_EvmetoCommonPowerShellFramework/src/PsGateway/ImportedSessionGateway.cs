@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
-using Evmeto.Common.PowerShellFramework.Context;
+using Evmeto.Common.Integration.Activity.Log;
 
 namespace Evmeto.Common.PowerShellFramework.PsGateway
 {

@@ -82,6 +82,15 @@ namespace Evmeto.Common.PowerShellFramework.PsGateway
 
         protected PsConnectionInfo ConnectionInfo { get; private set; }
 
+        /// <summary>
+        /// The runspace that commands run in; set by the gateways that open their own.
+        /// </summary>
+        protected Runspace Runspace
+        {
+            get { return _runspace; }
+            set { _runspace = value; }
+        }
+
         #endregion
 
 

@@ -3,7 +3,6 @@ using Evmeto.Common.Extensions;
 using Evmeto.IntegrationPack.Cisco.Pi.Domain;
 using Evmeto.IntegrationPack.Cisco.Pi.Service;
 using Microsoft.SystemCenter.Orchestrator.Integration;
-using Microsoft.SystemCenter.Orchestrator.Integration.Designer;
 
 namespace Evmeto.IntegrationPack.Cisco.Pi.Activities
 {

@@ -3,8 +3,6 @@ using Evmeto.IntegrationPack.Cisco.Pi.Domain;
 using Evmeto.IntegrationPack.Cisco.Pi.Domain.Command;
 
 using Microsoft.SystemCenter.Orchestrator.Integration;
-using Microsoft.SystemCenter.Orchestrator.Integration.Attributes;
-using Microsoft.SystemCenter.Orchestrator.Integration.Designer;
 
 namespace Evmeto.IntegrationPack.Cisco.Pi.Activities
 {

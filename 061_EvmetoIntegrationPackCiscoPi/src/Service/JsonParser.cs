@@ -1,5 +1,4 @@
 using Evmeto.IntegrationPack.Cisco.Pi.Activities.ActivityData;
-using Evmeto.IntegrationPack.Cisco.Pi.Activities.ActivityData.Base;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

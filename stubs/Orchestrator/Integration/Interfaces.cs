@@ -153,6 +153,13 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         DoesNotStartWith = 16384,
         DoesNotEndWith = 32768,
         MatchesPattern = Matches,
-        DoesNotMatchPattern = DoesNotMatch
+        DoesNotMatchPattern = DoesNotMatch,
+        DoesNotEqual = NotEqualTo,
+        IsLessThan = LessThan,
+        IsLessThanOrEqualTo = LessThanOrEqualTo,
+        IsGreaterThan = GreaterThan,
+        IsGreaterThanOrEqualTo = GreaterThanOrEqualTo,
+        IsBefore = Before,
+        IsAfter = After
     }
 }

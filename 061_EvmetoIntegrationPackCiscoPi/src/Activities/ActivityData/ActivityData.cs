@@ -1,7 +1,6 @@
 using Evmeto.IntegrationPack.Cisco.Pi.Domain;
 
 using Microsoft.SystemCenter.Orchestrator.Integration;
-using Microsoft.SystemCenter.Orchestrator.Integration.Attributes;
 
 using System;
 using System.Collections.Generic;
@@ -24,29 +23,29 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Activities.ActivityData
         /// Relation sets offered in the filter designer, one per value kind. Strings get text
         /// matching, numbers get ordering and equality.
         /// </summary>
-        public const Relation StringFilterRelations = Relation.Equal |
-                                                      Relation.NotEqual |
+        public const Relation StringFilterRelations = Relation.EqualTo |
+                                                      Relation.NotEqualTo |
                                                       Relation.Contains |
                                                       Relation.DoesNotContain |
                                                       Relation.StartsWith |
                                                       Relation.EndsWith;
-        public const Relation NumericFilterRelations = Relation.Equal |
-                                                       Relation.NotEqual |
+        public const Relation NumericFilterRelations = Relation.EqualTo |
+                                                       Relation.NotEqualTo |
                                                        Relation.LessThan |
                                                        Relation.GreaterThan |
-                                                       Relation.LessOrEqual |
-                                                       Relation.GreaterOrEqual;
+                                                       Relation.LessThanOrEqualTo |
+                                                       Relation.GreaterThanOrEqualTo;
         /// <summary>
         /// Date filters allow only ordering, not equality.
         /// </summary>
         public const Relation DateTimeFilterRelations = Relation.LessThan |
                                                         Relation.GreaterThan |
-                                                        Relation.LessOrEqual |
-                                                        Relation.GreaterOrEqual;
-        public const Relation BooleanFilterRelations  = Relation.Equal |
-                                                        Relation.NotEqual;
-        public const Relation EnumFilterRelations     = Relation.Equal |
-                                                        Relation.NotEqual;
+                                                        Relation.LessThanOrEqualTo |
+                                                        Relation.GreaterThanOrEqualTo;
+        public const Relation BooleanFilterRelations  = Relation.EqualTo |
+                                                        Relation.NotEqualTo;
+        public const Relation EnumFilterRelations     = Relation.EqualTo |
+                                                        Relation.NotEqualTo;
 
         /// <summary>
         /// Throws through ExceptionFactory when no ActivityOutput on T carries this display name,

@@ -1,7 +1,6 @@
 using Evmeto.IntegrationPack.Cisco.Pi.Domain;
 
 using Microsoft.SystemCenter.Orchestrator.Integration;
-using Microsoft.SystemCenter.Orchestrator.Integration.Attributes;
 
 using System;
 using System.Collections.Generic;

@@ -39,28 +39,28 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Activities.ActivityData
         /// use those constants.
         /// </summary>
         [ActivityOutput("ID")]
-        [ActivityFilter("ID", Relations = Relation.Basic)]
+        [ActivityFilter("ID", Relations = NumericFilterRelations)]
         [InternalName("id")]
         public string Id { get; set; }
 
         [ActivityOutput("Device ID")]
-        [ActivityFilter("Device ID", Relations = Relation.Basic)]
+        [ActivityFilter("Device ID", Relations = NumericFilterRelations)]
         [InternalName("deviceId")]
         public string DeviceId { get; set; }
 
         /// <summary>
-        /// Filters with Relation.List take their choices from a comma-joined constant, so a new
+        /// Filters with EnumFilterRelations take their choices from a comma-joined constant, so a new
         /// allowed value has to go into that List string as well.
         /// </summary>
         [ActivityOutput("Admin Status")]
         [ActivityFilter("Admin Status",
             Options = Strings.Display.AdminStatusOptions.List,
-            Relations = Relation.List)]
+            Relations = EnumFilterRelations)]
         [InternalName("adminStatus")]
         public string AdminStatus { get; set; }
 
         [ActivityOutput("Collection Detail")]
-        [ActivityFilter("Collection Detail", Relations = Relation.CaseInsensitiveComparisons)]
+        [ActivityFilter("Collection Detail", Relations = StringFilterRelations)]
         [InternalName("collectionDetail")]
         public string CollectionDetail { get; set; }
 
@@ -71,7 +71,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Activities.ActivityData
         [ActivityOutput("Collection Status")]
         [ActivityFilter("Collection Status",
             Options = Strings.Display.CollectionStatusOptions.List,
-            Relations = Relation.List)]
+            Relations = EnumFilterRelations)]
         [InternalName("collectionStatus")]
 
         public string CollectionStatus { get; set; }
@@ -119,29 +119,29 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Activities.ActivityData
         public DateTime CreationTime { get; set; }
 
         [ActivityOutput("Device Name")]
-        [ActivityFilter("Device Name", Relations = Relation.CaseInsensitiveComparisons)]
+        [ActivityFilter("Device Name", Relations = StringFilterRelations)]
         [InternalName("deviceName")]
         public string DeviceName { get; set; }
 
         [ActivityOutput("Device Type")]
-        [ActivityFilter("Device Type", Relations = Relation.CaseInsensitiveComparisons)]
+        [ActivityFilter("Device Type", Relations = StringFilterRelations)]
         [InternalName("deviceType")]
         public string DeviceType { get; set; }
 
         [ActivityOutput("IP Address")]
-        [ActivityFilter("IP Address", Relations = Relation.CaseInsensitiveComparisons)]
+        [ActivityFilter("IP Address", Relations = StringFilterRelations)]
         [InternalName("ipAddress")]
         public string IpAddress { get; set; }
 
         [ActivityOutput("Location")]
-        [ActivityFilter("Location", Relations = Relation.CaseInsensitiveComparisons)]
+        [ActivityFilter("Location", Relations = StringFilterRelations)]
         [InternalName("location")]
         public string Location { get; set; }
 
         [ActivityOutput("Management Status")]
         [ActivityFilter("Management Status",
             Options = Strings.Display.ManagementStatusOptions.List,
-            Relations = Relation.List)]
+            Relations = EnumFilterRelations)]
         [InternalName("managementStatus")]
         public string ManagementStatus { get; set; }
 
@@ -155,24 +155,24 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Activities.ActivityData
         public string ManufacturerPartNrs { get; set; }
 
         [ActivityOutput("Product Family")]
-        [ActivityFilter("Product Family", Relations = Relation.CaseInsensitiveComparisons)]
+        [ActivityFilter("Product Family", Relations = StringFilterRelations)]
         [InternalName("productFamily")]
         public string ProductFamily { get; set; }
 
         [ActivityOutput("Reachability")]
         [ActivityFilter("Reachability",
             Options = Strings.Display.ReachablityOptions.List,
-            Relations = Relation.List)]
+            Relations = EnumFilterRelations)]
         [InternalName("reachability")]
         public string Reachability { get; set; }
 
         [ActivityOutput("Software Type")]
-        [ActivityFilter("Software Type", Relations = Relation.CaseInsensitiveComparisons)]
+        [ActivityFilter("Software Type", Relations = StringFilterRelations)]
         [InternalName("softwareType")]
         public string SoftwareType { get; set; }
 
         [ActivityOutput("Software Version")]
-        [ActivityFilter("Software Version", Relations = Relation.CaseInsensitiveComparisons)]
+        [ActivityFilter("Software Version", Relations = StringFilterRelations)]
         [InternalName("softwareVersion")]
         public string SoftwareVersion { get; set; }
 

@@ -23,7 +23,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Activities.ActivityData
         }
 
         [ActivityOutput("Event ID")]
-        [ActivityFilter("Event ID", Relations = Relation.Basic)]
+        [ActivityFilter("Event ID", Relations = NumericFilterRelations)]
         [InternalName("eventId")]
         public string EventId { get; set; }
 
@@ -64,17 +64,17 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Activities.ActivityData
         /// booleans.
         /// </summary>
         [ActivityOutput("Correlated")]
-        [ActivityFilter("Correlated", Relations = Relation.Basic)]
+        [ActivityFilter("Correlated", Relations = NumericFilterRelations)]
         [InternalName("correlated")]
         public string Correlated { get; set; }
 
         [ActivityOutput("Description")]
-        [ActivityFilter("Description", Relations = Relation.CaseInsensitiveComparisons)]
+        [ActivityFilter("Description", Relations = StringFilterRelations)]
         [InternalName("description")]
         public string Description { get; set; }
 
         [ActivityOutput("Device Name")]
-        [ActivityFilter("Device Name", Relations = Relation.CaseInsensitiveComparisons)]
+        [ActivityFilter("Device Name", Relations = StringFilterRelations)]
         [InternalName("deviceName")]
         public string DeviceName { get; set; }
 
@@ -101,12 +101,12 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Activities.ActivityData
         [ActivityOutput("Severity")]
         [ActivityFilter("Severity",
             Options = Strings.Display.SeverityOptions.List,
-            Relations = Relation.List)]
+            Relations = EnumFilterRelations)]
         [InternalName("severity")]
         public string Severity { get; set; }
 
         [ActivityOutput("Source")]
-        [ActivityFilter("Source", Relations = Relation.CaseInsensitiveComparisons)]
+        [ActivityFilter("Source", Relations = StringFilterRelations)]
         [InternalName("source")]
         public string Source { get; set; }
 

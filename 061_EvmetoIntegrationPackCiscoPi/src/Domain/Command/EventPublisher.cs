@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Microsoft.SystemCenter.Orchestrator.Integration;
 
 using Evmeto.IntegrationPack.Cisco.Pi.Activities.ActivityData;
 

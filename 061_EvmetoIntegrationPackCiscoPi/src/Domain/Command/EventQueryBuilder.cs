@@ -17,7 +17,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Domain.Command
 
         protected override string GetInternalName(string displayName)
         {
-            var name = GetInternalName<Event>(displayName);
+            var name = ActivityData.GetInternalName<Event>(displayName);
 
             // Category and Condition are nested objects on the service side, so their filters
             // target the value subfield.
@@ -65,7 +65,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Domain.Command
 
         protected override System.Type GetInternalType(string displayName)
         {
-            return GetPropertyType<Event>(displayName);
+            return ActivityData.GetPropertyType<Event>(displayName);
         }
 
         public static Service.Query Build(IExecuteContext ctx)

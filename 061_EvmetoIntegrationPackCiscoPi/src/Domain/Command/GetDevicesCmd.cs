@@ -4,7 +4,7 @@ using System.Linq;
 using Evmeto.IntegrationPack.Cisco.Pi.Activities.ActivityData;
 using Evmeto.IntegrationPack.Cisco.Pi.Service;
 using Microsoft.SystemCenter.Orchestrator.Integration;
-using Strings.Display;
+using static Evmeto.IntegrationPack.Cisco.Pi.Strings.Display;
 
 using static Microsoft.SystemCenter.Orchestrator.Integration.Relation;
 
@@ -71,12 +71,12 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Domain.Command
 
             protected override string GetInternalName(string displayName)
             {
-                return GetInternalName<Device>(displayName);
+                return ActivityData.GetInternalName<Device>(displayName);
             }
 
             protected override System.Type GetInternalType(string displayName)
             {
-                return GetPropertyType<Device>(displayName);
+                return ActivityData.GetPropertyType<Device>(displayName);
             }
 
             /// <summary>

@@ -4,7 +4,7 @@ using System.Linq;
 using Evmeto.IntegrationPack.Cisco.Pi.Activities.ActivityData;
 using Evmeto.IntegrationPack.Cisco.Pi.Service;
 using Microsoft.SystemCenter.Orchestrator.Integration;
-using Strings.Display;
+using static Evmeto.IntegrationPack.Cisco.Pi.Strings.Display;
 
 using static Microsoft.SystemCenter.Orchestrator.Integration.Relation;
 

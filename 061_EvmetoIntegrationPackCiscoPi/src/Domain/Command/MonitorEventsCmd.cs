@@ -7,7 +7,7 @@ using Microsoft.SystemCenter.Orchestrator.Integration;
 
 using static Microsoft.SystemCenter.Orchestrator.Integration.Relation;
 
-using Strings.Display;
+using static Evmeto.IntegrationPack.Cisco.Pi.Strings.Display;
 
 namespace Evmeto.IntegrationPack.Cisco.Pi.Domain.Command
 {
