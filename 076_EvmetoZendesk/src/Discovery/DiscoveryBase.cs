@@ -16,17 +16,17 @@ namespace Evmeto.Zendesk.Discovery
             _zendeskClient = zendeskClient;
         }
 
-        protected System.Collections.Generic.IList<TicketField> GetTicketFields()
+        protected global::System.Collections.Generic.IList<TicketField> GetTicketFields()
         {
             return _zendeskClient.GetTicketFields();
         }
 
-        protected System.Collections.Generic.IList<TicketField> GetTicketCustomFields()
+        protected global::System.Collections.Generic.IList<TicketField> GetTicketCustomFields()
         {
             return _zendeskClient.GetTicketCustomFields();
         }
 
-        protected System.Collections.Generic.IList<Locale> GetLocales()
+        protected global::System.Collections.Generic.IList<Locale> GetLocales()
         {
             return _zendeskClient.GetLocales();
         }

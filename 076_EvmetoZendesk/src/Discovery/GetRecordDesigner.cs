@@ -138,13 +138,25 @@ namespace Evmeto.Zendesk.Discovery
                 var builder = context.AddFilter(filter.Id)
                     .WithDisplayName(filter.Name)
                     .WithDataType(filter.Type)
-                    .WithOperators(filter.Operators);
+                    .WithOperators(ToDiscoveryOperators(filter.Operators));
 
                 if (filter.Values != null)
                 {
                     builder.WithValues(filter.Values);
                 }
             }
+        }
+
+        /// <summary>
+        /// Hands the library's operator flags to the designer's FilterOperator one flag at a time, by
+        /// name, so that the runtime parser reads the same names back.
+        /// </summary>
+        private static IntegrationModule.Discovery.FilterOperator ToDiscoveryOperators(Library.Attributes.FilterOperator operators)
+        {
+            return Enum.GetValues(typeof(Library.Attributes.FilterOperator)).Cast<Library.Attributes.FilterOperator>()
+                .Where(o => ((int)o & ((int)o - 1)) == 0 && operators.HasFlag(o))
+                .Aggregate((IntegrationModule.Discovery.FilterOperator)0, (all, o) => all | (IntegrationModule.Discovery.FilterOperator)
+                    Enum.Parse(typeof(IntegrationModule.Discovery.FilterOperator), o.ToString()));
         }
 
         private static Type GetRecordType(string recordType)

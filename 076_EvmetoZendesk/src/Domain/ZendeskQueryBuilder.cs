@@ -8,6 +8,7 @@ using Evmeto.IntegrationModule.Common;
 using Evmeto.IntegrationModule.Common.Extensions;
 using Evmeto.Zendesk.Library.Attributes;
 using Evmeto.Zendesk.Library.Exception;
+using FilterOperator = Evmeto.IntegrationModule.Common.FilterOperator;
 
 namespace Evmeto.Zendesk.Domain
 {
@@ -48,9 +49,9 @@ namespace Evmeto.Zendesk.Domain
         {
             switch (criteria.Operator)
             {
-                case FilterOperator.NotEqual:
-                case FilterOperator.NotIn:
-                    // The minus prefix turns the term into a negation, so NotEqual on status with
+                case FilterOperator.NotEqualTo:
+                case FilterOperator.DoesNotMatch:
+                    // The minus prefix turns the term into a negation, so NotEqualTo on status with
                     // value open becomes "-status:open".
                     return "-" + criteria.Name; //Zendesk does not support NOT operator,
                                          //instead a leading - keyword is used to mimic the NOT query
@@ -69,22 +70,22 @@ namespace Evmeto.Zendesk.Domain
 
             switch (criteria.Operator)
             {
-                case FilterOperator.Equal:
-                case FilterOperator.NotEqual:
-                case FilterOperator.IsIn:
-                case FilterOperator.NotIn:
+                case FilterOperator.EqualTo:
+                case FilterOperator.NotEqualTo:
+                case FilterOperator.Matches:
+                case FilterOperator.DoesNotMatch:
                     operatorBuilder.Append(":");
                     break;
                 case FilterOperator.GreaterThan:
                     operatorBuilder.Append(">");
                     break;
-                case FilterOperator.GreaterThanOrEqual:
+                case FilterOperator.GreaterThanOrEqualTo:
                     operatorBuilder.Append(">=");
                     break;
                 case FilterOperator.LessThan:
                     operatorBuilder.Append("<");
                     break;
-                case FilterOperator.LessThanOrEqual:
+                case FilterOperator.LessThanOrEqualTo:
                     operatorBuilder.Append("<=");
                     break;
                 case FilterOperator.Before:
@@ -136,8 +137,8 @@ namespace Evmeto.Zendesk.Domain
                     || criteria.Operator == FilterOperator.After
                     || criteria.Operator == FilterOperator.LessThan
                     || criteria.Operator == FilterOperator.GreaterThan
-                    || criteria.Operator == FilterOperator.LessThanOrEqual
-                    || criteria.Operator == FilterOperator.GreaterThanOrEqual)
+                    || criteria.Operator == FilterOperator.LessThanOrEqualTo
+                    || criteria.Operator == FilterOperator.GreaterThanOrEqualTo)
                 {
                     return ConvertToIso8601DateTimeString(criteria.Value);
                 }
@@ -173,8 +174,8 @@ namespace Evmeto.Zendesk.Domain
                 throw new ZendeskException(Strings.FilterDoesNotSupportNullOrEmptyString);
             }
 
-            if (filterOperator == FilterOperator.IsIn
-                || filterOperator == FilterOperator.NotIn)
+            if (filterOperator == FilterOperator.Matches
+                || filterOperator == FilterOperator.DoesNotMatch)
             {
                 // Membership values are quoted so that a value containing spaces stays one term,
                 // for example tags:"a b".

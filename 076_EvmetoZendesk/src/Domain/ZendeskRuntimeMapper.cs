@@ -32,7 +32,7 @@ namespace Evmeto.Zendesk.Domain
             _valueConverter = new ZendeskValueConverter();
         }
 
-        public IDictionary<string, object> ConvertToTicketDictionary(System.Collections.Hashtable values)
+        public IDictionary<string, object> ConvertToTicketDictionary(global::System.Collections.Hashtable values)
         {
             return ConvertToTicketDictionary(values.ToDictionary<string, object>());
         }

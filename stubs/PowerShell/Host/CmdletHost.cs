@@ -112,6 +112,13 @@ namespace PowerShell.Host
             if (value == null || type.IsInstanceOfType(value)) return value;
             var target = Nullable.GetUnderlyingType(type) ?? type;
             if (target == typeof(SwitchParameter)) return new SwitchParameter(value is bool b ? b : !string.Equals(value.ToString(), "false", StringComparison.OrdinalIgnoreCase));
+            if (target == typeof(PSObject) && value is string custom && custom.StartsWith("[pscustomobject]", StringComparison.OrdinalIgnoreCase))
+            {
+                var properties = new PSObject();
+                foreach (DictionaryEntry entry in ParseHashtable(custom.Substring("[pscustomobject]".Length)))
+                    properties.Properties.Add(new PSNoteProperty((string)entry.Key, entry.Value));
+                return properties;
+            }
             if (target == typeof(PSObject)) return PSObject.AsPSObject(value);
             var text = value as string;
             if (text == null) return Convert.ChangeType(value, target, CultureInfo.InvariantCulture);

@@ -93,11 +93,15 @@ namespace System.Management.Automation
         public object MinRange { get; }
         public object MaxRange { get; }
 
+        /// <summary>Checks a number, or each element of an array, against the bounds.</summary>
         public override void Validate(string parameterName, object value)
         {
-            var comparable = (IComparable)Convert.ChangeType(value, MinRange.GetType());
-            if (comparable.CompareTo(MinRange) < 0 || comparable.CompareTo(MaxRange) > 0)
-                throw new ParameterBindingException($"Cannot validate argument on parameter '{parameterName}'. The argument {value} is not in the range {MinRange} to {MaxRange}.");
+            foreach (var element in value is IEnumerable many && !(value is string) ? many.Cast<object>() : new[] { value })
+            {
+                var number = Convert.ToDecimal(element);
+                if (number < Convert.ToDecimal(MinRange) || number > Convert.ToDecimal(MaxRange))
+                    throw new ParameterBindingException($"Cannot validate argument on parameter '{parameterName}'. The argument {element} is not in the range {MinRange} to {MaxRange}.");
+            }
         }
     }
 
