@@ -150,9 +150,7 @@ namespace Orchestrator.Host
         /// <summary>Whether an item's outputs meet every filter.</summary>
         public bool Matches(object value)
         {
-            var outputs = value is IDictionary dictionary
-                ? dictionary.Keys.Cast<object>().Select(k => new KeyValuePair<string, object>(k.ToString(), dictionary[k])).ToList()
-                : ActivityResponse.Outputs(value).ToList();
+            var outputs = ActivityResponse.ItemOf(value);
             return filters.All(f => outputs.Where(o => o.Key == f.Name).Any(o => f.Matches(o.Value)));
         }
 
@@ -203,14 +201,9 @@ namespace Orchestrator.Host
         public void Publish(string name, object value) => Published.Add(new KeyValuePair<string, object>(name, value));
 
         /// <summary>Publishes one item; a filtering response keeps only items that meet every filter of the request.</summary>
-        public void Publish(object data)
-        {
-            if (data is IDictionary values) Publish(values);
-            else Add(Outputs(data).ToList());
-        }
+        public void Publish(object data) => Add(ItemOf(data));
 
-        public void Publish(IDictionary values) =>
-            Add(values.Keys.Cast<object>().Select(k => new KeyValuePair<string, object>(k.ToString(), values[k])).ToList());
+        public void Publish(IDictionary values) => Add(ItemOf(values));
 
         private bool Add(List<KeyValuePair<string, object>> item)
         {
@@ -219,10 +212,7 @@ namespace Orchestrator.Host
             return true;
         }
 
-        public int PublishRange(IEnumerable items) =>
-            items.Cast<object>().Count(item => item is IDictionary values
-                ? Add(values.Keys.Cast<object>().Select(k => new KeyValuePair<string, object>(k.ToString(), values[k])).ToList())
-                : Add(Outputs(item).ToList()));
+        public int PublishRange(IEnumerable items) => items.Cast<object>().Count(item => Add(ItemOf(item)));
 
         public int PublishRange(string name, IEnumerable values)
         {
@@ -239,6 +229,12 @@ namespace Orchestrator.Host
         public void ReportErrorEvent(string summary, string details) => Log.Add($"event error: {summary}: {details}");
 
         public IActivityResponse WithFiltering() => new ActivityResponse(this);
+
+        /// <summary>A published item: a dictionary's entries, or an object's outputs.</summary>
+        public static List<KeyValuePair<string, object>> ItemOf(object data) =>
+            data is IDictionary values
+                ? values.Keys.Cast<object>().Select(k => new KeyValuePair<string, object>(k.ToString(), values[k])).ToList()
+                : Outputs(data).ToList();
 
         /// <summary>The [ActivityOutput] properties of an object, by their output names; nested [ActivityData] objects are spread out.</summary>
         public static IEnumerable<KeyValuePair<string, object>> Outputs(object data)
