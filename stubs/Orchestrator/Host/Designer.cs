@@ -88,7 +88,6 @@ namespace Orchestrator.Host
         public List<DesignedInput> Inputs { get; } = new List<DesignedInput>();
         public List<DesignedOutput> Outputs { get; } = new List<DesignedOutput>();
         public List<DesignedFilter> Filters { get; } = new List<DesignedFilter>();
-        public List<Type> CorrelatedData { get; } = new List<Type>();
 
         public IActivityInput AddInput(string name)
         {
@@ -114,7 +113,6 @@ namespace Orchestrator.Host
         /// <summary>Adds the outputs and filters declared on an [ActivityData] type's properties.</summary>
         public void AddCorellatedData(Type type)
         {
-            CorrelatedData.Add(type);
             foreach (var property in type.GetProperties())
             {
                 foreach (var output in property.GetCustomAttributes(typeof(ActivityOutputAttribute), true).Cast<ActivityOutputAttribute>())

@@ -18,7 +18,6 @@ namespace PowerShell.Host
         public List<object> Output { get; } = new List<object>();
         public List<ErrorRecord> Errors { get; } = new List<ErrorRecord>();
         public List<string> Warnings { get; } = new List<string>();
-        public List<string> Verbose { get; } = new List<string>();
 
         public void WriteObject(object sendToPipeline, bool enumerateCollection)
         {
@@ -30,8 +29,9 @@ namespace PowerShell.Host
 
         public void WriteError(ErrorRecord errorRecord) => Errors.Add(errorRecord);
         public void WriteWarning(string text) => Warnings.Add(text);
-        public void WriteVerbose(string text) => Verbose.Add(text);
-        public void WriteDebug(string text) => Verbose.Add(text);
+        // Verbose and debug text is not shown, as PowerShell's defaults have it.
+        public void WriteVerbose(string text) { }
+        public void WriteDebug(string text) { }
     }
 
     public static class CmdletHost
