@@ -70,6 +70,35 @@ public class DataManipulationTests
         Assert.Equal(expected, Show(published));
     }
 
+    // A filter on a filtered, non-correlated output decides whether Parse-Text publishes at all.
+    [Theory]
+    [InlineData("red", false)]
+    [InlineData("green", true)]
+    public void ParseTextTriggersOnlyWhenCommonFilterMatches(string colour, bool triggers)
+    {
+        var specification = new SpecificationSerializer().DeserializeParseTextSpecification(
+            "<ParseText xmlns='http://www.evmeto.com'><Output name='Colour' parser='regex'>colour=(\\w+)</Output></ParseText>");
+        var filter = new DataSetFilter(new DataSetBuilder(specification.Outputs, "colour=green").BuildSet(),
+            new FilterDescriptorCollection(new[] { new PSObject(new { id = "Colour", op = "EqualTo", value = colour }) }));
+
+        filter.FilterSet();
+
+        Assert.Equal(triggers, filter.ShouldTrigger());
+    }
+
+    // indent="yes" on an XML TextTemplate indents what Compose-Text writes.
+    [Fact]
+    public void ComposeTextIndentsXmlTemplate()
+    {
+        var specification = new SpecificationSerializer().DeserializeComposeTextSpecification(
+            "<ComposeText xmlns='http://www.evmeto.com'><TextTemplate format='xml' indent='yes' omitXmlDeclaration='yes'><a><b>1</b></a></TextTemplate></ComposeText>");
+        var writer = new StringWriter();
+
+        new TextWriter(specification, new Hashtable()).Write(writer);
+
+        Assert.Contains(">\n  <b>1</b>\n</a>", writer.ToString().Replace("\r\n", "\n"));
+    }
+
     // Compose-Text behind the licence check: the ComposeText element as the finalizer embeds it, and the TextWriter.
     [Fact]
     public void ComposeTextWritesTemplateWithInputsAndVariables()

@@ -86,6 +86,18 @@ public class DataManipulationTests
         Assert.Equal(2L, response.Published.Single(p => p.Key == "Count").Value);
     }
 
+    // A filter on a filtered, non-correlated output decides whether Text Parser publishes at all.
+    [Theory]
+    [InlineData("red", false)]
+    [InlineData("green", true)]
+    public void TextParser_TriggersOnlyWhenCommonFilterMatches(string colour, bool triggers)
+    {
+        var outputs = new[] { new Output { Name = "Colour", ParserOption = ParserOptions.Regex, Select = @"colour=(\w+)" } };
+        var filter = new DataSetFilter(new DataSetBuilder(outputs, "colour=green").BuildSet(), new ActivityRequest(Inputs(), new[] { new FilterCriteria("Colour", Relation.EqualTo, colour) }).Filters);
+        filter.FilterSet();
+        Assert.Equal(triggers, filter.ShouldTrigger());
+    }
+
     [Fact]
     public void DataSet_JoinsCommonValuesPadsCorrelatedRowsAndPublishesOneColumnAsRange()
     {
@@ -149,6 +161,16 @@ public class DataManipulationTests
         var writer = new StringWriter();
         new Evmeto.DataManipulation.Domain.TextWriter(compose, bus).Write(writer);
         Assert.Equal("Hello Ms, Ann: 2022-08-18.", writer.ToString());
+    }
+
+    [Fact]
+    public void TextComposer_IndentsXmlTemplate()
+    {
+        var compose = new SpecificationSerializer().DeserializeSpecification(WriteSpec("<DataManipulation xmlns='http://www.evmeto.com'><ComposeText name='X'>"
+            + "<TextTemplate format='xml' indent='yes' omitXmlDeclaration='yes'><a><b>1</b></a></TextTemplate></ComposeText></DataManipulation>")).ComposeTextSpecification.Single();
+        var writer = new StringWriter();
+        new Evmeto.DataManipulation.Domain.TextWriter(compose, new DataBus(new ActivityRequest(Inputs()), new ActivityResponse())).Write(writer);
+        Assert.Contains(">\n  <b>1</b>\n</a>", writer.ToString().Replace("\r\n", "\n"));
     }
 
     [Fact]

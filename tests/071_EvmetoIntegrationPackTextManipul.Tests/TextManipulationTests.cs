@@ -37,6 +37,15 @@ public class TextManipulationTests
     }
 
     [Theory]
+    [InlineData("Extract Text", "Extract from=Middle")]
+    [InlineData("Remove Text", "Remove from=Middle")]
+    public void Host_RedesignKeepsInputTextOutput(string activity, string from)
+    {
+        var designer = ActivityHost.Design(ActivityHost.Find(Pack, activity), null, Inputs("Input text=hello", from));
+        Assert.Contains("Input text", designer.Outputs.Select(o => o.Name));
+    }
+
+    [Theory]
     [InlineData("Contains Text")]
     [InlineData("Find Text")]
     [InlineData("Decode Text")]

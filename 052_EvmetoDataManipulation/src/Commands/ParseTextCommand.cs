@@ -43,6 +43,8 @@ namespace Evmeto.DataManipulation.Commands
             // Filters may be null, since it is optional.
             var filter = new DataSetFilter(set, new FilterDescriptorCollection(Filters));
             var filtered = filter.FilterSet();
+            if (!filter.ShouldTrigger())
+                return;
 
             var publisher = new DataSetPublisher(filtered);
             var result = publisher.PublishSet();

@@ -38,8 +38,11 @@ namespace Evmeto.DataManipulation.Objects
                 // Filters run on the built set before publishing, so only rows that pass are
                 // counted.
                 var filter = new DataSetFilter(builder.BuildSet(), request.Filters);
+                var filtered = filter.FilterSet();
+                if (!filter.ShouldTrigger())
+                    return;
 
-                var publisher = new DataSetPublisher(filter.FilterSet(), response);
+                var publisher = new DataSetPublisher(filtered, response);
 
                 publisher.PublishSet();
 

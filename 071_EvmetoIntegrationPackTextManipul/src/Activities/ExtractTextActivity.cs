@@ -30,6 +30,8 @@ namespace Evmeto.IntegrationPack.TextManipulation.Activities
                 .AddInput(Names.InputText)
                 .WithDefaultValue(request.RedesignInputs.GetString(Names.InputText));
 
+            designer.AddOutput(Names.InputText).WithDescription(Descriptions.InputText);
+
             // Falls back to "Start" when nothing has been chosen yet, so a fresh activity shows a
             // single "Number of characters" input.
             var from = request.RedesignInputs.GetString(Names.ExtractFrom, "Start");

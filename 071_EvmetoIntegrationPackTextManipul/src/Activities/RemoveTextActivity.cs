@@ -50,6 +50,8 @@ namespace Evmeto.IntegrationPack.TextManipulation.Activities
         {
             designer.AddInput("Input text")
                .WithDefaultValue(request.RedesignInputs.GetString("Input text"));
+            designer.AddOutput("Input text")
+               .WithDescription("The input text.");
 
             // When no mode is chosen yet, the designer defaults to "Start".
             var removeFrom = request.RedesignInputs.GetString("Remove from", "Start");

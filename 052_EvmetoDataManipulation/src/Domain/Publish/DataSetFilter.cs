@@ -85,8 +85,8 @@ namespace Evmeto.DataManipulation.Domain.Publish
         }
 
         /// <summary>
-        /// True only when there are no filters, or the Common data matched and some correlated
-        /// table still has rows.
+        /// True only when there are no filters, or the Common data matched and, where correlated
+        /// tables were built, some correlated table still has rows.
         /// </summary>
         public bool ShouldTrigger()
         {
@@ -95,7 +95,7 @@ namespace Evmeto.DataManipulation.Domain.Publish
             if (!_commonDataMatches)
                 return false;
 
-            var shouldTrigger = false;
+            var shouldTrigger = _dataSet.Tables.Count == 1;
 
             foreach (DataTable table in _dataSet.Tables)
             {

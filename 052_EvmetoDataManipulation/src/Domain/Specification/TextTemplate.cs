@@ -31,12 +31,8 @@ namespace Evmeto.DataManipulation.Domain.Specification
         [XmlAttribute("cdataElements")]
         public string CDataElements { get; set; }
 
-        /// <summary>
-        /// Private, so XmlSerializer does not write or read it; Indent therefore does not
-        /// round-trip through XML.
-        /// </summary>
         [XmlAttribute("indent")]
-        private LogicOptions IndentXml { get; set; }
+        public LogicOptions IndentXml { get; set; }
 
         [XmlIgnore]
         public bool Indent
@@ -45,9 +41,6 @@ namespace Evmeto.DataManipulation.Domain.Specification
             set { IndentXml = value ? LogicOptions.Yes : LogicOptions.No; }
         }
 
-        /// <summary>
-        /// Public backing value for OmitXmlDeclaration; unlike IndentXml it is serialized.
-        /// </summary>
         [XmlAttribute("omitXmlDeclaration")]
         public LogicOptions OmitXmlDeclarationXml { get; set; }
 

@@ -116,9 +116,9 @@ namespace Evmeto.DataManipulation.Domain.Publish
                 return false;
             }
 
-            // With filters set, at least one correlated row must remain; a dataset holding only
-            // Common data never triggers.
-            var shouldTrigger = false;
+            // With filters set and correlated tables built, at least one correlated row must
+            // remain; a dataset holding only Common data triggers on the Common match.
+            var shouldTrigger = dataSet.Tables.Count == 1;
 
             foreach (DataTable table in dataSet.Tables)
             {

@@ -19,12 +19,8 @@ namespace Evmeto.DataManipulation.Domain.Specification
         [XmlAttribute("cdataElements")]
         public string CDataElements { get; set; }
 
-        /// <summary>
-        /// XmlSerializer handles only public members, so this private property is never read from
-        /// or written to XML, and Indent keeps the value from the constructor.
-        /// </summary>
         [XmlAttribute("indent")]
-        private LogicOptions IndentXml { get; set; }
+        public LogicOptions IndentXml { get; set; }
 
         [XmlIgnore]
         public bool Indent
