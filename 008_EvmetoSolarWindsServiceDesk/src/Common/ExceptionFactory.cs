@@ -2,6 +2,7 @@ using System;
 using System.Management.Automation;
 using Evmeto.IntegrationModule.Common;
 using Evmeto.IntegrationModule.Discovery;
+using FilterOperator = Evmeto.IntegrationModule.Common.FilterOperator;
 
 namespace Evmeto.SolarWinds.ServiceDesk.Common
 {

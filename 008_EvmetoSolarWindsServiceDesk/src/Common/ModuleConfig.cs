@@ -67,7 +67,7 @@ namespace Evmeto.SolarWinds.ServiceDesk.Common
         {
             var results = service.GetRecords("ChangeType");
             // For each ChangeType record, "value" becomes the list value's Name and "id" its Id.
-            IList<ListValueDef> changeTypes = results.Select(ct => new ListValueDef {Name = (string) ct["value"], Id = (string)ct["id"]}).ToList();
+            IList<ListValueDef> changeTypes = results.Select(ct => new ListValueDef {Name = (string) ct["value"], Id = ct["id"]?.ToString()}).ToList();
             var changeTypeListDef = new ListDef { Name = "ChangeType", Values = changeTypes };
             return changeTypeListDef;
         }

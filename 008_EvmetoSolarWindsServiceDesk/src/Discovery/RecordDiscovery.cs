@@ -7,6 +7,7 @@ using Evmeto.IntegrationModule.Common.Extensions;
 using Evmeto.IntegrationModule.Discovery;
 using Evmeto.SolarWinds.ServiceDesk.Common;
 using Evmeto.SolarWinds.ServiceDesk.Library.Service;
+using FilterOperator = Evmeto.IntegrationModule.Discovery.FilterOperator;
 
 namespace Evmeto.SolarWinds.ServiceDesk.Discovery
 {
@@ -257,7 +258,7 @@ namespace Evmeto.SolarWinds.ServiceDesk.Discovery
             FilterOperator filterOperators = GetFilterOperators(field);
             // A field whose configured operators all fail to parse gets no filter at all, rather
             // than a filter with no operators.
-            if (filterOperators == FilterOperator.Unspecified)
+            if (filterOperators == default(FilterOperator))
             {
                 return;
             }
@@ -282,7 +283,7 @@ namespace Evmeto.SolarWinds.ServiceDesk.Discovery
         /// <param name="field">Field details</param>
         private static FilterOperator GetFilterOperators(FieldDef field)
         {
-            FilterOperator filterOperators = FilterOperator.Unspecified;
+            FilterOperator filterOperators = default(FilterOperator);
 
             // Add filter for each filter operator specified by SolarWinds
             foreach (OperatorDef filterMethod in field.Filter.Operators)
