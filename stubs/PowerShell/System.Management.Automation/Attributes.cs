@@ -159,6 +159,7 @@ namespace System.Management.Automation
         public const string Move = "Move";
         public const string Rename = "Rename";
         public const string Search = "Search";
+        public const string Close = "Close";
     }
 
     public static class VerbsLifecycle
