@@ -1,4 +1,5 @@
 using Evmeto.DalnoVik.Common;
+using static Evmeto.DalnoVik.Common.Strings.ParameterSets;
 using Evmeto.DalnoVik.Extensions;
 using Evmeto.IntegrationLibrary.DalnoVik.Service;
 using System.Collections;

@@ -9,7 +9,6 @@ using Evmeto.IntegrationLibrary.DalnoVik.Data;
 using Evmeto.IntegrationLibrary.DalnoVik.Extensions;
 using Evmeto.IntegrationLibrary.DalnoVik.Service;
 using Evmeto.IntegrationModule.Common;
-using Evmeto.IntegrationModule.Common.Licensing;
 using Evmeto.Management.Common.Licensing.Validator;
 using FieldInfo = Evmeto.IntegrationLibrary.DalnoVik.Data.FieldInfo;
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Management.Automation;
 using Evmeto.DalnoVik.Common;
+using static Evmeto.DalnoVik.Common.Strings.ParameterSets;
 using Evmeto.IntegrationLibrary.DalnoVik.Data;
 using Evmeto.IntegrationLibrary.DalnoVik.Service;
 using Evmeto.IntegrationModule.Common.Extensions;

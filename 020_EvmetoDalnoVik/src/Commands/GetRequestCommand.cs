@@ -7,7 +7,6 @@ using ExceptionFactory = Evmeto.DalnoVik.Exceptions.ExceptionFactory;
 using Evmeto.IntegrationLibrary.DalnoVik.Data;
 using Evmeto.IntegrationLibrary.DalnoVik.Service;
 using Evmeto.IntegrationModule.Common.Extensions;
-using Evmeto.IntegrationModule.Common.Licensing;
 using Evmeto.Management.Common.Licensing.Validator;
 using System.Management.Automation;
 

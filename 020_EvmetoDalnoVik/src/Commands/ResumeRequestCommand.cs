@@ -7,7 +7,6 @@ using ExceptionFactory = Evmeto.DalnoVik.Exceptions.ExceptionFactory;
 using Evmeto.IntegrationLibrary.DalnoVik.Data;
 using Evmeto.IntegrationLibrary.DalnoVik.Service;
 using Evmeto.IntegrationModule.Common.Extensions;
-using Evmeto.IntegrationModule.Common.Licensing;
 using Evmeto.Management.Common.Licensing.Validator;
 using System.Management.Automation;
 
@@ -17,7 +16,7 @@ namespace Evmeto.DalnoVik.Commands
     /// Registered as Resume-DalnoVikRequest. It writes each request number back out after the
     /// server call for it succeeds, so the output can be piped to other commands.
     /// </summary>
-    [Cmdlet(VerbsCommon.Resume, "DalnoVikRequest")]
+    [Cmdlet(VerbsLifecycle.Resume, "DalnoVikRequest")]
     [OutputType(typeof(string))]
     public class ResumeRequestCommand : DalnoVikCommandBase
     {

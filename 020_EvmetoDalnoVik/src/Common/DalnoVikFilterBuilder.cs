@@ -67,28 +67,28 @@ namespace Evmeto.DalnoVik.Common
         {
             switch (filterDescriptor.Operator)
             {
-                case FilterOperator.Equals:
+                case FilterOperator.EqualTo:
                     return Filter.Operator.Eq;
-                case FilterOperator.NotEquals:
-                    return Filter.Operator.Ne;
-                case FilterOperator.MoreThan:
+                case FilterOperator.NotEqualTo:
+                    return Filter.Operator.NotEq;
+                case FilterOperator.GreaterThan:
                 case FilterOperator.After:
                     return Filter.Operator.Gt;
-                case FilterOperator.MoreThanOrEqualTo:
-                    return Filter.Operator.GtOrEqual;
+                case FilterOperator.GreaterThanOrEqualTo:
+                    return Filter.Operator.Gte;
                 case FilterOperator.LessThan:
                 case FilterOperator.Before:
                     return Filter.Operator.Lt;
                 case FilterOperator.LessThanOrEqualTo:
-                    return Filter.Operator.LtOrEqual;
-                case FilterOperator.BeginsWith:
-                    return Filter.Operator.LikeLeft;
+                    return Filter.Operator.Lte;
+                case FilterOperator.StartsWith:
+                    return Filter.Operator.StartsWith;
                 case FilterOperator.EndsWith:
-                    return Filter.Operator.LikeRight;
+                    return Filter.Operator.EndsWith;
                 case FilterOperator.Contains:
-                    return Filter.Operator.Like;
+                    return Filter.Operator.Contains;
                 case FilterOperator.DoesNotContain:
-                    return Filter.Operator.NotLike;
+                    return Filter.Operator.DoesNotContain;
                 default:
                     // Any operator missing from this switch throws, so a new FilterOperator value
                     // needs a case here.
@@ -113,7 +113,7 @@ namespace Evmeto.DalnoVik.Common
                 return false;
             }
 
-            if (op == Filter.Operator.Unknown)
+            if (op == Filter.Operator.None)
             {
                 return false;
             }
@@ -123,7 +123,7 @@ namespace Evmeto.DalnoVik.Common
                 return true;
             }
 
-            if (op == Filter.Operator.Ne)
+            if (op == Filter.Operator.NotEq)
             {
                 return true;
             }

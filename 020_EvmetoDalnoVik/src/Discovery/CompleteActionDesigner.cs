@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Evmeto.DalnoVik.Common;
-using Evmeto.DalnoVik.Common.Strings.Display;
+using static Evmeto.DalnoVik.Common.Strings.Display;
 
 using Evmeto.DalnoVik.Extensions;
 using Evmeto.IntegrationModule.Discovery;

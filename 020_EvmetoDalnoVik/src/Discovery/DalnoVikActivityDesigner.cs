@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Evmeto.DalnoVik.Common;
-using Evmeto.DalnoVik.Common.Strings;
+using static Evmeto.DalnoVik.Common.Strings;
 using Evmeto.DalnoVik.Extensions;
 using Evmeto.DalnoVik.Exceptions;
 using Evmeto.IntegrationLibrary.DalnoVik.Data;

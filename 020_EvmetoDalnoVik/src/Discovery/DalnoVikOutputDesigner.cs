@@ -20,7 +20,7 @@ namespace Evmeto.DalnoVik.Discovery
         /// Strings get every text operator and other scalars get equality only. Dates get ordering
         /// comparisons only, with no equality operator.
         /// </summary>
-        const FilterOperator StringFilterOperators = FilterOperator.AllTextString;
+        const FilterOperator StringFilterOperators = FilterOperator.String;
         const FilterOperator EqualityFilterOperators = FilterOperator.EqualTo | FilterOperator.NotEqualTo;
         const FilterOperator DatetimeFilterOperators = FilterOperator.GreaterThanOrEqualTo |
                                                        FilterOperator.LessThan |
@@ -54,9 +54,9 @@ namespace Evmeto.DalnoVik.Discovery
         {
             var filterInfo = outputInfo.FilterInfo;
 
-            // Fields marked NotFilterable or AllowedForConditionOnly get no filter. Their type is
+            // Fields marked None (no filter) or AllowedForConditionOnly get no filter. Their type is
             // not checked here, so an unknown type on them does not throw.
-            if (filterInfo.FilterType != FilterInfo.FilterTypeEnum.NotFilterable &&
+            if (filterInfo.FilterType != FilterInfo.FilterTypeEnum.None &&
                 filterInfo.FilterType != FilterInfo.FilterTypeEnum.AllowedForConditionOnly)
             {
                 switch (filterInfo.Type)

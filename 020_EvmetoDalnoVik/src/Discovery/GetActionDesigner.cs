@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Evmeto.DalnoVik.Exceptions;
 using Evmeto.IntegrationModule.Discovery;
 using Evmeto.DalnoVik.Common;
-using Evmeto.DalnoVik.Common.Strings.Display;
+using static Evmeto.DalnoVik.Common.Strings.Display;
 
 using Evmeto.DalnoVik.Extensions;
 

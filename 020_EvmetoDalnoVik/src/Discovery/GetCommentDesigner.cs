@@ -5,7 +5,7 @@ using Evmeto.DalnoVik.Exceptions;
 using Evmeto.DalnoVik.Common;
 using Evmeto.IntegrationModule.Discovery;
 
-using Evmeto.DalnoVik.Common.Strings.Display;
+using static Evmeto.DalnoVik.Common.Strings.Display;
 using Evmeto.DalnoVik.Extensions;
 
 namespace Evmeto.DalnoVik.Discovery

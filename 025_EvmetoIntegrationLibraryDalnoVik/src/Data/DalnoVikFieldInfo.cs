@@ -44,6 +44,8 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Data
             Server,
             Client,
             Both,
+            List,
+            AllowedForConditionOnly,
         }
 
         public class NullFilterInfo : FilterInfo

@@ -26,7 +26,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
         {
             var request = new RestRequest($"requests/{requestNumber}/actions")
             {
-                Method = Method.Post,
+                Method = Method.POST,
                 RequestFormat = DataFormat.Json
             };
 
@@ -53,7 +53,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
             // is then passed to CheckHrefId.
             var request = new RestRequest($"actions/{requestNumber}")
             {
-                Method = Method.Put,
+                Method = Method.PUT,
                 RequestFormat = DataFormat.Json
             };
 
@@ -80,7 +80,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
         {
             var request = new RestRequest($"{ActionsResource}/{actionId}")
             {
-                Method = Method.Get,
+                Method = Method.GET,
                 RequestFormat = DataFormat.Json
             };
 
@@ -95,7 +95,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
         {
             var request = new RestRequest($"{ActionsResource}/{actionId}")
             {
-                Method = Method.Put,
+                Method = Method.PUT,
                 RequestFormat = DataFormat.Json
             };
 

@@ -29,7 +29,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
             // An unknown objectType throws here, before any HTTP call is made.
             var request = new RestRequest(GetCommentResoruce(recordId, objectType))
             {
-                Method = Method.Get,
+                Method = Method.GET,
                 RequestFormat = DataFormat.Json
             };
 

@@ -25,7 +25,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
         {
             var request = new RestRequest(GetDescriptionResoruce(recordId, objectType))
             {
-                Method = Method.Get,
+                Method = Method.GET,
                 RequestFormat = DataFormat.Json
             };
 

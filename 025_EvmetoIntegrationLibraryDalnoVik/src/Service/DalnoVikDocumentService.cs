@@ -28,7 +28,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
             // An empty or null requestNumber still yields a path, just one with an empty segment.
             var request = new RestRequest($"requests/{requestNumber}/documents")
             {
-                Method = Method.Get,
+                Method = Method.GET,
                 RequestFormat = DataFormat.Json
             };
 
@@ -62,7 +62,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
         {
             var request = new RestRequest($"requests/{requestNumber}/documents")
             {
-                Method = Method.Post,
+                Method = Method.POST,
                 RequestFormat = DataFormat.Json
             };
 
