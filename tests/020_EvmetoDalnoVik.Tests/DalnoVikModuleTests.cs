@@ -116,6 +116,20 @@ public class DalnoVikModuleTests : IDisposable
         Assert.Equal(("Printer jam", "Low", false, number, status), (Get(request, "Title"), Get(request, "Priority"), Get(request, "Urgent"), Get(request, "Request Number"), Get(request, "Status")));
     }
 
+    // Date filters reach the server as day intervals in the user's date format; a wrong password ends in the server's refusal.
+    [Fact]
+    public void DateFilterAndRefusedLogin()
+    {
+        var number = NewRequest("dated");
+        PSObject[] Created(string op) => new[] { new PSObject(new { id = "Creation Date", op, value = DateTime.Now.Date }) };
+
+        Assert.Single(Run(Command(new GetRequestCommand()), "GetRequests", _service, Provider(_service).GetRequestOutputs, Provider(_service).Metadata, Created("GreaterThanOrEqualTo")));
+        Assert.Empty(Run(Command(new GetRequestCommand()), "GetRequests", _service, Provider(_service).GetRequestOutputs, Provider(_service).Metadata, Created("LessThan")));
+
+        var refused = new DalnoVikService(ServiceConfigFactory.CreateDalnoVikServiceConfig(new Hashtable(_connection) { ["Password"] = "wrong" }));
+        Assert.StartsWith("GetRequest error. 401 Unauthorized. DalnoVik error: Authentication failed.", Assert.Throws<DalnoVikServiceException>(() => refused.GetRequest(number)).Message);
+    }
+
     // Set-DalnoVikRequest: the mapped Values update each request.
     [Fact]
     public void SetRequestUpdatesFields()
