@@ -60,7 +60,7 @@ namespace Evmeto.DalnoVik.Common
         }
 
         /// <summary>
-        /// After and Before share Gt and Lt with MoreThan and LessThan; the field type decides
+        /// After and Before share Gt and Lt with GreaterThan and LessThan; the field type decides
         /// whether values compare as dates.
         /// </summary>
         private static Filter.Operator GetFilterOperator(FilterDescriptor filterDescriptor)
