@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Evmeto.Freshservice.Core.Data;
 using Newtonsoft.Json;
 
@@ -17,6 +18,15 @@ namespace Evmeto.Freshservice.Discovery
             var config = JsonConvert.DeserializeObject<ModuleConfiguration>(json);
 
             return config;
+        }
+
+        /// <summary>
+        /// Reads Evmeto.Freshservice.Configuration.json from the module's folder.
+        /// </summary>
+        public static ModuleConfiguration Load()
+        {
+            var folder = Path.GetDirectoryName(typeof(ModuleConfiguration).Assembly.Location);
+            return Parse(File.ReadAllText(Path.Combine(folder, "Evmeto.Freshservice.Configuration.json")));
         }
 
         public class ActivityConfiguration

@@ -116,7 +116,7 @@ namespace Evmeto.Freshservice.Domain
         /// </summary>
         public static class Discovery
         {
-            public const string SearchBy = "Search By";
+            public const string Search_By = "Search By";
             public const string WithAttachment = "With Attachment";
             public const string Workspace = "Workspace";
 
@@ -258,6 +258,14 @@ namespace Evmeto.Freshservice.Domain
             public const string GetAgent = "Get-FreshserviceAgent";
             public const string GetDepartment = "Get-FreshserviceDepartment";
             public const string GetAsset = "Get-FreshserviceAsset";
+        }
+
+        /// <summary>
+        /// Activity names, as the designer knows them: the cmdlet names.
+        /// </summary>
+        public static class Activity
+        {
+            public const string GetFreshserviceTicket = Command.GetTicket;
         }
 
         /// <summary>
