@@ -240,10 +240,11 @@ namespace Freshservice.Stub
             }
             if (route == "ticket_form_fields" && method == "GET")
             {
-                var workspace = query["workspace_id"];
+                // Without a workspace, the primary workspace's fields.
+                var workspace = query["workspace_id"] ?? WorkspaceId.ToString(CultureInfo.InvariantCulture);
                 body = new JObject
                 {
-                    ["ticket_fields"] = new JArray(Records("ticket_fields").Values.Where(f => workspace == null || f["workspace_id"] == null ||
+                    ["ticket_fields"] = new JArray(Records("ticket_fields").Values.Where(f => f["workspace_id"] == null ||
                         f["workspace_id"].Type == JTokenType.Null || (string)f["workspace_id"] == workspace))
                 };
                 return 200;
