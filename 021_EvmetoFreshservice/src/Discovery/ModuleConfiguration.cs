@@ -21,11 +21,11 @@ namespace Evmeto.Freshservice.Discovery
         }
 
         /// <summary>
-        /// Reads Evmeto.Freshservice.Configuration.json from the module's folder.
+        /// Reads Evmeto.Freshservice.Configuration.json from the folder the module was loaded from.
         /// </summary>
         public static ModuleConfiguration Load()
         {
-            var folder = Path.GetDirectoryName(typeof(ModuleConfiguration).Assembly.Location);
+            var folder = Path.GetDirectoryName(new System.Uri(typeof(ModuleConfiguration).Assembly.CodeBase).LocalPath);
             return Parse(File.ReadAllText(Path.Combine(folder, "Evmeto.Freshservice.Configuration.json")));
         }
 
