@@ -88,7 +88,8 @@ namespace PowerShell.Host
             string chosen;
             if (!sets.Any()) chosen = ParameterAttribute.AllParameterSets;
             else if (candidates.Count == 1) chosen = candidates[0];
-            else if (candidates.Contains(defaultSet)) chosen = defaultSet;
+            // The default set may be one that no parameter names: it takes what all sets share.
+            else if (defaultSet != null && bound.Keys.All(k => InSet(defaultSet, k))) chosen = defaultSet;
             else
             {
                 var complete = candidates.Where(s => Missing(declared.Select(d => (d.Property.Name, d.Attributes)), s, bound).Count == 0).ToList();
