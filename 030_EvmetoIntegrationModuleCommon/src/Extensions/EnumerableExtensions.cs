@@ -22,5 +22,20 @@ namespace Evmeto.IntegrationModule.Common.Extensions
 				action(item);
 			}
 		}
+
+		/// <summary>
+		/// The items in order, keeping the first of those with the same key.
+		/// </summary>
+		public static IEnumerable<T> Distinct<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
+		{
+			var seen = new HashSet<TKey>();
+			foreach (T item in source)
+			{
+				if (seen.Add(keySelector(item)))
+				{
+					yield return item;
+				}
+			}
+		}
 	}
 }

@@ -84,6 +84,8 @@ namespace System.Management.Automation
         public object BaseObject { get; }
         public object ImmediateBaseObject { get; }
 
+        public System.Collections.ObjectModel.Collection<string> TypeNames { get; } = new System.Collections.ObjectModel.Collection<string>();
+
         public PSMemberInfoCollection<PSPropertyInfo> Properties =>
             new PSMemberInfoCollection<PSPropertyInfo>(AllProperties, p => Add(p));
 
