@@ -99,9 +99,9 @@ namespace Evmeto.HaloItsm.Discovery
             return EnsureThat.Ensure.Any.IsNotNull(source).WithOperators(FilterOperator.EqualTo
                 | FilterOperator.NotEqualTo
                 | FilterOperator.GreaterThan
-                | FilterOperator.GreaterThanOrEqual
+                | FilterOperator.GreaterThanOrEqualTo
                 | FilterOperator.LessThan
-                | FilterOperator.LessThanOrEqual);
+                | FilterOperator.LessThanOrEqualTo);
         }
 
         /// <summary>
@@ -165,9 +165,9 @@ namespace Evmeto.HaloItsm.Discovery
                 return FilterOperator.EqualTo
                     | FilterOperator.NotEqualTo
                     | FilterOperator.GreaterThan
-                    | FilterOperator.GreaterThanOrEqual
+                    | FilterOperator.GreaterThanOrEqualTo
                     | FilterOperator.LessThan
-                    | FilterOperator.LessThanOrEqual;
+                    | FilterOperator.LessThanOrEqualTo;
             }
             else if (filterType == typeof(DateTimeOffset) || filterType == typeof(DateTime))
             {

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Management.Automation;
 using System.Reflection;
 using System.Text.Json.Serialization;
+using FilterOperator = Evmeto.IntegrationModule.Common.FilterOperator;
 
 namespace Evmeto.HaloItsm.Discovery
 {

@@ -66,14 +66,14 @@ namespace Evmeto.HaloItsm.Discovery
 
                 // We only have the output facets for the parameters to pass to the smart activity when running
                 // Add as non-smart parameters to avoid the need to regenerate the smart activity
-                AddFilter<string>(nameof(GetTicketCommand.ClientName));
-                AddFilter<string>(nameof(GetTicketCommand.SiteName));
-                AddFilter<System.DateTime>(nameof(GetTicketCommand.DateReported));
-                AddFilter<System.DateTime>(nameof(GetTicketCommand.DateAssigned));
-                AddFilter<System.DateTime>(nameof(GetTicketCommand.DateClosed));
-                AddFilter<string>(nameof(GetTicketCommand.Summary));
-                AddFilter<string>(nameof(GetTicketCommand.Details));
-                AddFilter<string>(nameof(GetTicketCommand.TeamName));
+                AddFilter<string>(nameof(Ticket.ClientName));
+                AddFilter<string>(nameof(Ticket.SiteName));
+                AddFilter<System.DateTime>(nameof(Ticket.DateReported));
+                AddFilter<System.DateTime>(nameof(Ticket.DateAssigned));
+                AddFilter<System.DateTime>(nameof(Ticket.DateClosed));
+                AddFilter<string>(nameof(Ticket.Summary));
+                AddFilter<string>(nameof(Ticket.Details));
+                AddFilter<string>(nameof(Ticket.TeamName));
                 AddFilter<string>(nameof(GetTicketCommand.Username));
                 AddFilter<bool>(nameof(GetTicketCommand.IsFlagged));
 

@@ -2,6 +2,7 @@ using System.Linq;
 using Evmeto.HaloItsm.Commands;
 using Evmeto.HaloItsm.Core;
 using Evmeto.HaloItsm.Core.Models;
+using Evmeto.HaloItsm.Core.Internal.Models;
 using Evmeto.HaloItsm.Internal;
 using Evmeto.IntegrationModule.Discovery;
 
@@ -37,19 +38,19 @@ namespace Evmeto.HaloItsm.Discovery
             AddSmartParameter(nameof(NewTicketCommand.Connection))
                 .IsMandatory(true);
 
-            AddAllowedValues(nameof(NewTicketCommand.TeamId), Teams);
-            AddAllowedValues(nameof(NewTicketCommand.ImpactId), Impacts);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.TeamId), Teams);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.ImpactId), Impacts);
             // ImpactId and ImpactLevel draw on the same impact list.
-            AddAllowedValues(nameof(NewTicketCommand.ImpactLevel), Impacts);
-            AddAllowedValues(nameof(NewTicketCommand.UrgencyId), Urgencies);
-            AddAllowedValues(nameof(NewTicketCommand.Services), Services);
-            AddAllowedValues(nameof(NewTicketCommand.ServiceId), Services);
-            AddAllowedValues(nameof(NewTicketCommand.Category1), Category1);
-            AddAllowedValues(nameof(NewTicketCommand.Category2), Category2);
-            AddAllowedValues(nameof(NewTicketCommand.Category4), Category4);
-            AddAllowedValues(nameof(NewTicketCommand.RiskLevel), RiskLevel);
-            AddAllowedValues(nameof(NewTicketCommand.PriorityId), Priorities);
-            AddAllowedValues(nameof(NewTicketCommand.SourceId), Source.Sources);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.ImpactLevel), Impacts);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.UrgencyId), Urgencies);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.Services), Services);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.ServiceId), Services);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.Category1), Category1);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.Category2), Category2);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.Category4), Category4);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.RiskLevel), RiskLevel);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.PriorityId), Priorities);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.SourceId), Source.Sources);
         }
 
         private void AddParametersForTicketType(TicketType ticketType)

@@ -1,6 +1,7 @@
 using System.Linq;
 using Evmeto.HaloItsm.Commands;
 using Evmeto.HaloItsm.Core.Models;
+using Evmeto.HaloItsm.Core.Internal.Models;
 using Evmeto.HaloItsm.Internal;
 using Evmeto.IntegrationModule.Discovery;
 using Evmeto.HaloItsm.Core;
@@ -42,23 +43,23 @@ namespace Evmeto.HaloItsm.Discovery
 
             // StatusId is a dynamic integer parameter whose choices are only the statuses of the
             // chosen ticket type.
-            AddParameter(nameof(SetTicketCommand.StatusId))
+            AddParameter(nameof(CreateOrUpdateTicketRequest.StatusId))
                 .IsDynamic(true)
                 .WithDataType<int>()
                 .WithAllowedValues(GetTicketStatus(ticketType));
 
-            AddAllowedValues(nameof(SetTicketCommand.TeamId), Teams);
-            AddAllowedValues(nameof(SetTicketCommand.ImpactId), Impacts);
-            AddAllowedValues(nameof(SetTicketCommand.ImpactLevel), Impacts);
-            AddAllowedValues(nameof(SetTicketCommand.UrgencyId), Urgencies);
-            AddAllowedValues(nameof(SetTicketCommand.Services), Services);
-            AddAllowedValues(nameof(SetTicketCommand.ServiceId), Services);
-            AddAllowedValues(nameof(SetTicketCommand.PriorityId), Priorities);
-            AddAllowedValues(nameof(SetTicketCommand.Category1), Category1);
-            AddAllowedValues(nameof(SetTicketCommand.Category2), Category2);
-            AddAllowedValues(nameof(SetTicketCommand.Category4), Category4);
-            AddAllowedValues(nameof(SetTicketCommand.RiskLevel), RiskLevel);
-            AddAllowedValues(nameof(SetTicketCommand.SourceId), Source.Sources);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.TeamId), Teams);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.ImpactId), Impacts);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.ImpactLevel), Impacts);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.UrgencyId), Urgencies);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.Services), Services);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.ServiceId), Services);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.PriorityId), Priorities);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.Category1), Category1);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.Category2), Category2);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.Category4), Category4);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.RiskLevel), RiskLevel);
+            AddAllowedValues(nameof(CreateOrUpdateTicketRequest.SourceId), Source.Sources);
         }
 
         private void AddParametersForTicketType(TicketType ticketType)

@@ -165,7 +165,7 @@ namespace Evmeto.HaloItsm.Discovery
                 if (customAttribute?.Id == null)
                     continue;
 
-                if (!jsonNameFieldMap.TryGetValue(customAttribute.Id.Value, out var ticketField))
+                if (!jsonNameFieldMap.TryGetValue(customAttribute.Id, out var ticketField))
                     continue;
 
                 var displayName = ticketField.Label.ToCamelCase();

@@ -43,7 +43,10 @@ namespace Evmeto.HaloItsm.Core.Models
         [SmartOutput(IsOrderable = true)]
         public DateTimeOffset? DateCreated { get; set; }
     }
+}
 
+namespace Evmeto.HaloItsm.Core
+{
     /// <summary>
     /// A new attachment for a ticket, its content in base64.
     /// </summary>

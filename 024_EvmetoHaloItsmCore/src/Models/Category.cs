@@ -5,10 +5,10 @@ using Evmeto.HaloItsm.Core.Discovery;
 namespace Evmeto.HaloItsm.Core.Models
 {
     /// <summary>
-    /// A ticket category; its name is the category path the API sends as "value".
+    /// A ticket category: its value (the category path) and the category list (1 to 4) it is in.
     /// </summary>
     [Serializable]
-    public sealed class Category : ResourceBase, IReferenceValue
+    public sealed class Category : ResourceBase
     {
         [JsonConstructor]
         public Category(int id) : base(id)
@@ -17,12 +17,12 @@ namespace Evmeto.HaloItsm.Core.Models
 
         [SmartOutput(IsOrderable = true)]
         [JsonPropertyName("value")]
-        public string Name { get; set; }
+        public string Value { get; set; }
 
         [SmartOutput]
         [JsonPropertyName("type_id")]
         public int TypeId { get; set; }
 
-        public override string ToString() => $"{Name} ({Id})";
+        public override string ToString() => $"{Value} ({Id})";
     }
 }

@@ -18,5 +18,16 @@ namespace Evmeto.HaloItsm.Core.Models
         Checkbox = 6,
         Table = 7,
         Rich = 10,
+        Site = 11,
+        User = 12,
+        Encrypted = 13,
+
+        // The names the module's field rules use for the kinds above.
+        Static = SingleSelection,
+        StaticMultiSelect = MultipleSelection,
+        DateTime = Date,
+        Duration = Time,
+        Timespan = Time,
+        YesNo = Checkbox,
     }
 }

@@ -6,6 +6,10 @@ namespace Evmeto.HaloItsm.Core.Models
     public enum LookupType
     {
         StaticList = 1,
-        DynamicList = 2
+        DynamicList = 2,
+
+        // The names the module's field rules use: options of the field itself, or records of a table.
+        Static = StaticList,
+        Table = DynamicList
     }
 }
