@@ -15,6 +15,14 @@ namespace Evmeto.HaloItsm.Core.Models
         {
         }
 
+        [JsonPropertyName("firstname")]
+        [SmartOutput]
+        public string FirstName { get; set; }
+
+        [JsonPropertyName("surname")]
+        [SmartOutput(IsOrderable = true)]
+        public string LastName { get; set; }
+
         [JsonPropertyName("emailaddress")]
         [SmartOutput(IsOrderable = true)]
         public string Email { get; set; }
