@@ -26,8 +26,9 @@ namespace Evmeto.HaloItsm.Discovery
         }
 
         /// <summary>
-        /// Maps each FilterOperator to the matching builder call; any operator outside these eight
-        /// throws instead of being dropped silently.
+        /// Maps each FilterOperator to the matching builder call (Contains and DoesNotContain, which
+        /// the designer offers for text, as Like and NotLike); any other operator throws instead of
+        /// being dropped silently.
         /// </summary>
         public static void Add(this AdvancedSearchBuilder builder, string filterName, FilterOperator @operator, object filterValue)
         {
@@ -42,10 +43,12 @@ namespace Evmeto.HaloItsm.Discovery
                     builder.Add(filterName).NotEqualTo(filterValue);
                     break;
 
+                case FilterOperator.Contains:
                 case FilterOperator.Like:
                     builder.Add(filterName).Like(filterValue);
                     break;
 
+                case FilterOperator.DoesNotContain:
                 case FilterOperator.NotLike:
                     builder.Add(filterName).NotLike(filterValue);
                     break;
