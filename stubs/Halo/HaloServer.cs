@@ -34,9 +34,17 @@ namespace Halo.Stub
             "includedisabled", "advanced_search", "include_custom_fields", "only_open", "only_closed", "includedetails",
         };
 
-        // Query parameters named otherwise than the record field they filter.
+        // Query parameters named otherwise than the record field they filter (where the record has no member of their own name).
         private static readonly Dictionary<string, string> ParamFields = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
+            { "requesttype", "tickettype_id" }, { "username", "user_name" },
+        };
+
+        // The service desk's own names of ticket fields, which an advanced search may use, and the member each is read from.
+        private static readonly Dictionary<string, string> TicketFieldNames = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "symptom", "summary" }, { "symptom2", "details" }, { "category2", "category_1" }, { "category3", "category_2" },
+            { "category5", "category_3" }, { "frequestsource", "source" }, { "frisklevel", "risklevel" }, { "fserviceid", "primary_service_name" },
         };
 
         private readonly Dictionary<string, SortedDictionary<int, JObject>> _records = new Dictionary<string, SortedDictionary<int, JObject>>(StringComparer.OrdinalIgnoreCase);
@@ -285,7 +293,7 @@ namespace Halo.Stub
                     continue;
                 }
 
-                var field = ParamFields.TryGetValue(key, out var name) ? name : key;
+                var field = record[key] == null && ParamFields.TryGetValue(key, out var name) ? name : key;
                 if (!string.Equals(record[field]?.ToString(), query[key], StringComparison.OrdinalIgnoreCase))
                 {
                     return false;
@@ -293,9 +301,11 @@ namespace Halo.Stub
             }
 
             return query["advanced_search"] is string advanced && !string.IsNullOrEmpty(advanced)
-                ? JArray.Parse(advanced).All(f => Compare(record[f.Value<string>("filter_name")], f.Value<int>("filter_type"), f["filter_value"]))
+                ? JArray.Parse(advanced).All(f => Compare(record[FieldName(f.Value<string>("filter_name"))], f.Value<int>("filter_type"), f["filter_value"]))
                 : true;
         }
+
+        private static string FieldName(string name) => TicketFieldNames.TryGetValue(name, out var member) ? member : name;
 
         // The API's filter types: 2 equal, 3 not equal, 4 like, 5 not like, 7 greater, 8 greater or equal, 9 less, 10 less or equal.
         private static bool Compare(JToken field, int type, JToken value)
@@ -367,6 +377,8 @@ namespace Halo.Stub
             {
                 ticket["dateoccurred"] = ticket["last_update"];
                 ticket["status_id"] = ticket["status_id"] ?? 1;
+                ticket["flagged"] = ticket["flagged"] ?? false;
+                ticket["hasbeenclosed"] = ticket["hasbeenclosed"] ?? false;
                 Add("Tickets", ticket);
             }
 
