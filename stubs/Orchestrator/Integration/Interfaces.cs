@@ -160,6 +160,10 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         IsGreaterThan = GreaterThan,
         IsGreaterThanOrEqualTo = GreaterThanOrEqualTo,
         IsBefore = Before,
-        IsAfter = After
+        IsAfter = After,
+        Equals = EqualTo,
+        DoesntEqual = NotEqualTo,
+        Like = Contains,
+        RegEx = Matches
     }
 }
