@@ -1,4 +1,3 @@
-using Evmeto.Common.Integration.Activity.Context2.Execute;
 using Evmeto.IntegrationPack.Vmware.Vrops.Domain.Command;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 

@@ -44,7 +44,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vrops.Domain
         /// <summary>
         /// Unlike the other members, this throws the exception itself instead of returning it.
         /// </summary>
-        public static Exception InvalidFilterOperatorEx(string filterName, IEnumerable<Relation> operators)
+        public static Exception InvalidFilterOperatorEx(string filterName, params Relation[] operators)
         {
             throw new VropsDomainException(FormatMessage("Filer '{0}' only supports operator(s): {1}", filterName, string.Join(",", operators)));
         }

@@ -1,5 +1,4 @@
 using Evmeto.Common.Integration.Extensions;
-using Evmeto.IntegrationLibrary.Vmware.Vrops.Context;
 using Evmeto.IntegrationLibrary.Vmware.Vrops.Model;
 using Evmeto.IntegrationLibrary.Vmware.Vrops.Service;
 using Evmeto.IntegrationPack.Vmware.Vrops.Activity.ActivityData;

@@ -1,6 +1,5 @@
 using System.Linq;
 using Evmeto.Common.Integration.Extensions;
-using Evmeto.IntegrationLibrary.Vmware.Vrops.Context;
 using Evmeto.IntegrationPack.Vmware.Vrops.Context;
 using Evmeto.IntegrationPack.Vmware.Vrops.Publisher;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using Evmeto.IntegrationLibrary.Vmware.Vrops.Context;
 using Evmeto.IntegrationPack.Vmware.Vrops.Context;
 using Evmeto.IntegrationPack.Vmware.Vrops.Publisher;
 

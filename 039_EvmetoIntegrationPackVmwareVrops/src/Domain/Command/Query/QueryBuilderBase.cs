@@ -81,6 +81,40 @@ namespace Evmeto.IntegrationPack.Vmware.Vrops.Domain.Command.Query
         }
 
         /// <summary>
+        /// Applies an After or Before filter to a DateTimeRange property: After sets the start of
+        /// the range and Before its end, so one of each on the same name make one range. The filter
+        /// value is read as UTC.
+        /// </summary>
+        protected static void AddDatetimeFilter(IFilterCriteria activityFilter, string filterName, string queryPropertyName, object targetObject, Type targetType)
+        {
+            if (!activityFilter.Name.Equals(filterName, StringComparison.Ordinal))
+            {
+                return;
+            }
+            if (activityFilter.Relation != Relation.After && activityFilter.Relation != Relation.Before)
+            {
+                throw ExceptionFactory.InvalidFilterOperatorEx(filterName, Relation.After, Relation.Before);
+            }
+            if (activityFilter.Value == null || activityFilter.Value.AsString().IsNullOrEmpty())
+            {
+                return;
+            }
+
+            var propertyInfo = GetPropertyInfo(queryPropertyName, targetType);
+            var range = (DateTimeRange)propertyInfo.GetValue(targetObject) ?? new DateTimeRange();
+            var time = new DateTimeOffset(DateTime.SpecifyKind(activityFilter.Value.AsDateTime(), DateTimeKind.Utc)).ToUnixTimeMilliseconds();
+            if (activityFilter.Relation == Relation.After)
+            {
+                range.StartTime = time;
+            }
+            else
+            {
+                range.EndTime = time;
+            }
+            propertyInfo.SetValue(targetObject, range);
+        }
+
+        /// <summary>
         /// Stores the range as Unix epoch milliseconds, so a time one second after the epoch
         /// becomes 1000.
         /// </summary>
