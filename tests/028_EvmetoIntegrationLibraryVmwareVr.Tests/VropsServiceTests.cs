@@ -97,6 +97,15 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vrops.Tests
             Assert.Equal("ACTIVE", (string)_server.Alert("a-1")["status"]);
         }
 
+        [Theory]
+        [InlineData(null, "^(web|esx)-", new[] { "web-01", "esx-01" })]
+        [InlineData("DB", "^(web|esx)-", new[] { "db-01" })]
+        public void GetResources_NameGoesBeforeRegex(string name, string regex, string[] expected)
+        {
+            var resources = _service.GetResources(new ResourceQuery { ResourceName = name, ResourceNameRegex = regex }, new PageRequestInfo { PageSize = 1 });
+            Assert.Equal(expected, resources.Select(r => r.ResourceKey.Name));
+        }
+
         [Fact]
         public void AlertTypeMapper_MapsNamesAndIds()
         {
