@@ -110,7 +110,8 @@ namespace Evmeto.IntegrationPack.Vmware.Vrops.Tests
             var monitor = CommandFactory.CreateCommand("Monitor Alert");
             var raise = new Thread(() =>
             {
-                Thread.Sleep(3000);
+                // Well inside the first 15-second window, after the monitor has fixed its start.
+                Thread.Sleep(8000);
                 _server.Add("alerts", new JObject { ["alertId"] = "a-new", ["type"] = "15", ["subType"] = "18", ["status"] = "NEW",
                     ["startTimeUtc"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
             });
@@ -135,11 +136,15 @@ namespace Evmeto.IntegrationPack.Vmware.Vrops.Tests
         }
 
         [Fact]
-        public void CancelAndSuspendAlert_ActOnEachListedAlert()
+        public void CancelAlert_CancelsEachListedAlert()
         {
             Run("Cancel Alert", new[] { "Alert ID=a-1, a-4,," });
             Assert.Equal(new[] { "CANCELED", "ACTIVE", "CANCELED" }, new[] { "a-1", "a-2", "a-4" }.Select(id => (string)_server.Alert(id)["status"]));
+        }
 
+        [Fact]
+        public void SuspendAlert_ForTheMinutesGiven_AtLeastOne()
+        {
             Run("Suspend Alert", new[] { "Alert ID=a-2", "Minutes=30" });
             var suspended = _server.Alert("a-2");
             Assert.Equal("SUSPENDED", (string)suspended["controlState"]);
