@@ -11,6 +11,7 @@ using EnsureThat;
 using Flurl.Http;
 using Flurl.Http.Configuration;
 using Evmeto.IntegrationLibrary.Autotask.Metadata;
+using Evmeto.IntegrationLibrary.SolarWinds.Service;
 using Nito.AsyncEx;
 using Polly;
 using Polly.Contrib.WaitAndRetry;
