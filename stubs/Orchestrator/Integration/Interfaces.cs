@@ -160,6 +160,14 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         IsGreaterThan = GreaterThan,
         IsGreaterThanOrEqualTo = GreaterThanOrEqualTo,
         IsBefore = Before,
-        IsAfter = After
+        IsAfter = After,
+        Equal_To = EqualTo,
+        Not_Equal = NotEqualTo,
+        Less_Than = LessThan,
+        Greater_Than = GreaterThan,
+        Less_Than_or_Equal_To = LessThanOrEqualTo,
+        Greater_Than_or_Equal_To = GreaterThanOrEqualTo,
+        Not_Contain = DoesNotContain,
+        Begins_With = StartsWith
     }
 }
