@@ -6,9 +6,10 @@ using Microsoft.SystemCenter.Orchestrator.Integration;
 namespace Evmeto.IntegrationPack.Autotask.Activities
 {
     /// <summary>
-    /// Has no Activity attribute, unlike the other resource activities; design and run work still
-    /// go to the command.
+    /// The attribute name must match the command name passed to CommandFactory so the designer and
+    /// the command agree.
     /// </summary>
+    [Activity(Display.DeleteResource)]
     public class DeleteResource : ActivityBase
     {
         protected override void Design(IDesignContext ctx)

@@ -37,14 +37,14 @@ namespace Evmeto.IntegrationPack.Autotask.Domain.Command
         public static void ValidateMaxValue(string inputName, IExecuteContext ctx, int maxValue)
         {
             // Only the upper bound is checked here. Values below the minimum need
-            // ValidateMinValue, which takes the narrower IInputContext.
+            // ValidateMinValue.
             if (ctx[inputName].AsInt32() > maxValue)
             {
                 throw ExceptionFactory.ValueTooLargeException(inputName, maxValue);
             }
         }
 
-        public static void ValidateMinValue(string inputName, IInputContext ctx, int minValue)
+        public static void ValidateMinValue(string inputName, Evmeto.Common.Integration.Activity.Context2.IInputContext ctx, int minValue)
         {
             if (ctx[inputName].AsInt32() < minValue)
             {
