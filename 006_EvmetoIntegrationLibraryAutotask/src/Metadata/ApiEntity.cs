@@ -88,7 +88,10 @@ namespace Evmeto.IntegrationLibrary.Autotask.Metadata
     /// </summary>
     public class UserDefinedFieldDataInput
     {
+        [JsonPropertyName("name")]
         public string Name { get; set; }
+
+        [JsonPropertyName("value")]
         public object Value { get; set; }
     }
 }
