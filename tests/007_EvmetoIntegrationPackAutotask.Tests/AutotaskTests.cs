@@ -185,6 +185,16 @@ public class AutotaskTests : IDisposable
     }
 
     [Fact]
+    public void Metadata_NeedsItsConfigurationFileAndAKnownEntity()
+    {
+        using (var service = new AutotaskService(Config().ServiceConfig))
+        {
+            Assert.Contains("Could not locate configuration file", Assert.Throws<AutotaskServiceException>(() => AutotaskMetadata.Instance(service, ConfigFile + ".missing")).Message);
+            Assert.Equal("Could not locate entity: Invoice", Assert.Throws<AutotaskServiceException>(() => AutotaskMetadata.Instance(service, ConfigFile).GetEntity("Invoice")).Message);
+        }
+    }
+
+    [Fact]
     public void Service_RetriesOnlyTooManyRequests()
     {
         server.RequestLimit = 2;

@@ -13,14 +13,9 @@ namespace Evmeto.IntegrationLibrary.Autotask.Metadata
     /// </summary>
     public class AutotaskMetadata
     {
-        private readonly IAutotaskService _service;
+        private IAutotaskService _service;
 
         public List<Entity> Entities { get; set; } = new List<Entity>();
-
-        private AutotaskMetadata(IAutotaskService service)
-        {
-            _service = service;
-        }
 
         public static AutotaskMetadata Instance(IAutotaskService service, string configFilePath)
         {
@@ -29,16 +24,10 @@ namespace Evmeto.IntegrationLibrary.Autotask.Metadata
                 throw new AutotaskServiceException($"Could not locate configuration file {configFilePath}.");
             }
 
-            var metadata = new AutotaskMetadata(service);
-            var config = JsonSerializer.Deserialize<AutotaskMetadata>(File.ReadAllText(configFilePath),
+            var metadata = JsonSerializer.Deserialize<AutotaskMetadata>(File.ReadAllText(configFilePath),
                 new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
-            metadata.Entities = config.Entities;
+            metadata._service = service;
             return metadata;
-        }
-
-        // Used by the deserializer only.
-        public AutotaskMetadata()
-        {
         }
 
         public IList<string> GetDisplayNamesForCreate() => Entities.Where(e => e.CanCreate).Select(e => e.DisplayName).ToList();
