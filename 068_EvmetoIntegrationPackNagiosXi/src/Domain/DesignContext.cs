@@ -78,6 +78,8 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain
             }
         }
 
+        public IFilterCollection ActivityFilters => _inputContext?.ActivityFilters;
+
         #endregion
     }
 

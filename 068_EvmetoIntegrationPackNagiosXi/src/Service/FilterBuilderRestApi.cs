@@ -224,27 +224,25 @@ namespace Evmeto.IntegrationPack.NagiosXi.Service
         {
             switch (filterCriteria.Relation)
             {
-                case Relation.Equals:
+                case Relation.EqualTo:
                     return EQ;
-                case Relation.NotEqual:
+                case Relation.NotEqualTo:
                     return NE;
                 case Relation.GreaterThan:
                     return GT;
-                case Relation.GreaterThanOrEqual:
+                case Relation.GreaterThanOrEqualTo:
                     return GTE;
                 case Relation.LessThan:
                     return LT;
-                case Relation.LessThanOrEqual:
+                case Relation.LessThanOrEqualTo:
                     return LTE;
-                case Relation.Begins:
+                case Relation.StartsWith:
                     return LKS;
-                case Relation.Ends:
+                case Relation.EndsWith:
                     return LKE;
                 case Relation.Contains:
-                case Relation.Like:
                     return LK;
                 case Relation.DoesNotContain:
-                case Relation.NotLike:
                     return NLK;
                 default:
                     throw ExceptionFactory.InvalidFilterRelation(filterCriteria.Relation);

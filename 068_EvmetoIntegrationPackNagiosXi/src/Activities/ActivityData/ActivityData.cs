@@ -16,28 +16,28 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
         /// Each of these is a flag set that the subclasses assign to ActivityFilter.Relations
         /// according to the property's type.
         /// </summary>
-        public const Relation StringFilterRelations = Relation.Equals |
-                                                      Relation.NotEquals |
+        public const Relation StringFilterRelations = Relation.EqualTo |
+                                                      Relation.NotEqualTo |
                                                       Relation.StartsWith |
                                                       Relation.EndsWith |
                                                       Relation.Contains |
-                                                      Relation.Regex;
+                                                      Relation.Matches;
 
-        public const Relation NumericFilterRelations = Relation.Equals |
-                                                       Relation.NotEquals |
+        public const Relation NumericFilterRelations = Relation.EqualTo |
+                                                       Relation.NotEqualTo |
                                                        Relation.GreaterThan |
                                                        Relation.GreaterThanOrEqualTo |
                                                        Relation.LessThan |
                                                        Relation.LessThanOrEqualTo;
 
-        public const Relation DateTimeFilterRelations = Relation.Equals |
-                                                        Relation.NotEquals |
+        public const Relation DateTimeFilterRelations = Relation.EqualTo |
+                                                        Relation.NotEqualTo |
                                                         Relation.GreaterThan |
                                                         Relation.GreaterThanOrEqualTo |
                                                         Relation.LessThan |
                                                         Relation.LessThanOrEqualTo;
 
-        public const Relation BooleanFilterRelations = Relation.Equals | Relation.NotEquals;
+        public const Relation BooleanFilterRelations = Relation.EqualTo | Relation.NotEqualTo;
 
         /// <summary>
         /// Looks up by the CLR property name, not by display name, and returns null when there is

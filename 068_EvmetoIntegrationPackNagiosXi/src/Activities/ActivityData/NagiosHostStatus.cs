@@ -77,7 +77,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
         /// Pending is derived, true until the host has been checked at least once; it has no
         /// setter, so it always follows has_been_checked.
         /// </summary>
-        [ActivityFilter("Is Pending", Relations = Relation.Boolean)]
+        [ActivityFilter("Is Pending", Relations = BooleanFilterRelations)]
         [ActivityOutput("Is Pending")]
         public bool IsPending { get { return !has_been_checked; } }
 
@@ -137,7 +137,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
         [ActivityOutput("Current Notification Number")]
         public int current_notification_number { get; set; }
 
-        [ActivityFilter("Event Handler Enabled", Relations = Relation.Boolean)]
+        [ActivityFilter("Event Handler Enabled", Relations = BooleanFilterRelations)]
         [ActivityOutput("Event Handler Enabled")]
         public bool event_handler_enabled { get; set; }
 
@@ -185,27 +185,27 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 
         public StateType state_type { get; set; }
 
-        [ActivityFilter("Notifications Enabled", Relations = Relation.Boolean)]
+        [ActivityFilter("Notifications Enabled", Relations = BooleanFilterRelations)]
         [ActivityOutput("Notifications Enabled")]
         public bool notifications_enabled { get; set; }
 
-        [ActivityFilter("Problem Acknowledged", Relations = Relation.Boolean)]
+        [ActivityFilter("Problem Acknowledged", Relations = BooleanFilterRelations)]
         [ActivityOutput("Problem Acknowledged")]
         public bool problem_acknowledged { get; set; }
 
-        [ActivityFilter("Passive Checks Enabled", Relations = Relation.Boolean)]
+        [ActivityFilter("Passive Checks Enabled", Relations = BooleanFilterRelations)]
         [ActivityOutput("Passive Checks Enabled")]
         public bool passive_checks_enabled { get; set; }
 
-        [ActivityFilter("Active Checks Enabled", Relations = Relation.Boolean)]
+        [ActivityFilter("Active Checks Enabled", Relations = BooleanFilterRelations)]
         [ActivityOutput("Active Checks Enabled")]
         public bool active_checks_enabled { get; set; }
 
-        [ActivityFilter("Flap Detection Enabled", Relations = Relation.Boolean)]
+        [ActivityFilter("Flap Detection Enabled", Relations = BooleanFilterRelations)]
         [ActivityOutput("Flap Detection Enabled")]
         public bool flap_detection_enabled { get; set; }
 
-        [ActivityFilter("Is Flapping", Relations = Relation.Boolean)]
+        [ActivityFilter("Is Flapping", Relations = BooleanFilterRelations)]
         [ActivityOutput("Is Flapping")]
         public bool is_flapping { get; set; }
 

@@ -71,7 +71,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
         /// Downtime type is derived from the fixed flag: true gives "FIXED", false gives
         /// "FLEXIBLE".
         /// </summary>
-        [ActivityFilter("Downtime Type", Relations = Relation.Boolean, Options = TypeOptions)]
+        [ActivityFilter("Downtime Type", Relations = BooleanFilterRelations, Options = TypeOptions)]
         [ActivityOutput("Downtime Type")]
         public string DowntimeType { get { return @fixed ? Type.FIXED.ToString() : Type.FLEXIBLE.ToString(); } }
 
@@ -92,7 +92,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
         [ActivityOutput("Scheduled End Time")]
         public DateTime scheduled_end_time { get; set; }
 
-        [ActivityFilter("Was Started", Relations = Relation.Boolean)]
+        [ActivityFilter("Was Started", Relations = BooleanFilterRelations)]
         [ActivityOutput("Was Started")]
         public bool was_started { get; set; }
 

@@ -15,39 +15,39 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 		private const string StateOptions = "OK,WARNING,CRITICAL,UNKNONW";
 		private const string StateTypeOptions = "SOFT,HARD";
 
-		[ActivityFilter(Name = "Service Status ID", Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+		[ActivityFilter(Name = "Service Status ID", Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
 		[ActivityOutput("Service Status ID")]
 		public int servicestatus_id { get; set; }
 
-		[ActivityFilter(Name = "Instance ID", Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+		[ActivityFilter(Name = "Instance ID", Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
 		[ActivityOutput("Instance ID")]
 		public int instance_id { get; set; }
 
-		[ActivityFilter(Name = "Service ID", Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+		[ActivityFilter(Name = "Service ID", Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
 		[ActivityOutput("Service ID")]
 		public int service_id { get; set; }
 
-		[ActivityFilter(Name = "Host ID", Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+		[ActivityFilter(Name = "Host ID", Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
 		[ActivityOutput("Host ID")]
 		public int host_id { get; set; }
 
-		[ActivityFilter(Name = "Host Name", Relations = Relation.Equal | Relation.Like | Relation.Different)]
+		[ActivityFilter(Name = "Host Name", Relations = Relation.EqualTo | Relation.Contains | Relation.NotEqualTo)]
 		[ActivityOutput("Host Name")]
 		public string host_name { get; set; }
 
-		[ActivityFilter(Name = "Service Name", Relations = Relation.Equal | Relation.Like | Relation.Different)]
+		[ActivityFilter(Name = "Service Name", Relations = Relation.EqualTo | Relation.Contains | Relation.NotEqualTo)]
 		[ActivityOutput("Service Name")]
 		public string name { get; set; }
 
-		[ActivityFilter(Name = "Host Address", Relations = Relation.Equal | Relation.Like | Relation.Different)]
+		[ActivityFilter(Name = "Host Address", Relations = Relation.EqualTo | Relation.Contains | Relation.NotEqualTo)]
 		[ActivityOutput("Host Address")]
 		public string host_address { get; set; }
 
-		[ActivityFilter(Name = "Service Display Name", Relations = Relation.Equal | Relation.Like | Relation.Different)]
+		[ActivityFilter(Name = "Service Display Name", Relations = Relation.EqualTo | Relation.Contains | Relation.NotEqualTo)]
 		[ActivityOutput("Service Display Name")]
 		public string display_name { get; set; }
 
-		[ActivityFilter(Name = "Status Update Time", Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+		[ActivityFilter(Name = "Status Update Time", Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
 		[ActivityOutput("Status Update Time")]
 		public DateTime status_update_time { get; set; }
 
@@ -63,7 +63,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 		/// </summary>
 		[ActivityFilter(
 			Name = "Current State",
-			Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual,
+			Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo,
 			Options = StateOptions)]
 		[ActivityOutput("Current State")]
 		public string current_state_published { get { return current_state.ToString(); } }
@@ -75,7 +75,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 		/// </summary>
 		[ActivityFilter(
 			Name = "Is Pending",
-			Relations = Relation.Boolean)]
+			Relations = BooleanFilterRelations)]
 		[ActivityOutput("Is Pending")]
 		public bool IsPending { get { return !has_been_checked; } }
 		/// <summary>
@@ -96,7 +96,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 		public string check_type_published { get { return check_type.ToString(); } }
 		public CheckType check_type { get; set; }
 
-		[ActivityFilter(Name = "Last State Change", Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+		[ActivityFilter(Name = "Last State Change", Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
 		[ActivityOutput("Last State Change")]
 		public DateTime last_state_change { get; set; }
 
@@ -143,7 +143,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 
 		[ActivityFilter(
 			Name = "Event Handler Enabled",
-			Relations = Relation.Boolean)]
+			Relations = BooleanFilterRelations)]
 		[ActivityOutput("Event Handler Enabled")]
 		public bool event_handler_enabled { get; set; }
 
@@ -153,7 +153,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 		[ActivityOutput("Event Handler")]
 		public string event_handler { get; set; }
 
-		[ActivityFilter(Name = "Check Command", Relations = Relation.Equal | Relation.Like | Relation.Different)]
+		[ActivityFilter(Name = "Check Command", Relations = Relation.EqualTo | Relation.Contains | Relation.NotEqualTo)]
 		[ActivityOutput("Check Command")]
 		public string check_command { get; set; }
 
@@ -169,7 +169,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 		[ActivityOutput("Check Time Period ID")]
 		public int check_timeperiod_id { get; set; }
 
-		[ActivityFilter(Name = "Current Check Attempt", Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+		[ActivityFilter(Name = "Current Check Attempt", Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
 		[ActivityOutput("Current Check Attempt")]
 		public int current_check_attempt { get; set; }
 
@@ -188,7 +188,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 		/// </summary>
 		[ActivityFilter(
 			Name = "State Type",
-			Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual,
+			Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo,
 			Options = StateTypeOptions)]
 		[ActivityOutput("State Type")]
 		public string state_type_published { get { return state_type.ToString(); } }
@@ -196,37 +196,37 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 
 		[ActivityFilter(
 			Name = "Notifications Enabled",
-			Relations = Relation.Boolean)]
+			Relations = BooleanFilterRelations)]
 		[ActivityOutput("Notifications Enabled")]
 		public bool notifications_enabled { get; set; }
 
 		[ActivityFilter(
 			Name = "Problem Acknowledged",
-			Relations = Relation.Boolean)]
+			Relations = BooleanFilterRelations)]
 		[ActivityOutput("Problem Acknowledged")]
 		public bool problem_acknowledged { get; set; }
 
 		[ActivityFilter(
 			Name = "Passive Checks Enabled",
-			Relations = Relation.Boolean)]
+			Relations = BooleanFilterRelations)]
 		[ActivityOutput("Passive Checks Enabled")]
 		public bool passive_checks_enabled { get; set; }
 
 		[ActivityFilter(
 			Name = "Active Checks Enabled",
-			Relations = Relation.Boolean)]
+			Relations = BooleanFilterRelations)]
 		[ActivityOutput("Active Checks Enabled")]
 		public bool active_checks_enabled { get; set; }
 
 		[ActivityFilter(
 			Name = "Flap Detection Enabled",
-			Relations = Relation.Boolean)]
+			Relations = BooleanFilterRelations)]
 		[ActivityOutput("Flap Detection Enabled")]
 		public bool flap_detection_enabled { get; set; }
 
 		[ActivityFilter(
 			Name = "Is Flapping",
-			Relations = Relation.Boolean)]
+			Relations = BooleanFilterRelations)]
 		[ActivityOutput("Is Flapping")]
 		public bool is_flapping { get; set; }
 

@@ -62,25 +62,25 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 
         [ActivityFilter(
             Name = "Instance ID",
-            Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+            Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
         [ActivityOutput("Instance ID")]
         public int instance_id { get; set; }
 
         [ActivityFilter(
             Name = "State Time",
-            Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+            Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
         [ActivityOutput("State Time")]
         public DateTime state_time { get; set; }
 
         [ActivityFilter(
             Name = "Object ID",
-            Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+            Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
         [ActivityOutput("Object ID")]
         public int object_id { get; set; }
 
         [ActivityFilter(
             Name = "Object Type",
-            Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual,
+            Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo,
             Options = ObjectTypeOptions)]
         [ActivityOutput("Object Type")]
         public string objecttype_id_published { get { return objecttype_id.ToString(); } }
@@ -90,23 +90,23 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
         /// </summary>
         public ObjectType objecttype_id { get; set; }
 
-        [ActivityFilter(Name = "Host Name", Relations = Relation.Equal | Relation.Like | Relation.Different)]
+        [ActivityFilter(Name = "Host Name", Relations = Relation.EqualTo | Relation.Contains | Relation.NotEqualTo)]
         [ActivityOutput("Host Name")]
         public string host_name { get; set; }
 
-        [ActivityFilter(Name = "Service Description", Relations = Relation.Equal | Relation.Like | Relation.Different)]
+        [ActivityFilter(Name = "Service Description", Relations = Relation.EqualTo | Relation.Contains | Relation.NotEqualTo)]
         [ActivityOutput("Service Description")]
         public string service_description { get; set; }
 
         [ActivityFilter(
             Name = "State Change",
-            Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+            Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
         [ActivityOutput("State Change")]
         public int state_change { get; set; }
 
         [ActivityFilter(
             Name = "State Type",
-            Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual,
+            Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo,
             Options = StateTypeOptions)]
         [ActivityOutput("State Type")]
         public string state_type_published { get { return state_type.ToString(); } }
@@ -114,23 +114,23 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 
         [ActivityFilter(
             Name = "Current Check Attempt",
-            Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+            Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
         [ActivityOutput("Current Check Attempt")]
         public int current_check_attempt { get; set; }
 
         [ActivityFilter(
             Name = "Max Check Attempts",
-            Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+            Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
         [ActivityOutput("Max Check Attempts")]
         public int max_check_attempts { get; set; }
 
-        [ActivityFilter(Name = "Information", Relations = Relation.Equal | Relation.Like | Relation.Different)]
+        [ActivityFilter(Name = "Information", Relations = Relation.EqualTo | Relation.Contains | Relation.NotEqualTo)]
         [ActivityOutput("Information")]
         public string output { get; set; }
 
 		[ActivityFilter(
 			Name = "State",
-			Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual,
+			Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo,
 			Options = StateFilterOptions.List)]
 		[ActivityOutput("State")]
 		public string state_published { get { return state.ToString(); } }
@@ -147,7 +147,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 
 		[ActivityFilter(
 			Name = "Last State",
-			Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual,
+			Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo,
 			Options = StateFilterOptions.List)]
 		[ActivityOutput("Last State")]
 		public string last_state_published { get { return last_state.ToString(); } }
@@ -159,7 +159,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 
 		[ActivityFilter(
 			Name = "Last Hard State",
-			Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual,
+			Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo,
 			Options = StateFilterOptions.List)]
 		[ActivityOutput("Last Hard State")]
 		public string last_hard_state_published { get { return last_hard_state.ToString(); } }

@@ -12,19 +12,19 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
     [ActivityData]
     public class NagiosService : ActivityData
     {
-        [ActivityFilter(Name = "Service ID", Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+        [ActivityFilter(Name = "Service ID", Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
         [ActivityOutput("Service ID")]
         public int service_id { get; set; }
 
-        [ActivityFilter(Name = "Instance ID", Relations = Relation.Equal | Relation.LessOrEqual | Relation.MoreOrEqual)]
+        [ActivityFilter(Name = "Instance ID", Relations = Relation.EqualTo | Relation.LessThanOrEqualTo | Relation.GreaterThanOrEqualTo)]
         [ActivityOutput("Instance ID")]
         public int instance_id { get; set; }
 
-        [ActivityFilter(Name = "Host Name", Relations = Relation.Equal | Relation.Like | Relation.Different)]
+        [ActivityFilter(Name = "Host Name", Relations = Relation.EqualTo | Relation.Contains | Relation.NotEqualTo)]
         [ActivityOutput("Host Name")]
         public string host_name { get; set; }
 
-        [ActivityFilter(Name = "Service Description", Relations = Relation.Equal | Relation.Like | Relation.Different)]
+        [ActivityFilter(Name = "Service Description", Relations = Relation.EqualTo | Relation.Contains | Relation.NotEqualTo)]
         [ActivityOutput("Service Description")]
         public string service_description { get; set; }
 

@@ -6,6 +6,7 @@ using Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData;
 using Evmeto.IntegrationPack.NagiosXi.Service;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using Microsoft.SystemCenter.Orchestrator.Integration.Paradigm;
+using static Microsoft.SystemCenter.Orchestrator.Integration.Paradigm.SupportedRelations;
 
 namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
 {

@@ -5,6 +5,7 @@ using Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData;
 using Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData.Common;
 using Evmeto.IntegrationPack.NagiosXi.Activities.Orchestrator.Design.Replacements;
 using Evmeto.IntegrationPack.NagiosXi.Domain.Command.DesignTime;
+using static Evmeto.IntegrationPack.NagiosXi.Domain.Command.DesignTime.DesignTimeNames;
 using Evmeto.IntegrationPack.NagiosXi.Service;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
@@ -98,7 +99,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
 						return "last_hard_state";
 
 					default:
-                        return ActivityData.ActivityData.GetInternalName<NagiosStateEntry>(filterCriteria.Name);
+                        return ActivityData.GetInternalName<NagiosStateEntry>(filterCriteria.Name);
 				}
             }
 
@@ -120,7 +121,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
                         return typeof (NagiosStateEntry.State);
 
                     default:
-                        return ActivityData.ActivityData.GetPropertyType<NagiosStateEntry>(filterCriteria.Name);
+                        return ActivityData.GetPropertyType<NagiosStateEntry>(filterCriteria.Name);
                 }
             }
 

@@ -4,6 +4,7 @@ using System.Threading;
 using Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData;
 using Evmeto.IntegrationPack.NagiosXi.Activities.Orchestrator.Design.Replacements;
 using Evmeto.IntegrationPack.NagiosXi.Domain.Command.DesignTime;
+using static Evmeto.IntegrationPack.NagiosXi.Domain.Command.DesignTime.DesignTimeNames;
 using Evmeto.IntegrationPack.NagiosXi.Service;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 

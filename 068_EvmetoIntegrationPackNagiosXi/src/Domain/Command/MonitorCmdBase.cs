@@ -6,6 +6,7 @@ using Evmeto.Common.Extensions;
 using Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData;
 using Evmeto.IntegrationPack.NagiosXi.Activities.Orchestrator.Design.Replacements;
 using Evmeto.IntegrationPack.NagiosXi.Domain.Command.DesignTime;
+using static Evmeto.IntegrationPack.NagiosXi.Domain.Command.DesignTime.DesignTimeNames;
 using Evmeto.IntegrationPack.NagiosXi.Service;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
@@ -96,7 +97,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
                 return null;
             }
 
-            var filterBuilder = new MonitorServiceStatusCmd.GetServiceGroupsWithMembersFilterBuilder(null);
+            var filterBuilder = new MonitorHostStatusCmd.GetHostGroupsWithMembersFilterBuilder(null);
             filterBuilder.AddFilter("servicegroup_name", "", sgName);
             var servicegroups = ctx.Service.GetServiceGroupsWithMembers(filterBuilder);
 

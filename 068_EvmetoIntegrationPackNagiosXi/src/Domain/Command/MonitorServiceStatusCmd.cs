@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData;
 using Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData.Common;
-using Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData.NagiosHostGroup;
-using Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData.NagiosServiceGroup;
+using static Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData.NagiosHostGroup;
+using static Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData.NagiosServiceGroup;
 using Evmeto.IntegrationPack.NagiosXi.Service;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 

@@ -258,8 +258,8 @@ namespace Evmeto.IntegrationPack.NagiosXi.Service.Xml
                             var membersXml = listReader.ReadOuterXml();
                             var membersItemList = ParseList<TMembers>(membersXml, "members", memberItemType);
 
-                            var membersProperty = ActivityData.ActivityData.GetProperty<TActivityData>("Members");
-                            ActivityData.ActivityData.SetPropertyValue(nagiosActivityData, membersProperty, membersItemList);
+                            var membersProperty = ActivityData.GetProperty<TActivityData>("Members");
+                            ActivityData.SetPropertyValue(nagiosActivityData, membersProperty, membersItemList);
                         }
 
                         // Transfer values for inner tag if the data object has a matching property. If no
@@ -279,21 +279,21 @@ namespace Evmeto.IntegrationPack.NagiosXi.Service.Xml
         {
             // With no matching "_id" property the id attribute is never read, so a missing
             // attribute throws only when the property exists.
-            var propertyInfo = ActivityData.ActivityData.GetProperty<TActivityData>(tag + "_id");
+            var propertyInfo = ActivityData.GetProperty<TActivityData>(tag + "_id");
             if (propertyInfo == null)
                 return;
 
             // int.Parse throws on a non-numeric id; the parse exception from ReadAttributeValue
             // covers only a missing attribute.
             var idValue = int.Parse(sourceReader.ReadAttributeValue(tag, "id"));
-            ActivityData.ActivityData.SetPropertyValue(destDataObj, propertyInfo, idValue);
+            ActivityData.SetPropertyValue(destDataObj, propertyInfo, idValue);
         }
 
         private static void TransferPropertyValue<TActivityData>(string tag,
             XmlReader sourceReader,
             TActivityData destDataObj)
         {
-            var propertyInfo = ActivityData.ActivityData.GetProperty<TActivityData>(tag);
+            var propertyInfo = ActivityData.GetProperty<TActivityData>(tag);
             if (propertyInfo == null)
                 return;
 
@@ -305,7 +305,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Service.Xml
 
             var value = sourceReader.ReadContentAs(tag, returnType);
 
-            ActivityData.ActivityData.SetPropertyValue(destDataObj, propertyInfo, value);
+            ActivityData.SetPropertyValue(destDataObj, propertyInfo, value);
         }
     }
 }
