@@ -107,7 +107,7 @@ namespace NagiosXi.Server
                 HttpListenerContext context;
                 try { context = _listener.GetContext(); }
                 catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException) { return; }
-                ThreadPool.QueueUserWorkItem(_ => Serve(context));
+                new Thread(() => Serve(context)) { IsBackground = true }.Start();
             }
         }
 
@@ -145,6 +145,7 @@ namespace NagiosXi.Server
                 (status, body) = (500, SecurityElement.Escape(e.Message));
             }
             var bytes = Encoding.UTF8.GetBytes(body);
+            context.Response.KeepAlive = false;
             context.Response.StatusCode = status;
             context.Response.ContentType = type + "; charset=utf-8";
             context.Response.ContentLength64 = bytes.Length;
