@@ -4,7 +4,8 @@ using System.Globalization;
 using System.Threading;
 using Xunit;
 
-/// <summary>The monitors poll at their 15 s minimum; each class has its own stand-in so they run side by side.</summary>
+/// <summary>The monitors poll at their 15 s minimum; each class has its own stand-in so they run side by side. Records are
+/// added 8 s in, inside the first window whatever the start-up takes.</summary>
 public abstract class MonitorTestBase : IClassFixture<NagiosFixture>
 {
     protected readonly NagiosFixture nx;
@@ -20,7 +21,7 @@ public abstract class MonitorTestBase : IClassFixture<NagiosFixture>
         Exception error = null;
         var run = new Thread(() => { try { result = nx.Run(command, inputs, null, outputs); } catch (Exception e) { error = e; } }) { IsBackground = true };
         run.Start();
-        Thread.Sleep(3000);
+        Thread.Sleep(8000);
         addRecords();
         Assert.True(run.Join(TimeSpan.FromSeconds(60)), command + " did not fire");
         Assert.Null(error);
