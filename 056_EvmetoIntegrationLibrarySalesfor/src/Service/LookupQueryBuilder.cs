@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Evmeto.IntegrationLibrary.Salesforce.Extensions;
-using Evmeto.IntegrationLibrary.Salesforce.Service.Data.ReferencePicklist;
+using static Evmeto.IntegrationLibrary.Salesforce.Service.Data.ReferencePicklist;
 using Evmeto.IntegrationLibrary.Salesforce.Service.Schema.SObject;
 using Evmeto.IntegrationLibrary.Salesforce.Service.Schema.Tooling;
 
@@ -173,7 +173,7 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Service
         /// Id != null matches every record, so it stands in for an unsupported criterion without
         /// changing the result or the numbering.
         /// </summary>
-        private Filter DummyTrue => new Filter(TargetObjIdField, Filter.Operator.NotEq, null);
+        private Filter DummyTrue => new Filter(TargetObjIdField, Filter.Operator.NotEquals, null);
 
         private FieldInfo GetField(LookupFilters.FilterItem filterItem)
         {
@@ -187,14 +187,14 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Service
 
             switch (filterItem.Operation)
             {
-                case "equals": return Filter.Operator.Eq;
-                case "notEqual": return Filter.Operator.NotEq;
-                case "lessThan": return Filter.Operator.Lt;
-                case "greaterThan": return Filter.Operator.Gt;
-                case "lessOrEqual": return Filter.Operator.Lte;
-                case "greaterOrEqual": return Filter.Operator.Gte;
+                case "equals": return Filter.Operator.Equals;
+                case "notEqual": return Filter.Operator.NotEquals;
+                case "lessThan": return Filter.Operator.LessThan;
+                case "greaterThan": return Filter.Operator.GreaterThan;
+                case "lessOrEqual": return Filter.Operator.LessThanOrEquals;
+                case "greaterOrEqual": return Filter.Operator.GreaterThanOrEquals;
                 case "contains": return Filter.Operator.Contains;
-                case "notContain": return Filter.Operator.DoesNotContain;
+                case "notContain": return Filter.Operator.NotContains;
                 case "startsWith": return Filter.Operator.StartsWith;
 
                 case "within":
