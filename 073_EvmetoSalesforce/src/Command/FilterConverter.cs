@@ -36,7 +36,7 @@ namespace Evmeto.Salesforce.Command
                 return salesforceFilters;
 
             FilterDescriptorParserBase filterParser = new FilterDescriptorParser();
-            FilterDescriptor[] filters = filterParser.ParseFilters(psObjFilters);
+            IList<FilterDescriptor> filters = filterParser.ParseFilters(psObjFilters);
 
             foreach (FilterDescriptor filter in filters)
             {
@@ -86,10 +86,10 @@ namespace Evmeto.Salesforce.Command
                 // Double, Int, and Currency
                 // String
 
-                case FilterOperator.Equals:
+                case FilterOperator.EqualTo:
                     return Filter.Operator.Equals;
 
-                case FilterOperator.NotEquals:
+                case FilterOperator.NotEqualTo:
                     return Filter.Operator.NotEquals;
 
                 case FilterOperator.LessThan:
@@ -103,25 +103,25 @@ namespace Evmeto.Salesforce.Command
                 case FilterOperator.After:
                     return Filter.Operator.GreaterThan;
 
-                case FilterOperator.LessThanOrEquals:
+                case FilterOperator.LessThanOrEqualTo:
                     return Filter.Operator.LessThanOrEquals;
 
-                case FilterOperator.GreaterThanOrEquals:
+                case FilterOperator.GreaterThanOrEqualTo:
                     return Filter.Operator.GreaterThanOrEquals;
 
-                case FilterOperator.NotContains:
+                case FilterOperator.DoesNotContain:
                     return Filter.Operator.NotContains;
 
-                case FilterOperator.NotStartWith:
+                case FilterOperator.DoesNotStartWith:
                     return Filter.Operator.NotStartWith;
 
                 case FilterOperator.StartsWith:
                     return Filter.Operator.StartsWith;
 
-                case FilterOperator.Includes:
+                case FilterOperator.IsOneOf:
                     return Filter.Operator.Includes;
 
-                case FilterOperator.Excludes:
+                case FilterOperator.IsNotOneOf:
                     return Filter.Operator.Excludes;
 
                 default:

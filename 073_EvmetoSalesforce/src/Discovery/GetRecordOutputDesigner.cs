@@ -70,7 +70,7 @@ namespace Evmeto.Salesforce.Discovery
         /// <summary>
         /// ID and reference filters allow only equality and inequality comparisons.
         /// </summary>
-        private const FilterOperator IdOperators = FilterOperator.Equals | FilterOperator.DoesNotEqual;
+        private const FilterOperator IdOperators = FilterOperator.EqualTo | FilterOperator.NotEqualTo;
 
         private readonly IDesignContext _context;
         private readonly bool _publishAllFields;
