@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Evmeto.Common.Integration.Exception;
-using Evmeto.Common.Integration.Utility;
 using Evmeto.IntegrationLibrary.Salesforce.Service;
 using Evmeto.IntegrationLibrary.Salesforce.Service.Schema.SObject;
 using Evmeto.IntegrationLibrary.Salesforce.Storage;
@@ -47,32 +46,26 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Command
         {
             switch (relation)
             {
-                case Relation.EQ_To:
-                    return Filter.Operator.EqualTo;
-                case Relation.NE_To:
-                    return Filter.Operator.NotEqualTo;
-                case Relation.GT_E_To:
-                case Relation.S_GT_E_To:
-                    return Filter.Operator.GreaterThan;
-                case Relation.LT:
+                case Relation.EqualTo:
+                    return Filter.Operator.Equals;
+                case Relation.NotEqualTo:
+                    return Filter.Operator.NotEquals;
+                case Relation.GreaterThanOrEqualTo:
+                    return Filter.Operator.GreaterThanOrEquals;
+                case Relation.LessThan:
                     return Filter.Operator.LessThan;
-                case Relation.GT:
-                case Relation.S_GT:
-                    return Filter.Operator.GreaterThanOrEqualTo;
-                case Relation.LIKE:
-                    return Filter.Operator.Like;
-                case Relation.NLIKE:
-                    return Filter.Operator.NotLike;
-                case Relation.BND_INC:
-                    return Filter.Operator.In;
-                case Relation.BND_EC:
-                    return Filter.Operator.NotIn;
-                case Relation.BND_INE:
-                    return Filter.Operator.InclusiveRange;
-                case Relation.BND_EE:
-                    return Filter.Operator.ExclusiveRange;
-                case Relation.BND_IE:
-                    return Filter.Operator.LowerInclusiveRange;
+                case Relation.LessThanOrEqualTo:
+                    return Filter.Operator.LessThanOrEquals;
+                case Relation.GreaterThan:
+                    return Filter.Operator.GreaterThan;
+                case Relation.Contains:
+                    return Filter.Operator.Contains;
+                case Relation.DoesNotContain:
+                    return Filter.Operator.NotContains;
+                case Relation.StartsWith:
+                    return Filter.Operator.StartsWith;
+                case Relation.DoesNotStartWith:
+                    return Filter.Operator.NotStartWith;
                 default:
                     throw new RunbookException($"Filter relation '{relation}' not supported.");
             }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Evmeto.Common.Integration.Exception;
-using Evmeto.Common.Integration.Utility;
 using Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Context;
 using Evmeto.IntegrationLibrary.Salesforce.Service.Data;
 using Evmeto.IntegrationLibrary.Salesforce.Service.Schema.SObject;

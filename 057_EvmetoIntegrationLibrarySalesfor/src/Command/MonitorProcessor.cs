@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Evmeto.Common.Integration.Utility;
 
 namespace Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Command
 {

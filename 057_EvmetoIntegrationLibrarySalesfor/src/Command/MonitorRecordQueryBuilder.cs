@@ -20,8 +20,8 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Command
             bool monitorUpdated)
         {
             var monitorField = GetTimestampFilterField(obj, monitorNew, monitorUpdated);
-            var beginTimeFilter = new Filter(monitorField, Filter.Operator.GreaterThanOrEqual, startTime);
-            var endTimeFilter = new Filter(monitorField, Filter.Operator.EqualOrLessThan, endTime);
+            var beginTimeFilter = new Filter(monitorField, Filter.Operator.GreaterThanOrEquals, startTime);
+            var endTimeFilter = new Filter(monitorField, Filter.Operator.LessThanOrEquals, endTime);
             queryBuilder.AddFilter(beginTimeFilter);
             queryBuilder.AddFilter(endTimeFilter);
             return queryBuilder.Build();
