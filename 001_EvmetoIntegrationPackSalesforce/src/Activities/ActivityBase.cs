@@ -1,8 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Evmeto.Common.Integration.Activity.Design;
-using Evmeto.Common.Integration.Attribute;
-using Evmeto.Common.Integration.Activity.Execution;
 using Evmeto.Common.Integration.Activity.Null;
 using Evmeto.IntegrationLibrary.Salesforce.Ip.Common;
 using Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Context;

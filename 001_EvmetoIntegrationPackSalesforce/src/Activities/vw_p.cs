@@ -7,8 +7,6 @@ using Evmeto.IntegrationLibrary.Salesforce.Service;
 using Evmeto.IntegrationLibrary.Salesforce.Service.Schema.SObject;
 using Evmeto.IntegrationLibrary.Salesforce.Storage;
 using Evmeto.IntegrationPack.Salesforce.Command;
-using Evmeto.Common.Integration.Activity.Design;
-using Evmeto.Common.Integration.Attribute;
 using Evmeto.Management;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 

@@ -1,6 +1,6 @@
 using Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Command;
 using Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Context;
-using Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Display;
+using Limits = Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Display.Limits;
 using Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Publisher;
 using Evmeto.IntegrationLibrary.Salesforce.Service.RestResponseData;
 using Microsoft.SystemCenter.Orchestrator.Integration;

@@ -10,10 +10,6 @@ using Evmeto.IntegrationLibrary.Salesforce.Service;
 using Evmeto.IntegrationLibrary.Salesforce.Service.Schema;
 using Evmeto.IntegrationLibrary.Salesforce.Service.Schema.SObject;
 using Evmeto.IntegrationLibrary.Salesforce.Storage;
-using Evmeto.Common.Integration.Activity.Design;
-using Evmeto.Common.Integration.Attribute;
-using Evmeto.Common.Integration.Path;
-using Evmeto.Common.Integration.Path.Design;
 
 namespace Evmeto.IntegrationPack.Salesforce.Command
 {
@@ -64,7 +60,7 @@ namespace Evmeto.IntegrationPack.Salesforce.Command
             
             ctx.DesignInput("Record Limit").AsInt32().NotRequired();
 
-            FieldDesigner.DesignOutputsAndFilters(ctx, obj, FieldSupport.Instance, publishAllFields);
+            FieldDesigner.DesignOutputsAndFilters(ctx, obj, FieldSupport.Instance, publishAllFields, false);
         }
 
         protected override IPublisher DoExecute(IExecuteContext ctx)

@@ -9,8 +9,6 @@ using Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Publisher;
 using Evmeto.IntegrationLibrary.Salesforce.Service;
 using Evmeto.IntegrationLibrary.Salesforce.Service.Schema.SObject;
 using Evmeto.IntegrationLibrary.Salesforce.Storage;
-using Evmeto.Common.Integration.Activity.Design;
-using Evmeto.Common.Integration.Attribute;
 using Evmeto.Management;
 
 namespace Evmeto.IntegrationPack.Salesforce.Command
