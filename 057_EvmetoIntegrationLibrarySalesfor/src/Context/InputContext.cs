@@ -38,16 +38,13 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Context
 
         public IRuntimeValue GetInputValue(string name)
         {
-            var rtv = _activityInputs[name];
-
-            // The indexer result is discarded when the input is absent and the null-object value
-            // is returned instead.
+            // An absent input reads as the null-object value; the collection is not asked for it.
             if (!ContainsInput(name))
             {
                 return NullRuntimeValue.Instance;
             }
 
-            return rtv;
+            return _activityInputs[name];
         }
 
         public IFilterCollection ActivityFilters => _activityFilters;
