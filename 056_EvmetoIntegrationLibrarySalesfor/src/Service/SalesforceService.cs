@@ -117,8 +117,8 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Service
         }
 
         /// <summary>
-        /// A transport failure, an error status (Salesforce answers with a list of errors) or a
-        /// response that fails its own Check throws SalesforceServiceException. A refused token is
+        /// A transport failure, an error status (Salesforce answers with a list of errors), an
+        /// unreadable answer or one that fails its own Check throws SalesforceServiceException. A refused token is
         /// forgotten, so the next request logs in again.
         /// </summary>
         private T Execute<T>(IRestRequest request) where T : class, IResponseData, new()
@@ -127,17 +127,23 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Service
             Logger.LogInfo("Executing " + request.Method + " request for resource [" + request.Resource + "] ...");
             var response = new RestClient(new Uri(Config.ServerUrl)).Execute<T>(request);
 
-            if (response.ResponseStatus != ResponseStatus.Completed)
+            // No status means the server was not reached.
+            if (response.StatusCode == 0)
             {
                 throw new SalesforceServiceException("REST request error for resource [{0}]: {1}".FormatWith(request.Resource, response.ErrorMessage), response.ErrorException);
             }
 
-            if (!response.IsSuccessful)
+            if ((int)response.StatusCode >= 400)
             {
                 if (response.StatusCode == HttpStatusCode.Unauthorized) SessionManager.Instance.SetAccessToken(Config, null);
                 var error = Errors(response).FirstOrDefault()
                             ?? new ResponseData { ErrorCode = ((int)response.StatusCode).ToString(), Message = response.StatusDescription };
                 ErrorChecker.Check(error, request);
+            }
+
+            if (response.ErrorException != null)
+            {
+                throw new SalesforceServiceException("REST request error for resource [{0}]: {1} Content: {2}".FormatWith(request.Resource, response.ErrorMessage, response.Content), response.ErrorException);
             }
 
             var data = response.Data ?? new T();
