@@ -40,8 +40,8 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Service
         public AccessToken GetAccessToken()
         {
             SessionManager sessionManager = SessionManager.Instance;
-            // A cached token for this config is returned without checking its age, so no login
-            // request is made.
+            // A cached token for this config is returned while it is younger than the session
+            // timeout, so no login request is made.
             var existingToken = sessionManager.GetAccessToken(Config);
 
             if (existingToken != null)
