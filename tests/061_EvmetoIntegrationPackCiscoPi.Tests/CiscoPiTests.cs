@@ -220,7 +220,7 @@ public class CiscoPiMonitorAlarmsTests : IClassFixture<PiFixture>
     [Fact]
     public void MonitorAlarms_PublishesAlarmFoundDuringTheInterval()
     {
-        var soon = DateTime.UtcNow.AddSeconds(5);
+        var soon = DateTime.UtcNow.AddSeconds(12);
         pi.Server.Add("Alarms", new JObject { ["alarmId"] = "9001", ["alarmFoundAt"] = soon, ["lastUpdatedAt"] = soon, ["deviceName"] = "ap-lobby",
                                               ["category"] = new JObject { ["value"] = "AP" }, ["condition"] = new JObject { ["value"] = "AP_UNREACHABLE" } });
         var (response, items) = PiFixture.Run("Monitor Alarms", pi.Context(new[] { "Monitor Interval=15", "Monitor New=true", "Monitor Updated=false" }));
@@ -238,7 +238,7 @@ public class CiscoPiMonitorEventsTests : IClassFixture<PiFixture>
     [Fact]
     public void MonitorEvents_PublishesEventFoundDuringTheInterval()
     {
-        var soon = DateTime.UtcNow.AddSeconds(5);
+        var soon = DateTime.UtcNow.AddSeconds(12);
         pi.Server.Add("Events", new JObject { ["eventId"] = "9002", ["eventFoundAt"] = soon, ["deviceName"] = "edge-rtr-1",
                                               ["category"] = new JObject { ["value"] = "Routers" }, ["condition"] = new JObject { ["value"] = "LINK_UP" } });
         var (_, items) = PiFixture.Run("Monitor Events", pi.Context(new[] { "Monitor Interval=15" },

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Orchestrator.Host
@@ -79,8 +80,15 @@ namespace Orchestrator.Host
         public IActivityFilter WithFolderBrowser() { Browser = "folder"; return this; }
         public IActivityFilter WithRelations(Relation relations) { Relations = relations; return this; }
 
+        // The relations as the SDK declares them, one name a value, since packs spell some relations under other
+        // names of the same value.
+        static readonly FieldInfo[] Declared = typeof(Relation).GetFields(BindingFlags.Public | BindingFlags.Static).Take(16).ToArray();
+
+        static string Names(Relation relations) =>
+            string.Join(", ", Declared.Where(f => (relations & (Relation)f.GetValue(null)) != 0).Select(f => f.Name));
+
         public override string ToString() =>
-            $"filter {Name}{(Relations != 0 ? $" [{Relations}]" : "")}{(Browser != null ? $" [{Browser}{(Options.Any() ? ": " + string.Join(", ", Options) : "")}]" : "")}";
+            $"filter {Name}{(Relations != 0 ? $" [{Names(Relations)}]" : "")}{(Browser != null ? $" [{Browser}{(Options.Any() ? ": " + string.Join(", ", Options) : "")}]" : "")}";
     }
 
     public class ActivityDesigner : IActivityDesigner
