@@ -69,7 +69,7 @@ namespace Evmeto.Oracle.Discovery
                 // Boolean is listed on its own even though the default gives the same result, to
                 // keep it visible in the mapping.
                 case OracleDbType.Boolean:
-                    return FilterOperator.Equal;
+                    return FilterOperator.EqualTo;
 
                 // Text-like types, including large text and XML, get the contains-style operators.
                 case OracleDbType.Char:
@@ -78,7 +78,7 @@ namespace Evmeto.Oracle.Discovery
                 case OracleDbType.NVarchar2:
                 case OracleDbType.Varchar2:
                 case OracleDbType.XmlType:
-                    return FilterOperator.ContainsMatch;
+                    return FilterOperator.String;
 
                 // Numeric, date, interval and timestamp types all share the comparison operator
                 // set.
@@ -97,10 +97,10 @@ namespace Evmeto.Oracle.Discovery
                 case OracleDbType.TimeStampTZ:
                 case OracleDbType.BinaryDouble:
                 case OracleDbType.BinaryFloat:
-                    return FilterOperator.DateTimeComparison;
+                    return FilterOperator.Numeric;
 
                 default:
-                    return FilterOperator.Equal;
+                    return FilterOperator.EqualTo;
             }
         }
 
@@ -118,10 +118,10 @@ namespace Evmeto.Oracle.Discovery
                 case DbType.AnsiStringFixedLength:
                 case DbType.StringFixedLength:
                 case DbType.Xml:
-                    return FilterOperator.ContainsMatch;
+                    return FilterOperator.String;
 
                 case DbType.Boolean:
-                    return FilterOperator.Equal;
+                    return FilterOperator.EqualTo;
 
                 case DbType.Byte:
                 case DbType.Date:
@@ -139,10 +139,10 @@ namespace Evmeto.Oracle.Discovery
                 case DbType.UInt64:
                 case DbType.DateTime2:
                 case DbType.DateTimeOffset:
-                    return FilterOperator.DateTimeComparison;
+                    return FilterOperator.Numeric;
 
                 default:
-                    return FilterOperator.Equal;
+                    return FilterOperator.EqualTo;
             }
         }
     }

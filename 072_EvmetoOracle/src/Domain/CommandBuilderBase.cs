@@ -235,7 +235,7 @@ namespace Evmeto.Oracle.Domain
                 case FilterOperator.EndsWith:
                     return EndsWith(id, value);
 
-                case FilterOperator.ContainsLike:
+                case FilterOperator.Contains:
                     return Contains(id, value);
 
                 case FilterOperator.DoesNotContain:

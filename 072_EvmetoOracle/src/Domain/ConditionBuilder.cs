@@ -81,7 +81,7 @@ namespace Evmeto.Oracle.Domain
         {
             // The wildcards are added when the command text is built, so the value given here is
             // the plain search text.
-            _parent.Filters.Add(new FilterDescriptor(_name, FilterOperator.ContainsLike, value));
+            _parent.Filters.Add(new FilterDescriptor(_name, FilterOperator.Contains, value));
 
             return new WhereClauseBuilder(_parent);
         }

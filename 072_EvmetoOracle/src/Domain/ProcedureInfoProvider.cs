@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
-using Evmeto.IntegrationModule.Discovery.Mixins;
+using Evmeto.Oracle.Mixins;
 using Oracle.ManagedDataAccess.Client;
 
 namespace Evmeto.Oracle.Domain
