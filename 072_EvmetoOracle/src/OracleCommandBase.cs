@@ -131,8 +131,8 @@ namespace Evmeto.Oracle
 
             foreach (string key in values.Keys)
             {
-                // Parameter names match case-insensitively. The key from the hashtable, not the
-                // declared name, is used as the output key.
+                // Parameter names match case-insensitively. The declared name is used as the
+                // output key, as InvokeProcedure looks each parameter up by it.
                 var parameterInfo = procedureInfo.Parameters.FirstOrDefault(x => x.ParameterName.Equals(key, System.StringComparison.OrdinalIgnoreCase));
 
                 if (parameterInfo == null)
@@ -140,7 +140,7 @@ namespace Evmeto.Oracle
 
                 var convertedValue = Convert(values[key], parameterInfo);
 
-                output[key] = convertedValue;
+                output[parameterInfo.ParameterName] = convertedValue;
             }
 
             return output;
