@@ -63,10 +63,14 @@ public class OracleModuleTests : IDisposable
         Assert.Equal((7370m, null), ((decimal)Get(rows[1], "EMPNO"), Get(rows[1], "ENAME")));
     }
 
-    // Insert-OracleRow: Values converted to the column types and bound; no identity column, so DBNull is written.
+    // Insert-OracleRow: Values converted to the column types and bound under the cmdlet's timeout; no identity column,
+    // so DBNull is written.
     [Fact]
     public void InsertRowBindsConvertedValues()
     {
+        var timeout = 0;
+        _db.Answer = c => timeout = c.CommandTimeout;
+        _cmdlet.CommandTimeout = 15;
         var gateway = _cmdlet.Gateway();
         var values = _cmdlet.Values(gateway.GetSchemaTable("EMP"), new Hashtable { ["EMPNO"] = "7" });
 
@@ -74,7 +78,7 @@ public class OracleModuleTests : IDisposable
 
         var sent = Assert.Single(_db.Data);
         Assert.Equal(("INSERT INTO \"EMP\" (\"EMPNO\") VALUES (:P0)", 7m), (sent.Text, sent.Parameters["P0"]));
-        Assert.Equal(DBNull.Value, result);
+        Assert.Equal((DBNull.Value, 15), (result, timeout));
     }
 
     // Update-OracleRow: SET then WHERE, parameters numbered across both; the rows affected are written.

@@ -85,8 +85,10 @@ namespace Evmeto.Oracle.Domain
         {
             var schemaTable = GetSchemaTable(tableName);
 
-            // Unlike the other builders, the insert builder does not receive CommandTimeout here.
-            return new InsertCommand(this, schemaTable);
+            return new InsertCommand(this, schemaTable)
+            {
+                CommandTimeout = CommandTimeout
+            };
         }
 
         /// <summary>
