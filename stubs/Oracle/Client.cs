@@ -94,8 +94,6 @@ namespace Oracle.ManagedDataAccess.Client
         public override void Open()
         {
             string Part(string name) => Regex.Match(DataSource ?? string.Empty, @"\(" + name + @"=([^)]*)\)", RegexOptions.IgnoreCase).Groups[1].Value;
-            if (string.IsNullOrEmpty(Setting("User ID")))
-                throw new OracleException(1017, "ORA-01017: invalid username/password; logon denied");
             Server = OracleListener.Find(Part("HOST"), Part("PORT"), Part("SERVICE_NAME"));
             if (Server == null)
                 throw new OracleException(12541, "ORA-12541: TNS:no listener");
