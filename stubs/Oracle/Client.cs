@@ -257,7 +257,7 @@ namespace Oracle.ManagedDataAccess.Client
             return schema;
         }
 
-        public Type GetProviderSpecificFieldType(int ordinal)
+        public override Type GetProviderSpecificFieldType(int ordinal)
         {
             switch (ProviderTypeOf(_table.Columns[ordinal]))
             {
