@@ -206,10 +206,12 @@ public class OracleModuleTests : IDisposable
         Assert.Empty(_db.Data);
     }
 
-    // Filters: a column not in the table is refused; text operators escape wildcards; comparisons bind the converted value.
+    // Filters: a column not in the table is refused; text operators escape wildcards, Matches (the designer offers it for
+    // text) takes the pattern as given; comparisons bind the converted value.
     [Theory]
     [InlineData("ENAME", "Contains", "50%", "\"ENAME\" LIKE :P0 ESCAPE '\\'", "%50\\%%")]
     [InlineData("ENAME", "DoesNotContain", "x", "\"ENAME\" NOT LIKE :P0", "%x%")]
+    [InlineData("ENAME", "Matches", "A%", "\"ENAME\" LIKE :P0", "A%")]
     [InlineData("ENAME", "NotEqualTo", null, "\"ENAME\" IS NOT NULL", null)]
     [InlineData("HIRED", "LessThan", "2020-01-02T10:00:00+02:00", "\"HIRED\" < :P0", "2020-01-02 10:00:00 +02:00")]
     [InlineData("SAL", "EqualTo", "1", null, null)]

@@ -223,9 +223,11 @@ namespace Evmeto.Oracle.Domain
                 case FilterOperator.GreaterThanOrEqualTo:
                     return GreaterThanOrEqualTo(id, value);
 
+                case FilterOperator.Matches:
                 case FilterOperator.Like:
                     return Matches(id, value);
 
+                case FilterOperator.DoesNotMatch:
                 case FilterOperator.NotLike:
                     return DoesNotMatch(id, value);
 
