@@ -97,7 +97,7 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Domain
                     break;
 
                 case RemedyDataType.Date:
-                case RemedyDataType.DateTime:
+                case RemedyDataType.JulianDate:
                     output.AsDateTime();
                     break;
 

@@ -46,7 +46,7 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Extensions
                     source.WithListBrowser(field.GetBrowserValues());
                     break;
                 case RemedyDataType.Date:
-                case RemedyDataType.DateTime:
+                case RemedyDataType.JulianDate:
                     source.WithDateTimeBrowser();
                     break;
             }

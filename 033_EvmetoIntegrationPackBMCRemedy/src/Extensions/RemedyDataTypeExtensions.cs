@@ -21,17 +21,17 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Extensions
             // Only these types are supported; every other RemedyDataType returns false.
             switch (source)
             {
-                case RemedyDataType.Int:
+                case RemedyDataType.Integer:
                 case RemedyDataType.Real:
-                case RemedyDataType.Char:
+                case RemedyDataType.Character:
                 case RemedyDataType.Diary:
                 case RemedyDataType.Enum:
-                case RemedyDataType.DateTime:
-                case RemedyDataType.BitMask:
+                case RemedyDataType.JulianDate:
+                case RemedyDataType.Bitmask:
                 case RemedyDataType.Decimal:
-                case RemedyDataType.Money:
+                case RemedyDataType.Currency:
                 case RemedyDataType.Date:
-                case RemedyDataType.Time:
+                case RemedyDataType.TimeOfDay:
                     return true;
                 default:
                     return false;
@@ -51,13 +51,13 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Extensions
             // still gets range relations.
             switch (source)
             {
-                case RemedyDataType.Int:
+                case RemedyDataType.Integer:
                 case RemedyDataType.Real:
-                case RemedyDataType.DateTime:
-                case RemedyDataType.BitMask:
+                case RemedyDataType.JulianDate:
+                case RemedyDataType.Bitmask:
                 case RemedyDataType.Decimal:
                 case RemedyDataType.Date:
-                case RemedyDataType.Time:
+                case RemedyDataType.TimeOfDay:
                     return true;
                 default:
                     return false;
@@ -73,14 +73,14 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Extensions
         {
             switch (source)
             {
-                case RemedyDataType.Int:
+                case RemedyDataType.Integer:
                 case RemedyDataType.Real:
-                case RemedyDataType.DateTime:
-                case RemedyDataType.BitMask:
+                case RemedyDataType.JulianDate:
+                case RemedyDataType.Bitmask:
                 case RemedyDataType.Decimal:
-                case RemedyDataType.Money:
+                case RemedyDataType.Currency:
                 case RemedyDataType.Date:
-                case RemedyDataType.Time:
+                case RemedyDataType.TimeOfDay:
                     // Numeric, date and money types get equality and ordering only; no pattern
                     // matching is offered.
                     return Relation.EqualTo | Relation.NotEqualTo | Relation.LessThan | Relation.LessThanOrEqualTo | Relation.GreaterThan | Relation.GreaterThanOrEqualTo;
@@ -88,7 +88,7 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Extensions
                     // Diary fields allow only pattern and substring tests; plain equality is not
                     // offered.
                     return Relation.Matches | Relation.DoesNotMatch | Relation.Contains | Relation.DoesNotContain;
-                case RemedyDataType.Char:
+                case RemedyDataType.Character:
                     return Relation.EqualTo | Relation.NotEqualTo | Relation.Matches | Relation.DoesNotMatch | Relation.StartsWith | Relation.EndsWith | Relation.Contains | Relation.DoesNotContain;
                 default:
                     // Enum and any unlisted type fall back to equality only.
