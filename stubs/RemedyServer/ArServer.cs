@@ -57,7 +57,7 @@ namespace RemedyServer
                 {
                     var form = new ArForm { Name = (string)f["name"], Kind = (string)f["kind"] ?? "regular", Fields = (JArray)f["fields"] };
                     _forms[form.Name] = form;
-                    foreach (JObject entry in (JArray)f["entries"] ?? new JArray()) Create(form, entry, (string)entry["2"] ?? _user);
+                    foreach (JObject entry in (JArray)f["entries"] ?? new JArray()) Create(form, entry, _user);
                 }
             }
             return this;
@@ -153,7 +153,7 @@ namespace RemedyServer
             if (form.Kind == "display") throw new ArException("ERROR (9): Display-only forms hold no entries; " + form.Name);
             var id = (form.NextId++).ToString("D15");
             var now = Now();
-            var entry = new JObject { ["1"] = id, ["2"] = user, ["3"] = now, ["5"] = user, ["6"] = now };
+            var entry = new JObject { ["1"] = id, ["3"] = now, ["5"] = user, ["6"] = now };
             foreach (JObject field in form.Fields)
                 if (field["default"] != null) entry[(string)field["id"]] = field["default"];
             Set(form, entry, values, user, true);
@@ -170,7 +170,7 @@ namespace RemedyServer
             {
                 var field = form.Field(uint.Parse(value.Key));
                 if (field == null) throw new ArException("ERROR (314): Field does not exist on current form; " + value.Key);
-                if (!creating && (value.Key == "1" || value.Key == "3" || value.Key == "6"))
+                if (!creating && (value.Key == "1" || value.Key == "3" || value.Key == "6") && !JToken.DeepEquals(entry[value.Key], value.Value))
                     throw new ArException("ERROR (50): Field is read only; " + value.Key);
                 if ((int)field["type"] == 5 && value.Value.Type == JTokenType.String)
                 {
