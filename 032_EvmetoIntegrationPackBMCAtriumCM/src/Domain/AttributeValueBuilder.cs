@@ -62,27 +62,27 @@ namespace Evmeto.IntegrationPack.BMC.AtriumCMDB.Domain
                         return new RemedyValue(runtimeValue.AsInt32());
                     case RemedyDataType.Real:
                         return new RemedyValue(runtimeValue.AsDouble());
-                    case RemedyDataType.BigDecimal:
-                        return new RemedyValue(RemedyDataType.BigDecimal, runtimeValue.AsString() ?? string.Empty);
-                    case RemedyDataType.CharacterString:
+                    case RemedyDataType.Decimal:
+                        return new RemedyValue(RemedyDataType.Decimal, runtimeValue.AsString() ?? string.Empty);
+                    case RemedyDataType.Character:
                         return new RemedyValue(runtimeValue.AsString() ?? string.Empty);
-                    case RemedyDataType.DiaryString:
-                        return new RemedyValue(RemedyDataType.DiaryString, runtimeValue.AsString() ?? string.Empty);
+                    case RemedyDataType.Diary:
+                        return new RemedyValue(RemedyDataType.Diary, runtimeValue.AsString() ?? string.Empty);
                     case RemedyDataType.Enum:
                         return ToRemedyEnumValue(attribute, runtimeValue);
-                    case RemedyDataType.Time:
+                    case RemedyDataType.DateTime:
                         // The timestamp is narrowed to int, so times beyond the 32-bit range of
                         // seconds overflow without a check.
-                        return new RemedyValue(RemedyDataType.Time, (int)runtimeValue.AsUnixTimestamp());
-                    case RemedyDataType.Timeofday:
-                        return new RemedyValue(RemedyDataType.Timeofday, runtimeValue.AsUInt32());
+                        return new RemedyValue(RemedyDataType.DateTime, (int)runtimeValue.AsUnixTimestamp());
+                    case RemedyDataType.Ulong:
+                        return new RemedyValue(RemedyDataType.Ulong, runtimeValue.AsUInt32());
                     case RemedyDataType.Currency:
                         return new RemedyValue(RemedyDataType.Currency, runtimeValue.AsCurrency());
-                    case RemedyDataType.Date:
-                        return new RemedyValue(RemedyDataType.Date, (int)runtimeValue.AsJulianDate());
-                    case RemedyDataType.TimeonlyIntervalHoursMinutes:
+                    case RemedyDataType.DateOnly:
+                        return new RemedyValue(RemedyDataType.DateOnly, (int)runtimeValue.AsJulianDate());
+                    case RemedyDataType.Time:
                         // Stored as seconds since midnight, for example 01:30 becomes 5400.
-                        return new RemedyValue(RemedyDataType.TimeonlyIntervalHoursMinutes, (int)runtimeValue.AsTimeOfDay().TotalSeconds);
+                        return new RemedyValue(RemedyDataType.Time, (int)runtimeValue.AsTimeOfDay().TotalSeconds);
                     default:
                         throw new RunbookException("Data type is not supported.");
                 }

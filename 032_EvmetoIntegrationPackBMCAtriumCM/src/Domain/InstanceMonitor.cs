@@ -137,7 +137,7 @@ namespace Evmeto.IntegrationPack.BMC.AtriumCMDB.Domain
             // starts.
             if (!MonitorNewInstances && !MonitorUpdatedInstances)
             {
-                ExceptionFactory.MonitorTriggerNotEnabledException();
+                throw ExceptionFactory.MonitorTriggerNotEnabledException();
             }
 
             ICollection<InstanceInfo> instances;

@@ -46,12 +46,12 @@ namespace Evmeto.IntegrationPack.BMC.AtriumCMDB.Domain
                 case Relation.LessThanOrEqualTo:     return GenerateQualifier(field, "<=", value);
                 case Relation.GreaterThan:           return GenerateQualifier(field, ">", value);
                 case Relation.GreaterThanOrEqualTo:  return GenerateQualifier(field, ">=", value);
-                case Relation.StringContains:        return Contains(field, value);
-                case Relation.StringDoesNotContain:  return DoesNotContain(field, value);
-                case Relation.StringMatches:         return GenerateQualifier(field, "LIKE", value);
-                case Relation.StringDoesNotMatch:    return DoesNotMatch(field, value);
-                case Relation.StringStartsWith:      return StartsWith(field, value);
-                case Relation.StringEndsWith:        return EndsWith(field, value);
+                case Relation.Contains:              return Contains(field, value);
+                case Relation.DoesNotContain:        return DoesNotContain(field, value);
+                case Relation.Matches:               return GenerateQualifier(field, "LIKE", value);
+                case Relation.DoesNotMatch:          return DoesNotMatch(field, value);
+                case Relation.StartsWith:            return StartsWith(field, value);
+                case Relation.EndsWith:              return EndsWith(field, value);
                 default:
                     throw new ArgumentException("Unsupported filter operation requested.");
             }

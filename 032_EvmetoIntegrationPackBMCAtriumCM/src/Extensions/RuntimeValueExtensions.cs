@@ -7,6 +7,7 @@ using Evmeto.IntegrationPack.BMC.AtriumCMDB.Interface;
 using Evmeto.IntegrationPack.Common.Data;
 using Evmeto.IntegrationPack.Common.Extensions;
 using Microsoft.SystemCenter.Orchestrator.Integration;
+using Defaults = Evmeto.IntegrationPack.BMC.AtriumCMDB.Data.Defaults;
 
 namespace Evmeto.IntegrationPack.BMC.AtriumCMDB.Extensions
 {
