@@ -56,7 +56,7 @@ namespace RemedyServer
         public IEnumerable<string> GetApplicationForms(string application) =>
             Call("appforms", new JObject { ["application"] = application }).ToObject<List<string>>();
 
-        /// <summary>Each field: id, name, type (data type code), option (1 required, 2 optional, 4 display only), default, enum (names or {name, number}).</summary>
+        /// <summary>Each field: id, name, type (data type code), option (1 required, 2 optional, 3 system, 4 display only), default, enum (names or {name, number}), and what else the seed gives it.</summary>
         public JArray GetFields(string form) => (JArray)Call("fields", new JObject { ["form"] = form });
 
         /// <summary>Each entry: id and values keyed by field id. first/max 0 mean all.</summary>

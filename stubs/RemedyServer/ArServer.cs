@@ -1,5 +1,6 @@
 // Stand-in for a BMC Remedy AR System server: forms (regular, join, view, display-only), their fields,
-// entries, attachments and applications, kept in memory and served over HTTP on 127.0.0.1, as ArClient
+// entries (a field with "auto" gets its prefix and a unique tail when created empty), attachments and
+// applications, kept in memory and served over HTTP on 127.0.0.1, as ArClient
 // calls it. Entries are filtered by AR-style qualifications (Qualification.cs), sorted and paged.
 using System;
 using System.Collections.Generic;
@@ -157,6 +158,9 @@ namespace RemedyServer
             foreach (JObject field in form.Fields)
                 if (field["default"] != null) entry[(string)field["id"]] = field["default"];
             Set(form, entry, values, user, true);
+            foreach (JObject field in form.Fields)
+                if (field["auto"] != null && entry[(string)field["id"]] == null)
+                    entry[(string)field["id"]] = (string)field["auto"] + Guid.NewGuid().ToString("N").ToUpperInvariant();
             foreach (JObject field in form.Fields)
                 if ((int?)field["option"] == 1 && entry[(string)field["id"]] == null)
                     throw new ArException("ERROR (326): Required field cannot be blank.; " + (string)field["id"]);
