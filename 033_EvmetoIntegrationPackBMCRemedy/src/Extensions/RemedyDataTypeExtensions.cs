@@ -47,7 +47,7 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Extensions
         /// </returns>
         public static bool IsNumeric(this RemedyDataType source)
         {
-            // Money and Enum are absent here, so GenerateQuery quotes their values while Money
+            // Currency and Enum are absent here, so GenerateQuery quotes their values while Currency
             // still gets range relations.
             switch (source)
             {
