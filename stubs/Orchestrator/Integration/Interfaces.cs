@@ -160,6 +160,16 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         IsGreaterThan = GreaterThan,
         IsGreaterThanOrEqualTo = GreaterThanOrEqualTo,
         IsBefore = Before,
-        IsAfter = After
+        IsAfter = After,
+        Equals = EqualTo,
+        NotEquals = NotEqualTo,
+        NotContains = DoesNotContain,
+        BeginsWith = StartsWith,
+        GreaterThanOrEqual = GreaterThanOrEqualTo,
+        LessThanOrEqual = LessThanOrEqualTo,
+        IS_LIKE_STARTING = StartsWith,
+        IS_LIKE_ENDING = EndsWith,
+        NOT_LIKE_STARTING = Contains,
+        NOT_LIKE_ENDING = DoesNotContain
     }
 }
