@@ -3,7 +3,6 @@ using Evmeto.IntegrationPack.SolarWinds.Command.FieldHandlers;
 using Evmeto.IntegrationPack.SolarWinds.Context;
 using Evmeto.IntegrationLibrary.SolarWinds.Data;
 using Evmeto.IntegrationLibrary.SolarWinds.Extensions;
-using Evmeto.IntegrationLibrary.SolarWinds.Events;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Evmeto.IntegrationPack.SolarWinds.Activities
