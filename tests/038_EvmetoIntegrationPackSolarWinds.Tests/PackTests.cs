@@ -107,6 +107,20 @@ public class PackJobTests : IDisposable
         Assert.All(notDown.Items, i => Assert.Null(Orion.Value(i, "Unmanage From")));
     }
 
+    [Theory]
+    [InlineData(Relation.Contains, "rtr", "edge-rtr-1")]
+    [InlineData(Relation.DoesNotContain, "-", "web_01")]
+    [InlineData(Relation.EndsWith, "_01", "web_01")]
+    [InlineData(Relation.Matches, "core%", "core-sw-1")]
+    [InlineData(Relation.DoesNotMatch, "core%", null)]
+    public void StringFilters_MapEachRelationToLike(Relation relation, string value, string expected)
+    {
+        if (expected == null)
+            Assert.Throws<ArgumentOutOfRangeException>(() => orion.Run("Get Node", new string[0], Orion.Filter("Caption", relation, value)));
+        else
+            Assert.Equal(new object[] { expected }, Orion.Column(orion.Run("Get Node", new string[0], Orion.Filter("Caption", relation, value)), "Caption"));
+    }
+
     [Fact]
     public void GetEngineGetPollerGetSuppressed_ListTheirEntities()
     {
