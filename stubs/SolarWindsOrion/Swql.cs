@@ -119,16 +119,17 @@ namespace SolarWindsOrion.Server
             } while (Accept(","));
 
             Expect("FROM");
-            _sources.Add(ParseSource(null, false));
+            var (entity, alias) = ParseSource();
+            _sources.Add((entity, alias, null, false));
             while (IsWord("JOIN") || IsWord("INNER") || IsWord("LEFT"))
             {
                 var left = Accept("LEFT");
                 Accept("OUTER");
                 Accept("INNER");
                 Expect("JOIN");
-                var source = ParseSource(null, left);
+                var (joined, joinedAlias) = ParseSource();
                 Expect("ON");
-                _sources.Add((source.Entity, source.Alias, ParseOr(), left));
+                _sources.Add((joined, joinedAlias, ParseOr(), left));
             }
 
             if (Accept("WHERE")) _where = ParseOr();
@@ -145,11 +146,12 @@ namespace SolarWindsOrion.Server
             }
         }
 
-        private (string Entity, string Alias, Node On, bool Left) ParseSource(Node on, bool left)
+        /// <summary>An entity and its alias; without one, the alias is the entity's last name part (Orion.Nodes: Nodes).</summary>
+        private (string Entity, string Alias) ParseSource()
         {
             var entity = Next();
             var alias = Peek() != null && Peek() != ")" && !Keywords.Contains(Peek()) ? Unbracket(Next()) : entity.Split('.').Last();
-            return (entity, alias, on, left);
+            return (entity, alias);
         }
 
         private Node ParseOr()
@@ -354,7 +356,6 @@ namespace SolarWindsOrion.Server
                 {
                     case "ISNULL": return Args[0].Eval(row, env) ?? Args[1].Eval(row, env);
                     case "DATETIME": return ToDateTime(Args[0].Eval(row, env));
-                    case "TOUPPER": return Convert.ToString(Args[0].Eval(row, env), CultureInfo.InvariantCulture)?.ToUpperInvariant();
                     default: throw new SwqlException($"Function {Name} is not supported.");
                 }
             }
