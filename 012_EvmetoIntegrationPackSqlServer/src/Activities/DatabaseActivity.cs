@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
+using Evmeto.Common.Integration.Activity.Null;
 using Evmeto.IntegrationPack.SqlServer.Data;
 using Evmeto.IntegrationPack.SqlServer.Domain;
 using Evmeto.IntegrationPack.SqlServer.Extensions;

@@ -219,7 +219,7 @@ namespace Evmeto.IntegrationPack.SqlServer.Domain
             public string Build()
             {
                 // An INSERT with no inputs is rejected before any text is built.
-                if (_inputs == null || _inputs.Count == 0)
+                if (_inputs == null || _inputs.Count() == 0)
                 {
                     throw new ArgumentException("Must specify at least one input");
                 }
@@ -272,7 +272,7 @@ namespace Evmeto.IntegrationPack.SqlServer.Domain
             public string Build()
             {
                 // An UPDATE with no inputs is rejected.
-                if (_inputs == null || _inputs.Count == 0)
+                if (_inputs == null || _inputs.Count() == 0)
                 {
                     throw new ArgumentException("Must specify at least one input");
                 }

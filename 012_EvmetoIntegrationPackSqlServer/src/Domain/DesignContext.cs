@@ -1,6 +1,6 @@
 using Evmeto.IntegrationPack.SqlServer.Data;
 using Evmeto.IntegrationPack.SqlServer.Extensions;
-using Evmeto.IntegrationPack.SqlServer.Framework;
+using Evmeto.Common.Integration.Activity.Null;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using System;
 using System.Collections;

@@ -6,7 +6,7 @@ namespace Evmeto.IntegrationPack.SqlServer.Domain
     /// <summary>
     /// A select builder plus the interval between monitor polls.
     /// </summary>
-    internal interface IMonitorBuilder : ISelectCommandBuilder
+    public interface IMonitorBuilder : ISelectCommandBuilder
     {
         TimeSpan MonitorInterval { get; set; }
     }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using Microsoft.SystemCenter.Orchestrator.Integration;
@@ -11,9 +12,10 @@ namespace Evmeto.IntegrationPack.SqlServer.Domain
     public interface ITableGateway
     {
         string Insert(IInputCollection inputs);
-        IEnumerable<IDataRecord> SelectRecords(IInputCollection inputs, IFilterCollection filters);
+        IEnumerable<IDataRecord> SelectRecords(IInputCollection inputs, IFilterCollection filters, Action<ISelectCommandBuilder> configure);
         int UpdateRecords(IInputCollection inputs, IFilterCollection filters);
-        IEnumerable<IDataRecord> MonitorRecords(IInputCollection inputs, IFilterCollection filters);
+        IMonitorBuilder CreateMonitorBuilder();
+        IEnumerable<IDataRecord> MonitorRecords(IInputCollection inputs, IFilterCollection filters, IMonitorBuilder monitor);
         string GetIdentityColumn();
         int DeleteRecords(IFilterCollection filters);
     }

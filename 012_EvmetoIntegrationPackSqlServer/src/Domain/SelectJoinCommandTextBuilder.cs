@@ -244,6 +244,11 @@ namespace Evmeto.IntegrationPack.SqlServer.Domain
                 index++);
         }
 
+        protected override ColumnInfo FindColumn(string name)
+        {
+            return FindColumnByDisplayName(name);
+        }
+
         private ColumnInfo FindColumnByDisplayName(string displayName)
         {
             if (_columnDisplayNameMap.TryGetValue(displayName, out var column))

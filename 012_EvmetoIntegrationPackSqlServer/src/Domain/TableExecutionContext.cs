@@ -25,7 +25,7 @@ namespace Evmeto.IntegrationPack.SqlServer.Domain
             get { return _table.GetIdentityColumn(); }
         }
 
-        public int DeleteRecords()
+        public int Delete()
         {
             return _table.DeleteRecords(_parent.Filters);
         }
@@ -47,22 +47,29 @@ namespace Evmeto.IntegrationPack.SqlServer.Domain
         /// been published and never times out, so a table where nothing matches blocks this thread
         /// indefinitely.
         /// </summary>
-        public int MonitorRecords(TimeSpan monitorInterval)
+        public int Monitor(Action<IMonitorBuilder> configure)
+        {
+            var monitor = _table.CreateMonitorBuilder();
+            configure(monitor);
+            return MonitorRecords(monitor);
+        }
+
+        public int MonitorRecords(IMonitorBuilder monitor)
         {
             IEnumerable<IDataRecord> records;
             int recordCount;
             do
             {
-                Thread.Sleep(monitorInterval);
-                records = _table.MonitorRecords(_parent.Inputs, _parent.Filters);
+                Thread.Sleep(monitor.MonitorInterval);
+                records = _table.MonitorRecords(_parent.Inputs, _parent.Filters, monitor);
             } while (0 == (recordCount = _parent.PublishRecords(records)));
 
             return recordCount;
         }
 
-        public int SelectRecords()
+        public int Select(Action<ISelectCommandBuilder> configure)
         {
-            var records = _table.SelectRecords(_parent.Inputs, _parent.Filters);
+            var records = _table.SelectRecords(_parent.Inputs, _parent.Filters, configure);
             return _parent.PublishRecords(records);
         }
 

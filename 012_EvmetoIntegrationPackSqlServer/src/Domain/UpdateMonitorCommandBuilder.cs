@@ -40,6 +40,16 @@ namespace Evmeto.IntegrationPack.SqlServer.Domain
                   ");";
         }
 
+        /// <summary>
+        /// The values, then one parameter per identity, numbered as Build numbers them.
+        /// </summary>
+        public override void AddParameters(IParameterCollection parameters)
+        {
+            base.AddParameters(parameters);
+            for (var i = 0; i < _identities.Count; i++)
+                parameters.AddParameter(new Microsoft.Data.SqlClient.SqlParameter(Strings.GetParameterName(i), _identities[i]));
+        }
+
         private string GenerateSetClause()
         {
             // Only columns of the table that have an entry in Values are assigned. Keys that don't

@@ -72,6 +72,31 @@ namespace Evmeto.SqlServer.Domain
 
             return pieces[1];
         }
+        /// <summary>
+        /// A column's parameter name: '@' and the name with every character that may not stand in
+        /// a parameter name replaced by '_'.
+        /// </summary>
+        public static string GetParameterName(string columnName)
+        {
+            return "@" + new string(columnName.Select(c => char.IsLetterOrDigit(c) ? c : '_').ToArray());
+        }
+
+        /// <summary>
+        /// The positional parameter name for the given index, e.g. "@P0".
+        /// </summary>
+        public static string GetParameterName(int index)
+        {
+            return FormatInvariant("@P{0}", index);
+        }
+
+        /// <summary>
+        /// A parameter name without its leading '@', as it is shown to the user.
+        /// </summary>
+        public static string RemoveLeadingAmpersand(this string name)
+        {
+            return string.IsNullOrEmpty(name) ? name : name.TrimStart('@');
+        }
+
         public static string FormatInvariant(string format, params object[] arguments)
         {
             return string.Format(CultureInfo.InvariantCulture, format, arguments);
