@@ -49,7 +49,7 @@ namespace System.Management.Automation
         public Type Type { get; }
     }
 
-    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = true)]
     public sealed class AliasAttribute : Attribute
     {
         public AliasAttribute(params string[] aliasNames) { AliasNames = aliasNames; }
