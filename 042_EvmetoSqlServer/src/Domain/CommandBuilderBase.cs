@@ -215,7 +215,7 @@ namespace Evmeto.SqlServer.Domain
             {
                 case FilterOperator.EqualTo:
                     return EqualTo( columnInfo, value );
-                case FilterOperator.DoesNotEqual:
+                case FilterOperator.NotEqualTo:
                     return DoesNotEqual( columnInfo, value );
                 case FilterOperator.LessThan:
                     return LessThan( columnInfo, value );

@@ -45,6 +45,8 @@ namespace Evmeto.SqlServer.Domain
         /// </summary>
         public string CommandText => BuildCommandText();
 
+        public int? CommandTimeout { get; set; }
+
         public IList<FilterDescriptor> Filters => _filterDescriptors;
 
         public SchemaTable SchemaTable { get; }
@@ -156,7 +158,7 @@ namespace Evmeto.SqlServer.Domain
             {
                 case FilterOperator.EqualTo:
                     return EqualTo(columnInfo, value);
-                case FilterOperator.DoesNotEqual:
+                case FilterOperator.NotEqualTo:
                     return DoesNotEqual(columnInfo, value);
                 case FilterOperator.LessThan:
                     return LessThan(columnInfo, value);
@@ -170,7 +172,7 @@ namespace Evmeto.SqlServer.Domain
                     return Matches(columnInfo, value);
                 case FilterOperator.DoesNotMatch:
                     return DoesNotMatch(columnInfo, value);
-                case FilterOperator.BeginsWith:
+                case FilterOperator.StartsWith:
                     return StartsWith(columnInfo, value);
                 case FilterOperator.EndsWith:
                     return EndsWith(columnInfo, value);

@@ -40,7 +40,7 @@ namespace Evmeto.SqlServer.Domain
 
                 if ( Top != null )
                 {
-                    commandText.Append( " TOP " ).Append( Top );
+                    commandText.Append( " TOP (" ).Append( Top ).Append( ")" );
 
                     // Percent only counts when Top is set; TOP 10 PERCENT removes a tenth of the
                     // matching rows.
