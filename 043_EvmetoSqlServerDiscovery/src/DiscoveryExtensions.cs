@@ -79,7 +79,7 @@ namespace Evmeto.SqlServer.Discovery
                 // Types not listed, such as binary or unique identifier, fall back to equality
                 // only.
                 default:
-                    return FilterOperator.Equality;
+                    return FilterOperator.Default;
             }
         }
     }
