@@ -8,6 +8,7 @@ using Evmeto.IntegrationPack.SqlServer.Data;
 using Evmeto.IntegrationPack.SqlServer.Domain;
 using Evmeto.IntegrationPack.SqlServer.Exceptions;
 using Evmeto.IntegrationPack.SqlServer.Extensions;
+using Evmeto.SqlServer.Domain;
 using Microsoft.Data.SqlClient;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using Orchestrator.Host;

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using Evmeto.SqlServer.Domain;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Evmeto.IntegrationPack.SqlServer.Extensions
@@ -11,61 +12,11 @@ namespace Evmeto.IntegrationPack.SqlServer.Extensions
     public static class SqlDbTypeExtensions
     {
         /// <summary>
-        /// Structured (table-valued) and user-defined types cannot be given as activity inputs.
+        /// Columns and parameters that take a single written value (see SqlDbTypeEx.IsWriteable).
         /// </summary>
-        public static bool IsInputSupported(this SqlDbType type)
-        {
-            return type != SqlDbType.Structured && type != SqlDbType.Udt && type != SqlDbType.Variant;
-        }
+        public static bool IsInputSupported(this SqlDbType type) => type.IsWriteable();
 
-        /// <summary>
-        /// Large and binary types cannot be compared in a WHERE clause.
-        /// </summary>
-        public static bool IsSearchingSupported(this SqlDbType type)
-        {
-            switch (type)
-            {
-                case SqlDbType.Image:
-                case SqlDbType.Text:
-                case SqlDbType.NText:
-                case SqlDbType.Binary:
-                case SqlDbType.VarBinary:
-                case SqlDbType.Timestamp:
-                case SqlDbType.Xml:
-                    return false;
-                default:
-                    return type.IsInputSupported();
-            }
-        }
-
-        public static Type ToDataType(this SqlDbType type)
-        {
-            switch (type)
-            {
-                case SqlDbType.BigInt: return typeof(long);
-                case SqlDbType.Int: return typeof(int);
-                case SqlDbType.SmallInt: return typeof(short);
-                case SqlDbType.TinyInt: return typeof(byte);
-                case SqlDbType.Bit: return typeof(bool);
-                case SqlDbType.Decimal:
-                case SqlDbType.Money:
-                case SqlDbType.SmallMoney: return typeof(decimal);
-                case SqlDbType.Float: return typeof(double);
-                case SqlDbType.Real: return typeof(float);
-                case SqlDbType.Date:
-                case SqlDbType.DateTime:
-                case SqlDbType.DateTime2:
-                case SqlDbType.SmallDateTime: return typeof(DateTime);
-                case SqlDbType.DateTimeOffset: return typeof(DateTimeOffset);
-                case SqlDbType.Time: return typeof(TimeSpan);
-                case SqlDbType.UniqueIdentifier: return typeof(Guid);
-                case SqlDbType.Binary:
-                case SqlDbType.VarBinary:
-                case SqlDbType.Image:
-                case SqlDbType.Timestamp: return typeof(byte[]);
-                default: return typeof(string);
-            }
-        }
+        public static bool IsSearchingSupported(this SqlDbType type) => type.IsSearchable();
 
         private static bool IsNumber(SqlDbType type)
         {

@@ -1,3 +1,3 @@
-// The name helpers (Strings) and DataRow readers (DataRowEx) are compiled from the SQL Server
-// module's files.
+// The name helpers (Strings), DataRow readers (DataRowEx) and SQL type rules (SqlDbTypeEx) are
+// compiled from the SQL Server module's files.
 global using Evmeto.SqlServer.Domain;
