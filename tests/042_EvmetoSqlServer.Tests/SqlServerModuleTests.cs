@@ -279,4 +279,20 @@ public class SqlServerModuleTests
 
         Assert.Throws<DiscoveryException>(() => new Gateway().FinalizeActivity(context));
     }
+
+    [Fact]
+    public void ProcessorFactory_CreatesEachProcessorInADomainOfItsOwn()
+    {
+        var processor = CommandProcessorFactory.CreateCommandProcessor<InvokeCommandCmdProcessor>();
+        try
+        {
+            Assert.True(System.Runtime.Remoting.RemotingServices.IsTransparentProxy(processor));
+            Assert.NotEqual(AppDomain.CurrentDomain.Id, processor.AppDomain.Id);
+            Assert.Same(processor, processor.WithCommand("SELECT 1"));
+        }
+        finally
+        {
+            AppDomain.Unload(processor.AppDomain);
+        }
+    }
 }
