@@ -25,7 +25,7 @@ namespace Evmeto.SqlServer.Discovery
             context.Properties.TryGetValue(DesignTimeKeys.ExecutionMode, out var executionMode);
             if(string.IsNullOrWhiteSpace(executionMode))
             {
-                ExceptionFactory.MissingRequiredParameterException(DesignTimeKeys.ExecutionMode);
+                throw ExceptionFactory.MissingRequiredParameterException(DesignTimeKeys.ExecutionMode);
             }
 
             // The execution mode string also serves as the parameter set name, so it must match

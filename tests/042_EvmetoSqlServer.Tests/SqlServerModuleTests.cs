@@ -295,4 +295,22 @@ public class SqlServerModuleTests
             AppDomain.Unload(processor.AppDomain);
         }
     }
+
+    [Fact]
+    public void Discovery_FinalizesInvokeSqlProcedureInTheChosenModeAndNeedsOne()
+    {
+        var properties = new Dictionary<string, string> { ["Database Name"] = "shop", ["Procedure Name"] = "dbo.Totals", ["Execute Mode"] = "ExecuteNonQuery" };
+        var context = new FinalizeContext("Invoke-SqlProcedure", properties, new Dictionary<string, object> { ["Since"] = "2024-01-01" }, null, new[] { "Since" });
+
+        new Gateway().FinalizeActivity(context);
+
+        var lines = context.Lines().ToList();
+        Assert.Contains("parameter set: ExecuteNonQuery", lines);
+        Assert.Contains("-ProcedureName 'dbo.Totals'", lines);
+        Assert.Contains("-ExecuteNonQuery $true", lines);
+        Assert.Contains(lines, l => l.StartsWith("-Values") && l.Contains("Since"));
+
+        properties.Remove("Execute Mode");
+        Assert.Throws<DiscoveryException>(() => new Gateway().FinalizeActivity(new FinalizeContext("Invoke-SqlProcedure", properties, null, null, Enumerable.Empty<string>())));
+    }
 }
