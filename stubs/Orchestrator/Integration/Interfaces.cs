@@ -181,6 +181,8 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         IS_LIKE_STARTING = StartsWith,
         IS_LIKE_ENDING = EndsWith,
         NOT_LIKE_STARTING = Contains,
-        NOT_LIKE_ENDING = DoesNotContain
+        NOT_LIKE_ENDING = DoesNotContain,
+        Equal = EqualTo,
+        NotEqual = NotEqualTo
     }
 }
