@@ -6,7 +6,7 @@ namespace Evmeto.AutomationPortal.Core.Data;
 /// One entry of a request's history.
 /// </summary>
 [Discovery("Evmeto.AutomationPortal.RequestHistory", "Request History")]
-public sealed class AutomationRequestHistory : ResourceBase
+public class AutomationRequestHistory : ResourceBase
 {
     [JsonConstructor]
     public AutomationRequestHistory(int id)

@@ -29,5 +29,5 @@ public abstract class ResourceBase
         set => _created = value?.TrimMilliseconds();
     }
 
-    public abstract int Id { get; }
+    public virtual int Id { get; }
 }

@@ -1,6 +1,7 @@
 using EnsureThat;
 using Flurl;
 using Flurl.Http;
+using Flurl.Http.Newtonsoft;
 using Evmeto.AutomationPortal.Core.Data;
 using Newtonsoft.Json;
 using System;
@@ -26,6 +27,7 @@ namespace Evmeto.AutomationPortal.Core.Domain
             // constructed. This affects every JsonConvert call in the process that relies on the
             // defaults. MaxDepth 128 allows deeply nested responses.
             JsonConvert.DefaultSettings = () => new JsonSerializerSettings { MaxDepth = 128 };
+            FlurlHttp.Clients.UseNewtonsoft();
         }
 
         /// <summary>

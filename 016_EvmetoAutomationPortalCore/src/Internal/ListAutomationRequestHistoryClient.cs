@@ -28,6 +28,13 @@ namespace Evmeto.AutomationPortal.Core.Internal
             return AsyncContext.Run(async () => await ListAsync(options));
         }
 
+        public IList<AutomationRequestHistoryData> List(System.Action<ListOptions> builder)
+        {
+            var options = new ListOptions();
+            builder?.Invoke(options);
+            return List(options);
+        }
+
         public async Task<List<AutomationRequestHistoryData>> ListAsync(ListOptions options)
         {
             // A null options object is replaced by defaults before query parameters are built.

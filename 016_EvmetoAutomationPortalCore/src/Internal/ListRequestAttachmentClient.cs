@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Flurl.Http;
 using Evmeto.AutomationPortal.Core.Data;
+using Evmeto.AutomationPortal.Core.Internal.Extensions;
 using Nito.AsyncEx;
 
 namespace Evmeto.AutomationPortal.Core.Internal;

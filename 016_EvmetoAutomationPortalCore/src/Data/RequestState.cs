@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 
-namespace Evmeto.AutomationPortal.Models
+namespace Evmeto.AutomationPortal.Core.Data
 {
     /// <summary>
     /// Underlying numbers follow member order, so keep the obsolete members in place; removing them

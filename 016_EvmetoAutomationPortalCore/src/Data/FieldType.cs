@@ -1,4 +1,4 @@
-namespace Evmeto.AutomationPortal.Models
+namespace Evmeto.AutomationPortal.Core.Data
 {
     /// <summary>
     /// Member order fixes the underlying numbers, so inserting or reordering members changes any
