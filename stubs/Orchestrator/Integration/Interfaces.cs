@@ -172,6 +172,10 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         Less_Than_or_Equal_To = LessThanOrEqualTo,
         Greater_Than_or_Equal_To = GreaterThanOrEqualTo,
         Not_Contain = DoesNotContain,
-        Begins_With = StartsWith
+        Begins_With = StartsWith,
+        Equal = EqualTo,
+        NotEqual = NotEqualTo,
+        MatchesRegEx = Matches,
+        DoesNotMatchRegEx = DoesNotMatch
     }
 }
