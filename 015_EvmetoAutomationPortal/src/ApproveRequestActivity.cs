@@ -1,6 +1,5 @@
 using Evmeto.AutomationPortal.Core.Data;
 using Evmeto.AutomationPortal.Internal;
-using Evmeto.IntegrationModule.Common.Internal.CustomAttributes;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Evmeto.AutomationPortal

@@ -87,7 +87,7 @@ namespace Evmeto.AutomationPortal
                     .IsRequired(field.IsRequired)
                     .WithFieldAppropriateBrowser(field)
                     .WithSafeDefaultValue(field.DefaultValue)
-                    .PasswordProtect(FieldType.NotificationAddress == field.FieldType && field.Masked);
+                    .PasswordProtect(FieldType.SecureTextBox == field.FieldType && field.Masked);
             }
 
             context.AddOutputsFor<AutomationRequest>();

@@ -1,5 +1,4 @@
 using Evmeto.AutomationPortal.Internal;
-using Evmeto.IntegrationModule.Common.Internal.CustomAttributes;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Evmeto.AutomationPortal

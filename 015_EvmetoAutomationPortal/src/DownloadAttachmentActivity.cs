@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Evmeto.AutomationPortal.Internal;
 using Evmeto.IntegrationModule.Common.Extensions;
-using Evmeto.IntegrationModule.Common.Internal.CustomAttributes;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Evmeto.AutomationPortal

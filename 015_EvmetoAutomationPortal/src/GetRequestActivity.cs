@@ -1,7 +1,6 @@
 using Evmeto.AutomationPortal.Core.Data;
 using Evmeto.AutomationPortal.Internal;
 using Evmeto.IntegrationModule.Common.Extensions;
-using Evmeto.IntegrationModule.Common.Internal.CustomAttributes;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Evmeto.AutomationPortal

@@ -4,7 +4,6 @@ using System.Linq;
 using Evmeto.AutomationPortal.Core.Data;
 using Evmeto.AutomationPortal.Internal;
 using Evmeto.IntegrationModule.Common.Extensions;
-using Evmeto.IntegrationModule.Common.Internal.CustomAttributes;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Evmeto.AutomationPortal
@@ -77,7 +76,7 @@ namespace Evmeto.AutomationPortal
             {
                 // Secure fields become outputs only if Include Secure Data is already true when
                 // Redesign runs.
-                if (field.FieldType != FieldType.Secure || includeSecureData)
+                if (field.FieldType != FieldType.SecureTextBox || includeSecureData)
                 {
                     context.AddPublishedData(field.Name)
                         .WithFieldType(field.FieldType)

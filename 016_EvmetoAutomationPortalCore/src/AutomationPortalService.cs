@@ -32,7 +32,7 @@ namespace Evmeto.AutomationPortal.Core
             if (!string.IsNullOrWhiteSpace(settings.ProxyServerUrl))
             {
                 handler.UseProxy = true;
-                handler.Proxy = new WebProxy(settings.ProxyServerUrl, settings.ProxyServerBypassLocal, settings.ProxyBypassList)
+                handler.Proxy = new WebProxy(settings.ProxyServerUrl, settings.ProxyServerBypassLocal, settings.ProxyBypassList?.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     UseDefaultCredentials = settings.ProxyUseDefaultCredentials,
                     Credentials = settings.ProxyUseDefaultCredentials ? null : new NetworkCredential(settings.ProxyServerUsername, settings.ProxyServerPassword)

@@ -21,7 +21,7 @@ namespace Evmeto.AutomationPortal.Core
         public string ProxyServerPassword { get; set; }
         public bool ProxyServerBypassLocal { get; set; }
         public bool ProxyUseDefaultCredentials { get; set; }
-        public string[] ProxyBypassList { get; set; }
+        public string ProxyBypassList { get; set; }
 
         public NetworkCredential Credentials => new NetworkCredential(Username, Password);
     }

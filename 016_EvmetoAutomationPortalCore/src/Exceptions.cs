@@ -35,9 +35,4 @@ namespace Evmeto.AutomationPortal.Core
     {
         public AutomationOfferingNotFoundException(string message) : base(message) { }
     }
-
-    public class InvalidConfigurationException : Exception
-    {
-        public InvalidConfigurationException(string message) : base(message) { }
-    }
 }

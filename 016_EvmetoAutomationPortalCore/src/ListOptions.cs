@@ -7,10 +7,22 @@ namespace Evmeto.AutomationPortal.Core
     /// </summary>
     public sealed class ListOptions
     {
-        public IDictionary<string, object> Filters { get; } = new Dictionary<string, object>();
+        public ListFilters Filters { get; } = new ListFilters();
         public int? Limit { get; set; }
         public string OrderBy { get; set; }
         public bool Descending { get; set; }
         public bool ActiveOnly { get; set; }
+    }
+
+    /// <summary>
+    /// Query filters by parameter name; a filter added again replaces the earlier value.
+    /// </summary>
+    public sealed class ListFilters : Dictionary<string, object>
+    {
+        public void AddRange(IEnumerable<KeyValuePair<string, object>> filters)
+        {
+            foreach (var filter in filters)
+                this[filter.Key] = filter.Value;
+        }
     }
 }

@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Management.Automation;
 using Evmeto.AutomationPortal.Internal;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 
 namespace Evmeto.AutomationPortal.Commands
 {

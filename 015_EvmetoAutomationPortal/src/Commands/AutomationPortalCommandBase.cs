@@ -6,7 +6,7 @@ using System.Management.Automation;
 using System.Reflection;
 using Evmeto.AutomationPortal.Core;
 using Evmeto.AutomationPortal.Internal;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 using Evmeto.Management.Common.Licensing.Validator;
 using Newtonsoft.Json;
 

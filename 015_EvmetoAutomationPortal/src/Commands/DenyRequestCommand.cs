@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Management.Automation;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 
 namespace Evmeto.AutomationPortal.Commands
 {

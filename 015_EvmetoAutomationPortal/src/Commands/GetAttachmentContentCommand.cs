@@ -1,6 +1,6 @@
 using System.Management.Automation;
 using Evmeto.AutomationPortal.Internal;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 
 namespace Evmeto.AutomationPortal.Commands
 {

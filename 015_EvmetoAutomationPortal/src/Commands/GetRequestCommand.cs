@@ -1,5 +1,5 @@
 using Evmeto.AutomationPortal.Internal;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 using System;
 using System.Linq;
 using System.Management.Automation;

@@ -1,4 +1,4 @@
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 using System;
 using System.Management.Automation;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Management.Automation;
 using System.Linq;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 using SM = System.Management.Automation;
 
 namespace Evmeto.AutomationPortal.Commands

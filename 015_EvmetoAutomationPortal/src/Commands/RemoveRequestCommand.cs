@@ -1,6 +1,6 @@
 using System.Management.Automation;
 using System.Linq;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 using System;
 
 namespace Evmeto.AutomationPortal.Commands

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using EnsureThat;
 using Evmeto.AutomationPortal.Core;
 using Evmeto.AutomationPortal.Discovery.Models;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 using Evmeto.IntegrationModule.Discovery;
 
 namespace Evmeto.AutomationPortal.Discovery

@@ -4,7 +4,7 @@ using System.Linq;
 using EnsureThat;
 using Evmeto.AutomationPortal.Core;
 using Evmeto.AutomationPortal.Internal;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 using Evmeto.IntegrationModule.Discovery;
 
 namespace Evmeto.AutomationPortal.Discovery

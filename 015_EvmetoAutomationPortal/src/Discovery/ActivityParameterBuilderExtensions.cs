@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using EnsureThat;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 using Evmeto.IntegrationModule.Discovery;
 
 namespace Evmeto.AutomationPortal.Discovery

@@ -5,7 +5,6 @@ using EnsureThat;
 using Evmeto.AutomationPortal.Core;
 using Evmeto.AutomationPortal.Core.Data;
 using Evmeto.AutomationPortal.Internal;
-using Evmeto.AutomationPortal.Models;
 
 namespace Evmeto.AutomationPortal.Discovery
 {

@@ -1,6 +1,6 @@
 using Evmeto.AutomationPortal.Core;
 using Evmeto.AutomationPortal.Design.Activities;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 using Evmeto.IntegrationModule.Common.Extensions;
 using Evmeto.IntegrationModule.Design.Dsl;
 using Evmeto.IntegrationModule.Discovery;

@@ -1,6 +1,6 @@
 using Evmeto.AutomationPortal.Core;
 using Evmeto.AutomationPortal.Internal;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 using Evmeto.IntegrationModule.Common;
 using Evmeto.IntegrationModule.Discovery;
 using System.Collections;

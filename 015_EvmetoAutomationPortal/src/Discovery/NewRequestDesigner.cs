@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Evmeto.AutomationPortal.Core;
 using Evmeto.IntegrationModule.Discovery;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 using Evmeto.AutomationPortal.Internal;
 using Evmeto.IntegrationModule.Common.Extensions;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 
 namespace Evmeto.AutomationPortal.Discovery
 {

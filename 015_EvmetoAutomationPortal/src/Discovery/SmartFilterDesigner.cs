@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using EnsureThat;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 using Evmeto.IntegrationModule.Common.Extensions;
 using Evmeto.IntegrationModule.Discovery;
 

@@ -98,13 +98,13 @@ namespace Evmeto.AutomationPortal.Internal
             switch (field.FieldType)
             {
                 case FieldType.Date:
-                case FieldType.DateTimeWithTimeZone:
+                case FieldType.DateTime:
                     return source.WithDateTimeBrowser();
-                case FieldType.Boolean:
+                case FieldType.CheckBox:
                     return source.WithBooleanBrowser();
-                case FieldType.Enumeration:
-                case FieldType.MultiSelect:
-                case FieldType.ListView:
+                case FieldType.ListSingleSelection:
+                case FieldType.ListMultipleSelection:
+                case FieldType.RadioButton:
                     // Fields with no list of values still get a list browser, just an empty one.
                     var values = field.Values?.Select(x => x.Value) ?? Enumerable.Empty<string>();
                     return source.WithListBrowser(values);

@@ -22,7 +22,7 @@ namespace Evmeto.AutomationPortal.Internal
 
             // Only the two date field types produce DateTime outputs. Every other field type,
             // including Boolean, is output as a string.
-            if (fieldType == FieldType.DateTimeWithTimeZone || fieldType == FieldType.Date)
+            if (fieldType == FieldType.DateTime || fieldType == FieldType.Date)
             {
                 return source.AsDateTime();
             }

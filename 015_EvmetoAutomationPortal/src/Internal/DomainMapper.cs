@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Evmeto.AutomationPortal.Core;
 using Evmeto.AutomationPortal.Core.Data;
-using Evmeto.AutomationPortal.Models;
 using Evmeto.IntegrationModule.Common.Extensions;
 
 namespace Evmeto.AutomationPortal.Internal

@@ -1,6 +1,6 @@
 using System;
 using Evmeto.AutomationPortal.Core;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 
 namespace Evmeto.AutomationPortal.Internal
 {

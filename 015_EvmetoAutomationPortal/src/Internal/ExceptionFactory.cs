@@ -18,5 +18,20 @@ namespace Evmeto.AutomationPortal.Internal
             // Example: request 42 produces "Request #42 requires a rejection reason."
             return new RejectReasonRequiredException($"Request #{requestId} requires a rejection reason.");
         }
+
+        public static System.Exception MonitorIntervalOutofRangeException()
+        {
+            return new System.ArgumentOutOfRangeException("Monitor Interval (seconds)", "The monitor interval must be at least 15 seconds.");
+        }
+
+        public static System.Exception MissingTriggerOptionsException()
+        {
+            return new System.InvalidOperationException("Monitor New Request or Monitor Updated Requests must be enabled.");
+        }
+
+        public static System.Exception MissingPropertyException(string name)
+        {
+            return new System.InvalidOperationException($"The property '{name}' is required.");
+        }
     }
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Management.Automation;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 
 namespace Evmeto.AutomationPortal.Internal
 {

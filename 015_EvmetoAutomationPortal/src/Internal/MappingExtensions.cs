@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Evmeto.AutomationPortal.Core.Data;
-using Evmeto.AutomationPortal.Models;
 using Evmeto.IntegrationModule.Common.Extensions;
 
 namespace Evmeto.AutomationPortal.Internal

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using EnsureThat;
-using Evmeto.AutomationPortal.Models;
+using Evmeto.AutomationPortal.Core.Data;
 using Evmeto.IntegrationModule.Discovery;
 
 namespace Evmeto.AutomationPortal.Internal

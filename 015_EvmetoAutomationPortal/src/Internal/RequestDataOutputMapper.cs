@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Evmeto.AutomationPortal.Core.Data;
-using Evmeto.AutomationPortal.Models;
 using Newtonsoft.Json.Linq;
 
 namespace Evmeto.AutomationPortal.Internal

@@ -173,7 +173,7 @@ namespace Evmeto.AutomationPortal.Internal
                     {
                         // The parser settings are set again on every pass. They must be set before
                         // the first ReadFields call.
-                        parser.TextFieldType = FieldType.Delimited;
+                        parser.TextFieldType = Microsoft.VisualBasic.FileIO.FieldType.Delimited;
                         parser.SetDelimiters(",");
                         var currentRow = parser.ReadFields();
 

@@ -9,19 +9,24 @@ namespace Evmeto.AutomationPortal.Core.Internal
     /// </summary>
     public static class EnumHelper
     {
-        public static IEnumerable<string> GetEnumDescriptions<T>() where T : struct, Enum
+        public static IEnumerable<string> GetEnumDescriptions<T>() where T : Enum => GetEnumDescriptions(typeof(T));
+
+        /// <summary>
+        /// The descriptions of the members in declaration order, obsolete members left out.
+        /// </summary>
+        public static IEnumerable<string> GetEnumDescriptions(Type enumType)
         {
-            return Enum.GetValues(typeof(T)).Cast<Enum>().Where(x => !x.IsObsolete()).Select(x => x.GetEnumDescription());
+            return Enum.GetValues(enumType).Cast<Enum>().Where(x => !x.IsObsolete()).Select(x => x.GetEnumDescription());
         }
 
-        public static T GetValueFromDescription<T>(string description) where T : struct, Enum
+        public static T GetValueFromDescription<T>(string description) where T : Enum
         {
             if (TryGetValueFromDescription<T>(description, out var result))
                 return result;
             throw new ArgumentException($"'{description}' is not a valid {typeof(T).Name}.", nameof(description));
         }
 
-        public static bool TryGetValueFromDescription<T>(string description, out T result) where T : struct, Enum
+        public static bool TryGetValueFromDescription<T>(string description, out T result) where T : Enum
         {
             foreach (Enum value in Enum.GetValues(typeof(T)))
             {
