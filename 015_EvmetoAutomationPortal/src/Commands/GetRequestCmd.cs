@@ -2,7 +2,6 @@ using Evmeto.AutomationPortal.Core.Data;
 using System.Collections.Generic;
 using System.Management.Automation;
 using System.Security;
-using Evmeto.AutomationPortal.Activities;
 using Evmeto.IntegrationModule.Common.Extensions;
 using Evmeto.AutomationPortal.Core.Domain;
 using Evmeto.AutomationPortal.Extensions;

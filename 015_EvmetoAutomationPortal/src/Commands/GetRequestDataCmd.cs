@@ -1,7 +1,6 @@
 using Evmeto.AutomationPortal.Core.Data;
 using System.Management.Automation;
 using System.Security;
-using Evmeto.AutomationPortal.Activities;
 using Evmeto.AutomationPortal.Core.Domain;
 using Evmeto.AutomationPortal.Extensions;
 using Evmeto.AutomationPortal.Domain;

@@ -10,7 +10,7 @@ namespace Evmeto.AutomationPortal.Commands
     /// Each id in the input produces one update call and writes one id, so piping many ids rejects
     /// them one by one in order.
     /// </summary>
-    [Cmdlet(VerbsSecurity.Deny, "AutomationRequest")]
+    [Cmdlet(VerbsLifecycle.Deny, "AutomationRequest")]
     [OutputType(typeof(string))]
     public class RejectRequestCmd : AutomationPortalCmd
     {

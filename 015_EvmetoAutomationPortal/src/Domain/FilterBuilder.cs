@@ -43,13 +43,13 @@ namespace Evmeto.AutomationPortal.Domain
 
          switch (fd.Operator)
          {
-            case FilterOperator.Equals:
+            case FilterOperator.EqualTo:
                return "eq";
-            case FilterOperator.NotEquals:
+            case FilterOperator.NotEqualTo:
                return "ne";
             case FilterOperator.Contains:
                return "contains";
-            case FilterOperator.NotContains:
+            case FilterOperator.DoesNotContain:
                return "notContains";
             case FilterOperator.StartsWith:
                return "startsWith";
@@ -59,9 +59,9 @@ namespace Evmeto.AutomationPortal.Domain
                return "gt";
             case FilterOperator.LessThan:
                return "lt";
-            case FilterOperator.GreaterThanOrEqual:
+            case FilterOperator.GreaterThanOrEqualTo:
                return "gte";
-            case FilterOperator.LessThanOrEqual:
+            case FilterOperator.LessThanOrEqualTo:
                return "lte";
             default:
                throw ExceptionFactory.FilterOperatorNotSupported(fd.Operator);
