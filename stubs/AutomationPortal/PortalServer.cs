@@ -3,8 +3,8 @@
 // approve, reject, delete, their attachments and history), requests/history, attachments, and the older paths
 // services/{id}/folders and offeringFolders/{id}/offerings. Records are kept in memory; lists take the query the
 // clients send (filter.{field}.{eq|ne|gt|lt|gte|lte|contains|notContains|startsWith|endsWith|isNull}, sort, limit,
-// page.after) and answer in pages of {items, hasNext, lastId}. Sign-in is the Windows-credentials path only: a call
-// without the configured user's Basic credentials gets 401 (Entra ID can't be had here).
+// page.after) and answer in pages of {items, hasNext, lastId}. Sign-in: the configured user's Basic credentials (the
+// Windows-credentials path), or a Bearer token that IssueToken handed out (Entra ID can't be had here); else 401.
 // An HttpListener on http://127.0.0.1:{port}/ : PortalUrl http://127.0.0.1:{port}.
 using System;
 using System.Collections.Generic;
@@ -26,6 +26,7 @@ namespace AutomationPortal.Stub
         private static readonly string[] States = { "Approved", "Closed", "Complete", "Failed", "In Progress", "New", "Pending Approval", "Rejected" };
 
         private readonly Dictionary<string, SortedDictionary<int, JObject>> _records = Collections.ToDictionary(x => x, x => new SortedDictionary<int, JObject>());
+        private readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
         private readonly object _lock = new object();
         private HttpListener _listener;
         private int _nextId = 1;
@@ -38,6 +39,17 @@ namespace AutomationPortal.Stub
 
         public string Username { get; }
         public string Password { get; }
+
+        /// <summary>A bearer token that the portal accepts as the given user's.</summary>
+        public string IssueToken(string user)
+        {
+            lock (_lock)
+            {
+                var token = Guid.NewGuid().ToString("N");
+                _tokens[token] = user;
+                return token;
+            }
+        }
 
         /// <summary>Stores a record in a collection and returns its id; one given in "id" is kept.</summary>
         public int Add(string collection, JObject record)
@@ -148,6 +160,14 @@ namespace AutomationPortal.Stub
 
         private string Authenticate(string authorization)
         {
+            if (authorization != null && authorization.StartsWith("Bearer ", StringComparison.Ordinal))
+            {
+                lock (_lock)
+                {
+                    return _tokens.TryGetValue(authorization.Substring(7), out var user) ? user : null;
+                }
+            }
+
             if (authorization == null || !authorization.StartsWith("Basic ", StringComparison.Ordinal))
                 return null;
             var pair = Encoding.UTF8.GetString(Convert.FromBase64String(authorization.Substring(6))).Split(new[] { ':' }, 2);

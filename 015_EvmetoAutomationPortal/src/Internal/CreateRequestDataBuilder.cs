@@ -44,8 +44,8 @@ namespace Evmeto.AutomationPortal.Internal
             switch (fieldType)
             {
                 case FieldType.CheckBox: return value.AsBoolean();
-                case FieldType.DateTime: return value.AsDateTimeOffset();
-                case FieldType.Date: return value.AsDateString();
+                case FieldType.DateTime:
+                case FieldType.Date: return value.AsDateTimeOffset();
                 case FieldType.Time: return value.AsTimeString();
                 case FieldType.ListMultipleSelection: return value.AsStringArray();
                 case FieldType.TableSingleSelection: return value.AsSingleTableRow();
