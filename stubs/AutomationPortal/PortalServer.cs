@@ -145,7 +145,7 @@ namespace AutomationPortal.Stub
 
                 lock (_lock)
                 {
-                    Write(response, 200, Api(request.HttpMethod, path.Skip(2).ToArray(), request.QueryString, body.Length == 0 ? new JObject() : JObject.Parse(body), user));
+                    Write(response, 200, Api(request.HttpMethod, path.Skip(2).ToArray(), request.QueryString, CamelCase(body.Length == 0 ? new JObject() : JObject.Parse(body)), user));
                 }
             }
             catch (PortalException e)
@@ -172,6 +172,12 @@ namespace AutomationPortal.Stub
                 return null;
             var pair = Encoding.UTF8.GetString(Convert.FromBase64String(authorization.Substring(6))).Split(new[] { ':' }, 2);
             return pair.Length == 2 && string.Equals(pair[0], Username, StringComparison.OrdinalIgnoreCase) && pair[1] == Password ? pair[0] : null;
+        }
+
+        /// <summary>The body with its member names camel-cased, as the portal reads them whatever their case.</summary>
+        private static JObject CamelCase(JObject body)
+        {
+            return new JObject(body.Properties().Select(p => new JProperty(char.ToLowerInvariant(p.Name[0]) + p.Name.Substring(1), p.Value)));
         }
 
         private static JObject Error(string message) => new JObject { ["errorMessages"] = new JArray(message), ["success"] = false };
