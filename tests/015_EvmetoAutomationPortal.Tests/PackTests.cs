@@ -79,6 +79,16 @@ public class PackTests : IClassFixture<PortalFixture>
     }
 
     [Fact]
+    public void RequestFilters_SendDatesAsUtcTimes_AndRefuseRelationsThePortalLacks()
+    {
+        var later = portal.Run(new GetRequestActivity(), new[] { "Search By=Filters" }, new FilterCriteria("Created", Relation.After, DateTime.UtcNow.AddHours(1).ToString("o")));
+        Assert.Contains(new KeyValuePair<string, object>("Request Count", 0), later.Published);
+        var earlier = portal.Run(new GetRequestActivity(), new[] { "Search By=Filters" }, new FilterCriteria("Created", Relation.After, DateTime.UtcNow.AddHours(-1).ToString("o")), new FilterCriteria("Request ID", Relation.EqualTo, "30"));
+        Assert.Single(earlier.Items);
+        Assert.Throws<InvalidActivityException>(() => portal.Run(new GetRequestActivity(), new[] { "Search By=Filters" }, new FilterCriteria("Message", Relation.Matches, "^Order")));
+    }
+
+    [Fact]
     public void GetRequestData_PublishesEachField_SecureValuesOnlyWhenAsked()
     {
         var plain = portal.Run(new GetRequestDataActivity(), new[] { "Request ID=30" });
