@@ -16,6 +16,15 @@ namespace Evmeto.AutomationPortal.Core.Domain
     public class AutomationPortalService : AutomationPortalServiceBase, IAutomationPortalService
     {        
         /// <summary>
+        /// The portal's models are Json.NET models, so the clients that Flurl builds for the portal
+        /// URL read and write JSON with Json.NET (set once, before the first client is built).
+        /// </summary>
+        static AutomationPortalService()
+        {
+            FlurlHttp.Clients.UseNewtonsoft();
+        }
+
+        /// <summary>
         /// Creates an instance of the AutomationPortalService class.
         /// </summary>
         /// <param name="authenticationService">An authentication service instance used to authenticate API calls.</param>
@@ -27,7 +36,6 @@ namespace Evmeto.AutomationPortal.Core.Domain
             // constructed. This affects every JsonConvert call in the process that relies on the
             // defaults. MaxDepth 128 allows deeply nested responses.
             JsonConvert.DefaultSettings = () => new JsonSerializerSettings { MaxDepth = 128 };
-            FlurlHttp.Clients.UseNewtonsoft();
         }
 
         /// <summary>
