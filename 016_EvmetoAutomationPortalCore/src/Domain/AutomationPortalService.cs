@@ -1,6 +1,7 @@
 using EnsureThat;
 using Flurl;
 using Flurl.Http;
+using Flurl.Http.Newtonsoft;
 using Evmeto.AutomationPortal.Core.Data;
 using Newtonsoft.Json;
 using System;
@@ -14,6 +15,15 @@ namespace Evmeto.AutomationPortal.Core.Domain
     /// </summary>
     public class AutomationPortalService : AutomationPortalServiceBase, IAutomationPortalService
     {        
+        /// <summary>
+        /// The portal's models are Json.NET models, so the clients that Flurl builds for the portal
+        /// URL read and write JSON with Json.NET (set once, before the first client is built).
+        /// </summary>
+        static AutomationPortalService()
+        {
+            FlurlHttp.Clients.UseNewtonsoft();
+        }
+
         /// <summary>
         /// Creates an instance of the AutomationPortalService class.
         /// </summary>

@@ -183,6 +183,8 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         NOT_LIKE_STARTING = Contains,
         NOT_LIKE_ENDING = DoesNotContain,
         Equal = EqualTo,
-        NotEqual = NotEqualTo
+        NotEqual = NotEqualTo,
+        MatchesRegEx = Matches,
+        DoesNotMatchRegEx = DoesNotMatch
     }
 }
