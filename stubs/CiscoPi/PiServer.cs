@@ -115,7 +115,7 @@ namespace CiscoPi.Server
                 TcpClient client;
                 try { client = _listener.AcceptTcpClient(); }
                 catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException) { return; }
-                ThreadPool.QueueUserWorkItem(_ => Serve(client));
+                new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }
 

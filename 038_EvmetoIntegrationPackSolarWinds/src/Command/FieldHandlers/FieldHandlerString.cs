@@ -47,14 +47,14 @@ namespace Evmeto.IntegrationPack.SolarWinds.Command.FieldHandlers
             string value = activityFilter.Value.AsString();
             switch (activityFilter.Relation)
             {
-                case Relation.IS_LIKE_STARTING:
+                case Relation.StartsWith:
                     // For example, "a_b" becomes "a[_]b%".
                     return EscapeWildCards(value) + "%";
-                case Relation.IS_LIKE_ENDING:
+                case Relation.EndsWith:
                     return "%" + EscapeWildCards(value);
-                case Relation.NOT_LIKE_STARTING:
+                case Relation.Contains:
                     return "%" + EscapeWildCards(value) + "%";
-                case Relation.NOT_LIKE_ENDING:
+                case Relation.DoesNotContain:
                     return "%" + EscapeWildCards(value) + "%";
                 default:
                     return value;
