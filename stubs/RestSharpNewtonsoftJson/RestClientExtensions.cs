@@ -8,20 +8,27 @@ namespace RestSharp.Serializers.NewtonsoftJson
     public static class RestClientExtensions
     {
         public static IRestClient UseNewtonsoftJson(this IRestClient client) => client.UseSerializer(() => new JsonNetSerializer());
+
+        public static IRestClient UseNewtonsoftJson(this IRestClient client, JsonSerializerSettings settings) =>
+            client.UseSerializer(() => new JsonNetSerializer(settings));
     }
 
     public class JsonNetSerializer : IRestSerializer
     {
+        private readonly JsonSerializerSettings _settings;
+
+        public JsonNetSerializer(JsonSerializerSettings settings = null) => _settings = settings;
+
         public string ContentType { get; set; } = "application/json";
 
         public string[] SupportedContentTypes { get; } = { "application/json", "text/json", "text/x-json", "text/javascript", "*+json" };
 
         public DataFormat DataFormat => DataFormat.Json;
 
-        public string Serialize(object obj) => JsonConvert.SerializeObject(obj);
+        public string Serialize(object obj) => JsonConvert.SerializeObject(obj, _settings);
 
         public string Serialize(Parameter parameter) => Serialize(parameter.Value);
 
-        public T Deserialize<T>(IRestResponse response) => JsonConvert.DeserializeObject<T>(response.Content);
+        public T Deserialize<T>(IRestResponse response) => JsonConvert.DeserializeObject<T>(response.Content, _settings);
     }
 }
