@@ -43,21 +43,18 @@ namespace Evmeto.IntegrationPack.Ivanti.Domain
         }
 
         /// <summary>
-        /// Relations not listed, including Equals, map to EqualTo.
+        /// The relations the filter designer offers, onto the library's operators; any other maps to Eq.
         /// </summary>
         private static IvantiFilter.Operator GetFilterOperator(IFilterCriteria activityFilter)
         {
             switch (activityFilter.Relation)
             {
-                case FilterRelation.LessThan: return IvantiFilter.Operator.LessThan;
-                case FilterRelation.GreaterThan: return IvantiFilter.Operator.GreaterThan;
-                // Contains and DoesNotContain become Like/NotLike, and Matches/DoesNotMatch become
-                // In/NotIn.
-                case FilterRelation.Contains: return IvantiFilter.Operator.Like;
-                case FilterRelation.DoesNotContain: return IvantiFilter.Operator.NotLike;
-                case FilterRelation.Matches: return IvantiFilter.Operator.In;
-                case FilterRelation.DoesNotMatch: return IvantiFilter.Operator.NotIn;
-                default: return IvantiFilter.Operator.EqualTo;
+                case FilterRelation.NotEqualTo: return IvantiFilter.Operator.NotEq;
+                case FilterRelation.LessThan: return IvantiFilter.Operator.Lt;
+                case FilterRelation.LessThanOrEqualTo: return IvantiFilter.Operator.Lte;
+                case FilterRelation.GreaterThan: return IvantiFilter.Operator.Gt;
+                case FilterRelation.GreaterThanOrEqualTo: return IvantiFilter.Operator.Gte;
+                default: return IvantiFilter.Operator.Eq;
             }
         }
     }

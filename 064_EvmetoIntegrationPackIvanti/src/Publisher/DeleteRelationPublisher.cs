@@ -1,5 +1,6 @@
 using Evmeto.IntegrationLibrary.Ivanti.Metadata;
 using Microsoft.SystemCenter.Orchestrator.Integration;
+using Relation = Evmeto.IntegrationLibrary.Ivanti.Metadata.Relation;
 
 
 namespace Evmeto.IntegrationPack.Ivanti.Publisher

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Evmeto.IntegrationLibrary.Ivanti.Metadata;
 using Microsoft.SystemCenter.Orchestrator.Integration;
+using Relation = Evmeto.IntegrationLibrary.Ivanti.Metadata.Relation;
 
 namespace Evmeto.IntegrationPack.Ivanti.Publisher
 {

@@ -1,4 +1,5 @@
 using System.Linq;
+using Evmeto.IntegrationLibrary.Ivanti.Extensions;
 using Evmeto.IntegrationPack.Ivanti.Context;
 using Evmeto.IntegrationPack.Ivanti.Context.IvantiDesigner;
 using Evmeto.IntegrationPack.Ivanti.Publisher;

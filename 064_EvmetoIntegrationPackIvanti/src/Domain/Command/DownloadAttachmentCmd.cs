@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
+using Evmeto.IntegrationLibrary.Ivanti.Extensions;
 using Evmeto.IntegrationPack.Ivanti.Context;
 using Evmeto.IntegrationPack.Ivanti.Context.IvantiDesigner;
-using Evmeto.IntegrationPack.Ivanti.Domain.Strings.Display;
+using static Evmeto.IntegrationPack.Ivanti.Domain.Strings.Display;
 using Evmeto.IntegrationPack.Ivanti.Publisher;
 
 namespace Evmeto.IntegrationPack.Ivanti.Domain.Command

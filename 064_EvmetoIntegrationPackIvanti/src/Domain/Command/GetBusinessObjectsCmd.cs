@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Evmeto.IntegrationLibrary.Ivanti.Service;
+using Evmeto.IntegrationLibrary.Ivanti.Extensions;
 using Evmeto.IntegrationPack.Ivanti.Context;
 using Evmeto.IntegrationPack.Ivanti.Context.IvantiDesigner;
 using Evmeto.IntegrationPack.Ivanti.Publisher;

@@ -168,20 +168,20 @@ namespace Evmeto.IntegrationPack.Ivanti.Domain.Command
             var timeStampField = GetTimestampFilterField(bo, monitorNew, monitorUpdated);
 
             var startTimeFilter = filters.FirstOrDefault(f => f.Field.Name.Equals(timeStampField.Name, StringComparison.Ordinal) &&
-                                                              f.Op == IvantiFilter.Operator.GreaterThan);
+                                                              f.Op == IvantiFilter.Operator.Gt);
 
             var endTimeFilter = filters.FirstOrDefault(f => f.Field.Name.Equals(timeStampField.Name, StringComparison.Ordinal) &&
-                                                            f.Op == IvantiFilter.Operator.LessThan);
+                                                            f.Op == IvantiFilter.Operator.Lt);
 
             if (startTimeFilter == null)
             {
-                startTimeFilter = new IvantiFilter(timeStampField) { Op = IvantiFilter.Operator.GreaterThan };
+                startTimeFilter = new IvantiFilter(timeStampField) { Op = IvantiFilter.Operator.Gt };
                 filters.Add(startTimeFilter);
             }
 
             if (endTimeFilter == null)
             {
-                endTimeFilter = new IvantiFilter(timeStampField) { Op = IvantiFilter.Operator.LessThan };
+                endTimeFilter = new IvantiFilter(timeStampField) { Op = IvantiFilter.Operator.Lt };
                 filters.Add(endTimeFilter);
             }
 

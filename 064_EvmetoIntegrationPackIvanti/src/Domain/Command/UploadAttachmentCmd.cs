@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Evmeto.IntegrationLibrary.Ivanti.Extensions;
 using Evmeto.IntegrationLibrary.Ivanti.Metadata;
-using Evmeto.IntegrationLibrary.Ivanti.Model;
 using Evmeto.IntegrationPack.Ivanti.Context;
 using Evmeto.IntegrationPack.Ivanti.Publisher;
 
