@@ -245,8 +245,8 @@ namespace Evmeto.IntegrationLibrary.Ivanti.Service
             int limit = info.Limit;
 
             int batchSize = info.BatchSize;
-            // Takes the smaller of Limit and BatchSize.
-            int top = limit < batchSize ? limit : batchSize;
+            // Takes the smaller of Limit and BatchSize; without a Limit every page is a full batch.
+            int top = limit > 0 && limit < batchSize ? limit : batchSize;
 
             var skip = 0;
             IRestResponse<GetObjectsResponse> response;
