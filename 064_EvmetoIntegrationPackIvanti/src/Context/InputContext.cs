@@ -35,13 +35,12 @@ namespace Evmeto.IntegrationPack.Ivanti.Context
         public IRuntimeValue this[string name] => GetInputValue(name);
 
         /// <summary>
-        /// The indexer is read first, but a name that is not present yields
-        /// NullRuntimeValue.Instance rather than that result.
+        /// A name that is not present yields NullRuntimeValue.Instance; the collection is not asked
+        /// for it.
         /// </summary>
         public IRuntimeValue GetInputValue(string name)
         {
-            var result = _activityInputs[name];
-            return !ContainsInput(name) ? NullRuntimeValue.Instance : result;
+            return !ContainsInput(name) ? NullRuntimeValue.Instance : _activityInputs[name];
         }
 
         public IFilterCollection ActivityFilters => _activityFilters;
