@@ -49,7 +49,7 @@ namespace System.Management.Automation
         public Type Type { get; }
     }
 
-    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = true)]
     public sealed class AliasAttribute : Attribute
     {
         public AliasAttribute(params string[] aliasNames) { AliasNames = aliasNames; }
@@ -160,6 +160,7 @@ namespace System.Management.Automation
         public const string Rename = "Rename";
         public const string Search = "Search";
         public const string Close = "Close";
+        public const string Select = "Select";
     }
 
     public static class VerbsLifecycle
