@@ -160,6 +160,7 @@ namespace System.Management.Automation
         public const string Rename = "Rename";
         public const string Search = "Search";
         public const string Close = "Close";
+        public const string Open = "Open";
     }
 
     public static class VerbsLifecycle
