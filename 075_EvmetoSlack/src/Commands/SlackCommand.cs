@@ -23,6 +23,8 @@ namespace Evmeto.Slack.Commands
 
         protected const int DefaultLimit = 100;
 
+        protected const string DefaultParameterSetName = ParameterSets.Default;
+
         private readonly ModelMapper _mapper = new ModelMapper();
         
         /// <summary>

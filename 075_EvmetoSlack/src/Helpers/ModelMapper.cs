@@ -200,7 +200,7 @@ namespace Evmeto.Slack.Helpers
             return new Field
             {
                 Title = dto.Title,
-                Value = dto.Title,
+                Value = dto.Value,
                 ValueShortEnough = dto.ValueShortEnough
             };
         }

@@ -154,10 +154,9 @@ namespace Evmeto.Slack.Client.Kernel
         {
             Ensure.Any.IsNotNull(request, nameof(request));
 
-            // The request object itself is form-encoded here, so its properties become form
-            // fields.
+            // Sent form-encoded from the request's own URL-encoded content, as History is.
             return await WithMethod("conversations.info")
-                .PostUrlEncodedAsync(request)
+                .PostUrlEncodedAsync(request.GetUrlEncodedContent())
                 .ReceiveJson<ConversationsInfoResponse>()
                 .ConfigureAwait(false);
         }
@@ -266,7 +265,7 @@ namespace Evmeto.Slack.Client.Kernel
         {
             Ensure.Any.IsNotNull(request, nameof(request));
             return await WithMethod("conversations.replies")
-                .PostUrlEncodedAsync(request)
+                .PostUrlEncodedAsync(request.GetUrlEncodedContent())
                 .ReceiveJson<ConversationsRepliesResponse>()
                 .ConfigureAwait(false);
         }

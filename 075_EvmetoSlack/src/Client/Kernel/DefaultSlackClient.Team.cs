@@ -15,7 +15,7 @@ namespace Evmeto.Slack.Client.Kernel
 
 #pragma warning disable MA0047 // Declaration accessibility
         /// <summary>
-        /// A null team is left to the serializer settings, which drop nulls from the form fields.
+        /// A null or empty team is left out of the form fields, which asks for the token's own team.
         /// </summary>
         public async Task<TeamInfoResponse> InfoAsync(string team = null)
 #pragma warning restore MA0047 // Declaration accessibility
@@ -26,7 +26,7 @@ namespace Evmeto.Slack.Client.Kernel
             };
 
             return await WithMethod("team.info")
-                .PostUrlEncodedAsync(request)
+                .PostUrlEncodedAsync(request.GetUrlEncodedContent())
                 .ReceiveJson<TeamInfoResponse>()
                 .ConfigureAwait(false);
         }

@@ -35,6 +35,7 @@ namespace Evmeto.Slack.Client.Kernel
                     DefaultValueHandling = Newtonsoft.Json.DefaultValueHandling.Ignore,
                 };
                 settings.JsonSerializer = new NewtonsoftJsonSerializer(jsonSettings);
+                settings.AfterCall = AfterCall;
             });
         }
 
@@ -45,7 +46,7 @@ namespace Evmeto.Slack.Client.Kernel
         /// Every request carries the stored token as an OAuth bearer Authorization header.
         /// </summary>
         protected IFlurlRequest WithMethod(string methodName)
-            => SlackUrl.AppendPathSegment(methodName).WithOAuthBearerToken(_token);
+            => BaseUrl.AppendPathSegment(methodName).WithOAuthBearerToken(_token);
 
         private static void AfterCall(FlurlCall call)
         {
