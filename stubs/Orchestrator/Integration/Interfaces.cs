@@ -172,6 +172,19 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         Less_Than_or_Equal_To = LessThanOrEqualTo,
         Greater_Than_or_Equal_To = GreaterThanOrEqualTo,
         Not_Contain = DoesNotContain,
-        Begins_With = StartsWith
+        Begins_With = StartsWith,
+        NotEquals = NotEqualTo,
+        NotContains = DoesNotContain,
+        BeginsWith = StartsWith,
+        GreaterThanOrEqual = GreaterThanOrEqualTo,
+        LessThanOrEqual = LessThanOrEqualTo,
+        IS_LIKE_STARTING = StartsWith,
+        IS_LIKE_ENDING = EndsWith,
+        NOT_LIKE_STARTING = Contains,
+        NOT_LIKE_ENDING = DoesNotContain,
+        Equal = EqualTo,
+        NotEqual = NotEqualTo,
+        MatchesRegEx = Matches,
+        DoesNotMatchRegEx = DoesNotMatch
     }
 }
