@@ -112,10 +112,14 @@ namespace System.Management.Automation
         public string[] ValidValues { get; }
         public bool IgnoreCase { get; set; } = true;
 
+        /// <summary>Checks a value, or each element of an array, against the set.</summary>
         public override void Validate(string parameterName, object value)
         {
-            if (value != null && !ValidValues.Contains(value.ToString(), IgnoreCase ? StringComparer.OrdinalIgnoreCase : StringComparer.Ordinal))
-                throw new ParameterBindingException($"Cannot validate argument on parameter '{parameterName}'. The argument \"{value}\" does not belong to the set \"{string.Join(",", ValidValues)}\".");
+            foreach (var element in value is IEnumerable many && !(value is string) ? many.Cast<object>() : new[] { value })
+            {
+                if (element != null && !ValidValues.Contains(element.ToString(), IgnoreCase ? StringComparer.OrdinalIgnoreCase : StringComparer.Ordinal))
+                    throw new ParameterBindingException($"Cannot validate argument on parameter '{parameterName}'. The argument \"{element}\" does not belong to the set \"{string.Join(",", ValidValues)}\".");
+            }
         }
     }
 
