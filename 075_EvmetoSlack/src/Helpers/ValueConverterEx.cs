@@ -95,12 +95,11 @@ namespace Evmeto.Slack.Helpers
         }
 
         /// <summary>
-        /// Zero is treated as "not set" and gives null; other values go through the converter as
-        /// numbers.
+        /// Zero is treated as "not set" and gives null; other values are Unix seconds.
         /// </summary>
         public static DateTimeOffset? ConvertToDateTimeOffset(this long value)
         {
-            return value == 0 ? (DateTimeOffset?)null : value.ConvertTo<DateTimeOffset>();
+            return value == 0 ? (DateTimeOffset?)null : DateTimeOffset.FromUnixTimeSeconds(value);
         }
     }
 }
