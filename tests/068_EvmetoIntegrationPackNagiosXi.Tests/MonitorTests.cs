@@ -5,14 +5,14 @@ using System.Threading;
 using Xunit;
 
 /// <summary>The monitors poll at their 15 s minimum; each class has its own stand-in so they run side by side. Records are
-/// added 8 s in, inside the first window whatever the start-up takes.</summary>
+/// added 8 s in and dated 10 s ahead, so they fall after the monitor's start whatever the start-up takes.</summary>
 public abstract class MonitorTestBase : IClassFixture<NagiosFixture>
 {
     protected readonly NagiosFixture nx;
 
     protected MonitorTestBase(NagiosFixture nx) { this.nx = nx; }
 
-    protected static string Now => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+    protected static string Now => DateTime.Now.AddSeconds(10).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 
     /// <summary>Starts the monitor, adds records while it waits, and returns what it published when it fired.</summary>
     protected (Orchestrator.Host.ActivityResponse, List<string>) Fire(string command, string[] inputs, Action addRecords, params string[] outputs)
