@@ -165,10 +165,8 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service
         {
             try
             {
-                // The cast throws InvalidCastException for a FetchExpression or QueryByAttribute,
-                // and the general catch below then reports it as a RetrieveMultiple error.
-                var queryExpression = (QueryExpression)query;
-                var logMsg = "RetrieveMultiple " + queryExpression.EntityName;
+                // A FetchExpression (GetRecordCount) is logged by its type name.
+                var logMsg = "RetrieveMultiple " + ((query as QueryExpression)?.EntityName ?? query.GetType().Name);
                 _logger.LogInfo($"{logMsg} start.");
                 var result = _crmService.RetrieveMultiple(query);
                 _logger.LogInfo($"{logMsg} end.");
