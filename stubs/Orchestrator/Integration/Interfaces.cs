@@ -185,6 +185,10 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         Equal = EqualTo,
         NotEqual = NotEqualTo,
         MatchesRegEx = Matches,
-        DoesNotMatchRegEx = DoesNotMatch
+        DoesNotMatchRegEx = DoesNotMatch,
+        GreaterThanEqual = GreaterThanOrEqualTo,
+        LesserThan = LessThan,
+        LesserThanEqual = LessThanOrEqualTo,
+        NotMatches = DoesNotMatch
     }
 }
