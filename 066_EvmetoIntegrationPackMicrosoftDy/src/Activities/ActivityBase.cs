@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Evmeto.Common.Integration.Activity.Null;
 using Evmeto.IntegrationLibrary.Microsoft.Dynamics.Extensions;
 using Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service;
-using Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service.Exception;
 using Evmeto.IntegrationPack.Microsoft.Dynamics.Context;
 using Evmeto.IntegrationPack.Microsoft.Dynamics.Strings;
 using Evmeto.Management;

@@ -5,7 +5,7 @@ using Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service.Data;
 using Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service.Metadata;
 using Evmeto.IntegrationPack.Microsoft.Dynamics.Context;
 using Evmeto.IntegrationPack.Microsoft.Dynamics.Publisher;
-using Evmeto.IntegrationPack.Microsoft.Dynamics.Strings.Display;
+using static Evmeto.IntegrationPack.Microsoft.Dynamics.Strings.Display;
 
 namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Command
 {

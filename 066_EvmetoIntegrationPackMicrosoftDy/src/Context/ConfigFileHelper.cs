@@ -5,7 +5,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Context
 	using System.IO;
 	using System.Xml;
 	using IntegrationLibrary.Microsoft.Dynamics.Extensions;
-	using IntegrationLibrary.Microsoft.Dynamics.Support.EntitySupport;
+	using static IntegrationLibrary.Microsoft.Dynamics.Support.EntitySupport;
 
 	/// <summary>
 	/// Reads entity permissions and custom prefixes from the settings file on first use and caches

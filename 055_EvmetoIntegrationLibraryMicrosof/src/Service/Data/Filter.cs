@@ -28,6 +28,15 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service.Data
 			EndsWith = (int)ConditionOperator.EndsWith,
 			Like = (int)ConditionOperator.Like,
 			NotLike = (int)ConditionOperator.NotLike,
+			// The names pack 066 calls these operators by.
+			Equal = Eq,
+			NotEqual = NotEq,
+			GreaterThan = Gt,
+			GreaterEqual = Gte,
+			GreaterThanEq = Gte,
+			LessThan = Lt,
+			LessEqual = Lte,
+			BeginsWith = StartsWith,
 		}
 
 		public Filter(string attribute, Operator op, object value)
