@@ -433,7 +433,7 @@ namespace Microsoft.Xrm.Tooling.Connector
                 case "Owner":
                     md = new LookupAttributeMetadata { Targets = ((object[])a["targets"]).Cast<string>().ToArray() };
                     Set(md, "AttributeType", (AttributeTypeCode?)Enum.Parse(typeof(AttributeTypeCode), type));
-                    Set(md, "AttributeTypeName", new AttributeTypeDisplayName { Value = type + "Type" });
+                    Set(md, "AttributeTypeName", typeof(AttributeTypeDisplayName).GetField(type + "Type").GetValue(null));
                     break;
                 default: throw new ArgumentException("Attribute type " + type + " is not known to the stand-in");
             }

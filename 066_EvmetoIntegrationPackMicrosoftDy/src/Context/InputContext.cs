@@ -39,10 +39,8 @@ namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Context
 
 	    public IRuntimeValue GetInputValue(string name)
         {
-            // The collection is read before the presence check, so the indexer result is used only
-            // if the name exists.
-            IRuntimeValue runtimeValue = _activityInputs[name];
-            return ContainsInput(name) ? runtimeValue : NullRuntimeValue.Instance;
+            // The collection is read only for a name it holds; a missing input is the null value.
+            return ContainsInput(name) ? _activityInputs[name] : NullRuntimeValue.Instance;
         }
 
 	    public IFilterCollection ActivityFilters => _activityFilters;
