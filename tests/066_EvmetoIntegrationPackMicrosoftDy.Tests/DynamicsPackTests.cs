@@ -160,6 +160,8 @@ public class DynamicsPackTests : IDisposable
         response = Run(CommandFactory.CreateCommand("Get Record"), new[] { "Entity Type=Account [account]", "Publish All Fields=false" },
             new FilterCriteria("Account Name", Relation.Contains, "coffee"), new FilterCriteria("Industry", Relation.EqualTo, "Consulting"));
         Assert.Equal(new object[] { "Fourth Coffee" }, response.Items.Select(i => Value(i, "Account Name")));
+        Assert.Throws<RunbookException>(() => Run(CommandFactory.CreateCommand("Get Record"), new[] { "Entity Type=Account [account]", "Publish All Fields=false" },
+            new FilterCriteria("Account Name", Relation.DoesNotStartWith, "F")));
 
         response = Run(CommandFactory.CreateCommand("Get Record"), new[] { "Entity Type=Case [incident]", "Publish All Fields=false", "Order By=Case Number", "Descending=false", "Record Limit=1" });
         Assert.Equal("Coffee machine leaks", Value(response.Items.Single(), "Case Title"));
