@@ -326,8 +326,8 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
         /// </summary>
         public IList<IVsphereComputeResource> GetComputeResources(MoRef datacenterRef, bool excludeCluster = false)
         {
-            IList<IVsphereComputeResource> crs = GetComputeResources(null, excludeCluster);
-            IList<IVsphereFolder> folders = VsphereSvc.Folder.GetFolders(null);
+            IList<IVsphereComputeResource> crs = GetComputeResources((NameValueCollection)null, excludeCluster);
+            IList<IVsphereFolder> folders = VsphereSvc.Folder.GetFolders((NameValueCollection)null);
             List<IVsphereComputeResource> ret = new List<IVsphereComputeResource>();
             foreach (IVsphereComputeResource cr in crs)
             {
@@ -346,8 +346,8 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
 
         public IList<IVsphereComputeResource> GetClusterComputeResources(MoRef datacenterRef)
         {
-            IList<IVsphereComputeResource> crs = GetClusterComputeResources(null);
-            IList<IVsphereFolder> folders = VsphereSvc.Folder.GetFolders(null);
+            IList<IVsphereComputeResource> crs = GetClusterComputeResources((NameValueCollection)null);
+            IList<IVsphereFolder> folders = VsphereSvc.Folder.GetFolders((NameValueCollection)null);
             List<IVsphereComputeResource> ret = new List<IVsphereComputeResource>();
             foreach (IVsphereComputeResource cr in crs)
             {

@@ -35,6 +35,21 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
 			}
 		}
 
+		/// <summary>
+		/// The cached object of this type, reference and server, or else the one getObj fetches,
+		/// which is then cached.
+		/// </summary>
+		public T GetObj<T>(ManagedObjectReference moRef, string serverUrl, Func<T> getObj)
+			where T : DynamicData
+		{
+			var obj = (T)GetCachedObj<T>(moRef, serverUrl);
+			if (obj != null) return obj;
+
+			obj = getObj();
+			if (obj != null) AddObjToCache<T>(moRef, serverUrl, obj);
+			return obj;
+		}
+
 		private void AddObjToCache<T>(ManagedObjectReference moRef, string serverUrl, DynamicData obj)
 			where T : DynamicData
 		{
