@@ -44,7 +44,7 @@ namespace Evmeto.Vmware.Vsphere.Commands
 
         private void GetVm(IEnumerable<string> vmIds)
         {
-            using (var service = new Service.VsphereService(ServiceConfig, debugServices: false))
+            using (var service = new Service.VsphereService(ServiceConfig, false))
             {
                 foreach (var id in vmIds)
                 {
@@ -58,7 +58,7 @@ namespace Evmeto.Vmware.Vsphere.Commands
 
         private void GetVms(System.Management.Automation.PSObject[] filters)
         {
-            using (var service = new Service.VsphereService(ServiceConfig, debugServices: false))
+            using (var service = new Service.VsphereService(ServiceConfig, false))
             {
                 var filtersDict = BuildVsphereFilters(filters);
 

@@ -84,7 +84,7 @@ namespace Evmeto.Vmware.Vsphere.Commands
 
         private void GetHardDisk(IEnumerable<string> vmIds)
         {
-            using (var service = new Service.VsphereService(ServiceConfig, debugServices: false))
+            using (var service = new Service.VsphereService(ServiceConfig, false))
             {
                 foreach (var id in vmIds)
                 {
@@ -100,7 +100,7 @@ namespace Evmeto.Vmware.Vsphere.Commands
 
         private void GetAll(IEnumerable<string> vmIds)
         {
-            using (var service = new Service.VsphereService(ServiceConfig, debugServices: false))
+            using (var service = new Service.VsphereService(ServiceConfig, false))
             {
                 foreach (var id in vmIds)
                 {

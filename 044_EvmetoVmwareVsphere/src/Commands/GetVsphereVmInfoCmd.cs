@@ -85,7 +85,7 @@ namespace Evmeto.Vmware.Vsphere.Commands
         private void GetVmStatus(IEnumerable<string> vmIds)
         {
             // A single connection is opened for the whole batch instead of one for each VM.
-            using (var service = new Service.VsphereService(ServiceConfig, debugServices: false))
+            using (var service = new Service.VsphereService(ServiceConfig, false))
             {
                 foreach (var id in vmIds)
                 {
@@ -100,7 +100,7 @@ namespace Evmeto.Vmware.Vsphere.Commands
 
         private void GetVmGuestInfo(IEnumerable<string> vmIds)
         {
-            using (var service = new Service.VsphereService(ServiceConfig, debugServices: false))
+            using (var service = new Service.VsphereService(ServiceConfig, false))
             {
                 foreach (var id in vmIds)
                 {

@@ -52,7 +52,7 @@ namespace Evmeto.Vmware.Vsphere.Commands
 
         private void GetSnapshot(string snapshotId)
         {
-            using (var service = new Service.VsphereService(ServiceConfig, debugServices: false))
+            using (var service = new Service.VsphereService(ServiceConfig, false))
             {
                 // A snapshot identifier becomes a snapshot reference, not a VM reference, so a VM
                 // id passed here would not resolve to a VM.
@@ -65,7 +65,7 @@ namespace Evmeto.Vmware.Vsphere.Commands
 
         private void GetSnapshots(IEnumerable<string> vmIds)
         {
-            using (var service = new Service.VsphereService(ServiceConfig, debugServices: false))
+            using (var service = new Service.VsphereService(ServiceConfig, false))
             {
                 foreach (var id in vmIds)
                 {

@@ -10,7 +10,7 @@ namespace Evmeto.Vmware.Vsphere.Commands
     /// <summary>
     /// <para type="synopsis">Restart a Vsphere virtual machine.</para>
     /// </summary>
-    [Cmdlet(VerbsCommon.Restart, "VsphereVm", DefaultParameterSetName = "Default")]
+    [Cmdlet(VerbsLifecycle.Restart, "VsphereVm", DefaultParameterSetName = "Default")]
     [OutputType(typeof(string))]
     public class RestartVsphereVmCmd : VsphereCmdBase
     {

@@ -110,7 +110,7 @@ namespace Evmeto.Vmware.Vsphere.Commands
                 return;
             }
 
-            VmWaiterResult result = VmWaiter.WaitForVm(vmId, "poweredOff", (int)TimeoutSeconds, service);
+            WaitResult result = VmWaiter.WaitForVm(vmId, "poweredOff", (int)TimeoutSeconds, service);
             if (result.TimedOut)
             {
                 throw ExceptionFactory.OperationTimedOut("Stop VM");

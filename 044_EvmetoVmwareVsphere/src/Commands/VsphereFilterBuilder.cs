@@ -102,22 +102,14 @@ namespace Evmeto.Vmware.Vsphere.Commands
         {
             switch (fd.Operator)
             {
-                case FilterOperator.Equals:
-                    return Filter.Operator.Equals;
-                case FilterOperator.NotEquals:
-                    return Filter.Operator.NotEquals;
-                case FilterOperator.GreaterThanOrEquals:
-                    return Filter.Operator.GreaterThanOrEqual;
-                case FilterOperator.LessThanOrEquals:
-                    return Filter.Operator.LessThanOrEqual;
-                case FilterOperator.GreaterThan:
-                    return Filter.Operator.GreaterThan;
-                case FilterOperator.LessThan:
-                    return Filter.Operator.LessThan;
+                case FilterOperator.EqualTo:
+                    return Filter.Operator.Eq;
+                case FilterOperator.NotEqualTo:
+                    return Filter.Operator.NotEq;
                 // Contains maps to a regular-expression match, so regex metacharacters in the
                 // value are not treated literally.
                 case FilterOperator.Contains:
-                    return Filter.Operator.Regexp;
+                    return Filter.Operator.Matches;
                 default:
                     throw new ArgumentException(string.Format("Unsupported filter operator {0}", fd.Operator));
             }

@@ -2,7 +2,6 @@ namespace Evmeto.Vmware.Vsphere.Discovery
 {
     using System.Collections;
     using System.Collections.Generic;
-    using global::Evmeto.IntegrationLibrary.Vmware.Vsphere.Common;
     using global::Evmeto.IntegrationModule.Discovery;
     using global::Evmeto.IntegrationModule.Common.Extensions;
 

@@ -26,10 +26,10 @@ namespace Evmeto.Vmware.Vsphere.Common.vSphereObject
         /// Boolean, ID and number fields all offer only equals and not-equals. Range comparisons
         /// are never offered.
         /// </summary>
-        protected static FilterOperator BoolOperators = FilterOperator.Equals | FilterOperator.NotEquals;
-        protected static FilterOperator IdOperators = FilterOperator.Equals | FilterOperator.NotEquals;
-        protected static FilterOperator NumberOperators = FilterOperator.Equals | FilterOperator.NotEquals;
-        protected static FilterOperator StringOperators = FilterOperator.Contains | FilterOperator.Equals | FilterOperator.Like | FilterOperator.NotContains | FilterOperator.NotEquals | FilterOperator.NotLike;
+        protected static FilterOperator BoolOperators = FilterOperator.EqualTo | FilterOperator.NotEqualTo;
+        protected static FilterOperator IdOperators = FilterOperator.EqualTo | FilterOperator.NotEqualTo;
+        protected static FilterOperator NumberOperators = FilterOperator.EqualTo | FilterOperator.NotEqualTo;
+        protected static FilterOperator StringOperators = FilterOperator.Contains | FilterOperator.EqualTo | FilterOperator.Like | FilterOperator.DoesNotContain | FilterOperator.NotEqualTo | FilterOperator.NotLike;
 
         protected static FieldInfo Field(string name)
         {
