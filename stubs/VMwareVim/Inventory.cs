@@ -38,9 +38,10 @@ namespace VMware.Vim
 
         internal int NextId() => ++_next;
 
+        // References read as vCenter writes them: "vm-12", "domain-c7", "group-v3".
         internal T Add<T>(T view, string prefix) where T : ViewBase
         {
-            view.MoRef = new ManagedObjectReference { Type = typeof(T).Name, Value = prefix + "-" + NextId() };
+            view.MoRef = new ManagedObjectReference { Type = typeof(T).Name, Value = prefix + (prefix.Contains("-") ? "" : "-") + NextId() };
             view.Inventory = this;
             _objects[view.MoRef] = view;
             return view;
