@@ -172,6 +172,14 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         Less_Than_or_Equal_To = LessThanOrEqualTo,
         Greater_Than_or_Equal_To = GreaterThanOrEqualTo,
         Not_Contain = DoesNotContain,
-        Begins_With = StartsWith
+        Begins_With = StartsWith,
+        NotEquals = NotEqualTo,
+        StringEquals = EqualTo,
+        GreaterOrEqual = GreaterThanOrEqualTo,
+        LessOrEqual = LessThanOrEqualTo,
+        Include = Contains,
+        Exclude = DoesNotContain,
+        Equality = EqualTo | NotEqualTo,
+        String = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith | Matches | DoesNotMatch
     }
 }
