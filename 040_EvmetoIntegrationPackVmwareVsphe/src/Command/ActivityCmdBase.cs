@@ -7,7 +7,7 @@ using Evmeto.IntegrationLibrary.Vmware.Vsphere.Service;
 using Evmeto.Common.Extensions;
 using ServiceInterface = Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface;
 using Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface;
-using Evmeto.IntegrationPack.Vmware.Vsphere.Strings;
+using static Evmeto.IntegrationPack.Vmware.Vsphere.Strings;
 
 namespace Evmeto.IntegrationPack.Vmware.Vsphere.Command
 {

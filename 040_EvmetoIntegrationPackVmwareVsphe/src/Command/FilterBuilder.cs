@@ -113,7 +113,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Command
         }
 
         /// <summary>
-        /// Only these seven relations map. GreaterThan, LessThan, DoesNotContain and the rest throw
+        /// Only these six relations map. DoesNotMatch, GreaterThan, LessThan, DoesNotContain and the rest throw
         /// ArgumentException even when an activity offers them in its design.
         /// </summary>
         private static Filter.Operator GetFilterOperator(Relation filterRelation)
@@ -121,16 +121,13 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Command
             switch (filterRelation)
             {
                 case Relation.EqualTo:
-                    return Filter.Operator.Equals;
+                    return Filter.Operator.Eq;
 
                 case Relation.NotEqualTo:
-                    return Filter.Operator.NotEquals;
+                    return Filter.Operator.NotEq;
 
                 case Relation.Matches:
                     return Filter.Operator.Matches;
-
-                case Relation.DoesNotMatch:
-                    return Filter.Operator.DoesNotMatch;
 
                 case Relation.StartsWith:
                     return Filter.Operator.StartsWith;

@@ -1,6 +1,5 @@
 using Evmeto.IntegrationLibrary.Vmware.Vsphere.Service;
 using Evmeto.IntegrationPack.Vmware.Vsphere.Context;
-using Evmeto.IntegrationPack.Vmware.Vsphere.Directive;
 using Evmeto.IntegrationPack.Vmware.Vsphere.Publisher;
 
 namespace Evmeto.IntegrationPack.Vmware.Vsphere.CommandPowerCli

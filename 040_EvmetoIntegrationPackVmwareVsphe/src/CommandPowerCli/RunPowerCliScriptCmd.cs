@@ -5,7 +5,6 @@ using Evmeto.Common.PowerShellFramework.Context;
 using Evmeto.Common.PowerShellFramework.PsGateway;
 using Evmeto.IntegrationPack.Vmware.Vsphere.Config;
 using Evmeto.IntegrationPack.Vmware.Vsphere.Context;
-using Evmeto.IntegrationPack.Vmware.Vsphere.Directive;
 using Evmeto.IntegrationPack.Vmware.Vsphere.Publisher;
 using Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface;
 

@@ -76,7 +76,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.CommandPowerCli
         {
             // The default publisher needs the inner logger, so the logger passed in must be an
             // ActivityLogger or the cast throws.
-            var internalLogger = ((ActivityLogger) _logger).InternalLogger;
+            var internalLogger = ((Activities.ActivityLogger) _logger).InternalLogger;
             new PsResponsePublisher(_psResponse, internalLogger, new JsonConvertSerializer()).Publish(response);
         }
     }

@@ -7,13 +7,6 @@ using Evmeto.IntegrationLibrary.Vmware.Vsphere.Service;
 
 namespace Evmeto.IntegrationPack.Vmware.Vsphere.Context
 {
-    public interface IExecuteContext : IExecuteContextBase
-    {
-        IVsphereService Service { get; }
-        IVmDomain VmDomain { get; }
-        IVsphereObjectDomain VsphereObjectDomain { get; }
-    }
-
     /// <summary>
     /// Service and domains stay null until Initialize is called; reading them earlier yields null.
     /// </summary>

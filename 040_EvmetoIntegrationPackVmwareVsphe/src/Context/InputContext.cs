@@ -3,15 +3,6 @@ using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Evmeto.IntegrationPack.Vmware.Vsphere.Context
 {
-    public interface IInputContext
-    {
-        bool ContainsInput(string name);
-        IRuntimeValue GetInputValue(string name);
-        bool IsNullOrEmpty(string name);
-        IRuntimeValue this[string name] { get; }
-        IFilterCollection ActivityFilters { get; }
-    }
-
     /// <summary>
     /// Reads named inputs from an Orchestrator input collection, with filters optional.
     /// </summary>

@@ -3,25 +3,6 @@ using Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface;
 
 namespace Evmeto.IntegrationPack.Vmware.Vsphere.Context
 {
-    public interface IVmDomain
-    {
-        string CreateVm(CreateVmInfo createVmInfo);
-        string CreateVm(CreateVmFromTemplateInfo createVmInfo);
-        void MoveVm(MoveVmInfo moveVmInfo);
-        void DeleteVm(string vmMor, string deleteType);
-        void StartVm(string vmMor, string datacenter, StartVmOptions options, string waitForState, int waitTimeoutSeconds);
-        void StopVm(string vmMor, bool shutdownGuestOs, bool waitVmPoweredOff, int waitTimeoutSeconds);
-        void SuspendVm(string vmMor);
-        void RestartVm(string vmMor, bool rebootGuestOs, string waitForState, int waitTimeoutSeconds);
-        void UpdateVmCpu(UpdateVmInfo updateVmInfo);
-        void UpdateVmCdDvdDrive(UpdateVmInfo updateVmInfo);
-        void UpdateVmDiskDrive(UpdateVmInfo updateVmInfo);
-        void UpdateVmMemory(UpdateVmInfo updateVmInfo);
-        void UpdateVmNic(UpdateVmInfo updateVmInfo);
-        void UpdateVmProperties(UpdateVmInfo updateVmInfo);
-        void AddVmDevice(AddVmDeviceInfo addVmDeviceInfo);
-    }
-
     /// <summary>
     /// Validates required values, then calls into the vSphere service to manage a VM identified by
     /// its managed object reference string.
