@@ -122,4 +122,112 @@ public class ModuleTests
         Assert.Contains("StartVm error", start.Message);
         Assert.Contains("not supported on a template", start.Message);
     }
+
+    // New-, Get- and Remove-VsphereVmSnapshot: snapshots nest under the current one; removing one keeps its children.
+    [Fact]
+    public void SnapshotsAreTakenListedAndRemoved()
+    {
+        var id = NewVm("app04");
+        string Snap(string name) => (string)Run<NewVsphereVmSnapshotCmd>(c => { c.VmId = new[] { id }; c.Name = name; c.Description = "before " + name; }).Single();
+        var first = Snap("s1");
+        var second = Snap("s2");
+
+        var listed = Run<GetVsphereVmSnapshotCmd>(c => c.VmId = new[] { id }, "ByVmId");
+        Assert.Equal(new[] { ("s1", (string)null, false), ("s2", first, true) },
+            listed.Select(x => ((string)Get(x, "Snapshot Name"), (string)Get(x, "Parent ID"), (bool)Get(x, "Is Current"))));
+
+        Run<RemoveVsphereVmSnapshotCmd>(c => c.SnapshotId = new[] { first });
+        var left = Run<GetVsphereVmSnapshotCmd>(c => c.SnapshotId = second, "BySnapshotId").Single();
+        Assert.Equal((id, (string)null), ((string)Get(left, "VM ID"), (string)Get(left, "Parent ID")));
+    }
+
+    // Set-VsphereCustomAttribute creates the VM attribute once and sets it; Get-VsphereCustomAttribute reads it back.
+    [Fact]
+    public void CustomAttributeIsCreatedSetAndRead()
+    {
+        var id = NewVm("app05");
+        int Set(string value) => (int)Run<SetVsphereCustomAttributeCmd>(c => { c.VsphereObjectId = new[] { id }; c.AttributeType = "VM"; c.Name = "Owner"; c.Value = value; }, "ById").Single();
+
+        var key = Set("ada");
+        Assert.Equal(key, Set("grace"));
+
+        var attribute = Run<GetVsphereCustomAttributeCmd>(c => c.VsphereObjectId = new[] { id }, "ById").Single();
+        Assert.Equal(("Owner", "grace", "VM"), ((string)Get(attribute, "Attribute Name"), (string)Get(attribute, "Attribute Value"), (string)Get(attribute, "Attribute Type")));
+        var missing = Assert.ThrowsAny<Exception>(() => Run<SetVsphereCustomAttributeCmd>(c => { c.VsphereObjectId = new[] { id }; c.AttributeType = "VM"; c.Name = "Cost"; c.Value = "1"; c.DontCreate = true; }, "ById"));
+        Assert.Contains("Cost", missing.Message);
+    }
+
+    // Set-VsphereVm (CPU, Memory) and Add-VsphereVmDevice (Hard Disk) reconfigure the VM; Get-VsphereVmDevice lists the new disk.
+    [Fact]
+    public void VmIsReconfiguredAndGetsADisk()
+    {
+        var id = NewVm("app06");
+
+        Run<SetVsphereVmCmd>(c => { c.SetType = "CPU"; c.VmId = id; c.TotalCores = 4; c.CoresPerSocket = 2; }, "CPU");
+        Run<SetVsphereVmCmd>(c => { c.SetType = "Memory"; c.VmId = id; c.MemoryMb = 4096; }, "Memory");
+        Run<AddVsphereVmDeviceCmd>(c => { c.DeviceType = "Hard Disk"; c.VmId = id; c.DiskSizeMb = 2048; c.DiskProvision = "Thin Provision"; }, "HardDisk");
+
+        var vm = Run<GetVsphereObjectCmd>(c => { c.ObjectType = "VM"; c.VmId = new[] { id }; }, "VM").Single();
+        Assert.Equal((4, 2, 4096), ((int?)Get(vm, "Number of CPUs") ?? 0, (int?)Get(vm, "Number of Cores per Socket") ?? 0, (int?)Get(vm, "Memory (MB)") ?? 0));
+        var disks = Run<GetVsphereVmDeviceCmd>(c => { c.VmId = new[] { id }; c.DeviceType = "Hard Disk"; }, "ById");
+        Assert.Equal(2, disks.Count);
+        Assert.Contains(disks, d => Equals(Get(d, "Capacity (Bytes)"), 2048L * 1024 * 1024));
+        Assert.Equal(2, Id(s => string.Join(",", s.Datastore.FindFiles("[datastore2] app06", "*.vmdk"))).Split(',').Length);
+    }
+
+    // Move-VsphereVm puts the VM in another folder and datastore; Remove-VsphereVm deletes it with its files.
+    [Fact]
+    public void VmIsMovedThenRemoved()
+    {
+        var id = NewVm("app07");
+        var vmFolder = Id(s => s.Folder.GetFolders((NameValueCollection)null).Single(f => f.Name == "vm").Mor);
+        var datastore1 = Id(s => s.Datastore.GetDatastores(new NameValueCollection { { "Name", "^datastore1$" } }).Single().Mor);
+
+        Run<MoveVsphereVmCmd>(c => { c.VmId = id; c.FolderId = vmFolder; c.DatastoreId = datastore1; }, "ById");
+        var vm = Run<GetVsphereObjectCmd>(c => { c.ObjectType = "VM"; c.VmId = new[] { id }; }, "VM").Single();
+        Assert.Equal((vmFolder, datastore1), ((string)Get(vm, "Parent ID"), (string)Get(vm, "Datastores")));
+
+        Run<RemoveVsphereVmCmd>(c => { c.VmId = new[] { id }; c.DeleteFromDisk = true; }, "ById");
+        Assert.Empty(Run<GetVsphereObjectCmd>(c => { c.ObjectType = "VM"; c.Filters = new[] { Filter("Name", "EqualTo", "app07") }; }, "VM"));
+        Assert.Empty(Id(s => string.Join(",", s.Datastore.FindFiles("[datastore1] app07", "*"))));
+    }
+
+    // Get-VsphereObject over the inventory's object types, by filter and by id; unknown and repeated filters fail.
+    [Fact]
+    public void ObjectsAreListedByTypeAndFilter()
+    {
+        string Name(string type, string label, string set, Action<GetVsphereObjectCmd> more = null) =>
+            string.Join(",", Run<GetVsphereObjectCmd>(c => { c.ObjectType = type; more?.Invoke(c); }, set).Select(o => Get(o, label)));
+
+        Assert.Equal("Cluster1", Name("Cluster", "Cluster Name", "Cluster"));
+        Assert.Equal("esx01.example.local", Name("Host", "Host Name", "Host"));
+        Assert.Equal("Datacenter1", Name("Datacenter", "Datacenter Name", "Datacenter"));
+        Assert.Equal("datastore2", Name("Datastore", "Datastore Name", "Datastore", c => c.Filters = new[] { Filter("Name", "Contains", "2") }));
+        Assert.Equal("Batch", Name("Resource Pool", "Resource Pool Name", "ResourcePool", c => c.Filters = new[] { Filter("Name", "NotEqualTo", "Resources") }));
+        Assert.Equal("DPortGroup,VM Network", string.Join(",", Name("Network", "Network Name", "Network").Split(',').OrderBy(n => n)));
+
+        Assert.ThrowsAny<Exception>(() => Name("VM", "VM Name", "VM", c => c.Filters = new[] { Filter("Colour", "EqualTo", "red") }));
+        Assert.ThrowsAny<Exception>(() => Name("VM", "VM Name", "VM", c => c.Filters = new[] { Filter("Name", "EqualTo", "a"), Filter("Name", "EqualTo", "b") }));
+    }
+
+    // Get-VsphereVmInfo's guest info splits the guest's addresses by family.
+    [Fact]
+    public void GuestInfoSplitsAddresses()
+    {
+        var info = Run<GetVsphereVmInfoCmd>(c => { c.VmId = new[] { VmId("web01") }; c.VmInfoType = "VM Guest Info"; }, "ById").Single();
+
+        Assert.Equal(("10.0.0.21", "fe80::21"), ((string)Get(info, "IPv4 Address"), (string)Get(info, "IPv6 Address")));
+    }
+
+    // The licence check comes first: without a key every cmdlet ends in the refusal, before any server call.
+    [Fact]
+    public void CmdletWithoutLicenceIsRefused()
+    {
+        var error = Assert.ThrowsAny<Exception>(() => CmdletHost.Invoke(typeof(StartVsphereVmCmd), new Dictionary<string, object>
+        {
+            ["Connection"] = Connection, ["VmId"] = new[] { "vm-1" }, ["DatacenterId"] = "datacenter-2"
+        }));
+
+        Assert.Contains("LicenseKey", error.Message);
+    }
 }
