@@ -69,6 +69,15 @@ namespace VMware.Vim
 
         internal bool IsUnder(EntityViewBase view, ManagedObjectReference ancestor) => view is ManagedEntity entity && IsUnder(entity, ancestor);
 
+        // The network a NIC backing connects to: a standard network by reference or name, a port group by key.
+        internal ManagedObjectReference NetworkOf(VirtualDeviceBackingInfo backing)
+        {
+            if (backing is VirtualEthernetCardNetworkBackingInfo net)
+                return net.Network ?? All.OfType<Network>().FirstOrDefault(n => !(n is DistributedVirtualPortgroup) && n.Name == net.DeviceName)?.MoRef;
+            var port = (backing as VirtualEthernetCardDistributedVirtualPortBackingInfo)?.Port;
+            return All.OfType<DistributedVirtualPortgroup>().FirstOrDefault(p => port != null && p.Key == port.PortgroupKey)?.MoRef;
+        }
+
         internal void CheckUniqueName(ManagedObjectReference folder, string name)
         {
             if (All.OfType<ManagedEntity>().Any(e => folder.Equals(e.Parent) && e.Name == name))

@@ -37,8 +37,7 @@ namespace VMware.Vim
                     GuestId = Config.GuestId, GuestFullName = Config.GuestFullName
                 }
             };
-            Network = Config.Hardware.Device.OfType<VirtualEthernetCard>()
-                .Select(n => (n.Backing as VirtualEthernetCardNetworkBackingInfo)?.Network).Where(n => n != null).Distinct().ToArray();
+            Network = Config.Hardware.Device.OfType<VirtualEthernetCard>().Select(n => Inventory.NetworkOf(n.Backing)).Where(n => n != null).Distinct().ToArray();
         }
 
         private VirtualMachinePowerState State => Runtime.PowerState;
