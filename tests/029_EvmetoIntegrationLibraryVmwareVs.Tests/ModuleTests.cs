@@ -230,4 +230,29 @@ public class ModuleTests
 
         Assert.Contains("LicenseKey", error.Message);
     }
+
+    // The DiscoveryGateway designs New-VsphereVm from the inventory (datacenters, folders, clusters, then the
+    // chosen cluster's hosts) and finalizes Get-VsphereObject with the filter chosen.
+    [Fact]
+    public void GatewayDesignsFromInventoryAndFinalizes()
+    {
+        var module = typeof(VsphereCmdBase).Assembly;
+        var connection = new List<string> { "ServerUrl=" + _url, "User=" + Inventory.User, "Password=" + Inventory.Password };
+
+        var design = Designer.Run("design", module, "New-VsphereVm", connection.Concat(new[]
+        {
+            "Datacenter=Datacenter1 (Datacenters/Datacenter1)", "Cluster=Cluster1 (/host/Cluster1)"
+        }).ToList()).ToList();
+        var finalized = string.Join("\n", Designer.Run("finalize", module, "Get-VsphereObject", connection.Concat(new[]
+        {
+            "Object Type=Datastore", "--filter", "Name|EqualTo|datastore1"
+        }).ToList()));
+
+        Assert.Contains(design, l => l.StartsWith("discovery Folder:") && l.Contains("Production (/vm/Production)"));
+        Assert.Contains(design, l => l.StartsWith("discovery Host:") && l.Contains("esx01.example.local"));
+        Assert.Contains(design, l => l.StartsWith("parameter CustomSpec:") && l.Contains("Options=[Linux]"));
+        Assert.Contains("-ObjectType 'Datastore'", finalized);
+        Assert.Contains("datastore1", finalized);
+        Assert.Throws<VsphereServiceException>(() => Designer.Run("design", module, "New-VsphereVm", new List<string> { "ServerUrl=" + _url, "User=" + Inventory.User, "Password=wrong" }).ToList());
+    }
 }
