@@ -175,7 +175,9 @@ namespace System.Management.Automation
         {
             var locals = script.Parameters;
             var output = new List<object>();
-            foreach (var tokens in Statements(script.Text))
+            // A leading [CmdletBinding()] param(...) block only declares the parameters that AddParameter binds.
+            var text = ParamBlock.Replace(script.Text, string.Empty);
+            foreach (var tokens in Statements(text))
             {
                 try
                 {
@@ -184,7 +186,16 @@ namespace System.Management.Automation
                         runspace.Variables[tokens[0].Text.Substring(1)] = Value(tokens[2], locals);
                         continue;
                     }
-                    output.AddRange(RunCommand(tokens[0].Text, Bind(tokens, locals)));
+                    // Commands joined by | run as a pipeline: each after the first once per object piped in.
+                    List<object> input = null;
+                    foreach (var command in Split(tokens))
+                    {
+                        var parameters = Bind(command, locals);
+                        input = input == null
+                            ? RunCommand(command[0].Text, parameters).ToList()
+                            : input.SelectMany(item => RunCommand(command[0].Text, new Dictionary<string, object>(parameters, StringComparer.OrdinalIgnoreCase) { ["InputObject"] = item })).ToList();
+                    }
+                    output.AddRange(input);
                 }
                 catch (Exception ex) when (!(ex is Terminating))
                 {
@@ -192,6 +203,24 @@ namespace System.Management.Automation
                 }
             }
             return output;
+        }
+
+        private static readonly System.Text.RegularExpressions.Regex ParamBlock = new System.Text.RegularExpressions.Regex(
+            @"^\s*(\[CmdletBinding\(\)\]\s*)?param\s*\(.*?\)[ \t]*(\r?\n|$)", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+
+        private static IEnumerable<List<Token>> Split(List<Token> tokens)
+        {
+            var command = new List<Token>();
+            foreach (var token in tokens)
+            {
+                if (!token.Quoted && token.Text == "|")
+                {
+                    yield return command;
+                    command = new List<Token>();
+                }
+                else command.Add(token);
+            }
+            yield return command;
         }
 
         private void WriteError(ErrorRecord error)
