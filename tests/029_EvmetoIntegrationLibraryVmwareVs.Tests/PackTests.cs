@@ -4,7 +4,9 @@ using System.Collections.Specialized;
 using System.Linq;
 using Evmeto.IntegrationLibrary.Vmware.Vsphere.Service;
 using Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface;
+using Evmeto.Common.PowerShellFramework.PsGateway;
 using Evmeto.IntegrationPack.Vmware.Vsphere.Activities;
+using Evmeto.IntegrationPack.Vmware.Vsphere.ActivitiesPowerCli;
 using Evmeto.IntegrationPack.Vmware.Vsphere.Command;
 using Evmeto.IntegrationPack.Vmware.Vsphere.Context;
 using Microsoft.SystemCenter.Orchestrator.Integration;
@@ -208,5 +210,36 @@ public class PackTests
 
         Assert.Equal(new[] { "lab", "prod" }, provider.GetConfigNames());
         Assert.Equal(("https://prod.example.local/sdk", "u3"), (provider.GetServiceConfig("prod").ServerUrlSdk, provider.GetServiceConfig("prod").UserName));
+    }
+
+    // Run vSphere Script: PowerCLI connects with the chosen configuration, runs the user script with the script
+    // configuration's parameters, publishes its outputs and disconnects; a refused sign-in stops before the script.
+    [Fact]
+    public void VsphereScriptRunsThroughPowerCli()
+    {
+        PowerCli.Stub.PowerCli.Register();
+        var server = new Uri(_url).Host;
+        ActivityResponse RunScript(string password, params string[] inputs)
+        {
+            var config = new VsphereScriptConfiguration { ConfigurationName = "lab", Server = server, UserName = Inventory.User, Password = password };
+            var response = new ActivityResponse();
+            var logger = new ActivityLogger("Evmeto.Vmware.Vsphere.IP", response);
+            var request = new ActivityRequest(inputs.ToDictionary(i => i.Split('=')[0], i => i.Substring(i.IndexOf('=') + 1)));
+            using (var gateway = PsGatewayFactory.CreateLocalGateway(logger.InternalLogger, (ICollection<string>)null, (ICollection<string>)null))
+            {
+                var ctx = new ExecuteContextPowerCli(request, response, logger, gateway, System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PowerCLI.Configuration.json"));
+                ctx.VsphereConnectionInfo = new VsphereConnectionInfoProvider(config).GetConnectionInfo("lab");
+                CommandFactory.CreateCommandPowerCli("Run vSphere Script").Execute(ctx);
+            }
+            return response;
+        }
+
+        var found = RunScript(Inventory.Password, "Configuration=lab", "Script=Get-VM -Name $VmName", "Script Configuration=VM by Name", "VM Name=web01");
+
+        var vm = found.Items.Single();
+        Assert.Equal(("web01", VmId("web01"), "PoweredOff"), (Value(vm, "VM Name"), Value(vm, "VM ID"), Value(vm, "Power State")));
+        Assert.Equal("1", Value(found.Published, "Result Object Count"));
+        var refused = Assert.ThrowsAny<Exception>(() => RunScript("wrong", "Configuration=lab", "Script=Get-VM", "Script Configuration=VM by Name"));
+        Assert.Contains("incorrect user name or password", refused.Message);
     }
 }
