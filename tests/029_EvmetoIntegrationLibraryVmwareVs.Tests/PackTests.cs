@@ -170,7 +170,7 @@ public class PackTests
     [Fact]
     public void ComputeResourceOptionsAndInventory()
     {
-        var cluster = Value(Get("Cluster Compute Resource").Single(), "Compute Resource (MOR)") ?? Id(s => s.ComputeResource.GetClusterComputeResources((NameValueCollection)null).Single().Mor);
+        var cluster = Value(Get("Cluster Compute Resource").Single(), "Compute Resource (MOR)");
 
         var guests = Get("Guest OS", new[] { "Compute Resource (MOR)=" + cluster }, Filter("Family", Relation.EqualTo, "windowsGuest"));
         Assert.Equal("windows9Server64Guest", Value(guests.Single(), "ID"));
