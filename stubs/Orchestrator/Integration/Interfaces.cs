@@ -178,8 +178,6 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         GreaterOrEqual = GreaterThanOrEqualTo,
         LessOrEqual = LessThanOrEqualTo,
         Include = Contains,
-        Exclude = DoesNotContain,
-        Equality = EqualTo | NotEqualTo,
-        String = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith | Matches | DoesNotMatch
+        Exclude = DoesNotContain
     }
 }
