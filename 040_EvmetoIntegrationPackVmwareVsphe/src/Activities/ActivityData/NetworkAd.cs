@@ -22,12 +22,12 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Activities.ActivityData
     public string Mor => _network.Mor;
 
     [ActivityOutput("Name")]
-    [ActivityFilter("Name", Relations = Relation.String & ~Relation.DoesNotContain)]
+    [ActivityFilter("Name", Relations = VsphereStringRelations & ~Relation.DoesNotContain)]
     [Internal("Name", typeof(string))]
     public string Name => _network.Name;
 
     [ActivityOutput("Parent (MOR)")]
-    [ActivityFilter("Parent (MOR)", Relations = Relation.Equality)]
+    [ActivityFilter("Parent (MOR)", Relations = IdRelations)]
     [Internal("Parent", typeof(Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface.MoRef))]
     public string ParentMor => _network.ParentMor;
 
@@ -35,17 +35,17 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Activities.ActivityData
     public string Hosts => _network.Hosts;
 
     [ActivityOutput("Accessible")]
-    [ActivityFilter("Accessible", Relations = Relation.Equality, Options = "True,False")]
+    [ActivityFilter("Accessible", Relations = BoolRelations, Options = "True,False")]
     [Internal("Summary.Accessible", typeof(bool))]
     public bool? Accessible => _network.Accessible;
 
     [ActivityOutput("IP Pool Name")]
-    [ActivityFilter("IP Pool Name", Relations = Relation.String & ~Relation.DoesNotContain)]
+    [ActivityFilter("IP Pool Name", Relations = VsphereStringRelations & ~Relation.DoesNotContain)]
     [Internal("Summary.IpPoolName", typeof(string))]
     public string IpPoolName => _network.IpPoolName;
 
     [ActivityOutput("IP Pool ID")]
-    [ActivityFilter("IP Pool ID", Relations = Relation.Equality)]
+    [ActivityFilter("IP Pool ID", Relations = IdRelations)]
     [Internal("Summary.IpPoolId", typeof(int?))]
     public int? IpPoolId => _network.IpPoolId;
   }

@@ -19,31 +19,31 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Activities.ActivityData
     }
 
     [ActivityOutput("Type")]
-    [ActivityFilter("Type", Relations = Relation.String)]
+    [ActivityFilter("Type", Relations = VsphereStringRelations)]
     public string Type => _nicOption.Type;
 
     [ActivityOutput("Recommended")]
-    [ActivityFilter("Recommended", Relations = Relation.Equality)]
+    [ActivityFilter("Recommended", Relations = BoolRelations)]
     public bool Recommended => _nicOption.Recommended;
 
     [ActivityOutput("Deprecated")]
-    [ActivityFilter("Deprecated", Relations = Relation.Equality)]
+    [ActivityFilter("Deprecated", Relations = BoolRelations)]
     public bool Deprecated => _nicOption.Deprecated;
 
     [ActivityOutput("Connectable")]
-    [ActivityFilter("Connectable", Relations = Relation.Equality)]
+    [ActivityFilter("Connectable", Relations = BoolRelations)]
     public bool Conectable => _nicOption.Conectable;
 
     [ActivityOutput("Wake-on-LAN Supported")]
-    [ActivityFilter("Wake-on-LAN Supported", Relations = Relation.Equality, Options = "True,False")]
+    [ActivityFilter("Wake-on-LAN Supported", Relations = BoolRelations, Options = "True,False")]
     public bool? WakeOnLanSupported => _nicOption.WakeOnLanSupported;
 
     [ActivityOutput("MAC Options")]
-    [ActivityFilter("MAC Options", Relations = Relation.String)]
+    [ActivityFilter("MAC Options", Relations = VsphereStringRelations)]
     public string MacOptions => _nicOption.MacOptions;
 
     [ActivityOutput("MAC Option Default")]
-    [ActivityFilter("MAC Option Default", Relations = Relation.String)]
+    [ActivityFilter("MAC Option Default", Relations = VsphereStringRelations)]
     public string MacOptionDefault => _nicOption.MacOptionDefault;
   }
 }

@@ -23,12 +23,12 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Activities.ActivityData
     public string Mor => _resPool.Mor;
 
     [ActivityOutput("Name")]
-    [ActivityFilter("Name", Relations = Relation.String & ~Relation.DoesNotContain)]
+    [ActivityFilter("Name", Relations = VsphereStringRelations & ~Relation.DoesNotContain)]
     [Internal("Name", typeof(string))]
     public string Name => _resPool.Name;
 
     [ActivityOutput("Parent (MOR)")]
-    [ActivityFilter("Parent (MOR)", Relations = Relation.Equality)]
+    [ActivityFilter("Parent (MOR)", Relations = IdRelations)]
     [Internal("Parent", typeof(Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface.MoRef))]
     public string ParentMor => _resPool.ParentMor;
 
@@ -36,7 +36,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Activities.ActivityData
     public string ParentType => _resPool.ParentType;
 
     [ActivityOutput("Owner (MOR)")]
-    [ActivityFilter("Owner (MOR)", Relations = Relation.Equality)]
+    [ActivityFilter("Owner (MOR)", Relations = IdRelations)]
     [Internal("Owner", typeof(Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface.MoRef))]
     public string OwnerMor => _resPool.OwnerMor;
 
