@@ -242,4 +242,32 @@ public class PackTests
         var refused = Assert.ThrowsAny<Exception>(() => RunScript("wrong", "Configuration=lab", "Script=Get-VM", "Script Configuration=VM by Name"));
         Assert.Contains("incorrect user name or password", refused.Message);
     }
+
+    // Run vROps Script: PowerCLI's vROps cmdlets sign in to the vRealize Operations stand-in, run the script and publish
+    // the configured outputs.
+    [Fact]
+    public void VropsScriptRunsThroughPowerCli()
+    {
+        PowerCli.Stub.PowerCli.Register();
+        using (var vrops = new Vrops.Server.VropsServer("admin", "vmware").Start())
+        {
+            vrops.Load(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "vrops-seed.json")));
+            var config = new VropsScriptConfiguration { ConfigurationName = "ops", Server = "127.0.0.1:" + vrops.Port, UserName = "admin", Password = "vmware" };
+            var response = new ActivityResponse();
+            var logger = new ActivityLogger("Evmeto.Vmware.Vsphere.IP", response);
+            var request = new ActivityRequest(new Dictionary<string, string>
+            {
+                ["Configuration"] = "ops", ["Script"] = "Get-OMResource -Name $ResourceName", ["Script Configuration"] = "vROps Resource by Name", ["Resource Name"] = "web-01"
+            });
+            using (var gateway = PsGatewayFactory.CreateLocalGateway(logger.InternalLogger, (ICollection<string>)null, (ICollection<string>)null))
+            {
+                var ctx = new ExecuteContextPowerCli(request, response, logger, gateway, System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PowerCLI.Configuration.json"));
+                ctx.VropsConnectionInfo = new VropsConnectionInfoProvider(config).GetConnectionInfo("ops");
+                CommandFactory.CreateCommandPowerCli("Run vROps Script").Execute(ctx);
+            }
+
+            var resource = response.Items.Single();
+            Assert.Equal(("web-01", "r-101", "GREEN"), (Value(resource, "Resource Name"), Value(resource, "Resource ID"), Value(resource, "Health")));
+        }
+    }
 }
