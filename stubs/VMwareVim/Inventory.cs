@@ -228,7 +228,7 @@ namespace VMware.Vim
             }).ToArray();
             var network = Entity(new Network { Host = new[] { host.MoRef } }, "network", "VM Network", netFolder.MoRef);
             network.Summary = new NetworkSummary { Network = network.MoRef, Name = network.Name, Accessible = true };
-            var dvs = Entity(new DistributedVirtualSwitch(), "dvs", "DSwitch", netFolder.MoRef);
+            var dvs = Entity(new VmwareDistributedVirtualSwitch(), "dvs", "DSwitch", netFolder.MoRef);
             dvs.Config = new DVSConfigInfo { Name = dvs.Name, Uuid = "50 1a 2b 3c 4d 5e 6f 70-81 92 a3 b4 c5 d6 e7 f8" };
             var portGroup = Entity(new DistributedVirtualPortgroup { Host = new[] { host.MoRef }, Key = "dvportgroup-key-1" }, "dvportgroup", "DPortGroup", netFolder.MoRef);
             portGroup.Config = new DVPortgroupConfigInfo { Name = portGroup.Name, DistributedVirtualSwitch = dvs.MoRef };

@@ -149,6 +149,8 @@ namespace VMware.Vim
         public DVSConfigInfo Config { get; set; }
     }
 
+    public class VmwareDistributedVirtualSwitch : DistributedVirtualSwitch { }
+
     public class Task : ViewBase
     {
         public TaskInfo Info { get; set; }

@@ -157,7 +157,8 @@ public class ModuleTests
         Assert.Contains("Cost", missing.Message);
     }
 
-    // Set-VsphereVm (CPU, Memory) and Add-VsphereVmDevice (Hard Disk) reconfigure the VM; Get-VsphereVmDevice lists the new disk.
+    // Set-VsphereVm (CPU, Memory) and Add-VsphereVmDevice (Hard Disk, a NIC on a distributed port group) reconfigure the VM;
+    // Get-VsphereVmDevice lists the new disk.
     [Fact]
     public void VmIsReconfiguredAndGetsADisk()
     {
@@ -166,9 +167,12 @@ public class ModuleTests
         Run<SetVsphereVmCmd>(c => { c.SetType = "CPU"; c.VmId = id; c.TotalCores = 4; c.CoresPerSocket = 2; }, "CPU");
         Run<SetVsphereVmCmd>(c => { c.SetType = "Memory"; c.VmId = id; c.MemoryMb = 4096; }, "Memory");
         Run<AddVsphereVmDeviceCmd>(c => { c.DeviceType = "Hard Disk"; c.VmId = id; c.DiskSizeMb = 2048; c.DiskProvision = "Thin Provision"; }, "HardDisk");
+        var portGroup = Id(s => s.Network.GetNetworks(new NameValueCollection { { "Name", "^DPortGroup$" } }).Single().Mor);
+        Run<AddVsphereVmDeviceCmd>(c => { c.DeviceType = "Network Adapter"; c.VmId = id; c.NetworkId = portGroup; c.NetworkAdapterType = "VirtualVmxnet3"; }, "NetworkAdapter");
 
         var vm = Run<GetVsphereObjectCmd>(c => { c.ObjectType = "VM"; c.VmId = new[] { id }; }, "VM").Single();
         Assert.Equal((4, 2, 4096), ((int?)Get(vm, "Number of CPUs") ?? 0, (int?)Get(vm, "Number of Cores per Socket") ?? 0, (int?)Get(vm, "Memory (MB)") ?? 0));
+        Assert.Contains(portGroup, ((string)Get(vm, "Networks")).Split(','));
         var disks = Run<GetVsphereVmDeviceCmd>(c => { c.VmId = new[] { id }; c.DeviceType = "Hard Disk"; }, "ById");
         Assert.Equal(2, disks.Count);
         Assert.Contains(disks, d => Equals(Get(d, "Capacity (Bytes)"), 2048L * 1024 * 1024));
