@@ -185,6 +185,11 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         GreaterThanEqual = GreaterThanOrEqualTo,
         LesserThan = LessThan,
         LesserThanEqual = LessThanOrEqualTo,
-        NotMatches = DoesNotMatch
+        NotMatches = DoesNotMatch,
+        StringEquals = EqualTo,
+        GreaterOrEqual = GreaterThanOrEqualTo,
+        LessOrEqual = LessThanOrEqualTo,
+        Include = Contains,
+        Exclude = DoesNotContain
     }
 }
