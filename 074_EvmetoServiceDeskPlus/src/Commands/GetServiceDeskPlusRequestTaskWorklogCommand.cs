@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Management.Automation;
-using Evmeto.ServiceDeskPlus.Extensions;
 using Evmeto.ServiceDeskPlus.Interfaces;
 using Evmeto.ServiceDeskPlus.Model;
 

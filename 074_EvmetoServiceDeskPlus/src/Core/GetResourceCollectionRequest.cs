@@ -66,7 +66,7 @@ namespace Evmeto.ServiceDeskPlus.Core
         protected override async Task<GetResourceCollectionResponse> ExecuteAsync()
         {
             var inputData = BuildInputData();
-            var response = await GetAsync(inputData).ConfigureAwait(false);
+            dynamic response = await GetAsync(inputData).ConfigureAwait(false);
             return new GetResourceCollectionResponse(ResourceType, response);
         }
 

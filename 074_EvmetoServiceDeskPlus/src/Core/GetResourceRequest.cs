@@ -17,7 +17,7 @@ namespace Evmeto.ServiceDeskPlus.Core
 
         protected override async Task<GetResourceResponse> ExecuteAsync()
         {
-            var response = await GetAsync().ConfigureAwait(false);
+            dynamic response = await GetAsync().ConfigureAwait(false);
 
             return new GetResourceResponse(ResourceType, response);
         }

@@ -141,30 +141,27 @@ namespace Evmeto.ServiceDeskPlus.Core
         {
             switch (source)
             {
-                // Several operator aliases map to the same text condition understood by the desk.
+                // Each operator maps to the text condition understood by the desk.
                 // Operators not listed here throw.
-                case FilterOperator.Equals:
-                case FilterOperator.StringEquals:
+                case FilterOperator.EqualTo:
                     return "is";
-                case FilterOperator.NotEquals:
+                case FilterOperator.NotEqualTo:
                     return "is not";
                 case FilterOperator.LessThan:
-                case FilterOperator.Lesser:
                     return "lesser than";
-                case FilterOperator.Greater:
                 case FilterOperator.GreaterThan:
                     return "greater than";
-                case FilterOperator.LessThanOrEquals:
+                case FilterOperator.LessThanOrEqualTo:
                     return "lesser or equal";
-                case FilterOperator.GreaterThanOrEquals:
+                case FilterOperator.GreaterThanOrEqualTo:
                     return "greater or equal";
-                case FilterOperator.StringStartsWith:
+                case FilterOperator.StartsWith:
                     return "starts with";
-                case FilterOperator.StringEndsWith:
+                case FilterOperator.EndsWith:
                     return "ends with";
-                case FilterOperator.StringContains:
+                case FilterOperator.Contains:
                     return "contains";
-                case FilterOperator.StringNotContains:
+                case FilterOperator.DoesNotContain:
                     return "does not contain";
                 default:
                     throw new ArgumentException($"The value '{source}' is not a valid seach criteria operator.");

@@ -32,7 +32,7 @@ namespace Evmeto.ServiceDeskPlus.Core
             });
 
             // The body is JSON text inside a form field, not a raw JSON body.
-            var response = await PutUrlEncodedAsync(new { input_data = postData }).ConfigureAwait(false);
+            dynamic response = await PutUrlEncodedAsync(new { input_data = postData }).ConfigureAwait(false);
 
             return new AddOrUpdateResourceResponse(ResourceType, response);
         }

@@ -42,6 +42,14 @@ namespace Evmeto.ServiceDeskPlus.Helpers
 		}
 
 		/// <summary>
+		/// Capitalizes the first letter of each word, so "due by time" becomes "Due By Time".
+		/// </summary>
+		public static string ToTitleCase(this string value)
+		{
+			return System.Globalization.CultureInfo.InvariantCulture.TextInfo.ToTitleCase(value);
+		}
+
+		/// <summary>
 		/// Removes the specified prefix from the start of the input value, if it is present. 
 		/// </summary>
 		/// <param name="value">The string to remove the prefix from</param>

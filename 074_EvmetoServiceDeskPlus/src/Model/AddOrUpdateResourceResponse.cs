@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Evmeto.ServiceDeskPlus.Api;
 using Evmeto.ServiceDeskPlus.Exceptions;
 
 namespace Evmeto.ServiceDeskPlus.Model

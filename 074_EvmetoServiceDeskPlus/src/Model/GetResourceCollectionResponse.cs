@@ -3,7 +3,6 @@ using System.Dynamic;
 using System.Linq;
 using EnsureThat;
 using Evmeto.IntegrationModule.Common.Extensions;
-using Evmeto.ServiceDeskPlus.Api;
 using Evmeto.ServiceDeskPlus.Exceptions;
 
 namespace Evmeto.ServiceDeskPlus.Model

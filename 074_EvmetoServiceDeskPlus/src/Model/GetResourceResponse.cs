@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using EnsureThat;
-using Evmeto.ServiceDeskPlus.Api;
 using Evmeto.ServiceDeskPlus.Exceptions;
 
 namespace Evmeto.ServiceDeskPlus.Model

@@ -24,7 +24,8 @@ namespace Evmeto.ServiceDeskPlus.Model
         ClosureInfo,
         LinkedToRequest,
         OnHoldScheduler,
-        ServiceApprovers
+        ServiceApprovers,
+        Unknown
     }
 
     /// <summary>
@@ -39,7 +40,7 @@ namespace Evmeto.ServiceDeskPlus.Model
             {
                 case ResourceFieldType.String:
                 case ResourceFieldType.Html:
-                    return FilterOperator.StringFilters;
+                    return FilterOperator.String;
 
                 case ResourceFieldType.Integer:
                 case ResourceFieldType.Long:
@@ -47,7 +48,7 @@ namespace Evmeto.ServiceDeskPlus.Model
                 case ResourceFieldType.DateTime:
                 case ResourceFieldType.TimeDiff:
                     // DateTime and TimeDiff use the numeric comparison operators.
-                    return FilterOperator.NumericFilters;
+                    return FilterOperator.Numeric;
 
                 default:
                     // Boolean and all complex kinds get the default operator set.

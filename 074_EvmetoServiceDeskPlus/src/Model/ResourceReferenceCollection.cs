@@ -172,6 +172,17 @@ namespace Evmeto.ServiceDeskPlus.Model
         }
 
         /// <summary>
+        /// Adds the maps read back from a saved configuration; a map replaces the one of its type.
+        /// </summary>
+        public void AddRange(IEnumerable<ResourceReferenceMap> items)
+        {
+            foreach (var map in EnsureThat.Ensure.Any.IsNotNull(items))
+            {
+                Add(map);
+            }
+        }
+
+        /// <summary>
         /// Adds a range of values to the specific resource type
         /// </summary>
         /// <param name="items">The values.</param>

@@ -684,7 +684,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
                 foreach (var section in ((IEnumerable<dynamic>)defaultLayout.sections).SelectMany(x => (IEnumerable<dynamic>)x.fields))
                 {
                     // The name is in the format "udf_fields.xxx" where xxx is the name of the UDF. Strip off the prefix and add to the collection.
-                    var fieldName = ((string)section.name).RemovePrefix("udf_fields.");
+                    var fieldName = ((string)section.name).RemovePrefix("udf_fields.", StringComparison.Ordinal);
 
                     // The mandatory flag is read dynamically. A field without it fails binding and
                     // aborts the whole template.

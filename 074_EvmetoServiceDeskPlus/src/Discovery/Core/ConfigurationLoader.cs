@@ -23,7 +23,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
         {
             // Ensure.That throws on a null or empty path, so FilePath is never empty after
             // construction.
-            FilePath = String.IsNotNullOrEmpty(filePath, nameof(filePath));
+            FilePath = EnsureThat.Ensure.String.IsNotNullOrEmpty(filePath, nameof(filePath));
             _builder = Any.IsNotNull(builder, nameof(builder));
             _fileService = Any.IsNotNull(fileService, nameof(fileService));
         }

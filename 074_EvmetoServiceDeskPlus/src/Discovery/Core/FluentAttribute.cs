@@ -75,5 +75,9 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
             _fieldInfo.IsSearchable = false;
             return this;
         }
+
+        public FluentAttribute WithStringAttribute(string name, string displayName = null) => _.WithStringAttribute(name, displayName);
+
+        public FluentReferredAttribute WithReferredAttribute(string name) => _.WithReferredAttribute(name);
     }
 }

@@ -150,5 +150,17 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
             _fieldInfo.IsSearchable = false;
             return this;
         }
+
+        public FluentResourceField WithBoolField(string name, string displayName = null) => _.WithBoolField(name, displayName);
+
+        public FluentReferenceField WithReferredField(string name, string displayName = null) => _.WithReferredField(name, displayName);
+
+        public FluentResourceField WithStringField(string name, string displayName = null) => _.WithStringField(name, displayName);
+
+        public FluentResourceField WithDateTimeField(string name, string displayName = null) => _.WithDateTimeField(name, displayName);
+
+        public FluentResourceField WithDoubleField(string name, string displayName = null) => _.WithDoubleField(name, displayName);
+
+        public FluentResourceField WithOnHoldSchedulerField(string name, string displayName = null) => _.WithOnHoldSchedulerField(name, displayName);
     }
 }

@@ -119,5 +119,11 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
             _fieldInfo.ReferenceInfo.OutputMode = ReferenceOutputMode.PrimaryKey;
             return this;
         }
+
+        public FluentReferredAttribute WithReferredAttribute(string name) => _.WithReferredAttribute(name);
+
+        public FluentResourceField WithClosureInfoField(string name, string displayName = null) => _.WithClosureInfoField(name, displayName);
+
+        public FluentAttribute WithStringAttribute(string name, string displayName = null) => _.WithStringAttribute(name, displayName);
     }
 }

@@ -175,5 +175,29 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
             _fieldInfo.Attributes.Add(attribute);
             return new FluentAttribute(this, attribute);
         }
+
+        public FluentResourceField WithDisplayValue(string name, ResourceFieldType fieldType = ResourceFieldType.String) => _.WithDisplayValue(name, null, fieldType);
+
+        public FluentResourceField WithParentKey(string name, string displayName = null) => _.WithParentKey(name, displayName);
+
+        public FluentReferenceField WithReferredField(string name, string displayName = null) => _.WithReferredField(name, displayName);
+
+        public FluentResourceField WithBoolField(string name, string displayName = null) => _.WithBoolField(name, displayName);
+
+        public FluentResourceField WithDateTimeField(string name, string displayName = null) => _.WithDateTimeField(name, displayName);
+
+        public FluentResourceField WithStringField(string name, string displayName = null) => _.WithStringField(name, displayName);
+
+        public FluentResourceField WithDoubleField(string name, string displayName = null) => _.WithDoubleField(name, displayName);
+
+        public FluentResourceField WithIntegerField(string name, string displayName = null) => _.WithIntegerField(name, displayName);
+
+        public FluentResourceField WithTimeDiffField(string name, string displayName = null) => _.WithTimeDiffField(name, displayName);
+
+        public FluentResourceField WithLongField(string name, string displayName = null) => _.WithLongField(name, displayName);
+
+        public FluentResourceField WithResolutionField(string name, string displayName = null) => _.WithResolutionField(name, displayName);
+
+        public FluentResourceField WithClosureInfoField(string name, string displayName = null) => _.WithClosureInfoField(name, displayName);
     }
 }

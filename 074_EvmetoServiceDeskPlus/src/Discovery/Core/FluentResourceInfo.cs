@@ -200,7 +200,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
         /// </summary>
         public FluentResourceField WithStringField(string name, string displayName = null)
         {
-            String.IsNotNullOrEmpty(name, nameof(name));
+            EnsureThat.Ensure.String.IsNotNullOrEmpty(name, nameof(name));
             return WithField(name, ResourceFieldType.String, displayName);
         }
 
@@ -211,7 +211,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
         /// </summary>
         public FluentResourceField WithPrimaryKey(string name, string displayName = null)
         {
-            String.IsNotNullOrEmpty(name, nameof(name));
+            EnsureThat.Ensure.String.IsNotNullOrEmpty(name, nameof(name));
             // The primary key is always registered as read-only and immediate.
             var field = WithField(name, ResourceFieldType.String, displayName).ReadOnly(true).Immediate(true);
 
@@ -227,7 +227,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
         /// </summary>
         public FluentResourceField WithParentKey(string name, string displayName = null)
         {
-            String.IsNotNullOrEmpty(name, nameof(name));
+            EnsureThat.Ensure.String.IsNotNullOrEmpty(name, nameof(name));
             // The parent key refers to ResourceType.ParentType and is read-only and immediate, so
             // its value only comes from the parent record.
             var requestIdField = new ResourceFieldInfo(
@@ -258,7 +258,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
             string displayName = null,
             ResourceFieldType fieldType = ResourceFieldType.String)
         {
-            String.IsNotNullOrEmpty(name, nameof(name));
+            EnsureThat.Ensure.String.IsNotNullOrEmpty(name, nameof(name));
             // The field type defaults to String but can be overridden for a display value of
             // another type. Like the primary key, it is always read-only and immediate.
             var field = WithField(name, fieldType, displayName).ReadOnly(true).Immediate(true);
@@ -274,7 +274,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
         /// </summary>
         public FluentResourceField WithTimeDiffField(string name, string displayName = null)
         {
-            String.IsNotNullOrEmpty(name, nameof(name));
+            EnsureThat.Ensure.String.IsNotNullOrEmpty(name, nameof(name));
             return WithField(name, ResourceFieldType.TimeDiff, displayName);
         }
 
@@ -292,7 +292,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
         {
             // Shared path for simple types. For example, a name "Foo" with no displayName gets
             // ToCamelCase("Foo") as its label.
-            String.IsNotNullOrEmpty(name, nameof(name));
+            EnsureThat.Ensure.String.IsNotNullOrEmpty(name, nameof(name));
             var fieldInfo = new ResourceFieldInfo(
                 name,
                 displayName ?? name.ToCamelCase(),

@@ -140,12 +140,12 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
 
             if (!source.TryGetValue("id", out string id))
             {
-                throw ExceptionFactory.PropertyNotFoundException("id");
+                throw Exceptions.ExceptionFactory.PropertyNotFoundException("id");
             }
 
             if (!source.TryGetValue("name", out string displayString))
             {
-                throw ExceptionFactory.PropertyNotFoundException("name");
+                throw Exceptions.ExceptionFactory.PropertyNotFoundException("name");
             }
 
             return new ResourceReference(id, displayString);
