@@ -685,8 +685,8 @@ namespace Evmeto.ServiceDeskPlus.Core
                 throw ExceptionFactory.ResourceNotFoundException(ResourceTypes.ClosureCode, idOrName);
             }
 
-            // The dynamic Id is converted to string on assignment.
-            string id = closureCode.Id;
+            // The id is read as the data map reads any record's primary key.
+            string id = GetPrimaryKey(ResourceTypes.ClosureCode, (object)closureCode);
             return id;
         }
 

@@ -1,6 +1,7 @@
 using EnsureThat;
 using Evmeto.IntegrationModule.Common;
 using System;
+using System.Management.Automation;
 
 namespace Evmeto.ServiceDeskPlus.Core
 {
@@ -36,6 +37,13 @@ namespace Evmeto.ServiceDeskPlus.Core
         {
             try
             {
+                // A filter from the designer is a PSObject whose note properties are id, op and value.
+                if (source is PSObject filter)
+                {
+                    source = new { Id = filter.Properties["id"]?.Value, Value = filter.Properties["value"]?.Value,
+                                   Operator = (filter.Properties["op"] ?? filter.Properties["operator"])?.Value?.ToString() };
+                }
+
                 FieldName = source.Id;
                 Value = source.Value;
 

@@ -47,6 +47,11 @@ namespace Evmeto.ServiceDeskPlus.Model
             IEnumerable<ResourceObject> resourceObjects = ((IEnumerable<object>)items).OfType<ExpandoObject>()
                 .Select(x => new ResourceObject(x));
             Items.AddRange(resourceObjects);
+
+            // list_info tells whether rows are left beyond this page.
+            HasMoreItems = response.TryGetValue("list_info", out object listInfo)
+                && listInfo is IDictionary<string, object> info
+                && info.TryGetValue("has_more_rows", out object more) && more is bool hasMore && hasMore;
         }
 
         /// <summary>

@@ -576,8 +576,8 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
 
         /// <summary>
         /// Collects every page. While the response reports more items, the next request starts at
-        /// an offset equal to response.Count. For example, a first page of 100 items asks next from
-        /// offset 100. An empty collection returns an empty list after a single request.
+        /// an offset equal to the items collected so far. For example, after two pages of 100 items
+        /// the next asks from offset 200. An empty collection returns an empty list after a single request.
         /// </summary>
         private static IEnumerable<ResourceObject> Execute(ResourceCollection request)
         {
@@ -590,7 +590,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
             {
                 // A fresh collection request is built for each page, so paging settings never
                 // carry over from the page before.
-                response = request.GetResourceCollection().Offset(response.Count).Execute();
+                response = request.GetResourceCollection().Offset(items.Count).Execute();
                 items.AddRange(response.Items);
             }
 
