@@ -178,13 +178,13 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         BeginsWith = StartsWith,
         GreaterThanOrEqual = GreaterThanOrEqualTo,
         LessThanOrEqual = LessThanOrEqualTo,
-        IS_LIKE_STARTING = StartsWith,
-        IS_LIKE_ENDING = EndsWith,
-        NOT_LIKE_STARTING = Contains,
-        NOT_LIKE_ENDING = DoesNotContain,
         Equal = EqualTo,
         NotEqual = NotEqualTo,
         MatchesRegEx = Matches,
-        DoesNotMatchRegEx = DoesNotMatch
+        DoesNotMatchRegEx = DoesNotMatch,
+        GreaterThanEqual = GreaterThanOrEqualTo,
+        LesserThan = LessThan,
+        LesserThanEqual = LessThanOrEqualTo,
+        NotMatches = DoesNotMatch
     }
 }
