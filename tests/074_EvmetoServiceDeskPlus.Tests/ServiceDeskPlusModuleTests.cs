@@ -266,4 +266,14 @@ public class ServiceDeskPlusModuleTests
         Assert.Equal(230, mode.Options.Count);
         File.Delete(CachePath);
     }
+
+    // A request written by Get-ServiceDeskPlusRequest, piped as InputObject: its notes and tasks read through its id.
+    [Fact]
+    public void RequestObjectAsInputObject()
+    {
+        var request = Assert.Single(Run("Get-ServiceDeskPlusRequest", "RequestId", "RequestId", new[] { "301" }));
+
+        Assert.Equal("311", Get(Assert.Single(Run("Get-ServiceDeskPlusRequestNote", "InputObject", "InputObject", request)), "Id"));
+        Assert.Equal("321", Get(Assert.Single(Run("Get-ServiceDeskPlusRequestTask", "InputObject", "InputObject", request)), "Id"));
+    }
 }
