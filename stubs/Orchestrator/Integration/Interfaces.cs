@@ -181,6 +181,15 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         Equal = EqualTo,
         NotEqual = NotEqualTo,
         MatchesRegEx = Matches,
-        DoesNotMatchRegEx = DoesNotMatch
+        DoesNotMatchRegEx = DoesNotMatch,
+        // Another SDK naming: wildcard matches (-like), the comparisons offered on a list and on numbers.
+        EqualsWildcard = Matches,
+        NotEqualsWildcard = DoesNotMatch,
+        EqualsWildcardLeft = EndsWith,
+        EqualsWildcardRight = StartsWith,
+        GreaterThanOrEquals = GreaterThanOrEqualTo,
+        LessThanOrEquals = LessThanOrEqualTo,
+        EqualsList = EqualTo | NotEqualTo,
+        GreaterThanNumeric = EqualTo | NotEqualTo | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo
     }
 }

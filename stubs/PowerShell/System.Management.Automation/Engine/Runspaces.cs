@@ -37,6 +37,16 @@ namespace System.Management.Automation.Runspaces
             OpenTimeout = openTimeout;
         }
 
+        public WSManConnectionInfo(bool useSsl, string computerName, int port, string appName, string shellUri, PSCredential credential)
+            : this(useSsl, computerName, port, appName, shellUri, credential, 180000)
+        {
+        }
+
+        public WSManConnectionInfo(Uri uri, string shellUri, PSCredential credential)
+            : this(uri.Scheme == Uri.UriSchemeHttps, uri.Host, uri.Port, uri.AbsolutePath.Trim('/'), shellUri, credential)
+        {
+        }
+
         public bool UseSsl { get; }
         public int Port { get; }
         public string AppName { get; }
