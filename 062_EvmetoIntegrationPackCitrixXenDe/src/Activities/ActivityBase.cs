@@ -153,8 +153,8 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Activities
                                                         xenDesktopUserPassword,
                                                         Configuration.UseSsl,
                                                         Configuration.SkipCaCheck,
-                                                        Configuration.SkipRevocationCheck,
                                                         Configuration.SkipCnCheck,
+                                                        Configuration.SkipRevocationCheck,
                                                         logger);
         }
 

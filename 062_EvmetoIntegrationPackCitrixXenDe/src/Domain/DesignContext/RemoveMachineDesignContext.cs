@@ -41,19 +41,19 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.DesignContext
 
             // The target is read from the request, not from the defaults. With a null request this
             // yields nothing, which the branch below treats as the default target.
-            var target = GetInputValueAsString(Strings.Strings.PiRemoveMachineFrom, request);
+            var target = GetInputValueAsString(DisplayNames.RemoveMachineTarget, request);
 
             if (string.IsNullOrEmpty(target))
             {
                 // An empty target is read as the desktop group default given in DesignTarget, so a
                 // first design and a cleared value both show the group Uid input.
-                target = Strings.Strings.PvDesktopGroup;
+                target = Options.MachineTarget.Group;
             }
 
             // Only the desktop group target needs a group Uid. Any other list value leaves it out.
-            if (target == Strings.Strings.PvDesktopGroup)
+            if (target == Options.MachineTarget.Group)
             {
-                DesignStringInput(Strings.Strings.PiDesktopGroupUid, request);
+                DesignStringInput(DisplayNames.DesktopGroupUid, request);
             }
         }
 
@@ -61,20 +61,20 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.DesignContext
         {
             // WithRedesign makes every change to this choice call Redesign, which adds or drops
             // the group Uid input.
-            DesignStringInput(Strings.Strings.PiRemoveMachineFrom, Strings.Strings.PvDesktopGroup, request)
+            DesignStringInput(DisplayNames.RemoveMachineTarget, Options.MachineTarget.Group, request)
                 .WithListBrowser(Options.MachineTarget.List).WithRedesign();
         }
 
         private void DesignMachine(IRedesignRequest request)
         {
-            DesignStringInput(Strings.Strings.PiMachineName, request);
+            DesignStringInput(DisplayNames.MachineName, request);
         }
 
         private void DesignOutputs()
         {
             // The outputs are declared without a type, unlike those of the listing activities.
-            Designer.AddOutput(Strings.Strings.PiMachineName);
-            Designer.AddOutput(Strings.Strings.PiMachineUid);
+            Designer.AddOutput(DisplayNames.MachineName);
+            Designer.AddOutput(DisplayNames.MachineUid);
         }
     }
 }
