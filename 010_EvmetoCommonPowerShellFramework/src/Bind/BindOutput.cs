@@ -62,6 +62,11 @@ namespace Evmeto.Common.PowerShellFramework.Bind
             return new BindingBuilder().OutputBinding(name, typeof (IEnumerable<int>), OutputSerializeType.Json);
         }
 
+        public static IOutputBindingBuilder IntegerArrayProperty(string name)
+        {
+            return new BindingBuilder().OutputBinding(name, typeof (int[]));
+        }
+
         public static IOutputBindingBuilder UnsignedIntegerProperty(string name)
         {
             return new BindingBuilder().OutputBinding(name, typeof(uint));

@@ -90,7 +90,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.CommandHandlers
                 yield return BindOutput.StringProperty("HypervisorConnectionUid").To("Hypervisor Connection UID");
                 yield return BindOutput.BoolProperty("IsRemotePC").To("Is Remote PC");
                 yield return BindOutput.BoolProperty("MachinesArePhysical").To("Machines Are Physical");
-                yield return BindOutput.DictionaryProperty("MetadataMap").To("Metadata Map");
+                yield return BindOutput.MapProperty("MetadataMap").To("Metadata Map");
                 yield return BindOutput.StringProperty("MinimumFunctionalLevel").To("Minimum Functional Level");
                 yield return BindOutput.StringProperty("Name").To("Name");
                 yield return BindOutput.StringProperty("PersistUserChanges").To("Persist User Changes");
@@ -103,7 +103,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.CommandHandlers
                 // breaks steps subscribed to it.
                 yield return BindOutput.IntegerArrayProperty("RemotePCDesktopGroupPriorities").To("Remote PC Desktop Group Priorities");
                 yield return BindOutput.IntegerArrayProperty("RemotePCDesktopGroupUids").To("Remote PC Desktop Group UIDs");
-                yield return BindOutput.EnumerableProperty("Scopes").To("Scopes");
+                yield return BindOutput.ListProperty("Scopes").To("Scopes");
                 yield return BindOutput.StringProperty("SessionSupport").To("Session Support");                
                 yield return BindOutput.IntegerProperty("Uid").To("UID");                
                 yield return BindOutput.IntegerProperty("UnassignedCount").To("Unassigned Count");

@@ -128,9 +128,9 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.CommandHandlers
                 yield return BindOutput.BoolProperty("IsRemotePC").To("Is Remote PC");
                 // Enumerable and array outputs publish collections, unlike the single-valued
                 // properties around them.
-                yield return BindOutput.EnumerableProperty("MachineConfigurationNames").To("Machine Configuration Names");
+                yield return BindOutput.ListProperty("MachineConfigurationNames").To("Machine Configuration Names");
                 yield return BindOutput.IntegerArrayProperty("MachineConfigurationUids").To("Machine Configuration UIDs");
-                yield return BindOutput.DictionaryProperty("MetadataMap").To("Metadata Map");
+                yield return BindOutput.MapProperty("MetadataMap").To("Metadata Map");
                 yield return BindOutput.StringProperty("MinimumFunctionalLevel").To("Minimum Functional Level");
                 yield return BindOutput.StringProperty("Name").To("Name");
                 yield return BindOutput.IntegerProperty("OffPeakBufferSizePercent").To("Off Peak Buffer Size Percent");
@@ -147,14 +147,14 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.CommandHandlers
                 yield return BindOutput.IntegerProperty("PeakExtendedDisconnectTimeout").To("Peak Extended Disconnect Timeout");
                 yield return BindOutput.StringProperty("PeakLogOffAction").To("Peak Log Off Action");
                 yield return BindOutput.IntegerProperty("PeakLogOffTimeout").To("Peak Log Off Timeout");
-                yield return BindOutput.EnumerableProperty("ProtocolPriority").To("Protocol Priority");
+                yield return BindOutput.ListProperty("ProtocolPriority").To("Protocol Priority");
                 yield return BindOutput.StringProperty("PublishedName").To("Published Name");
-                yield return BindOutput.EnumerableProperty("Scopes").To("Scopes");
+                yield return BindOutput.ListProperty("Scopes").To("Scopes");
                 yield return BindOutput.BoolProperty("SecureIcaRequired").To("Secure ICA Required");
                 yield return BindOutput.IntegerProperty("Sessions").To("Sessions");
                 yield return BindOutput.StringProperty("SessionSupport").To("Session Support");
                 yield return BindOutput.BoolProperty("ShutdownDesktopsAfterUse").To("Shutdown Desktops After Use");
-                yield return BindOutput.EnumerableProperty("Tags").To("Tags");
+                yield return BindOutput.ListProperty("Tags").To("Tags");
                 yield return BindOutput.StringProperty("TimeZone").To("Time Zone");
                 yield return BindOutput.IntegerProperty("TotalApplications").To("Total Applications");
                 yield return BindOutput.IntegerProperty("TotalDesktops").To("Total Desktops");

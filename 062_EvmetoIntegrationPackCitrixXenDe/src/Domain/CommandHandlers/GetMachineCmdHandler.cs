@@ -170,16 +170,16 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.CommandHandlers
                 // This and the other EnumerableProperty outputs below carry many values per
                 // machine, while the matching filter in InputBindings takes one string
                 // (ApplicationInUse against ApplicationsInUse, for example).
-                yield return BindOutput.EnumerableProperty("ApplicationsInUse").To("ApplicationsInUse");
+                yield return BindOutput.ListProperty("ApplicationsInUse").To("ApplicationsInUse");
                 yield return BindOutput.StringProperty("AssignedClientName").To("Assigned Client Name");
                 yield return BindOutput.StringProperty("AssignedIPAddress").To("Assigned IP Address");
-                yield return BindOutput.EnumerableProperty("AssociatedUserFullNames").To("Associated User Full Names");
-                yield return BindOutput.EnumerableProperty("AssociatedUserNames").To("Associated User Names");
+                yield return BindOutput.ListProperty("AssociatedUserFullNames").To("Associated User Full Names");
+                yield return BindOutput.ListProperty("AssociatedUserNames").To("Associated User Names");
                 // The labels on this output and the next split the acronym into "SI Ds" and "UP
                 // Ns". Consumers that match on the label must use it exactly as written here.
-                yield return BindOutput.EnumerableProperty("AssociatedUserSIDs").To("Associated User SI Ds");
-                yield return BindOutput.EnumerableProperty("AssociatedUserUPNs").To("Associated User UP Ns");
-                yield return BindOutput.EnumerableProperty("Capabilities").To("Capabilities");
+                yield return BindOutput.ListProperty("AssociatedUserSIDs").To("Associated User SI Ds");
+                yield return BindOutput.ListProperty("AssociatedUserUPNs").To("Associated User UP Ns");
+                yield return BindOutput.ListProperty("Capabilities").To("Capabilities");
                 yield return BindOutput.StringProperty("CatalogName").To("Machine Catalog Name");
                 yield return BindOutput.IntegerProperty("CatalogUid").To("Machine Catalog UID");
                 yield return BindOutput.StringProperty("CatalogUUID").To("Machine Catalog UUID");
@@ -187,7 +187,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.CommandHandlers
                 yield return BindOutput.StringProperty("ControllerDNSName").To("Controller DNS Name");
                 yield return BindOutput.StringProperty("DeliveryType").To("Delivery Type");
                 yield return BindOutput.StringProperty("Description").To("Description");
-                yield return BindOutput.EnumerableProperty("DesktopConditions").To("Desktop Conditions");
+                yield return BindOutput.ListProperty("DesktopConditions").To("Desktop Conditions");
                 yield return BindOutput.StringProperty("DesktopGroupName").To("Desktop Group Name");
                 // Desktop Group UID is published as a string even though it is filtered as an
                 // integer. The same split applies to the other UID-style outputs below except Uid
@@ -220,20 +220,20 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.CommandHandlers
                 yield return BindOutput.DateTimeProperty("LastErrorTime").To("Last Error Time");
                 yield return BindOutput.DateTimeProperty("LastHostingUpdateTime").To("Last Hosting Update Time");
                 yield return BindOutput.StringProperty("LoadIndex").To("Load Index");
-                yield return BindOutput.EnumerableProperty("LoadIndexes").To("Load Indexes");
+                yield return BindOutput.ListProperty("LoadIndexes").To("Load Indexes");
                 yield return BindOutput.StringProperty("MachineInternalState").To("Machine Internal State");
                 yield return BindOutput.StringProperty("MachineName").To("Machine Name");
                 // MetadataMap is the only dictionary-shaped output. The single Metadata filter on
                 // the input side is a plain string, and a separate string Metadata output appears
                 // near the end of this list.
-                yield return BindOutput.DictionaryProperty("MetadataMap").To("Metadata Map");
+                yield return BindOutput.MapProperty("MetadataMap").To("Metadata Map");
                 yield return BindOutput.StringProperty("OSType").To("OS Type");
                 yield return BindOutput.StringProperty("OSVersion").To("OS Version");
                 yield return BindOutput.StringProperty("PersistUserChanges").To("Persist User Changes");
                 yield return BindOutput.BoolProperty("PowerActionPending").To("Power Action Pending");
                 yield return BindOutput.StringProperty("PowerState").To("Power State");
                 yield return BindOutput.StringProperty("ProvisioningType").To("Provisioning Type");
-                yield return BindOutput.EnumerableProperty("PublishedApplications").To("Published Applications");
+                yield return BindOutput.ListProperty("PublishedApplications").To("Published Applications");
                 yield return BindOutput.StringProperty("PublishedName").To("Published Name");
                 yield return BindOutput.StringProperty("PvdStage").To("Pvd Stage");
                 yield return BindOutput.StringProperty("RegistrationState").To("Registration State");
@@ -260,7 +260,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.CommandHandlers
                 yield return BindOutput.StringProperty("SessionProtocol").To("Session Protocol");
                 yield return BindOutput.StringProperty("SessionSecureIcaActive").To("Session Secure ICA Active");
                 yield return BindOutput.IntegerProperty("SessionsEstablished").To("Sessions Established");
-                yield return BindOutput.EnumerableProperty("SessionSmartAccessTags").To("Session Smart Access Tags");
+                yield return BindOutput.ListProperty("SessionSmartAccessTags").To("Session Smart Access Tags");
                 yield return BindOutput.IntegerProperty("SessionsPending").To("Sessions Pending");
                 yield return BindOutput.DateTimeProperty("SessionStartTime").To("Session Start Time");
                 yield return BindOutput.StringProperty("SessionState").To("Session State");
@@ -271,7 +271,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.CommandHandlers
                 yield return BindOutput.StringProperty("SessionUserSID").To("Session User SID");
                 yield return BindOutput.StringProperty("SID").To("SID");
                 yield return BindOutput.StringProperty("SummaryState").To("Summary State");
-                yield return BindOutput.EnumerableProperty("Tags").To("Tags");
+                yield return BindOutput.ListProperty("Tags").To("Tags");
                 // Uid is published as an integer, matching the IntegerParameter filter at the top
                 // of InputBindings.
                 yield return BindOutput.IntegerProperty("Uid").To("UID");

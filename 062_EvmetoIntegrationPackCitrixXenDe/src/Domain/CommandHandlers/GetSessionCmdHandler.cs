@@ -121,7 +121,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.CommandHandlers
                 yield return BindOutput.StringProperty("AgentVersion").To("Agent Version");
                 // Enumerable bindings publish a collection property. Here, unlike most entries,
                 // the published name has no spaces.
-                yield return BindOutput.EnumerableProperty("ApplicationsInUse").To("ApplicationsInUse");
+                yield return BindOutput.ListProperty("ApplicationsInUse").To("ApplicationsInUse");
                 yield return BindOutput.BoolProperty("AutonomouslyBrokered").To("Autonomously Brokered");
                 yield return BindOutput.IntegerProperty("BrokeringDuration").To("Brokering Duration");
                 yield return BindOutput.DateTimeProperty("BrokeringTime").To("Brokering Time");
@@ -161,7 +161,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.CommandHandlers
                 yield return BindOutput.IntegerProperty("MachineUid").To("Machine UID");
                 // The dictionary binding publishes MetadataMap as "Metadata Map". The separate
                 // "Metadata" output below comes from the Metadata property.
-                yield return BindOutput.DictionaryProperty("MetadataMap").To("Metadata Map");
+                yield return BindOutput.MapProperty("MetadataMap").To("Metadata Map");
                 yield return BindOutput.StringProperty("OSType").To("OS Type");
                 yield return BindOutput.StringProperty("PersistUserChanges").To("Persist User Changes");
                 yield return BindOutput.StringProperty("PowerState").To("Power State");
@@ -174,7 +174,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.CommandHandlers
                 yield return BindOutput.DateTimeProperty("SessionStateChangeTime").To("Session State Change Time");
                 yield return BindOutput.StringProperty("SessionSupport").To("Session Support");
                 yield return BindOutput.StringProperty("SessionType").To("Session Type");
-                yield return BindOutput.EnumerableProperty("SmartAccessTags").To("Smart Access Tags");
+                yield return BindOutput.ListProperty("SmartAccessTags").To("Smart Access Tags");
                 yield return BindOutput.DateTimeProperty("StartTime").To("Start Time");
                 yield return BindOutput.IntegerProperty("Uid").To("UID");
                 yield return BindOutput.StringProperty("UserFullName").To("User Full Name");
