@@ -182,6 +182,10 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         NotEqual = NotEqualTo,
         MatchesRegEx = Matches,
         DoesNotMatchRegEx = DoesNotMatch,
+        GreaterThanEqual = GreaterThanOrEqualTo,
+        LesserThan = LessThan,
+        LesserThanEqual = LessThanOrEqualTo,
+        NotMatches = DoesNotMatch,
         // Another SDK naming: wildcard matches (-like), the comparisons offered on a list and on numbers.
         EqualsWildcard = Matches,
         NotEqualsWildcard = DoesNotMatch,
