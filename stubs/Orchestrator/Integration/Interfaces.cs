@@ -190,6 +190,15 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         GreaterOrEqual = GreaterThanOrEqualTo,
         LessOrEqual = LessThanOrEqualTo,
         Include = Contains,
-        Exclude = DoesNotContain
+        Exclude = DoesNotContain,
+        // Another SDK naming: wildcard matches (-like), the comparisons offered on a list and on numbers.
+        EqualsWildcard = Matches,
+        NotEqualsWildcard = DoesNotMatch,
+        EqualsWildcardLeft = EndsWith,
+        EqualsWildcardRight = StartsWith,
+        GreaterThanOrEquals = GreaterThanOrEqualTo,
+        LessThanOrEquals = LessThanOrEqualTo,
+        EqualsList = EqualTo | NotEqualTo,
+        GreaterThanNumeric = EqualTo | NotEqualTo | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo
     }
 }
