@@ -44,6 +44,27 @@ namespace Evmeto.IntegrationModule.Common
 		DoesNotStartWith = 0x800000,
 		DoesNotEndWith = 0x1000000,
 
+		// Orchestrator filter relations with no operator of their own above.
+		Changes = 0x2000000,
+		Increases = 0x4000000,
+		IsFalse = 0x8000000,
+
+		// Other names for the operators above, as the ServiceNow library and pack write them.
+		IsEqualTo = EqualTo,
+		IsNotEqualTo = NotEqualTo,
+		IsLessThan = LessThan,
+		IsLessThanOrEqualTo = LessThanOrEqualTo,
+		IsGreaterThan = GreaterThan,
+		IsGreaterThanOrEqualTo = GreaterThanOrEqualTo,
+		IsBefore = Before,
+		IsAfter = After,
+		Equals = EqualTo,
+		DoesNotEqual = NotEqualTo,
+		LessThanOrEqual = LessThanOrEqualTo,
+		GreaterThanOrEqual = GreaterThanOrEqualTo,
+		StringContains = Contains,
+		StringDoesNotContain = DoesNotContain,
+
 		Default = EqualTo | NotEqualTo,
 		String = EqualTo | NotEqualTo | StartsWith | EndsWith | Contains | DoesNotContain | Matches
 			| DoesNotMatch,

@@ -40,7 +40,7 @@ public class CommonTests
         new object[] { Filter("id", "", "op", "EqualTo", "value", 1), "Filter id is not defined." },
         new object[] { Filter("id", "A", "value", 1), "Filter operator is not defined." },
         new object[] { Filter("id", "A", "op", "equalto", "value", 1), "Filter operator is not valid." },
-        new object[] { Filter("id", "A", "op", "Equals", "value", 1), "Filter operator is not valid." },
+        new object[] { Filter("id", "A", "op", "Equal", "value", 1), "Filter operator is not valid." },
         new object[] { Filter("id", "A", "op", "EqualTo"), "Filter value not defined." },
     };
 
