@@ -51,7 +51,7 @@ namespace Evmeto.IntegrationLibrary.ServiceNow.Service
         /// </summary>
         /// <param name="client">The rest client using the authenticator</param>
         /// <param name="request">The rest request</param>
-        public void Authenticate(IRestClient client, IRestRequest request)
+        public void Authenticate(RestSharp.IRestClient client, IRestRequest request)
         {
             // Upgradeable read lets only one thread at a time reach the expiry check, so
             // concurrent callers wait here rather than each sending a token request.
@@ -88,7 +88,7 @@ namespace Evmeto.IntegrationLibrary.ServiceNow.Service
         {
             try
             {
-                var client = new RestClient(_authorizationUrl);
+                var client = new RestSharp.RestClient(_authorizationUrl);
 
                 var adminRequest = new RestRequest(Method.POST);
                 adminRequest.AddHeader("Accept", "application/json");
