@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
-namespace Evmeto.IntegrationPack.ServiceNow.Data
+namespace Evmeto.IntegrationLibrary.ServiceNow.Data
 {
     /// <summary>
     /// Pairs one file extension with one media type. The same extension may appear in several
