@@ -160,6 +160,32 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         IsGreaterThan = GreaterThan,
         IsGreaterThanOrEqualTo = GreaterThanOrEqualTo,
         IsBefore = Before,
-        IsAfter = After
+        IsAfter = After,
+        // ServiceNow packs 036 and 037
+        Changed = 65536,
+        Empty = 131072,
+        IsFalse = 262144,
+        Increases = 524288,
+        In = 1048576,
+        Equal = EqualTo,
+        Equals = EqualTo,
+        EqualsTo = EqualTo,
+        NotEqual = NotEqualTo,
+        NotEquals = NotEqualTo,
+        IsLike = Contains,
+        Like = Contains,
+        NotContains = DoesNotContain,
+        IsNotLike = DoesNotContain,
+        BeginsWith = StartsWith,
+        RegexMatch = Matches,
+        NegatedRegexMatch = DoesNotMatch,
+        LessThanOrEqual = LessThanOrEqualTo,
+        GreaterThanOrEqual = GreaterThanOrEqualTo,
+        IsLess = LessThanOrEqualTo,
+        IsGreater = GreaterThanOrEqualTo,
+        LessEquals = LessThanOrEqualTo,
+        GreaterEquals = GreaterThanOrEqualTo,
+        Until = LessThanOrEqualTo,
+        Since = GreaterThanOrEqualTo
     }
 }
