@@ -10,7 +10,7 @@ namespace Evmeto.IntegrationLibrary.ServiceNow.Domain
 			return string.Format(CultureInfo.InvariantCulture, "{0} [{1}]", label, name);
 		}
 
-		public static string ParseTableName(string name)
+		public static string ParseTableName(this string name)
 		{
 			if (!name.EndsWith("]"))
 				return name;

@@ -1,5 +1,6 @@
 using Evmeto.IntegrationLibrary.ServiceNow.Extensions;
 using Evmeto.IntegrationPack.ServiceNow.Rest.Domain;
+using Evmeto.IntegrationPack.ServiceNow.Rest.Data;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using System;
 
@@ -29,7 +30,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Activities
                 recordSearchBy = "Filters";
 
             // Redesign is requested so switching search type rebuilds the inputs shown.
-            context.AddInput("Search By").WithListBrowser("Query","Filters").WithDefaultValue(recordSearchBy).WithRedesign();
+            context.AddInput("Search By").WithListBrowser(new[] { "Query", "Filters" }).WithDefaultValue(recordSearchBy).WithRedesign();
 
             if ( recordSearchBy.Equals( "Query", StringComparison.Ordinal ) )
             {

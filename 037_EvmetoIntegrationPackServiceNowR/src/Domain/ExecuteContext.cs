@@ -364,7 +364,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Domain
         /// </summary>
         internal RecordBuilder GetRecordBuilder(IEnumerable<FieldInfo> fields)
         {
-            var formatProvider = new DateTimeFormatProvider(_config, DateTimeFormatProvider.FormatType.Input);
+            var formatProvider = new DateTimeFormatProvider(_config, DateTimeFormatProvider.FormatType.DisplayFormat);
             return new RecordBuilder(fields, formatProvider);
         }
 

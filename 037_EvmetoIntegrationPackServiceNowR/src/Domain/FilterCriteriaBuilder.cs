@@ -84,6 +84,10 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Domain
                     return FilterOperator.GreaterThan;
                 case Relation.IsLike:
                     return FilterOperator.StringContains;
+                case Relation.StartsWith:
+                    return FilterOperator.StartsWith;
+                case Relation.EndsWith:
+                    return FilterOperator.EndsWith;
                 case Relation.IsNotLike:
                     return FilterOperator.StringDoesNotContain;
                 case Relation.Matches:

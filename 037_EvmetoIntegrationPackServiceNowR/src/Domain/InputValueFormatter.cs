@@ -115,7 +115,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Domain
             {
                 // An unknown label is an error only for dropdown choices; other choice styles send
                 // the raw text.
-                if (field.Choice.Equals(ChoiceStyle.Dropdown))
+                if (field.Choice.Equals(ChoiceStyle.DropDown))
                     throw new ApplicationException($"The value '{value}' is not a valid selection for the {field.Label} field");
 
                 return value;

@@ -189,7 +189,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Domain
             if (field == null)
             {
                 // The monitored field must be among the known fields, or the poll fails.
-                throw ExceptionFactory.FieldNotFoundException(_systemName, name);
+                throw Exceptions.ExceptionFactory.FieldNotFoundException(_systemName, name);
             }
 
             return field.Label;
