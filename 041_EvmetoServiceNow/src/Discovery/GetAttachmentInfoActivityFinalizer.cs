@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Management.Automation;
 using Evmeto.IntegrationLibrary.ServiceNow.Data;
 using Evmeto.IntegrationLibrary.ServiceNow.Domain;
-using Evmeto.IntegrationLibrary.ServiceNow.Extensions;
-using Evmeto.IntegrationModule.Common.Data;
 using Evmeto.IntegrationModule.Common.Extensions;
 using Evmeto.IntegrationModule.Discovery;
 using Evmeto.ServiceNow.Domain;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Evmeto.IntegrationLibrary.ServiceNow.Data;
 using Evmeto.IntegrationLibrary.ServiceNow.Domain;
-using Evmeto.IntegrationModule.Common.Data;
 using Evmeto.IntegrationModule.Common.Extensions;
 using Evmeto.IntegrationModule.Discovery;
 using Evmeto.ServiceNow.Domain;

@@ -129,9 +129,7 @@ namespace Evmeto.ServiceNow.Discovery
             values.TryGetValue("UserName", out var userName);
             values.TryGetValue("Password", out var password);
             values.TryGetValue("DateFormat", out var dateFormat);
-            // The time format is read from the "DateFormat" key, so UserTimeFormat receives the
-            // same value as UserDateFormat.
-            values.TryGetValue("DateFormat", out var timeFormat);
+            values.TryGetValue("TimeFormat", out var timeFormat);
             values.TryGetValue("AuthorizationUrl", out var authorizationUrl);
             values.TryGetValue("ClientId", out var clientId);
             values.TryGetValue("ClientSecret", out var clientSecret);

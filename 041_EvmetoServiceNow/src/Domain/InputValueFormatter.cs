@@ -73,7 +73,7 @@ namespace Evmeto.ServiceNow.Domain
                     return temp.Value.ToSingleQuotedString();
                 }
 
-                if (!fieldInfo.Choice.Equals(ChoiceStyle.DropdownWithoutNone))
+                if (!fieldInfo.Choice.Equals(ChoiceStyle.DropDownMustSpecifiy))
                 {
                     return value.ToSingleQuotedString();
                 }

@@ -42,13 +42,13 @@ namespace Evmeto.ServiceNow.Extensions
                 valueType == typeof(GlideTime) ||
                 valueType == typeof(GlideDuration))
             {
-                return FilterOperator.AllNumbers;
+                return FilterOperator.Numeric;
             }
 
             switch (Type.GetTypeCode(valueType))
             {
                 case TypeCode.Boolean:
-                    return FilterOperator.Boolean;
+                    return FilterOperator.Default;
                 case TypeCode.String:
                     return FilterOperator.String;
                 case TypeCode.SByte:
@@ -65,11 +65,11 @@ namespace Evmeto.ServiceNow.Extensions
                 // Dates are ordered values, so they take the numeric operator set rather than the
                 // string one.
                 case TypeCode.DateTime:
-                    return FilterOperator.AllNumbers;
+                    return FilterOperator.Numeric;
                 // Any other type, including Object and DBNull, falls back to the boolean operator
                 // set.
                 default:
-                    return FilterOperator.Boolean;
+                    return FilterOperator.Default;
             }
         }
     }
