@@ -140,16 +140,16 @@ public class RestPackTests
     }
 
     [Fact]
-    public void MonitorRecords_ReturnsRecordsCreatedAfterItStarts()
+    public async System.Threading.Tasks.Task MonitorRecords_ReturnsRecordsCreatedAfterItStarts()
     {
         var monitor = new System.Threading.Tasks.Task<ServiceNowActivityBase>(() => sn.Run("Monitor Records",
             Inputs("Table Name=Incident [incident]", "Monitor Interval=1", "Monitor New Records=true", "Monitor Updated Records=false"),
             new FilterCriteria("Short description", Relation.StartsWith, "Monitored")).Activity);
         monitor.Start();
-        System.Threading.Thread.Sleep(1500);
+        await System.Threading.Tasks.Task.Delay(1500);
         NewIncident("Monitored one");
-        Assert.True(monitor.Wait(TimeSpan.FromSeconds(20)));
-        Assert.Equal(1, ((MonitorRecordActivity)monitor.Result).RecordCount);
+        Assert.Same(monitor, await System.Threading.Tasks.Task.WhenAny(monitor, System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(20))));
+        Assert.Equal(1, ((MonitorRecordActivity)await monitor).RecordCount);
     }
 
     [Fact]
