@@ -196,6 +196,10 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         LessEquals = LessThanOrEqualTo,
         GreaterEquals = GreaterThanOrEqualTo,
         Until = LessThanOrEqualTo,
-        Since = GreaterThanOrEqualTo
+        Since = GreaterThanOrEqualTo,
+        NotLike = DoesNotContain,
+        RegExp = Matches,
+        GreaterOrEqualTo = After,
+        LessOrEqualTo = Before
     }
 }
