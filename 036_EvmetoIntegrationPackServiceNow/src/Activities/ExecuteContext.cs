@@ -1,3 +1,4 @@
+using Evmeto.IntegrationLibrary.ServiceNow.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

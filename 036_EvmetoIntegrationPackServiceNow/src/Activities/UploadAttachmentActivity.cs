@@ -1,3 +1,4 @@
+using Evmeto.IntegrationLibrary.ServiceNow.Data;
 using System.Collections.Generic;
 using System.Linq;
 using Evmeto.IntegrationPack.ServiceNow.Data;

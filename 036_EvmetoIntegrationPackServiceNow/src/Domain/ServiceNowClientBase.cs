@@ -85,14 +85,14 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain {
 
 			// The options are flags, so a username token and an X509 signature can both be
 			// attached.
-			if ((WsSecurity & WsSecurityOptions.Username) != WsSecurityOptions.None) {
+			if ((WsSecurity & WsSecurityOptions.Username) != WsSecurityOptions.Disabled) {
 				// Credentials must be set before this point. The password goes into the token as
 				// plain text.
 				UsernameToken token = new UsernameToken(Credentials.UserName, Credentials.Password, PasswordOption.SendPlainText);
 				context.Security.Tokens.Add(token);
 			}
 
-			if ((WsSecurity & WsSecurityOptions.X509) != WsSecurityOptions.None) {
+			if ((WsSecurity & WsSecurityOptions.X509) != WsSecurityOptions.Disabled) {
 
 				if (CertificatePath.IsNullOrEmpty())
 					throw new InvalidOperationException("You must provide a value for the Certificate Path option.");
@@ -152,7 +152,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain {
 
 		protected object InvokeWebServiceMethod(string methodName, params object[] args) {
 			// The header is attached lazily, on the first web call made with security options set.
-			if (WsSecurity != WsSecurityOptions.None && !_isSecurityHeaderEnabled)
+			if (WsSecurity != WsSecurityOptions.Disabled && !_isSecurityHeaderEnabled)
 				AddSecurityHeader();
 
 			try {

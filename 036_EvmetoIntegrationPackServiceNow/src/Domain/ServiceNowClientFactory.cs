@@ -231,7 +231,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
             var factory = new WebServiceFactory(wsdl, _configuration.Credentials, path)
             {
                 EnableTracing = enableTracing,
-                IsWsSecurityEnabled = (_configuration.WsSecurityOptions != WsSecurityOptions.None)
+                IsWsSecurityEnabled = (_configuration.WsSecurityOptions != WsSecurityOptions.Disabled)
             };
 
             var assembly = factory.BuildWebService();
