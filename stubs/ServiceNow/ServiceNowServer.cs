@@ -100,6 +100,7 @@ namespace ServiceNow.Stub
                     }
                     else if (!Authenticated(request, out var user))
                     {
+                        response.AddHeader("WWW-Authenticate", "Basic realm=\"ServiceNow\"");
                         if (request.Url.Query.Contains("SOAP") || request.Url.Query.Contains("WSDL"))
                         {
                             response.StatusCode = 401;
@@ -293,11 +294,21 @@ namespace ServiceNow.Stub
                 return;
             }
 
-            var importSet = "ISET" + (10000 + ++_importSets).ToString("0000000", CultureInfo.InvariantCulture);
+            var results = Transform(staging, row, user, out var importSet);
+            Json(response, 201, new JObject { ["import_set"] = importSet, ["staging_table"] = staging, ["result"] = new JArray(results) });
+        }
+
+        /// <summary>
+        /// Stores the row in the staging table, then runs each active transform map of that table: the target record whose
+        /// coalesce fields all equal the row's is updated, or a new one inserted.
+        /// </summary>
+        private List<JObject> Transform(string staging, Dictionary<string, string> row, string user, out string importSet)
+        {
+            importSet = "ISET" + (10000 + ++_importSets).ToString("0000000", CultureInfo.InvariantCulture);
             row["sys_import_set"] = importSet;
             row["sys_import_state"] = "processed";
             var staged = Store.Insert(staging, row, user);
-            var results = new JArray();
+            var results = new List<JObject>();
             foreach (var map in Store.Query("sys_transform_map", $"active=true^source_table={staging}^ORDERBYorder"))
             {
                 var entries = Store.Query("sys_transform_entry", "map=" + map["sys_id"]);
@@ -322,7 +333,7 @@ namespace ServiceNow.Stub
                 staged["sys_target_sys_id"] = record["sys_id"];
             }
 
-            Json(response, 201, new JObject { ["import_set"] = importSet, ["staging_table"] = staging, ["result"] = results });
+            return results;
         }
 
         /// <summary>
