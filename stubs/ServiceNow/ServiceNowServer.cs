@@ -258,17 +258,7 @@ namespace ServiceNow.Stub
                     return;
                 }
 
-                var record = Store.Insert("sys_attachment", new Dictionary<string, string>
-                {
-                    ["file_name"] = query["file_name"],
-                    ["table_name"] = query["table_name"],
-                    ["table_sys_id"] = query["table_sys_id"],
-                    ["content_type"] = request.ContentType ?? "application/octet-stream",
-                    ["size_bytes"] = body.Length.ToString(CultureInfo.InvariantCulture),
-                    ["size_compressed"] = body.Length.ToString(CultureInfo.InvariantCulture),
-                    ["compressed"] = "false",
-                }, user);
-                Store.Files[record["sys_id"]] = body;
+                var record = Attach(query["table_name"], query["table_sys_id"], query["file_name"], request.ContentType ?? "application/octet-stream", body, user);
                 Json(response, 201, new JObject { ["result"] = ToJson(record) });
             }
             else if (route.Length == 3 && route[2] == "file" && request.HttpMethod == "GET" && Store.Files.TryGetValue(route[1], out var content))
@@ -280,6 +270,50 @@ namespace ServiceNow.Stub
             {
                 NoRecord(response, "sys_attachment", route.Length > 1 ? route[1] : "");
             }
+        }
+
+        /// <summary>
+        /// Stores a file as a sys_attachment record, its content for the REST download and, gzipped, as base64
+        /// sys_attachment_doc chunks in position order for the SOAP one.
+        /// </summary>
+        private Dictionary<string, string> Attach(string table, string sysId, string fileName, string contentType, byte[] content, string user)
+        {
+            byte[] compressed;
+            using (var buffer = new MemoryStream())
+            {
+                using (var zip = new System.IO.Compression.GZipStream(buffer, System.IO.Compression.CompressionMode.Compress))
+                {
+                    zip.Write(content, 0, content.Length);
+                }
+
+                compressed = buffer.ToArray();
+            }
+
+            var record = Store.Insert("sys_attachment", new Dictionary<string, string>
+            {
+                ["file_name"] = fileName,
+                ["table_name"] = table,
+                ["table_sys_id"] = sysId,
+                ["content_type"] = contentType,
+                ["size_bytes"] = content.Length.ToString(CultureInfo.InvariantCulture),
+                ["size_compressed"] = compressed.Length.ToString(CultureInfo.InvariantCulture),
+                ["compressed"] = "true",
+            }, user);
+            Store.Files[record["sys_id"]] = content;
+            const int chunk = 3000;
+            for (var position = 0; position * chunk < compressed.Length; position++)
+            {
+                var length = Math.Min(chunk, compressed.Length - position * chunk);
+                Store.Insert("sys_attachment_doc", new Dictionary<string, string>
+                {
+                    ["sys_attachment"] = record["sys_id"],
+                    ["position"] = position.ToString(CultureInfo.InvariantCulture),
+                    ["length"] = length.ToString(CultureInfo.InvariantCulture),
+                    ["data"] = Convert.ToBase64String(compressed, position * chunk, length),
+                }, user);
+            }
+
+            return record;
         }
 
         /// <summary>

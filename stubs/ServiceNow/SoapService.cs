@@ -3,7 +3,8 @@
 //                                dictionary elements, the fields its records hold and the system fields, all xsd:string
 //   POST {url}/{table}.do?SOAP   get, getKeys, getRecords (__encoded_query, __first_row, __last_row, __limit, __order_by,
 //                                __order_by_desc, and field values as equality filters), insert (on an import set table the
-//                                row is transformed as the REST import does), update, deleteRecord.
+//                                row is transformed as the REST import does; an ecc_queue AttachmentCreator record becomes
+//                                an attachment), update, deleteRecord.
 // A wsse:Security UsernameToken in the header must name the configured user. Errors come back as SOAP faults.
 using System;
 using System.Collections.Generic;
@@ -82,6 +83,16 @@ namespace ServiceNow.Stub
                     }
 
                     var inserted = Store.Insert(table, fields, user);
+                    if (table == "ecc_queue" && fields.TryGetValue("topic", out var topic) && topic == "AttachmentCreator")
+                    {
+                        // source "table:sys_id", name "file:content type", payload the file in base64
+                        var source = inserted["source"].Split(new[] { ':' }, 2);
+                        var name = inserted["name"].Split(new[] { ':' }, 2);
+                        Attach(source[0], source[1], name[0], name.Length > 1 && name[1] != "" ? name[1] : "application/octet-stream",
+                            Convert.FromBase64String(inserted["payload"]), user);
+                        inserted["state"] = "processed";
+                    }
+
                     return new[] { new XElement("sys_id", inserted["sys_id"]), new XElement("table", table), new XElement("status", "inserted") };
                 case "update":
                     var updated = Store.Update(table, values.TryGetValue("sys_id", out var sysId) ? sysId : "", fields, user);
