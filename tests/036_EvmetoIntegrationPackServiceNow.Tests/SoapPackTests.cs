@@ -143,4 +143,16 @@ public class SoapPackTests : IDisposable
         Assert.False(File.Exists(Path.Combine(destination, "readme.txt")));
         Directory.Delete(folder, true);
     }
+
+    [Fact]
+    public async System.Threading.Tasks.Task MonitorRecords_ReturnsRecordsCreatedAfterItStarts()
+    {
+        NewIncident("Before the monitor");
+        var monitor = System.Threading.Tasks.Task.Run(() => Run("Monitor Records", Inputs("Table Name=Incident [incident]", "Monitor Interval=1",
+            "Monitor New Records=true", "Monitor Updated Records=false"), new FilterCriteria("Short description", Relation.StartsWith, "SOAP monitored")).Response);
+        await System.Threading.Tasks.Task.Delay(2500);
+        NewIncident("SOAP monitored");
+        Assert.Same(monitor, await System.Threading.Tasks.Task.WhenAny(monitor, System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(30))));
+        Assert.Equal("SOAP monitored", (await monitor).Items.Single().Single(p => p.Key == "Short description").Value);
+    }
 }
