@@ -1,4 +1,4 @@
-using Evmeto.IntegrationLibrary.ServiceNow.Extensions;
+using FindFilesPatternToRegex = Evmeto.IntegrationLibrary.ServiceNow.Extensions.FindFilesPatternToRegex;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

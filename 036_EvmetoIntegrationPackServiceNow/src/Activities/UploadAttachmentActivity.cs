@@ -1,4 +1,4 @@
-using Evmeto.IntegrationLibrary.ServiceNow.Data;
+using MimeType = Evmeto.IntegrationLibrary.ServiceNow.Data.MimeType;
 using System.Collections.Generic;
 using System.Linq;
 using Evmeto.IntegrationPack.ServiceNow.Data;
