@@ -5,6 +5,9 @@
 //                                __order_by_desc, and field values as equality filters), insert (on an import set table the
 //                                row is transformed as the REST import does; an ecc_queue AttachmentCreator record becomes
 //                                an attachment), update, deleteRecord.
+//   {url}/{service}.do?WSDL and ?SOAP for each sys_web_service record: a scripted web service whose execute operation runs
+//                                the record's script (JavaScript, by Jint) with request (its sys_web_service_input values) and
+//                                response (its sys_web_service_output values).
 // A wsse:Security UsernameToken in the header must name the configured user. Errors come back as SOAP faults.
 using System;
 using System.Collections.Generic;
@@ -24,13 +27,17 @@ namespace ServiceNow.Stub
 
         private void Soap(HttpListenerRequest request, HttpListenerResponse response, string table, byte[] body, string user)
         {
-            if (!Store.Table("sys_db_object").Any(t => t["name"] == table) && Store.Table(table).Count == 0)
+            var scripted = Store.Table("sys_web_service").FirstOrDefault(w => w["name"] == table);
+            if (scripted == null && !Store.Table("sys_db_object").Any(t => t["name"] == table) && Store.Table(table).Count == 0)
             {
                 Fault(response, $"Invalid table {table}");
             }
             else if (request.HttpMethod == "GET" && request.Url.Query.Contains("WSDL"))
             {
-                Send(response, 200, Wsdl(table));
+                Send(response, 200, scripted == null ? Wsdl(table) : Wsdl(table, new Dictionary<string, (IEnumerable<XElement>, IEnumerable<XElement>)>
+                {
+                    ["execute"] = (Parameters("sys_web_service_input", scripted).Select(f => Field(f)), Parameters("sys_web_service_output", scripted).Select(f => Field(f)))
+                }));
             }
             else if (request.HttpMethod == "POST")
             {
@@ -45,7 +52,8 @@ namespace ServiceNow.Stub
                 var call = envelope.Element(Envelope + "Body").Elements().First();
                 var values = call.Elements().ToDictionary(e => e.Name.LocalName, e => e.Value);
                 var operation = call.Name.LocalName;
-                var reply = Operation(table, operation, values, user);
+                var reply = scripted == null ? Operation(table, operation, values, user)
+                    : operation == "execute" ? Execute(scripted, values) : null;
                 if (reply == null)
                 {
                     Fault(response, $"Operation {operation} is not supported on {table}");
@@ -150,28 +158,48 @@ namespace ServiceNow.Stub
             return names.Where(n => !n.StartsWith("__", StringComparison.Ordinal)).Distinct().OrderBy(n => n, StringComparer.Ordinal);
         }
 
+        private static readonly XNamespace Xsd = "http://www.w3.org/2001/XMLSchema";
+
+        private static XElement Field(string name, bool many = false) => new XElement(Xsd + "element", new XAttribute("name", name), new XAttribute("type", "xsd:string"),
+            new XAttribute("minOccurs", "0"), many ? new XAttribute("maxOccurs", "unbounded") : null);
+
+        private IEnumerable<string> Parameters(string table, Dictionary<string, string> service) =>
+            Store.Query(table, "web_service=" + service["sys_id"] + "^ORDERBYname").Select(p => p["name"]);
+
+        /// <summary>Runs the scripted web service's script with request and response objects and returns the response's values.</summary>
+        private IEnumerable<XElement> Execute(Dictionary<string, string> service, Dictionary<string, string> values)
+        {
+            var engine = new Jint.Engine();
+            engine.Execute("var request = " + Newtonsoft.Json.JsonConvert.SerializeObject(values) + "; var response = {};");
+            engine.Execute(service.GetValueOrDefault("script") ?? "");
+            var result = Newtonsoft.Json.Linq.JObject.Parse(engine.Execute("JSON.stringify(response)").GetCompletionValue().AsString());
+            return Parameters("sys_web_service_output", service).Select(name => new XElement(name, (string)result[name]));
+        }
+
         private string Wsdl(string table)
         {
-            XNamespace wsdl = "http://schemas.xmlsoap.org/wsdl/";
-            XNamespace soap = "http://schemas.xmlsoap.org/wsdl/soap/";
-            XNamespace xsd = "http://www.w3.org/2001/XMLSchema";
-            XNamespace tns = "http://www.service-now.com/" + table;
-            XElement Field(string name, bool many = false) => new XElement(xsd + "element", new XAttribute("name", name), new XAttribute("type", "xsd:string"),
-                new XAttribute("minOccurs", "0"), many ? new XAttribute("maxOccurs", "unbounded") : null);
-            XElement Element(string name, IEnumerable<XElement> content) =>
-                new XElement(xsd + "element", new XAttribute("name", name), new XElement(xsd + "complexType", new XElement(xsd + "sequence", content)));
             var fields = FieldNames(table).ToList();
             var paging = new[] { "__encoded_query", "__first_row", "__last_row", "__limit", "__order_by", "__order_by_desc" };
-            var operations = new Dictionary<string, (IEnumerable<XElement> Request, IEnumerable<XElement> Response)>
+            return Wsdl(table, new Dictionary<string, (IEnumerable<XElement> Request, IEnumerable<XElement> Response)>
             {
                 ["get"] = (new[] { Field("sys_id") }, fields.Select(f => Field(f))),
                 ["getKeys"] = (fields.Concat(paging).Select(f => Field(f)), new[] { Field("sys_id", true), Field("count") }),
-                ["getRecords"] = (fields.Concat(paging).Select(f => Field(f)), new[] { new XElement(xsd + "element", new XAttribute("name", "getRecordsResult"),
-                    new XAttribute("minOccurs", "0"), new XAttribute("maxOccurs", "unbounded"), new XElement(xsd + "complexType", new XElement(xsd + "sequence", fields.Select(f => Field(f))))) }),
+                ["getRecords"] = (fields.Concat(paging).Select(f => Field(f)), new[] { new XElement(Xsd + "element", new XAttribute("name", "getRecordsResult"),
+                    new XAttribute("minOccurs", "0"), new XAttribute("maxOccurs", "unbounded"), new XElement(Xsd + "complexType", new XElement(Xsd + "sequence", fields.Select(f => Field(f))))) }),
                 ["insert"] = (fields.Select(f => Field(f)), new[] { "sys_id", "table", "display_name", "display_value", "status", "status_message" }.Select(f => Field(f))),
                 ["update"] = (fields.Select(f => Field(f)), new[] { Field("sys_id") }),
                 ["deleteRecord"] = (new[] { Field("sys_id") }, new[] { Field("count") }),
-            };
+            });
+        }
+
+        private string Wsdl(string table, Dictionary<string, (IEnumerable<XElement> Request, IEnumerable<XElement> Response)> operations)
+        {
+            XNamespace wsdl = "http://schemas.xmlsoap.org/wsdl/";
+            XNamespace soap = "http://schemas.xmlsoap.org/wsdl/soap/";
+            XNamespace xsd = Xsd;
+            XNamespace tns = "http://www.service-now.com/" + table;
+            XElement Element(string name, IEnumerable<XElement> content) =>
+                new XElement(xsd + "element", new XAttribute("name", name), new XElement(xsd + "complexType", new XElement(xsd + "sequence", content)));
             var definitions = new XElement(wsdl + "definitions",
                 new XAttribute(XNamespace.Xmlns + "wsdl", wsdl.NamespaceName), new XAttribute(XNamespace.Xmlns + "soap", soap.NamespaceName),
                 new XAttribute(XNamespace.Xmlns + "xsd", xsd.NamespaceName), new XAttribute(XNamespace.Xmlns + "tns", tns.NamespaceName),

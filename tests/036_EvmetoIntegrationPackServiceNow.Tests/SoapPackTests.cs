@@ -155,4 +155,14 @@ public class SoapPackTests : IDisposable
         Assert.Same(monitor, await System.Threading.Tasks.Task.WhenAny(monitor, System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(30))));
         Assert.Equal("SOAP monitored", (await monitor).Items.Single().Single(p => p.Key == "Short description").Value);
     }
+
+    [Fact]
+    public void RunScriptedWebService_RunsTheServiceScriptAndPublishesItsOutputs()
+    {
+        var (response, activity) = Run("Run Scripted Web Service", Inputs("Web Service Name=CalculateTotal", "price=2.5", "quantity=4"));
+        var outputs = response.Items.Single().ToDictionary(p => p.Key, p => p.Value);
+        Assert.Equal("10", outputs["total"]);
+        Assert.Equal("USD", outputs["currency"]);
+        Assert.Contains(">10</total>", ((RunScriptedWebServiceActivity)activity).Response);
+    }
 }
