@@ -199,6 +199,27 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         GreaterThanOrEquals = GreaterThanOrEqualTo,
         LessThanOrEquals = LessThanOrEqualTo,
         EqualsList = EqualTo | NotEqualTo,
-        GreaterThanNumeric = EqualTo | NotEqualTo | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo
+        GreaterThanNumeric = EqualTo | NotEqualTo | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo,
+        // ServiceNow packs 036 and 037
+        Changed = 65536,
+        Empty = 131072,
+        IsFalse = 262144,
+        Increases = 524288,
+        In = 1048576,
+        EqualsTo = EqualTo,
+        IsLike = Contains,
+        IsNotLike = DoesNotContain,
+        RegexMatch = Matches,
+        NegatedRegexMatch = DoesNotMatch,
+        IsLess = LessThanOrEqualTo,
+        IsGreater = GreaterThanOrEqualTo,
+        LessEquals = LessThanOrEqualTo,
+        GreaterEquals = GreaterThanOrEqualTo,
+        Until = LessThanOrEqualTo,
+        Since = GreaterThanOrEqualTo,
+        NotLike = DoesNotContain,
+        RegExp = Matches,
+        GreaterOrEqualTo = After,
+        LessOrEqualTo = Before
     }
 }
