@@ -45,7 +45,8 @@ namespace Evmeto.BMC.Helix.Itsm.Core.v1
         Required = 1,
         Optional = 2,
         System = 3,
-        DisplayOnly = 4
+        DisplayOnly = 4,
+        Calculated = 5
     }
 
     public static class FieldOptionExtensions

@@ -135,18 +135,19 @@ namespace Evmeto.BMC.Helix.Itsm.Core.v10
         {
             switch (source)
             {
-                case FieldDataType.Char:
-                case FieldDataType.Bool:
-                case FieldDataType.Int:
+                case FieldDataType.Integer:
                 case FieldDataType.Real:
-                case FieldDataType.Decimal:
+                case FieldDataType.Char:
+                case FieldDataType.Diary:
                 case FieldDataType.Enum:
-                case FieldDataType.Date:
                 case FieldDataType.Time:
-                case FieldDataType.Multiline:
-                case FieldDataType.AttachmentPool:
-                case FieldDataType.Integer64:
-                case FieldDataType.Time64:
+                case FieldDataType.Bitmask:
+                case FieldDataType.Bytes:
+                case FieldDataType.Decimal:
+                case FieldDataType.Currency:
+                case FieldDataType.Date:
+                case FieldDataType.TimeOfDay:
+                case FieldDataType.Attachment:
                     return true;
                 default:
                     return false;

@@ -9,21 +9,21 @@ namespace Evmeto.BMC.Helix.Itsm.Core.v10
             switch (option)
             {
                 case FieldOption.Required:
-                    return FieldType.RequiredCore;
+                    return FieldType.Required;
 
                 case FieldOption.Optional:
-                    return FieldType.OptionalCore;
+                    return FieldType.Optional;
 
                 case FieldOption.System:
-                    return FieldType.ReadOnlyCore;
+                    return FieldType.System;
 
                 case FieldOption.DisplayOnly:
-                    return FieldType.ReadOnly;
+                    return FieldType.DisplayOnly;
 
-                // Unknown options fall back to read-only core, so an unrecognised field is never
+                // Unknown options fall back to System, so an unrecognised field is never
                 // offered as writable.
                 default:
-                    return FieldType.ReadOnlyCore;
+                    return FieldType.System;
             }
         }
     }

@@ -7,10 +7,10 @@ using System.Net.Http;
 namespace Evmeto.BMC.Helix.Itsm.Core.Shared
 {
     /// <summary>
-    /// Flurl calls CreateMessageHandler for each client it builds, so every handler from this
+    /// Flurl calls CreateInnerHandler for each client it builds, so every handler from this
     /// factory goes through the proxy.
     /// </summary>
-    public class ProxyServerHttpClientFactory : DefaultHttpClientFactory
+    public class ProxyServerHttpClientFactory : DefaultFlurlClientFactory
     {
         private readonly Uri _proxyAddress;
         private readonly NetworkCredential _proxyCredential;
@@ -24,10 +24,10 @@ namespace Evmeto.BMC.Helix.Itsm.Core.Shared
             _proxyCredential = Ensure.Any.IsNotNull(proxyCredential, nameof(proxyCredential));
         }
 
-        public override HttpMessageHandler CreateMessageHandler()
+        public override HttpMessageHandler CreateInnerHandler()
         {
             // It's okay to make this cast since we're just intending to change this base class in certain situations
-            var handler = (HttpClientHandler)base.CreateMessageHandler();
+            var handler = (HttpClientHandler)base.CreateInnerHandler();
 
             handler.Proxy = new WebProxy(_proxyAddress)
             {
