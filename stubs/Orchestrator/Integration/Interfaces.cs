@@ -185,6 +185,11 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         Equal = EqualTo,
         NotEqual = NotEqualTo,
         MatchesRegEx = Matches,
-        DoesNotMatchRegEx = DoesNotMatch
+        DoesNotMatchRegEx = DoesNotMatch,
+        IsEqualTo = EqualTo,
+        IsNotEqualTo = NotEqualTo,
+        CaseSensitiveComparison = 65536,
+        IsIn = 131072,
+        IsNotIn = 262144
     }
 }
