@@ -61,7 +61,7 @@ namespace Evmeto.BMC.Helix.Itsm.Activities
 		{
 			// The names follow the same label-or-name choice as the fields, so list browsers built
 			// from this match what the visitors register.
-			get { return _fields.Select(field => UseFieldLabels ? field.Label : field.Name); }
+			get { return _fields.Select(@field => UseFieldLabels ? @field.Label : @field.Name); }
 		}
 
 		/// <summary>

@@ -162,9 +162,9 @@ namespace Evmeto.BMC.Helix.Itsm.Activities.Internal
         private IActivityInput AddInput(HelixField field)
         {
             Ensure.Any.IsNotNull(field, nameof(field));
-            // A field is marked required only when AssertRequired is on, it is a data field, and
+            // A field is marked required only when AssertRequired is on, it is a required field, and
             // the server gives it no default value.
-            var isRequired = AssertRequired && field.FieldType == FieldType.Data && field.DefaultValue == null;
+            var isRequired = AssertRequired && field.FieldType == FieldType.Required && field.DefaultValue == null;
 
             // The inputs are named by label or name. The current value below is always looked up
             // by field.Name, so with labels turned on a saved value may not be found.

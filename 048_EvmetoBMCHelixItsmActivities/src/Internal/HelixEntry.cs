@@ -35,7 +35,7 @@ namespace Evmeto.BMC.Helix.Itsm.Activities.Internal
             {
                 // System fields are found by id and then looked up by the field's name. A missing
                 // value gives DateTime.MinValue.
-                return GetFieldValueOrDefault<DateTime>(Fields.SystemFields.CreateDate);
+                return GetFieldValueOrDefault<DateTime>(CoreFields.CreateDate);
             }
         }
 
@@ -71,7 +71,7 @@ namespace Evmeto.BMC.Helix.Itsm.Activities.Internal
         {
             get
             {
-                return GetFieldValueOrDefault<DateTime>(Fields.SystemFields.ModifiedDate);
+                return GetFieldValueOrDefault<DateTime>(CoreFields.ModifiedDate);
             }
         }
 
@@ -96,7 +96,7 @@ namespace Evmeto.BMC.Helix.Itsm.Activities.Internal
             {
                 // The value is coalesced to empty, so callers can test EntryId with
                 // string.IsNullOrEmpty and never meet null.
-                return GetFieldValueOrDefault<string>(Fields.SystemFields.EntryId) ?? string.Empty;
+                return GetFieldValueOrDefault<string>(CoreFields.RequestId) ?? string.Empty;
             }
         }
 

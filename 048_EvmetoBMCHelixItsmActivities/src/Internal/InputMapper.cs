@@ -1,7 +1,6 @@
 using EnsureThat;
 using Evmeto.BMC.Helix.Itsm.Core;
 using Evmeto.BMC.Helix.Itsm.Core.Shared;
-using Evmeto.BMC.Helix.Itsm.Core.Shared.v10;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Evmeto.BMC.Helix.Itsm.Core.Shared;
-using Evmeto.BMC.Helix.Itsm.Core.Shared.v10;
 
 namespace Evmeto.BMC.Helix.Itsm.Activities.Internal
 {
