@@ -28,4 +28,15 @@ namespace EnsureThat
             return Ensure.String.IsNotNullOrEmpty(param.Value, param.Name);
         }
     }
+
+    public static class EnsureExtensions
+    {
+        /// <summary>
+        /// value.Ensure(): the same wrapper as Ensure.That(value, name).
+        /// </summary>
+        public static Param<T> Ensure<T>(this T value, string name = null)
+        {
+            return new Param<T>(name, value);
+        }
+    }
 }
