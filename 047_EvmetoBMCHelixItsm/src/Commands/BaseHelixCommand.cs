@@ -1,5 +1,4 @@
 using EnsureThat;
-using Flurl.Http.Configuration;
 using Evmeto.BMC.Helix.Itsm.Core;
 using Evmeto.BMC.Helix.Itsm.Core.Shared;
 using Evmeto.BMC.Helix.Itsm.Core.v1;
@@ -177,19 +176,20 @@ namespace Evmeto.BMC.Helix.Itsm.Commands
         private IHelixFormCollection GetFormCollection()
         {
             var authenticator = GetAuthenticator();
-            var factory = GetHttpClientFactory();
+            var settings = new HelixClientSettings(authenticator.HelixServerUrl, authenticator);
+            SetProxyServer(settings);
 
             // A missing UseLegacyRemedyApi key reads as false and selects the current API.
             var useLegacy = GetConnectionProperty<bool>("UseLegacyRemedyApi");
 
             if (useLegacy)
             {
-                // Both collections receive the server URL from the authenticator rather than
-                // parsing HelixUrl a second time.
-                return new HelixFormCollection1(authenticator.HelixServerUrl, authenticator, factory);
+                // Both collections receive the server URL from the authenticator, through the
+                // settings, rather than parsing HelixUrl a second time.
+                return new HelixFormCollection1(settings);
             }
 
-            return new HelixFormCollection10(authenticator.HelixServerUrl, authenticator, factory);
+            return new HelixFormCollection10(settings);
         }
 
         private IHelixFormResource GetFormResource()
@@ -200,15 +200,15 @@ namespace Evmeto.BMC.Helix.Itsm.Commands
             return form;
         }
 
-        private IHttpClientFactory GetHttpClientFactory()
+        private void SetProxyServer(HelixClientSettings settings)
         {
             var serverUrlString = GetConnectionProperty<string>("ProxyServer");
 
-            // With no ProxyServer set, the default factory is used and the proxy credentials are
-            // never read. Once a proxy is set, both credentials become required.
+            // With no ProxyServer set, no proxy is used and the proxy credentials are never read.
+            // Once a proxy is set, both credentials become required.
             if (string.IsNullOrEmpty(serverUrlString))
             {
-                return new DefaultHttpClientFactory();
+                return;
             }
 
             if (!Uri.TryCreate(serverUrlString, UriKind.RelativeOrAbsolute, out var serverUrl))
@@ -219,8 +219,8 @@ namespace Evmeto.BMC.Helix.Itsm.Commands
             var username = GetRequiredConnectionProperty<string>("ProxyServerUsername");
             var password = GetRequiredConnectionProperty<string>("ProxyServerPassword");
 
-            var proxyCredentials = new NetworkCredential(username, password);
-            return new CustomProxyServerHttpClientFactory(serverUrl, proxyCredentials);
+            settings.ProxyServer = serverUrl;
+            settings.ProxyCredentials = new NetworkCredential(username, password);
         }
 
         private static Exception InvalidUriException(string name)

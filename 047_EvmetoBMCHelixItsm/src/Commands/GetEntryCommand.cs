@@ -150,7 +150,7 @@ namespace Evmeto.BMC.Helix.Itsm.Commands
             {
                 // Bound as false, OutputFieldLabels explicitly asks for field identifiers. Left
                 // unbound, the request keeps its own default.
-                request.OutputOptions = OutputFieldLabels ? OutputOptions.UseFieldLabels : OutputOptions.UseFieldIdentifiers;
+                request.OutputOptions = OutputFieldLabels ? OutputOptions.FieldLabel : OutputOptions.FieldName;
             }
         }
 
@@ -194,7 +194,7 @@ namespace Evmeto.BMC.Helix.Itsm.Commands
             {
                 // Entries are fetched one at a time so output follows EntryId order. Paging, sort
                 // and limit settings do not apply in this set.
-                var options = OutputFieldLabels ? OutputOptions.UseFieldLabels : OutputOptions.UseFieldIdentifiers;
+                var options = OutputFieldLabels ? OutputOptions.FieldLabel : OutputOptions.FieldName;
                 var entry = EntryMapper.GetEntry(id, Fields, options);
                 WriteObject(entry, false);
             }

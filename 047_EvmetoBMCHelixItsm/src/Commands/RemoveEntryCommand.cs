@@ -1,5 +1,4 @@
 using System.Management.Automation;
-using Evmeto.BMC.Helix.Itsm.Core.Entries;
 using Evmeto.BMC.Helix.Itsm.Core.Shared;
 using Evmeto.BMC.Helix.Itsm.Discovery;
 

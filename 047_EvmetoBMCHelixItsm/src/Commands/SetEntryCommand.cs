@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Management.Automation;
-using Evmeto.BMC.Helix.Itsm.Core.Entries;
 using Evmeto.BMC.Helix.Itsm.Discovery;
 
 namespace Evmeto.BMC.Helix.Itsm.Commands

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
-using Flurl.Http.Configuration;
 using Evmeto.BMC.Helix.Itsm.Core;
 using Evmeto.BMC.Helix.Itsm.Core.Shared;
 using Evmeto.BMC.Helix.Itsm.Core.v1;
@@ -126,12 +125,12 @@ namespace Evmeto.BMC.Helix.Itsm.Discovery
         /// No proxy field, or an empty one, means a direct connection; once a proxy is given, its
         /// username and password become mandatory.
         /// </summary>
-        private IHttpClientFactory GetHttpClientFactory()
+        private void SetProxyServer(HelixClientSettings settings)
         {
             var proxyServer = GetPropertyValueOrDefault("ProxyServer");
             if (string.IsNullOrEmpty(proxyServer))
             {
-                return new DefaultHttpClientFactory();
+                return;
             }
 
             if (!Uri.TryCreate(proxyServer, UriKind.RelativeOrAbsolute, out var proxyServerUri))
@@ -141,8 +140,8 @@ namespace Evmeto.BMC.Helix.Itsm.Discovery
 
             var username = GetRequiredPropertyValue("ProxyServerUsername");
             var password = GetRequiredPropertyValue("ProxyServerPassword");
-            var proxyCredential = new NetworkCredential(username, password);
-            return new CustomProxyServerHttpClientFactory(proxyServerUri, proxyCredential);
+            settings.ProxyServer = proxyServerUri;
+            settings.ProxyCredentials = new NetworkCredential(username, password);
         }
 
         /// <summary>
@@ -152,16 +151,17 @@ namespace Evmeto.BMC.Helix.Itsm.Discovery
         private IHelixFormCollection GetFormCollection()
         {
             var authenticator = GetAuthenticator();
-            var clientFactory = GetHttpClientFactory();
+            var settings = new HelixClientSettings(authenticator.HelixServerUrl, authenticator);
+            SetProxyServer(settings);
 
             // A missing flag defaults to false, selecting HelixFormCollection10; the text must
             // parse as a Boolean ("True"/"False") or Convert throws.
             if (GetPropertyValueOrDefault<bool>("UseLegacyRemedyApi"))
             {
-                return new HelixFormCollection1(authenticator.HelixServerUrl, authenticator, clientFactory);
+                return new HelixFormCollection1(settings);
             }
 
-            return new HelixFormCollection10(authenticator.HelixServerUrl, authenticator, clientFactory);
+            return new HelixFormCollection10(settings);
         }
 
         private string GetPropertyValueOrDefault(string propertyName)

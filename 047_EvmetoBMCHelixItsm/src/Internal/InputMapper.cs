@@ -394,7 +394,7 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
 
                 bool RequiredField()
                 {
-                    return field.FieldType == FieldType.Data && field.DefaultValue is null;
+                    return field.FieldType == FieldType.Required && field.DefaultValue is null;
                 }
             }
 

@@ -77,7 +77,7 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
                     TryMap(field, value, out object result))
                 {
                     output.AddNoteProperty(
-                        outputOptions == OutputOptions.FieldId ? field.Name : field.Label,
+                        outputOptions == OutputOptions.FieldName ? field.Name : field.Label,
                         result);
                 }
             }

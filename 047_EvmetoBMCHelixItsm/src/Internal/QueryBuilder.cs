@@ -35,7 +35,7 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
         /// <returns>A query string suitable for use in a filter API request.</returns>
         public static string BuildCurrencyQuery(HelixField @field, FilterOperator @operator, object value)
         {
-            // A null value only supports Equals or NotEquals against $NULL$; any other operator
+            // A null value only supports EqualTo or NotEqualTo against $NULL$; any other operator
             // throws.
             if (value == null)
                 return BuildNullQuery(@field.Id, @operator);
@@ -44,19 +44,19 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
             if (decimal.TryParse(value.ToString(), out var amount))
                 switch (@operator)
                 {
-                    case FilterOperator.Equals:
-                        // Example: field 7 with value 100 and Equals gives '7.VALUE' = 100,
+                    case FilterOperator.EqualTo:
+                        // Example: field 7 with value 100 and EqualTo gives '7.VALUE' = 100,
                         // matching the amount in any currency.
                         return $"'{@field.Id}.VALUE' = {amount}";
-                    case FilterOperator.NotEquals:
+                    case FilterOperator.NotEqualTo:
                         return $"'{@field.Id}.VALUE' != {amount}";
                     case FilterOperator.LessThan:
                         return $"'{@field.Id}.VALUE' < {amount}";
-                    case FilterOperator.LessThanOrEqual:
+                    case FilterOperator.LessThanOrEqualTo:
                         return $"'{@field.Id}.VALUE' <= {amount}";
                     case FilterOperator.GreaterThan:
                         return $"'{@field.Id}.VALUE' > {amount}";
-                    case FilterOperator.GreaterThanOrEqual:
+                    case FilterOperator.GreaterThanOrEqualTo:
                         return $"'{@field.Id}.VALUE' >= {amount}";
                     default:
                         throw new ArgumentException($"The {@operator} operator is not valid for currency comparisons.");
@@ -67,19 +67,19 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
             var parsedValue = Money.Parse(value.ToString());
             switch (@operator)
             {
-                case FilterOperator.Equals:
+                case FilterOperator.EqualTo:
                     // Example: a parsed amount of 100 in currency USD on field 7 gives '7.USD' =
                     // 100.
                     return $"'{@field.Id}.{parsedValue.Currency}' = {parsedValue.Amount}";
-                case FilterOperator.NotEquals:
+                case FilterOperator.NotEqualTo:
                     return $"'{@field.Id}.{parsedValue.Currency}' != {parsedValue.Amount}";
                 case FilterOperator.LessThan:
                     return $"'{@field.Id}.{parsedValue.Currency}' < {parsedValue.Amount}";
-                case FilterOperator.LessThanOrEqual:
+                case FilterOperator.LessThanOrEqualTo:
                     return $"'{@field.Id}.{parsedValue.Currency}' <= {parsedValue.Amount}";
                 case FilterOperator.GreaterThan:
                     return $"'{@field.Id}.{parsedValue.Currency}' > {parsedValue.Amount}";
-                case FilterOperator.GreaterThanOrEqual:
+                case FilterOperator.GreaterThanOrEqualTo:
                     return $"'{@field.Id}.{parsedValue.Currency}' >= {parsedValue.Amount}";
                 default:
                     throw new ArgumentException($"The {@operator} operator is not valid for currency comparisons.");
@@ -100,20 +100,20 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
 
             switch (@operator)
             {
-                case FilterOperator.Equals:
+                case FilterOperator.EqualTo:
                     return $"'{@field.Id}' = {convertedValue}";
-                case FilterOperator.NotEquals:
+                case FilterOperator.NotEqualTo:
                     return $"'{@field.Id}' != {convertedValue}";
                 case FilterOperator.LessThan:
-                // RespondsBefore and RespondsAfter map to strict less-than and greater-than.
-                case FilterOperator.RespondsBefore:
+                // Before and After map to strict less-than and greater-than.
+                case FilterOperator.Before:
                     return $"'{@field.Id}' < {convertedValue}";
-                case FilterOperator.LessThanOrEqual:
+                case FilterOperator.LessThanOrEqualTo:
                     return $"'{@field.Id}' <= {convertedValue}";
                 case FilterOperator.GreaterThan:
-                case FilterOperator.RespondsAfter:
+                case FilterOperator.After:
                     return $"'{@field.Id}' > {convertedValue}";
-                case FilterOperator.GreaterThanOrEqual:
+                case FilterOperator.GreaterThanOrEqualTo:
                     return $"'{@field.Id}' >= {convertedValue}";
                 default:
                     throw new ArgumentException($"The {@operator} operator is not valid for numeric comparisons.");
@@ -172,9 +172,9 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
         {
             switch (@operator)
             {
-                case FilterOperator.Equals:
+                case FilterOperator.EqualTo:
                     return $"'{fieldId}' = $NULL$";
-                case FilterOperator.NotEquals:
+                case FilterOperator.NotEqualTo:
                     return $"'{fieldId}' != $NULL$";
                 default:
                     throw new ArgumentException($"The {@operator} operator does not support $NULL queries.");
@@ -192,36 +192,36 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
 
             switch (@operator)
             {
-                case FilterOperator.Equals:
+                case FilterOperator.EqualTo:
                     return $"'{field.Id}' = \"{filterValue}\"";
-                case FilterOperator.NotEquals:
+                case FilterOperator.NotEqualTo:
                     return $"'{field.Id}' != \"{filterValue}\"";
                 case FilterOperator.Contains:
                     // Contains, StartsWith and EndsWith escape wildcards in the value so it
-                    // matches literally; Wildcard and NotWildcard pass the value through so
+                    // matches literally; Like and NotLike pass the value through so
                     // callers' % and _ keep their meaning.
                     return $"'{field.Id}' LIKE \"%{filterValue.EscapeRemedyWildcards()}%\"";
-                case FilterOperator.NotContains:
+                case FilterOperator.DoesNotContain:
                     return $"NOT '{field.Id}' LIKE \"%{filterValue.EscapeRemedyWildcards()}%\"";
                 case FilterOperator.StartsWith:
                     return $"'{field.Id}' LIKE \"{filterValue.EscapeRemedyWildcards()}%\"";
                 case FilterOperator.EndsWith:
                     return $"'{field.Id}' LIKE \"%{filterValue.EscapeRemedyWildcards()}\"";
-                case FilterOperator.Wildcard:
+                case FilterOperator.Like:
                     return $"'{field.Id}' LIKE \"{filterValue}\"";
-                case FilterOperator.NotWildcard:
+                case FilterOperator.NotLike:
                     return $"NOT '{field.Id}' LIKE \"{filterValue}\"";
                 case FilterOperator.LessThan:
-                case FilterOperator.RespondsBefore:
+                case FilterOperator.Before:
                     // Strings compare lexically; date and time fields reach here as formatted
                     // text, so ordering relies on those fixed formats.
                     return $"'{field.Id}' < \"{filterValue}\"";
-                case FilterOperator.LessThanOrEqual:
+                case FilterOperator.LessThanOrEqualTo:
                     return $"'{field.Id}' <= \"{filterValue}\"";
                 case FilterOperator.GreaterThan:
-                case FilterOperator.RespondsAfter:
+                case FilterOperator.After:
                     return $"'{field.Id}' > \"{filterValue}\"";
-                case FilterOperator.GreaterThanOrEqual:
+                case FilterOperator.GreaterThanOrEqualTo:
                     return $"'{field.Id}' >= \"{filterValue}\"";
                 default:
                     throw new ArgumentException("Unsupported filter operation requested.");

@@ -23,44 +23,47 @@ namespace Evmeto.BMC.Helix.Itsm.Discovery.Internal
         void IFieldVisitor.Visit(IntegerField field)
         {
             // Integer, real, decimal, currency, date, time and time-of-day fields all use
-            // BasicComparison, so they share one operator set.
+            // the Numeric operators, so they share one operator set.
             AddFilter(field)
             .WithDataType(typeof(int))
-            .WithOperators(FilterOperator.BasicComparison);
+            .WithOperators(FilterOperator.Numeric);
         }
 
         void IFieldVisitor.Visit(RealField field)
         {
             AddFilter(field)
             .WithDataType(typeof(double))
-            .WithOperators(FilterOperator.BasicComparison);
+            .WithOperators(FilterOperator.Numeric);
         }
 
         void IFieldVisitor.Visit(CharacterField field)
         {
-            // Character fields are the only kind that also allow Relational and Flexible
-            // operators, and their Values become the option list.
+            // Character fields are the only kind that also allow the text (LIKE) operators
+            // beside the comparisons, and their Values become the option list.
             AddFilter(field)
             .WithDataType(typeof(string))
             .WithOptions(field.Values)
-            .WithOperators(FilterOperator.Relational | FilterOperator.Null | FilterOperator.Flexible);
+            .WithOperators(FilterOperator.Numeric | FilterOperator.Contains | FilterOperator.DoesNotContain
+                | FilterOperator.StartsWith | FilterOperator.EndsWith | FilterOperator.Like | FilterOperator.NotLike);
         }
 
         void IFieldVisitor.Visit(DiaryField field)
         {
-            // Diary fields allow only Flexible operators; no comparison or null test is offered.
+            // Diary fields allow only the text (LIKE) operators; no comparison or null test is
+            // offered.
             AddFilter(field)
             .WithDataType(typeof(DiaryEntry))
-            .WithOperators(FilterOperator.Flexible);
+            .WithOperators(FilterOperator.Contains | FilterOperator.DoesNotContain | FilterOperator.StartsWith
+                | FilterOperator.EndsWith | FilterOperator.Like | FilterOperator.NotLike);
         }
 
         void IFieldVisitor.Visit(EnumField field)
         {
             // Enum filters offer the option labels (the dictionary values), not the integer keys,
-            // and only the Null operator.
+            // and only the equality operators, which are all a $NULL$ test takes.
             AddFilter(field)
             .WithDataType(typeof(string))
-            .WithOperators(FilterOperator.Null)
+            .WithOperators(FilterOperator.Default)
             .WithOptions(field.Values.Values);
         }
 
@@ -68,49 +71,49 @@ namespace Evmeto.BMC.Helix.Itsm.Discovery.Internal
         {
             AddFilter(field)
             .WithDataType(typeof(DateTime))
-            .WithOperators(FilterOperator.BasicComparison);
+            .WithOperators(FilterOperator.Numeric);
         }
 
         void IFieldVisitor.Visit(BitmaskField field)
         {
             AddFilter(field)
             .WithDataType(typeof(uint))
-            .WithOperators(FilterOperator.Null);
+            .WithOperators(FilterOperator.Default);
         }
 
         void IFieldVisitor.Visit(BytesField field)
         {
             AddFilter(field)
             .WithDataType(typeof(byte[]))
-            .WithOperators(FilterOperator.Null);
+            .WithOperators(FilterOperator.Default);
         }
 
         void IFieldVisitor.Visit(DecimalField field)
         {
             AddFilter(field)
             .WithDataType(typeof(decimal))
-            .WithOperators(FilterOperator.BasicComparison);
+            .WithOperators(FilterOperator.Numeric);
         }
 
         void IFieldVisitor.Visit(CurrencyField field)
         {
             AddFilter(field)
             .WithDataType(typeof(Money))
-            .WithOperators(FilterOperator.BasicComparison);
+            .WithOperators(FilterOperator.Numeric);
         }
 
         void IFieldVisitor.Visit(DateField field)
         {
             AddFilter(field)
             .WithDataType(typeof(DateTime))
-            .WithOperators(FilterOperator.BasicComparison);
+            .WithOperators(FilterOperator.Numeric);
         }
 
         void IFieldVisitor.Visit(TimeOfDayField field)
         {
             AddFilter(field)
             .WithDataType(typeof(TimeSpan))
-            .WithOperators(FilterOperator.BasicComparison);
+            .WithOperators(FilterOperator.Numeric);
         }
 
         public void Visit(AttachmentField field)

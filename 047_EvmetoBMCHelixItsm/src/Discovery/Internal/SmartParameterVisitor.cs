@@ -119,12 +119,12 @@ namespace Evmeto.BMC.Helix.Itsm.Discovery.Internal
 
         private IActivityParameterBuilder AddParameter(HelixField field)
         {
-            // A parameter is mandatory only when the switch is on, the field is Creatable, and it
+            // A parameter is mandatory only when the switch is on, the field is Required, and it
             // has no default. Any default, even one cleaned to an empty string, leaves it
             // optional.
             return _designContext.AddParameter(field.Name)
               .WithDisplayName(UseFieldLabels ? field.Label : field.Name)
-              .IsMandatory(MakeMandatoryFieldsRequired && field.FieldType == FieldType.Creatable && field.DefaultValue == null)
+              .IsMandatory(MakeMandatoryFieldsRequired && field.FieldType == FieldType.Required && field.DefaultValue == null)
               .WithDescription(field.HelpText)
               .WithDefaultValue(CleanDefaultValue(field.DefaultValue))
               .IsDynamic(true);
