@@ -253,7 +253,8 @@ namespace HelixStub
                 if (dot >= 0 && sort.Substring(dot + 1).Equals("desc", StringComparison.OrdinalIgnoreCase)) found.Reverse();
             }
             var offset = int.TryParse(query["offset"], out var o) ? o : 0;
-            var limit = int.TryParse(query["limit"], out var l) ? l : int.MaxValue;
+            // As in AR System, a limit of 0 (or none) means no limit.
+            var limit = int.TryParse(query["limit"], out var l) && l > 0 ? l : int.MaxValue;
             var page = found.Skip(offset).Take(limit).ToList();
             var links = new JObject();
             if (limit != int.MaxValue && offset + limit < found.Count)
