@@ -232,7 +232,8 @@ namespace HelixStub
             }
             foreach (var value in values)
             {
-                if (value.Key == "1" || value.Key == "3") throw new ArException("ERROR (50): Field is read only; " + value.Key);
+                if ((value.Key == "1" || value.Key == "3") && !JToken.DeepEquals(entry[value.Key], value.Value))
+                    throw new ArException("ERROR (50): Field is read only; " + value.Key);
                 entry[value.Key] = value.Value;
             }
             entry["5"] = _user;
