@@ -138,6 +138,7 @@ public class HelixModuleTests : IDisposable
 
         Assert.Equal("Summary", form.GetField(8).Label);
         Assert.Equal(new[] { "New", "Assigned", "Resolved", "Closed" }, ((EnumField)form.GetField("Status")).Values.Values);
+        Assert.Equal(new[] { "Ana", "Ben", "Chloe" }, ((CharacterField)form.GetField("Assigned To")).Values);
         Assert.Equal(3, form.GetEntries().Count);
     }
 
