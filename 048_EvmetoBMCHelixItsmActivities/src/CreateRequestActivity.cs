@@ -18,6 +18,11 @@ namespace Evmeto.BMC.Helix.Itsm.Activities
 		[ActivityOutput("Request ID", "The ID of the request that was created.")]
 		public string RequestId { get; private set; }
 
+        protected override void DesignActivityCore(HelixDesignContext designer)
+        {
+            designer.AddInputsForCreate(InputFieldTypes);
+        }
+
         /// <summary>
         /// Executes the activity within the specified <paramref name="context"/>.
         /// </summary>

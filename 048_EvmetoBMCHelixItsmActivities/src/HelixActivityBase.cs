@@ -115,6 +115,14 @@ namespace Evmeto.BMC.Helix.Itsm.Activities
             }
         }
 
+        /// <summary>
+        /// The fields that Create and Update Request offer as inputs: required and optional ones, and
+        /// display-only ones when the configuration shows them.
+        /// </summary>
+        protected FieldType[] InputFieldTypes => Configuration.ShowDisplayOnly
+            ? new[] { FieldType.Required, FieldType.Optional, FieldType.DisplayOnly }
+            : new[] { FieldType.Required, FieldType.Optional };
+
         protected virtual void DesignActivityCore(HelixDesignContext designer)
         {
         }

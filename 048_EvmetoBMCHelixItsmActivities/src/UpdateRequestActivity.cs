@@ -1,3 +1,4 @@
+using Evmeto.BMC.Helix.Itsm.Activities.Internal;
 using Evmeto.BMC.Helix.Itsm.Core;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using Newtonsoft.Json.Linq;
@@ -9,6 +10,12 @@ namespace Evmeto.BMC.Helix.Itsm.Activities
     {
         [ActivityOutput("Request ID", "The ID of the request that was created.")]
         public string RequestId { get; set; }
+
+        protected override void DesignActivityCore(HelixDesignContext designer)
+        {
+            designer.AddInput("Request ID").Required();
+            designer.AddInputsForUpdate(InputFieldTypes);
+        }
 
         /// <summary>
         /// Request ID is required. All other inputs are sent as field values for that entry.

@@ -159,6 +159,20 @@ public class HelixPackTests : IDisposable
         Assert.Equal(new object[] { "Mail server is slow" }, Values(response, "Short Description"));
     }
 
+    // Create and Update Request are designed with the form's writable fields; only Create asks for the required
+    // ones, and Update asks for the Request ID.
+    [Fact]
+    public void CreateAndUpdateDesignTheFormsFields()
+    {
+        var form = Inputs("Helix ITSM Form=Sample:Incident");
+        var create = ActivityHost.Design(ActivityHost.Find(Pack, "Create Request"), _settings, form).Inputs;
+        var update = ActivityHost.Design(ActivityHost.Find(Pack, "Update Request"), _settings, form).Inputs;
+
+        Assert.Equal(new[] { "Helix ITSM Form", "Assigned To", "Hours", "Priority", "Short Description", "Status" }, create.Select(i => i.Name));
+        Assert.Equal(new[] { "Short Description" }, create.Skip(1).Where(i => !i.Optional).Select(i => i.Name));
+        Assert.Equal(new[] { "Request ID" }, update.Skip(1).Where(i => !i.Optional).Select(i => i.Name));
+    }
+
     // Rules the jobs rest on: a required field is asked for before any call; one token serves later calls;
     // the login of a user the server doesn't know is refused.
     [Fact]
