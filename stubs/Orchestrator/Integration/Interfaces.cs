@@ -220,6 +220,12 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         NotLike = DoesNotContain,
         RegExp = Matches,
         GreaterOrEqualTo = After,
-        LessOrEqualTo = Before
+        LessOrEqualTo = Before,
+        // BMC Helix pack 048
+        IsEqualTo = EqualTo,
+        IsNotEqualTo = NotEqualTo,
+        CaseSensitiveComparison = 2097152,
+        IsIn = 4194304,
+        IsNotIn = 8388608
     }
 }
