@@ -49,22 +49,6 @@ namespace Evmeto.IntegrationModule.Common
 		Increases = 0x4000000,
 		IsFalse = 0x8000000,
 
-		// Other names for the operators above, as the ServiceNow library and pack write them.
-		IsEqualTo = EqualTo,
-		IsNotEqualTo = NotEqualTo,
-		IsLessThan = LessThan,
-		IsLessThanOrEqualTo = LessThanOrEqualTo,
-		IsGreaterThan = GreaterThan,
-		IsGreaterThanOrEqualTo = GreaterThanOrEqualTo,
-		IsBefore = Before,
-		IsAfter = After,
-		Equals = EqualTo,
-		DoesNotEqual = NotEqualTo,
-		LessThanOrEqual = LessThanOrEqualTo,
-		GreaterThanOrEqual = GreaterThanOrEqualTo,
-		StringContains = Contains,
-		StringDoesNotContain = DoesNotContain,
-
 		Default = EqualTo | NotEqualTo,
 		String = EqualTo | NotEqualTo | StartsWith | EndsWith | Contains | DoesNotContain | Matches
 			| DoesNotMatch,

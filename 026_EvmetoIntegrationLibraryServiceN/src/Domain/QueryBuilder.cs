@@ -143,22 +143,22 @@ namespace Evmeto.IntegrationLibrary.ServiceNow.Domain
         {
             switch (relation)
             {
-                // IsAfter and IsGreaterThan share ">", and IsBefore and IsLessThan share "<".
-                case FilterOperator.IsAfter:
+                // After and GreaterThan share ">", and Before and LessThan share "<".
+                case FilterOperator.After:
                     return ">";
-                case FilterOperator.IsBefore:
+                case FilterOperator.Before:
                     return "<";
-                case FilterOperator.IsEqualTo:
+                case FilterOperator.EqualTo:
                     return "=";
-                case FilterOperator.IsNotEqualTo:
+                case FilterOperator.NotEqualTo:
                     return "!=";
-                case FilterOperator.IsLessThan:
+                case FilterOperator.LessThan:
                     return "<";
-                case FilterOperator.IsLessThanOrEqualTo:
+                case FilterOperator.LessThanOrEqualTo:
                     return "<=";
-                case FilterOperator.IsGreaterThan:
+                case FilterOperator.GreaterThan:
                     return ">";
-                case FilterOperator.IsGreaterThanOrEqualTo:
+                case FilterOperator.GreaterThanOrEqualTo:
                     return ">=";
                 case FilterOperator.StartsWith:
                     return "STARTSWITH";

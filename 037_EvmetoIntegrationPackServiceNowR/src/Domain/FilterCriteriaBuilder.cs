@@ -83,27 +83,27 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Domain
                 case Relation.After:
                     return FilterOperator.GreaterThan;
                 case Relation.IsLike:
-                    return FilterOperator.StringContains;
+                    return FilterOperator.Contains;
                 case Relation.StartsWith:
                     return FilterOperator.StartsWith;
                 case Relation.EndsWith:
                     return FilterOperator.EndsWith;
                 case Relation.IsNotLike:
-                    return FilterOperator.StringDoesNotContain;
+                    return FilterOperator.DoesNotContain;
                 case Relation.Matches:
                     return FilterOperator.Matches;
                 case Relation.DoesNotMatch:
                     return FilterOperator.DoesNotMatch;
                 case Relation.Equals:
-                    return FilterOperator.Equals;
+                    return FilterOperator.EqualTo;
                 case Relation.Changed:
                     return FilterOperator.Changes;
                 case Relation.DoesNotEqual:
-                    return FilterOperator.DoesNotEqual;
+                    return FilterOperator.NotEqualTo;
                 case Relation.IsGreater:
-                    return FilterOperator.GreaterThanOrEqual;
+                    return FilterOperator.GreaterThanOrEqualTo;
                 case Relation.IsLess:
-                    return FilterOperator.LessThanOrEqual;
+                    return FilterOperator.LessThanOrEqualTo;
                 case Relation.Empty:
                     return FilterOperator.IsEmpty;
                 case Relation.IsFalse:
