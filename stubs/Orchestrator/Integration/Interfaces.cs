@@ -185,6 +185,10 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         Equal = EqualTo,
         NotEqual = NotEqualTo,
         MatchesRegEx = Matches,
-        DoesNotMatchRegEx = DoesNotMatch
+        DoesNotMatchRegEx = DoesNotMatch,
+        // Sets of relations that pack 067 offers on an output filter under one name.
+        EQUALTO = EqualTo | NotEqualTo,
+        LIKE = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith | Matches | DoesNotMatch,
+        Any = LIKE | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo | After | Before | DoesNotStartWith | DoesNotEndWith
     }
 }
