@@ -5,6 +5,8 @@ using Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using System;
 using System.Windows.Forms;
+using IActivityLogger = Evmeto.Common.Integration.Activity.Log.IActivityLogger;
+using ActivityLogger = Evmeto.Common.Integration.Activity.Log.ActivityLogger;
 
 namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Activities
 {
@@ -36,7 +38,7 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Activities
         {
             try
             {
-                var context = new DesignContext(designer);
+                var context = new DesignContext(designer, null, null);
                 Design(context);
             }
             catch (Exception ex)
@@ -53,7 +55,7 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Activities
 	    {
             try
             {
-                var context = new DesignContext(designer, request);
+                var context = new DesignContext(designer, request, null);
                 Design(context);
             }
             catch (Exception ex)

@@ -4,8 +4,8 @@ using Evmeto.Common.PowerShellFramework.PsGateway;
 using Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using Evmeto.IntegrationPack.Microsoft.SystemCenter.Commands;
-using Evmeto.IntegrationPack.Microsoft.SystemCenter.Extensions;
 using Strings = Evmeto.IntegrationPack.Microsoft.SystemCenter.Strings.Sccm;
+using IActivityLogger = Evmeto.Common.Integration.Activity.Log.IActivityLogger;
 
 namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Activities
 {
@@ -28,7 +28,7 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Activities
       ctx
         .DesignInput("Task")
         .AsString()
-        .WithListBrowser(Strings.Display.TaskOptions.List)
+        .WithListBrowser(Strings.Sccm.Display.TaskOptions.List)
         .WithDefaultValue("Create Software Update Group")
         .WithRedesign();
 
@@ -58,6 +58,6 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Activities
     /// Opens a WSMan session with CredSSP to the 32-bit PowerShell endpoint. The timeout is given
     /// in seconds and passed in milliseconds, so the default 60 becomes 60000.
     /// </summary>
-    protected override IPsGateway CreatePsGateway(IActivityLogger logger) => PsGatewayFactory.CreateRemoteGateway(PsConnectionInfo.Create(Configuration.Server, Configuration.Port, Configuration.User, Configuration.Password, "WSMAN", "Credssp", Configuration.UseSsl, Configuration.SkipCaCheck, Configuration.SkipRevocationCheck, Configuration.SkipCnCheck, Configuration.OpenTimeoutSeconds * 1000, "http://schemas.microsoft.com/powershell/Microsoft.PowerShell32"), logger, null, null);
+    protected override IPsGateway CreatePsGateway(IActivityLogger logger) => PsGatewayFactory.CreateRemoteGateway(PsConnectionInfo.Create(Configuration.Server, Configuration.Port, Configuration.User, Configuration.Password, "WSMAN", "Credssp", Configuration.UseSsl, Configuration.SkipCaCheck, Configuration.SkipCnCheck, Configuration.SkipRevocationCheck, Configuration.OpenTimeoutSeconds * 1000, shellUri: "http://schemas.microsoft.com/powershell/Microsoft.PowerShell32"), logger, null, null);
   }
 }

@@ -4,6 +4,7 @@ using Evmeto.IntegrationPack.Microsoft.SystemCenter.Commands;
 using Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using Evmeto.Common.PowerShellFramework.PsGateway;
+using IActivityLogger = Evmeto.Common.Integration.Activity.Log.IActivityLogger;
 
 namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Activities
 {

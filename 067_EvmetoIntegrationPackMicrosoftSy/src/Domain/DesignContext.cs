@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Evmeto.Common.Integration.Activity.Null;
 using Evmeto.Common.PowerShellFramework.Context;
 using Evmeto.Common.PowerShellFramework.PsGateway;
 using Microsoft.SystemCenter.Orchestrator.Integration;

@@ -1,6 +1,7 @@
 using Evmeto.Common.PowerShellFramework.Context;
 using Evmeto.Common.PowerShellFramework.PsGateway;
 using Microsoft.SystemCenter.Orchestrator.Integration;
+using IActivityLogger = Evmeto.Common.Integration.Activity.Log.IActivityLogger;
 
 namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain
 {

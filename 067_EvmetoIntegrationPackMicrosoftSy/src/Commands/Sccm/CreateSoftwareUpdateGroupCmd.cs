@@ -73,7 +73,7 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Commands.Sccm
                 // alone.
                 if (warning.Message.Contains("The update") && warning.Message.Contains("does not exist"))
                 {
-                    throw ExceptionFactory.FailedToCreateSoftwareUpdateGroup(psRequest);
+                    throw Domain.ExceptionFactory.FailedToCreateSoftwareUpdateGroup(psRequest);
                 }
             }
         }
