@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Evmeto.Common.PowerShellFramework.PsGateway;
+using Evmeto.IntegrationPack.Microsoft.SystemCenter.Activities;
+using Evmeto.IntegrationPack.Microsoft.SystemCenter.Commands;
+using Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain;
+using Orchestrator.Host;
+using SystemCenter.Stub;
+using Xunit;
+using ActivityLogger = Evmeto.Common.Integration.Activity.Log.ActivityLogger;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The jobs begin behind the licence check, where ActivityBase.Execute hands over: the activity's own gateway, the
+/// ExecuteContext it builds, and its Execute (SCOM) or, past the SCCM module preamble that the stand-in engine's
+/// script language can't run, the command the factory picks for the task.
+/// </summary>
+public class SystemCenterTests
+{
+    class Sccm : SccmActivity
+    {
+        public IPsGateway Gateway(ActivityLogger logger) => CreatePsGateway(logger);
+    }
+
+    class Scom : ScomActivity
+    {
+        public IPsGateway Gateway(ActivityLogger logger) => CreatePsGateway(logger);
+        public void Run(IExecuteContext ctx) => Execute(ctx);
+    }
+
+    readonly ConfigurationManagerSite site = new ConfigurationManagerSite("PS1");
+    readonly OperationsManagerGroup group = new OperationsManagerGroup("scom01", "MG1");
+
+    public SystemCenterTests()
+    {
+        site.Register();
+        group.Register();
+    }
+
+    static Dictionary<string, string> Inputs(string[] pairs) =>
+        pairs.ToDictionary(p => p.Substring(0, p.IndexOf('=')), p => p.Substring(p.IndexOf('=') + 1));
+
+    /// <summary>Runs one SCCM task as SccmActivity.Execute does after its preamble.</summary>
+    static ActivityResponse RunSccm(params string[] pairs)
+    {
+        var response = new ActivityResponse();
+        var logger = new ActivityLogger("Evmeto.SystemCenter.IP", response);
+        var activity = new Sccm { Configuration = new SccmConfiguration { Server = "127.0.0.1", Port = 5985, User = "admin", Password = "pw", Drive = "PS1", OpenTimeoutSeconds = 60 } };
+        using (var gateway = activity.Gateway(logger))
+        {
+            var ctx = new ExecuteContext(gateway, new ActivityRequest(Inputs(pairs)), response, logger);
+            CommandFactory.CreateCommand("SCCM", ctx.GetInputValue<string>("Task")).Execute(ctx);
+        }
+        return response;
+    }
+
+    static ActivityResponse RunScom(params string[] pairs)
+    {
+        var response = new ActivityResponse();
+        var logger = new ActivityLogger("Evmeto.SystemCenter.IP", response);
+        var activity = new Scom { Configuration = new ScomConfiguration { Server = "scom01", User = "ops", Password = "pw" } };
+        using (var gateway = activity.Gateway(logger))
+            activity.Run(new ExecuteContext(gateway, new ActivityRequest(Inputs(pairs)), response, logger));
+        return response;
+    }
+
+    static object Published(ActivityResponse response, string name) => response.Published.Single(p => p.Key == name).Value;
+
+    static IEnumerable<object> Items(ActivityResponse response, string name) =>
+        response.Items.Select(i => i.Single(o => o.Key == name).Value);
+
+    [Fact]
+    public void Sccm_CreatesPackageAndDeviceProgram_ThenGetsAndDistributesIt()
+    {
+        var created = RunSccm("Task=Create Package", "Name=Office", "Version=16", "Manufacturer=Contoso");
+        var id = (string)Items(created, "Package ID").Single();
+        Assert.Equal("Office", Items(created, "Package Name").Single());
+
+        var program = RunSccm("Task=Create Program", "Program Type=Device", "Program Name=Install", "Package ID=" + id, "Command Line=setup.exe /q");
+        Assert.Equal(new object[] { "Install" }, Items(program, "Program Name"));
+        Assert.Equal("Office", Items(program, "Package Name").Single());
+
+        RunSccm("Task=Start Content Distribution", "Content Type=Package", "Find Content By=ID", "Package ID=" + id, "Distribution Point Name=dp01.contoso.com");
+        Assert.Equal(new[] { "dp01.contoso.com" }, (List<string>)site.Packages.Single().Get("DistributedTo"));
+
+        var got = RunSccm("Task=Get Package", "Name=Off*");
+        Assert.Equal(1, Published(got, "Package Count"));
+        Assert.Equal("16", Items(got, "Version").Single());
+    }
+
+    [Fact]
+    public void Sccm_SoftwareUpdateGroup_IsCreatedFromKnownUpdates_AndAnUnknownUpdateFailsTheTask()
+    {
+        var kb1 = site.AddSoftwareUpdate("5001", "Cumulative Update 1");
+        var kb2 = site.AddSoftwareUpdate("5002", "Cumulative Update 2");
+
+        var created = RunSccm("Task=Create Software Update Group", "Name=Patch Tuesday", "Update ID=" + kb1.Get("CI_ID") + ", " + kb2.Get("CI_ID"));
+        Assert.Equal("Patch Tuesday", Items(created, "Name").Single());
+
+        var updates = RunSccm("Task=Get Software Update", "Update Group Name=Patch*");
+        Assert.Equal(new object[] { "5001", "5002" }, Items(updates, "Article ID"));
+
+        var error = Assert.Throws<CommandFailureException>(() => RunSccm("Task=Create Software Update Group", "Name=Broken", "Update ID=99"));
+        Assert.StartsWith("SCCM: Create Software Update Group failure.", error.Message);
+        Assert.Equal(new object[] { "Patch Tuesday", "Broken" }, Items(RunSccm("Task=Get Software Update Group"), "Name"));
+    }
+
+    [Fact]
+    public void Sccm_ImportedComputer_IsFoundInItsCollection_AndRemovedByResourceId()
+    {
+        site.AddCollection("Kiosks", "PS100010");
+        RunSccm("Task=Import Computer", "Computer Name=KIOSK01", "MAC Address=00:11:22:33:44:55", "Collection Name=Kiosks");
+        RunSccm("Task=Import Computer", "Computer Name=DESK01", "MAC Address=00:11:22:33:44:66");
+
+        var kiosks = RunSccm("Task=Get Device", "Collection Name=Kiosks");
+        Assert.Equal(new object[] { "KIOSK01" }, Items(kiosks, "Name"));
+
+        RunSccm("Task=Remove Device", "Device ID=" + Items(kiosks, "Resource ID").Single());
+        Assert.Equal(new[] { "DESK01" }, site.Devices.Select(d => d.Get("Name")));
+
+        // Merge If Exists defaults to true in the designer; a run that clears it meets the existing record.
+        Assert.Throws<CommandFailureException>(() => RunSccm("Task=Import Computer", "Computer Name=DESK01", "MAC Address=00:11:22:33:44:77", "Merge If Exists=false"));
+    }
+
+    [Theory]
+    [InlineData("Create Program", "Program Type=Standard", "Program Name=Install", "Command Line=setup.exe", "Package ID")]
+    [InlineData("Import Computer", "Computer Name=PC1", "MAC Address=", "", "MAC Address")]
+    [InlineData("Create Package", "Description=x", "", "", "Name")]
+    public void Sccm_MissingRequiredInput_FailsBeforeAnythingReachesTheSite(string task, string a, string b, string c, string missing)
+    {
+        var error = Assert.Throws<CommandFailureException>(() => RunSccm(new[] { "Task=" + task, a, b, c }.Where(p => p != "").ToArray()));
+        Assert.StartsWith("SCCM: " + task + " failure.", error.Message);
+        Assert.Contains(missing, error.Message);
+        Assert.Empty(site.Packages);
+        Assert.Empty(site.Devices);
+    }
+
+    [Fact]
+    public void Sccm_RemoveDevice_RejectsAnIdThatIsNoNumber()
+    {
+        Assert.Throws<CommandFailureException>(() => RunSccm("Task=Remove Device", "Device ID=KIOSK01"));
+    }
+
+    [Theory]
+    [InlineData("SCCM", "Reboot Device")]
+    [InlineData("SCCM", "get device")]
+    [InlineData("SCOM", "Get Device")]
+    public void CommandFactory_RejectsTasksOutsideItsTable(string category, string task)
+    {
+        var error = Assert.Throws<ArgumentException>(() => CommandFactory.CreateCommand(category, task));
+        Assert.Contains(category + ": " + task, error.Message);
+    }
+
+    [Fact]
+    public void Scom_GetClass_ImportsTheModule_AndPublishesTheClassesOfTheManagementServer()
+    {
+        group.Add("Class", "Name", "Microsoft.Windows.Computer", "DisplayName", "Windows Computer", "Abstract", false);
+        group.Add("Class", "Name", "Microsoft.Windows.Server.Computer", "DisplayName", "Windows Server", "Abstract", false);
+        group.Add("Class", "Name", "System.Entity", "DisplayName", "Object", "Abstract", true);
+
+        var response = RunScom("Task=Get Class", "Name=Microsoft.Windows.*", "Computer Name=scom01", "SCOM User=ops", "SCOM User Password=pw");
+
+        Assert.Equal(2, Published(response, "Class Count"));
+        Assert.Equal(new object[] { "Windows Computer", "Windows Server" }, Items(response, "Display Name"));
+        Assert.Equal("MG1", Items(response, "Management Group").First());
+    }
+
+    [Fact]
+    public void Scom_GetAlert_SelectsByEachGivenInput()
+    {
+        group.Add("Alert", "Name", "Disk full", "Severity", "Error", "ResolutionState", 0, "Owner", "ann");
+        group.Add("Alert", "Name", "Disk slow", "Severity", "Warning", "ResolutionState", 0, "Owner", "ann");
+        group.Add("Alert", "Name", "Disk full", "Severity", "Error", "ResolutionState", 255, "Owner", "bob");
+
+        var response = RunScom("Task=Get Alert", "Name=Disk*", "Severity=Error", "Resolution State=0");
+
+        Assert.Equal(new object[] { "ann" }, Items(response, "Owner"));
+    }
+
+    [Fact]
+    public void Scom_FailsWithTheTaskName_WhenTheManagementServerIsAnother()
+    {
+        var error = Assert.Throws<CommandFailureException>(() => RunScom("Task=Get Monitor", "Computer Name=scom02"));
+        Assert.StartsWith("SCOM: Get Monitor failure.", error.Message);
+    }
+
+    [Fact]
+    public void Scom_StartTask_NeedsInstanceAndTask()
+    {
+        var error = Assert.Throws<CommandFailureException>(() => RunScom("Task=Start Task", "Instance Id=1"));
+        Assert.Contains("Task Id", error.Message);
+    }
+}
