@@ -181,8 +181,8 @@ namespace SystemCenter.Stub
         {
             var name = Required(p, "Name");
             var package = Records.New("PackageID", SiteCode + (nextPackage++).ToString("X5", CultureInfo.InvariantCulture), "Name", name,
-                "PackageType", 0, "Description", p.Value("Description"), "Language", p.Value("Language"), "Manufacturer", p.Value("Manufacturer"),
-                "PkgSourcePath", p.Value("Path"), "Version", p.Value("Version"), "SourceSite", SiteCode, "Priority", 2,
+                "PackageType", 0u, "Description", p.Value("Description"), "Language", p.Value("Language"), "Manufacturer", p.Value("Manufacturer"),
+                "PkgSourcePath", p.Value("Path"), "Version", p.Value("Version"), "SourceSite", SiteCode, "Priority", 2u,
                 "Programs", new List<PSObject>(), "DistributedTo", new List<string>());
             packages.Add(package);
             return new[] { package };
@@ -201,7 +201,7 @@ namespace SystemCenter.Stub
                              ("MifPublisher", "MIFPublisher"), ("MifVersion", "MIFVersion"), ("CustomPackageShareName", "ShareName") })
                     if (p.ContainsKey(pair.Item1)) package.Set(pair.Item2, p[pair.Item1]);
                 if (p.ContainsKey("Priority"))
-                    package.Set("Priority", Array.IndexOf(new[] { "high", "medium", "low" }, p.Value("Priority").ToLowerInvariant()) + 1);
+                    package.Set("Priority", (uint)Array.IndexOf(new[] { "high", "medium", "low" }, p.Value("Priority").ToLowerInvariant()) + 1);
             }
             return null;
         }

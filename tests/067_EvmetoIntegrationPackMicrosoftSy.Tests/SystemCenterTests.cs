@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Evmeto.Common.PowerShellFramework.Bind;
 using Evmeto.Common.PowerShellFramework.PsGateway;
 using Evmeto.IntegrationPack.Microsoft.SystemCenter.Activities;
 using Evmeto.IntegrationPack.Microsoft.SystemCenter.Commands;
+using Evmeto.IntegrationPack.Microsoft.SystemCenter.Commands.Scom;
 using Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain;
+using Microsoft.SystemCenter.Orchestrator.Integration;
 using Orchestrator.Host;
 using SystemCenter.Stub;
 using Xunit;
@@ -85,9 +88,22 @@ public class SystemCenterTests
         RunSccm("Task=Start Content Distribution", "Content Type=Package", "Find Content By=ID", "Package ID=" + id, "Distribution Point Name=dp01.contoso.com");
         Assert.Equal(new[] { "dp01.contoso.com" }, (List<string>)site.Packages.Single().Get("DistributedTo"));
 
-        var got = RunSccm("Task=Get Package", "Name=Off*");
+        RunSccm("Task=Create Package", "Name=Visio");
+        var got = RunSccm("Task=Get Package", "Package Name=Off*");
         Assert.Equal(1, Published(got, "Package Count"));
         Assert.Equal("16", Items(got, "Version").Single());
+    }
+
+    [Fact]
+    public void Sccm_UpdatePackageByName_RenamesIt_AndPublishesItUnderTheNewName()
+    {
+        RunSccm("Task=Create Package", "Name=Office");
+
+        var updated = RunSccm("Task=Update Package", "Update By=Name", "Package Name=Office", "New Name=Office 2024", "Distribution Priority=High",
+            "Multicast Allow=true", "Multicast Encrypt=true");
+
+        Assert.Equal(new object[] { "Office 2024" }, Items(updated, "Package Name"));
+        Assert.Equal(1u, site.Packages.Single().Get("Priority"));
     }
 
     [Fact]
@@ -177,6 +193,15 @@ public class SystemCenterTests
         var response = RunScom("Task=Get Alert", "Name=Disk*", "Severity=Error", "Resolution State=0");
 
         Assert.Equal(new object[] { "ann" }, Items(response, "Owner"));
+    }
+
+    [Fact]
+    public void Scom_RuleFilter_ComparesConditionDetectionByItsName()
+    {
+        var outputs = new[] { BindOutput.StringProperty("ConditionDetection").To("Condition Detection"), BindOutput.StringProperty("Name").To("Name") };
+        var filters = new[] { new FilterCriteria("Condition Detection", Relation.EqualTo, "Threshold"), new FilterCriteria("Name", Relation.StartsWith, "Disk") };
+
+        Assert.Equal("($_.ConditionDetection.Name -ceq \"Threshold\") -and ($_.Name -cLike \"Disk*\")", GetScomRuleCmd.RuleFilterBuilder.Instance(outputs).Build(filters));
     }
 
     [Fact]
