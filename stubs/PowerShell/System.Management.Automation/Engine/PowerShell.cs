@@ -1,8 +1,8 @@
 // Stand-in for Windows PowerShell's engine: the PowerShell API that builds statements of commands and scripts
 // and runs them in a runspace. Each command runs through CommandRegistry; output flows from one pipeline
 // element to the next. A script is no script language here: its statements (split at ';' and line breaks) are
-// either an assignment of a literal to a variable ($ErrorActionPreference = 'Stop') or a registered command
-// with literal, $variable, -Named or positional arguments.
+// either an assignment to a variable of a literal ($ErrorActionPreference = 'Stop') or of what a command writes
+// ($group = Get-Thing -Id 1), or a registered command with literal, $variable, -Named or positional arguments.
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -179,9 +179,16 @@ namespace System.Management.Automation
             {
                 try
                 {
-                    if (tokens.Count == 3 && !tokens[0].Quoted && tokens[0].Text.StartsWith("$") && tokens[1].Text == "=")
+                    if (tokens.Count >= 3 && !tokens[0].Quoted && tokens[0].Text.StartsWith("$") && tokens[1].Text == "=")
                     {
-                        runspace.Variables[tokens[0].Text.Substring(1)] = Value(tokens[2], locals);
+                        var name = tokens[0].Text.Substring(1);
+                        if (tokens.Count == 3 && (tokens[2].Quoted || CommandRegistry.Find(tokens[2].Text) == null))
+                            runspace.Variables[name] = Value(tokens[2], locals);
+                        else
+                        {
+                            var written = RunCommand(tokens[2].Text, Bind(tokens.GetRange(2, tokens.Count - 2), locals)).ToList();
+                            runspace.Variables[name] = written.Count > 1 ? written.ToArray() : written.FirstOrDefault();
+                        }
                         continue;
                     }
                     output.AddRange(RunCommand(tokens[0].Text, Bind(tokens, locals)));
