@@ -31,6 +31,7 @@ namespace SystemCenter.Stub
         public string SiteCode { get; }
         public IList<PSObject> Packages => packages;
         public IList<PSObject> Devices => devices;
+        public IList<PSObject> Groups => groups;
 
         /// <summary>An update the site has synchronized from its update point.</summary>
         public PSObject AddSoftwareUpdate(string articleId, string title)
@@ -122,9 +123,13 @@ namespace SystemCenter.Stub
             (p.TryGetValue("InputObject", out var o) || p.TryGetValue("0", out o)) && PSObject.AsPSObject(o) is PSObject target && target.BaseObject != null
                 ? target : throw new ArgumentException("Cannot validate argument on parameter 'InputObject'. The argument is null.");
 
+        /// <summary>LockState 1 (assigned) or 0 (unassigned); a lock already assigned is held by another session.</summary>
         private IEnumerable<object> SetLock(IDictionary<string, object> p, int state)
         {
-            Target(p).Set("LockState", state);
+            var target = Target(p);
+            if (state == 1 && Equals(target.Get("LockState"), 1))
+                throw new InvalidOperationException($"The object {target.Get("CI_ID")} is locked by another session.");
+            target.Set("LockState", state);
             return null;
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Management.Automation;
 using Evmeto.Common.PowerShellFramework.Bind;
 using Evmeto.Common.PowerShellFramework.PsGateway;
 using Evmeto.IntegrationPack.Microsoft.SystemCenter.Activities;
@@ -124,6 +125,37 @@ public class SystemCenterTests
     }
 
     [Fact]
+    public void Sccm_UpdateAddAndGroupChange_RunUnderTheGroupsLock_WhichIsReleasedAfterwards()
+    {
+        var kb1 = site.AddSoftwareUpdate("5001", "Cumulative Update 1");
+        var kb2 = site.AddSoftwareUpdate("5002", "Cumulative Update 2");
+        var id = Items(RunSccm("Task=Create Software Update Group", "Name=Patch Tuesday", "Update ID=" + kb1.Get("CI_ID")), "ID").Single();
+        var group = site.Groups.Single();
+        var seen = new List<object>();
+        CommandRegistry.Register("Set-CMSoftwareUpdateGroup", p => { seen.Add(group.Get("LockState")); seen.Add(p["NewName"]); return null; }, ConfigurationManagerSite.Module);
+
+        RunSccm("Task=Add Software Update To Group", "Software Update Group ID=" + id, "Software Update ID=" + kb2.Get("CI_ID"));
+        RunSccm("Task=Update Software Update Group", "ID=" + id, "New Name=Patch Wednesday");
+
+        Assert.Equal(new[] { kb1.Get("CI_ID"), kb2.Get("CI_ID") }, ((List<uint>)group.Get("Updates")).Cast<object>());
+        Assert.Equal(new object[] { 1, "Patch Wednesday" }, seen);
+        Assert.Equal(0, group.Get("LockState"));
+    }
+
+    [Fact]
+    public void Sccm_GroupLockedByAnotherSession_FailsTheTask_AndStaysLocked()
+    {
+        var kb1 = site.AddSoftwareUpdate("5001", "Cumulative Update 1");
+        var id = Items(RunSccm("Task=Create Software Update Group", "Name=Patch Tuesday", "Update ID=" + kb1.Get("CI_ID")), "ID").Single();
+        site.Groups.Single().Set("LockState", 1);
+
+        Assert.Throws<CommandFailureException>(() => RunSccm("Task=Update Software Update Group", "ID=" + id, "New Name=Patch Wednesday", "Clear Software Updates=true"));
+
+        Assert.Equal("Patch Tuesday", site.Groups.Single().Get("LocalizedDisplayName"));
+        Assert.Equal(1, site.Groups.Single().Get("LockState"));
+    }
+
+    [Fact]
     public void Sccm_ImportedComputer_IsFoundInItsCollection_AndRemovedByResourceId()
     {
         site.AddCollection("Kiosks", "PS100010");
@@ -157,6 +189,17 @@ public class SystemCenterTests
     public void Sccm_RemoveDevice_RejectsAnIdThatIsNoNumber()
     {
         Assert.Throws<CommandFailureException>(() => RunSccm("Task=Remove Device", "Device ID=KIOSK01"));
+    }
+
+    [Theory]
+    [InlineData("Task=Start Content Distribution|Content Type=Boot Image|Find Content By=Name", "Boot Image Name", "Disable Detect Associated Content Dependencies")]
+    [InlineData("Task=Update Package|Update By=Name", "Package Name", "Package ID")]
+    [InlineData("Task=Create Program|Program Type=Device", "Program Name", "Run Mode")]
+    public void Sccm_Redesign_DrawsTheInputsOfTheChosenTaskAndOptions(string inputs, string shown, string hidden)
+    {
+        var names = ActivityHost.Design(typeof(SccmActivity), new Dictionary<string, string>(), Inputs(inputs.Split('|'))).Inputs.Select(i => i.Name).ToList();
+        Assert.Contains(shown, names);
+        Assert.DoesNotContain(hidden, names);
     }
 
     [Theory]
