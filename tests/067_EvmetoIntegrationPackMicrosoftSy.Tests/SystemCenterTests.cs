@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Management.Automation;
 using Evmeto.Common.PowerShellFramework.Bind;
@@ -32,6 +33,20 @@ public class SystemCenterTests
     {
         public IPsGateway Gateway(ActivityLogger logger) => CreatePsGateway(logger);
         public void Run(IExecuteContext ctx) => Execute(ctx);
+    }
+
+    /// <summary>Keeps the scripts the SCOM script tasks send, which the stand-in engine's script language can't run.</summary>
+    class ScriptRecorder : IPsGateway
+    {
+        public readonly List<string> Scripts = new List<string>();
+        public PsResponse ExecuteScript(string script) { Scripts.Add(script); return new PsResponse(new Collection<PSObject>()); }
+        public PsResponse ExecuteScript(string script, IDictionary<string, object> parameters) => throw new NotSupportedException();
+        public PsResponse Execute(PsRequest request) => throw new NotSupportedException();
+        public PsResponse Execute(IEnumerable<PsStatement> statements) => throw new NotSupportedException();
+        public void OpenRunspace(ICollection<string> snapIns, ICollection<string> modules) { }
+        public void IgnorePsWarning(string substring) { }
+        public DateTime LastInvokeTime => DateTime.Now;
+        public void Dispose() { }
     }
 
     readonly ConfigurationManagerSite site = new ConfigurationManagerSite("PS1");
@@ -252,6 +267,38 @@ public class SystemCenterTests
     {
         var error = Assert.Throws<CommandFailureException>(() => RunScom("Task=Get Monitor", "Computer Name=scom02"));
         Assert.StartsWith("SCOM: Get Monitor failure.", error.Message);
+    }
+
+    static string ScomScript(params string[] pairs)
+    {
+        var recorder = new ScriptRecorder();
+        var response = new ActivityResponse();
+        new Scom().Run(new ExecuteContext(recorder, new ActivityRequest(Inputs(pairs.Concat(new[] { "Computer Name=scom01", "SCOM User=ops", "SCOM User Password=O'Neil\u2019s" }).ToArray())),
+            response, new ActivityLogger("Evmeto.SystemCenter.IP", response)));
+        Assert.Equal("Import-Module OperationsManager", recorder.Scripts[0]);
+        return recorder.Scripts.Last();
+    }
+
+    [Theory]
+    [InlineData("Task=Start Task", "Instance Id=i'1", "Task Id=t1")]
+    [InlineData("Task=Reset Monitoring State", "Monitoring Rule Id=r1", "Monitoring Class Id=c1", "Monitoring Object Id=i'1")]
+    [InlineData("Task=Install Agent", "Dns Host Name=i'1", "", "")]
+    public void Scom_ScriptTasks_QuoteEveryValueTheySplice(string task, string a, string b, string c = "")
+    {
+        var script = ScomScript(new[] { task, a, b, c }.Where(p => p != "").ToArray());
+        Assert.Contains("$pwStr = 'O''Neil\u2019\u2019s';", script);
+        Assert.Contains("'i''1'", script);
+        Assert.Contains("$computer = 'scom01';", script);
+    }
+
+    [Fact]
+    public void Scom_InstallAgent_NamesAnAccountOnlyWhenItsUserAndPasswordAreBothGiven()
+    {
+        var script = ScomScript("Task=Install Agent", "Dns Host Name=web01", "Action Account User=svc", "Agent Action Account User=agent", "Agent Action Account Password=pw",
+            "Primary Management Server Name=ms01");
+        Assert.DoesNotContain("-ActionAccount", script);
+        Assert.Contains("-AgentActionAccount $AgentAccount", script);
+        Assert.Contains("-Name $primaryMgmtServerName", script);
     }
 
     [Fact]
