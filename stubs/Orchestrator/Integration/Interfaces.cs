@@ -189,6 +189,47 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         // Sets of relations that pack 067 offers on an output filter under one name.
         EQUALTO = EqualTo | NotEqualTo,
         LIKE = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith | Matches | DoesNotMatch,
-        Any = LIKE | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo | After | Before | DoesNotStartWith | DoesNotEndWith
+        Any = LIKE | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo | After | Before | DoesNotStartWith | DoesNotEndWith,
+        StringEquals = EqualTo,
+        GreaterOrEqual = GreaterThanOrEqualTo,
+        LessOrEqual = LessThanOrEqualTo,
+        Include = Contains,
+        Exclude = DoesNotContain,
+        // Another SDK naming: wildcard matches (-like), the comparisons offered on a list and on numbers.
+        EqualsWildcard = Matches,
+        NotEqualsWildcard = DoesNotMatch,
+        EqualsWildcardLeft = EndsWith,
+        EqualsWildcardRight = StartsWith,
+        GreaterThanOrEquals = GreaterThanOrEqualTo,
+        LessThanOrEquals = LessThanOrEqualTo,
+        EqualsList = EqualTo | NotEqualTo,
+        GreaterThanNumeric = EqualTo | NotEqualTo | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo,
+        // ServiceNow packs 036 and 037
+        Changed = 65536,
+        Empty = 131072,
+        IsFalse = 262144,
+        Increases = 524288,
+        In = 1048576,
+        EqualsTo = EqualTo,
+        IsLike = Contains,
+        IsNotLike = DoesNotContain,
+        RegexMatch = Matches,
+        NegatedRegexMatch = DoesNotMatch,
+        IsLess = LessThanOrEqualTo,
+        IsGreater = GreaterThanOrEqualTo,
+        LessEquals = LessThanOrEqualTo,
+        GreaterEquals = GreaterThanOrEqualTo,
+        Until = LessThanOrEqualTo,
+        Since = GreaterThanOrEqualTo,
+        NotLike = DoesNotContain,
+        RegExp = Matches,
+        GreaterOrEqualTo = After,
+        LessOrEqualTo = Before,
+        // BMC Helix pack 048
+        IsEqualTo = EqualTo,
+        IsNotEqualTo = NotEqualTo,
+        CaseSensitiveComparison = 2097152,
+        IsIn = 4194304,
+        IsNotIn = 8388608
     }
 }

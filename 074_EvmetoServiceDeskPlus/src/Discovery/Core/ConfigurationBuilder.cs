@@ -576,8 +576,8 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
 
         /// <summary>
         /// Collects every page. While the response reports more items, the next request starts at
-        /// an offset equal to response.Count. For example, a first page of 100 items asks next from
-        /// offset 100. An empty collection returns an empty list after a single request.
+        /// an offset equal to the items collected so far. For example, after two pages of 100 items
+        /// the next asks from offset 200. An empty collection returns an empty list after a single request.
         /// </summary>
         private static IEnumerable<ResourceObject> Execute(ResourceCollection request)
         {
@@ -590,7 +590,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
             {
                 // A fresh collection request is built for each page, so paging settings never
                 // carry over from the page before.
-                response = request.GetResourceCollection().Offset(response.Count).Execute();
+                response = request.GetResourceCollection().Offset(items.Count).Execute();
                 items.AddRange(response.Items);
             }
 
@@ -684,7 +684,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
                 foreach (var section in ((IEnumerable<dynamic>)defaultLayout.sections).SelectMany(x => (IEnumerable<dynamic>)x.fields))
                 {
                     // The name is in the format "udf_fields.xxx" where xxx is the name of the UDF. Strip off the prefix and add to the collection.
-                    var fieldName = ((string)section.name).RemovePrefix("udf_fields.");
+                    var fieldName = ((string)section.name).RemovePrefix("udf_fields.", StringComparison.Ordinal);
 
                     // The mandatory flag is read dynamically. A field without it fails binding and
                     // aborts the whole template.

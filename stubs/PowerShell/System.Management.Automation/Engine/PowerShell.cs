@@ -175,23 +175,31 @@ namespace System.Management.Automation
         {
             var locals = script.Parameters;
             var output = new List<object>();
-            foreach (var tokens in Statements(script.Text))
+            // A leading [CmdletBinding()] param(...) block only declares the parameters that AddParameter binds.
+            var text = ParamBlock.Replace(script.Text, string.Empty);
+            foreach (var tokens in Statements(text))
             {
                 try
                 {
-                    if (tokens.Count >= 3 && !tokens[0].Quoted && tokens[0].Text.StartsWith("$") && tokens[1].Text == "=")
+                    var assigns = tokens.Count >= 3 && !tokens[0].Quoted && tokens[0].Text.StartsWith("$") && tokens[1].Text == "=";
+                    if (assigns && tokens.Count == 3 && (tokens[2].Quoted || CommandRegistry.Find(tokens[2].Text) == null))
                     {
-                        var name = tokens[0].Text.Substring(1);
-                        if (tokens.Count == 3 && (tokens[2].Quoted || CommandRegistry.Find(tokens[2].Text) == null))
-                            runspace.Variables[name] = Value(tokens[2], locals);
-                        else
-                        {
-                            var written = RunCommand(tokens[2].Text, Bind(tokens.GetRange(2, tokens.Count - 2), locals)).ToList();
-                            runspace.Variables[name] = written.Count > 1 ? written.ToArray() : written.FirstOrDefault();
-                        }
+                        runspace.Variables[tokens[0].Text.Substring(1)] = Value(tokens[2], locals);
                         continue;
                     }
-                    output.AddRange(RunCommand(tokens[0].Text, Bind(tokens, locals)));
+                    // Commands joined by | run as a pipeline: each after the first once per object piped in.
+                    List<object> input = null;
+                    foreach (var command in Split(assigns ? tokens.GetRange(2, tokens.Count - 2) : tokens))
+                    {
+                        var parameters = Bind(command, locals);
+                        input = input == null
+                            ? RunCommand(command[0].Text, parameters).ToList()
+                            : input.SelectMany(item => RunCommand(command[0].Text, new Dictionary<string, object>(parameters, StringComparer.OrdinalIgnoreCase) { ["InputObject"] = item })).ToList();
+                    }
+                    if (assigns)
+                        runspace.Variables[tokens[0].Text.Substring(1)] = input.Count > 1 ? input.ToArray() : input.FirstOrDefault();
+                    else
+                        output.AddRange(input);
                 }
                 catch (Exception ex) when (!(ex is Terminating))
                 {
@@ -199,6 +207,24 @@ namespace System.Management.Automation
                 }
             }
             return output;
+        }
+
+        private static readonly System.Text.RegularExpressions.Regex ParamBlock = new System.Text.RegularExpressions.Regex(
+            @"^\s*(\[CmdletBinding\(\)\]\s*)?param\s*\(.*?\)[ \t]*(\r?\n|$)", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+
+        private static IEnumerable<List<Token>> Split(List<Token> tokens)
+        {
+            var command = new List<Token>();
+            foreach (var token in tokens)
+            {
+                if (!token.Quoted && token.Text == "|")
+                {
+                    yield return command;
+                    command = new List<Token>();
+                }
+                else command.Add(token);
+            }
+            yield return command;
         }
 
         private void WriteError(ErrorRecord error)
