@@ -49,7 +49,6 @@ namespace SystemCenter.Stub
             Register("New-CMSoftwareUpdateGroup", NewUpdateGroup);
             Register("Get-CMSoftwareUpdateGroup", p => FindGroups(p));
             Register("Set-CMSoftwareUpdateGroup", SetUpdateGroup);
-            Register("Remove-CMSoftwareUpdateGroup", p => { foreach (var g in Single(FindGroups(p), "software update group")) groups.Remove(g); return null; });
             Register("Add-CMSoftwareUpdateToGroup", AddToGroup);
             Register("Lock-CMObject", p => SetLock(p, 1));
             Register("Unlock-CMObject", p => SetLock(p, 0));
@@ -89,7 +88,7 @@ namespace SystemCenter.Stub
         }
 
         private IEnumerable<PSObject> FindGroups(IDictionary<string, object> p) =>
-            groups.Where(p, "Id", "CI_ID").Where(p, "Name", "LocalizedDisplayName").Where(p, "InputObject", "CI_ID").ToList();
+            groups.Where(p, "Id", "CI_ID").Where(p, "Name", "LocalizedDisplayName").ToList();
 
         private IEnumerable<object> SetUpdateGroup(IDictionary<string, object> p)
         {
