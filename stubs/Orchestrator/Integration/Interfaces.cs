@@ -186,6 +186,10 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         LesserThan = LessThan,
         LesserThanEqual = LessThanOrEqualTo,
         NotMatches = DoesNotMatch,
+        // Sets of relations that pack 067 offers on an output filter under one name.
+        EQUALTO = EqualTo | NotEqualTo,
+        LIKE = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith | Matches | DoesNotMatch,
+        Any = LIKE | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo | After | Before | DoesNotStartWith | DoesNotEndWith,
         StringEquals = EqualTo,
         GreaterOrEqual = GreaterThanOrEqualTo,
         LessOrEqual = LessThanOrEqualTo,
