@@ -343,7 +343,7 @@ namespace Evmeto.Atlassian.Jira.Core.Internal
 
                 // The same request object feeds both the query string, through its public
                 // properties, and the JSON body built from it.
-                return await CreateRequest("issue", issueIdOrKey, "worklog").AppendQueryParams(worklogRequest)
+                return await CreateRequest("issue", issueIdOrKey, "worklog").AppendQueryParam(worklogRequest)
                     .PostJsonAsync(body)
                     .ReceiveJson<IssueWorklog>().ConfigureAwait(false);
             }
@@ -430,7 +430,7 @@ namespace Evmeto.Atlassian.Jira.Core.Internal
                 // without an exception. deleteSubtasks is always sent, either true or false.
                 await CreateRequest("issue", issueIdOrKey)
                     .AppendQueryParam("deleteSubtasks", deleteSubtasks)
-                    .AllowHttpStatus(HttpStatusCode.NotFound)
+                    .AllowHttpStatus((int)HttpStatusCode.NotFound)
                     .DeleteAsync().ConfigureAwait(false);
             }
             catch (FlurlHttpException ex)
@@ -1018,7 +1018,7 @@ namespace Evmeto.Atlassian.Jira.Core.Internal
 
                 // As in AddIssueWorklogAsync, the request's properties go into both the query
                 // string and the body.
-                return await CreateRequest("issue", issueIdOrKey, "worklog", worklogId).AppendQueryParams(worklogRequest)
+                return await CreateRequest("issue", issueIdOrKey, "worklog", worklogId).AppendQueryParam(worklogRequest)
                     .PutJsonAsync(body)
                     .ReceiveJson<IssueWorklog>().ConfigureAwait(false);
             }
@@ -1068,11 +1068,11 @@ namespace Evmeto.Atlassian.Jira.Core.Internal
         /// <summary>
         /// Segments are appended in order after the base URL, so ("issue", "ABC-1", "comment")
         /// gives base/issue/ABC-1/comment. Basic authentication from the configuration is attached
-        /// to every request.
+        /// to every request, which goes through this client's proxy and serializer settings.
         /// </summary>
         private IFlurlRequest CreateRequest(params object[] pathSegments)
         {
-            return BaseUrl.AppendPathSegments(pathSegments).WithBasicAuth(_configuration.UserName,
+            return _httpClient.Request(pathSegments).WithBasicAuth(_configuration.UserName,
                 _configuration.Password);
         }
 
