@@ -6,7 +6,6 @@ using Evmeto.Atlassian.Jira.Core;
 using Evmeto.Atlassian.Jira.Core.Models;
 using Evmeto.Atlassian.Jira.Internal;
 using Evmeto.IntegrationModule.Discovery;
-using Evmeto.IntegrationModule.Discovery.DesignerControls;
 
 namespace Evmeto.Atlassian.Jira.Discovery
 {

@@ -66,12 +66,12 @@ namespace Evmeto.Atlassian.Jira.Internal
 
         /// <summary>
         /// Builds a flag set from the field's operators; unknown operators are ignored, and a field
-        /// with none of the listed ones gives FilterOperator.None. For example "=" and "~" give
+        /// with none of the listed ones gives no operator (0). For example "=" and "~" give
         /// Equal | Contains.
         /// </summary>
         public static FilterOperator GetOperators(this JqlFieldMetadata autocompleteMeta)
         {
-            var retVal = FilterOperator.None;
+            var retVal = default(FilterOperator);
 
             foreach (var operators in autocompleteMeta.Operators)
             {
@@ -84,22 +84,22 @@ namespace Evmeto.Atlassian.Jira.Internal
                         retVal |= FilterOperator.DoesNotContain;
                         break;
                     case "=":
-                        retVal |= FilterOperator.Equal;
+                        retVal |= FilterOperator.EqualTo;
                         break;
                     case ">":
                         retVal |= FilterOperator.GreaterThan;
                         break;
                     case ">=":
-                        retVal |= FilterOperator.GreaterThanEqual;
+                        retVal |= FilterOperator.GreaterThanOrEqualTo;
                         break;
                     case "<":
                         retVal |= FilterOperator.LessThan;
                         break;
                     case "<=":
-                        retVal |= FilterOperator.LessThanEqual;
+                        retVal |= FilterOperator.LessThanOrEqualTo;
                         break;
                     case "!=":
-                        retVal |= FilterOperator.NotEqual;
+                        retVal |= FilterOperator.NotEqualTo;
                         break;
                 }
             }

@@ -3,6 +3,7 @@ using System.Linq;
 using Evmeto.Atlassian.Jira.Core.Models;
 using Evmeto.IntegrationModule.Common;
 using Evmeto.IntegrationModule.Discovery;
+using Evmeto.Atlassian.Jira.Exceptions;
 
 namespace Evmeto.Atlassian.Jira.Internal
 {

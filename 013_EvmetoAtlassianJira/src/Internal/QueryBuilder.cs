@@ -91,19 +91,19 @@ namespace Evmeto.Atlassian.Jira.Internal
                     return "~";
                 case FilterOperator.DoesNotContain:
                     return "!~";
-                case FilterOperator.IsEqualTo:
+                case FilterOperator.EqualTo:
                     // Cascading fields are compared with IN because their value is a
                     // cascadeOption(...) function call.
                     return IsCascadingOption(autoCompleteData) ? "IN" : "=";
-                case FilterOperator.IsGreaterThan:
+                case FilterOperator.GreaterThan:
                     return ">";
-                case FilterOperator.IsGreaterThanOrEqualTo:
+                case FilterOperator.GreaterThanOrEqualTo:
                     return ">=";
-                case FilterOperator.IsLessThan:
+                case FilterOperator.LessThan:
                     return "<";
-                case FilterOperator.IsLessThanOrEqualTo:
+                case FilterOperator.LessThanOrEqualTo:
                     return "<=";
-                case FilterOperator.IsNotEqualTo:
+                case FilterOperator.NotEqualTo:
                     return IsCascadingOption(autoCompleteData) ? "NOT IN" : "!=";
                 default:
                     throw new ArgumentException($"The filter operator {filterOperator} could not be resolved.");

@@ -30,6 +30,10 @@ namespace Evmeto.Atlassian.Jira.Core.Models
         [OutputProperty(Description = "Whether the user is active.")]
         public bool IsActive { get; set; }
 
+        [JsonProperty("accountType")]
+        [OutputProperty(Description = "The type of the account, such as atlassian or app.")]
+        public string AccountType { get; set; }
+
         [JsonProperty("locale")]
         [OutputProperty(Description = "The locale of the user.")]
         public string Locale { get; set; }
