@@ -27,6 +27,17 @@ namespace Evmeto.Atlassian.Jira.Internal
 		private readonly Lazy<IssuePublisher> _issuePublisher;
 		private bool _isDisposed;
 
+		/// <summary>
+		/// Created by JiraCommandBase in the cmdlet's own AppDomain with the connection's configuration; the
+		/// field list and the publisher built on it are read once, when first needed.
+		/// </summary>
+		public DomainMapper(Evmeto.Atlassian.Jira.Core.JiraConfiguration configuration)
+		{
+			_jiraClient = new JiraClient(configuration);
+			_issueFields = new Lazy<IList<IssueField>>(() => _jiraClient.GetIssueFields());
+			_issuePublisher = new Lazy<IssuePublisher>(GetIssuePublisher);
+		}
+
 		private IList<IssueField> Fields => _issueFields.Value;
 		private IssuePublisher IssuePublisher => _issuePublisher.Value;
 

@@ -341,9 +341,9 @@ namespace Evmeto.Atlassian.Jira.Core.Internal
             {
                 var body = _jsonBodyBuilder.BuildWorklogBody(worklogRequest);
 
-                // The same request object feeds both the query string, through its public
-                // properties, and the JSON body built from it.
-                return await CreateRequest("issue", issueIdOrKey, "worklog").AppendQueryParam(worklogRequest)
+                // The same request object feeds both the query string, through its estimate
+                // choice, and the JSON body built from it.
+                return await CreateRequest("issue", issueIdOrKey, "worklog").AppendQueryParam(EstimateQuery(worklogRequest))
                     .PostJsonAsync(body)
                     .ReceiveJson<IssueWorklog>().ConfigureAwait(false);
             }
@@ -1016,9 +1016,9 @@ namespace Evmeto.Atlassian.Jira.Core.Internal
             {
                 var body = _jsonBodyBuilder.BuildWorklogBody(worklogRequest);
 
-                // As in AddIssueWorklogAsync, the request's properties go into both the query
-                // string and the body.
-                return await CreateRequest("issue", issueIdOrKey, "worklog", worklogId).AppendQueryParam(worklogRequest)
+                // As in AddIssueWorklogAsync, the request's estimate choice goes into the query
+                // string and the rest into the body.
+                return await CreateRequest("issue", issueIdOrKey, "worklog", worklogId).AppendQueryParam(EstimateQuery(worklogRequest))
                     .PutJsonAsync(body)
                     .ReceiveJson<IssueWorklog>().ConfigureAwait(false);
             }
@@ -1029,6 +1029,25 @@ namespace Evmeto.Atlassian.Jira.Core.Internal
         }
 
         #region Utilities:
+
+        /// <summary>
+        /// The remaining-estimate choice of a work log request under the query names the service reads:
+        /// adjustEstimate new with newEstimate, manual with reduceBy, leave, or auto.
+        /// </summary>
+        private static object EstimateQuery(AddOrUpdateWorklogRequest request)
+        {
+            if (!string.IsNullOrWhiteSpace(request.NewEstimate))
+            {
+                return new { adjustEstimate = "new", newEstimate = request.NewEstimate };
+            }
+
+            if (!string.IsNullOrWhiteSpace(request.ReduceEstimate))
+            {
+                return new { adjustEstimate = "manual", reduceBy = request.ReduceEstimate };
+            }
+
+            return new { adjustEstimate = request.LeaveEstimate ? "leave" : "auto" };
+        }
 
         private static void AfterCall(FlurlCall obj)
         {
