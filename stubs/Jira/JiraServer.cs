@@ -308,9 +308,9 @@ namespace Jira.Stub
                 case "GET groups/picker":
                     return Ok(new JObject { ["groups"] = new JArray(_groups) });
                 case "GET issue/createmeta/{}/issuetypes":
-                    return Find(_projects, s[2]) == null ? NotFound("The project") : Paged(_issueTypes, query, "issueTypes");
+                    return Find(_projects, s[2]) == null ? NotFound("The project") : CreateMetaPage(_issueTypes, query, "issueTypes");
                 case "GET issue/createmeta/{}/issuetypes/{}":
-                    return Find(_issueTypes, s[4], "id") == null ? NotFound("The issue type") : Paged(_fields.Where(f => (bool)f["editable"] || (string)f["id"] == "project" || (string)f["id"] == "issuetype").Select(f => FieldMeta(f, true)).ToList(), query, "fields");
+                    return Find(_issueTypes, s[4], "id") == null ? NotFound("The issue type") : CreateMetaPage(_fields.Where(f => (bool)f["editable"] || (string)f["id"] == "project" || (string)f["id"] == "issuetype").Select(f => FieldMeta(f, true)).ToList(), query, "fields");
                 case "GET issue/createmeta":
                     return Ok(new JObject { ["projects"] = new JArray(_projects.Select(p => new JObject(p) { ["issuetypes"] = new JArray(_issueTypes.Select(t => new JObject(t) { ["fields"] = new JObject(_fields.Where(f => (bool)f["editable"]).Select(f => new JProperty((string)f["id"], FieldMeta(f, false)))) })) })) });
                 case "POST issue":
@@ -450,6 +450,10 @@ namespace Jira.Stub
             var max = Math.Min(int.TryParse(query["maxResults"], out var m) ? m : PageSize, PageSize);
             return Ok(new JObject { ["startAt"] = start, ["maxResults"] = max, ["total"] = items.Count, [name] = new JArray(items.Skip(start).Take(max)) });
         }
+
+        /// <summary>The server and data center page createmeta as values with isLast, the cloud under the list's own name.</summary>
+        private Reply CreateMetaPage(IList<JObject> items, System.Collections.Specialized.NameValueCollection query, string name) =>
+            DeploymentType == "Server" ? Page(items, query) : Paged(items, query, name);
 
         private JObject FieldMeta(JObject field, bool withId)
         {
@@ -787,13 +791,15 @@ namespace Jira.Stub
             var text = Encoding.GetEncoding("ISO-8859-1").GetString(raw);
             foreach (var part in text.Split(new[] { "--" + boundary }, StringSplitOptions.None))
             {
-                var split = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
+                // Lines end in CRLF, or in LF where the sender's platform writes that.
+                var gap = part.Contains("\r\n\r\n") ? "\r\n\r\n" : "\n\n";
+                var split = part.IndexOf(gap, StringComparison.Ordinal);
                 if (split < 0) continue;
                 var headers = part.Substring(0, split);
                 var name = Regex.Match(headers, "name=\"?([^\";\r\n]+)\"?").Groups[1].Value;
                 var file = Regex.Match(headers, "filename\\*?=\"?(?:UTF-8'')?([^\";\r\n]+)\"?").Groups[1].Value;
                 if (name != "file" || file.Length == 0) continue;
-                var data = Encoding.GetEncoding("ISO-8859-1").GetBytes(part.Substring(split + 4, part.Length - split - 4 - 2));
+                var data = Encoding.GetEncoding("ISO-8859-1").GetBytes(part.Substring(split + gap.Length, part.Length - split - gap.Length - gap.Length / 2));
                 var id = (_nextId++).ToString(CultureInfo.InvariantCulture);
                 _contents[id] = data;
                 var attachment = new JObject
