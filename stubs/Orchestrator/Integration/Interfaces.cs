@@ -172,6 +172,18 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         Less_Than_or_Equal_To = LessThanOrEqualTo,
         Greater_Than_or_Equal_To = GreaterThanOrEqualTo,
         Not_Contain = DoesNotContain,
-        Begins_With = StartsWith
+        Begins_With = StartsWith,
+        Is = EqualTo,
+        IsntNull = NotEqualTo,
+        IsRelation = EqualTo,
+        IsNotRelation = NotEqualTo,
+        AfterTime = 65536,
+        BeforeTime = 131072,
+        IsAfterOrEqualsTo = 262144,
+        IsBeforeOrEqualsTo = 524288,
+        IsText = EqualTo | NotEqualTo,
+        IsTextRelation = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith,
+        IsNumeric = EqualTo | NotEqualTo | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo,
+        IsBetweenRelation = After | Before
     }
 }
