@@ -1,4 +1,4 @@
-namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Models
+namespace Evmeto.IntegrationPack.Atlassian.Jira.Data
 {
     /// <summary>
     /// Hosting model of the connected service, as reported by the provider.
@@ -13,5 +13,9 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Models
         /// Hosted server on Atlassian's cloud service
         /// </summary>
         Cloud,
+        /// <summary>
+        /// The self-hosted server under the name the attachment and work log activities use.
+        /// </summary>
+        Onpremise = Server,
     }
 }

@@ -1,4 +1,5 @@
 using Evmeto.IntegrationPack.Atlassian.Jira.Domain.Models;
+using JiraDeploymentType = Evmeto.IntegrationPack.Atlassian.Jira.Data.JiraDeploymentType;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using Newtonsoft.Json.Linq;
 using System;
