@@ -6,9 +6,7 @@ using Newtonsoft.Json;
 
 namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
 {
-    /// <summary>
-    /// Unlike the other activities, this class carries no Activity attribute.
-    /// </summary>
+    [Activity("Get Transition", ShowFilters = true)]
     public class GetTransitionActivity : JiraActivityBase
     {
         [ActivityInput("Issue Id")]
