@@ -182,8 +182,8 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         IsAfterOrEqualsTo = 262144,
         IsBeforeOrEqualsTo = 524288,
         IsText = EqualTo | NotEqualTo,
-        IsTextRelation = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith,
-        IsNumeric = EqualTo | NotEqualTo | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo,
+        IsTextRelation = EqualTo | NotEqualTo | Contains | DoesNotContain,
+        IsNumeric = EqualTo | NotEqualTo | After | Before | IsAfterOrEqualsTo | IsBeforeOrEqualsTo,
         IsBetweenRelation = After | Before
     }
 }
