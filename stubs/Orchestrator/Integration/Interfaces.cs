@@ -173,17 +173,17 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         Greater_Than_or_Equal_To = GreaterThanOrEqualTo,
         Not_Contain = DoesNotContain,
         Begins_With = StartsWith,
-        Is = EqualTo,
-        IsntNull = NotEqualTo,
-        IsRelation = EqualTo,
-        IsNotRelation = NotEqualTo,
         AfterTime = 65536,
         BeforeTime = 131072,
         IsAfterOrEqualsTo = 262144,
         IsBeforeOrEqualsTo = 524288,
-        IsText = EqualTo | NotEqualTo,
-        IsTextRelation = EqualTo | NotEqualTo | Contains | DoesNotContain,
-        IsNumeric = EqualTo | NotEqualTo | After | Before | IsAfterOrEqualsTo | IsBeforeOrEqualsTo,
-        IsBetweenRelation = After | Before
+        Is = 1048576,
+        IsntNull = 2097152,
+        IsRelation = Is,
+        IsNotRelation = IsntNull,
+        IsText = Is | IsntNull,
+        IsTextRelation = Is | IsntNull | Contains | DoesNotContain,
+        IsNumeric = Is | IsntNull | After | Before | IsAfterOrEqualsTo | IsBeforeOrEqualsTo,
+        IsBetweenRelation = AfterTime | BeforeTime
     }
 }
