@@ -689,7 +689,7 @@ namespace Jira.Stub
             comment["renderedBody"] = Text(body?["body"]);
             comment["updateAuthor"] = user.DeepClone();
             comment["updated"] = Now();
-            comment["visibility"] = body?["visibility"]?.DeepClone();
+            if (body?["visibility"] != null) comment["visibility"] = body["visibility"].DeepClone();
         }
 
         private Reply AddWorklog(JObject issue, JObject body, System.Collections.Specialized.NameValueCollection query, JObject user, int version)
@@ -828,7 +828,13 @@ namespace Jira.Stub
             }
 
             var page = found.Skip(start).Take(Math.Min(max, PageSize)).Select(i => Render(i, 3)).ToList();
-            var result = new JObject { ["issues"] = new JArray(page) };
+            // The field names and schemas, as an expand of names and schema asks for them.
+            var result = new JObject
+            {
+                ["issues"] = new JArray(page),
+                ["names"] = new JObject(_fields.Select(f => new JProperty((string)f["id"], f["name"]))),
+                ["schema"] = new JObject(_fields.Select(f => new JProperty((string)f["id"], f["schema"])))
+            };
             if (tokens)
             {
                 var next = start + page.Count;

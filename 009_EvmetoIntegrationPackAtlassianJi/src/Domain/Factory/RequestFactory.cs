@@ -293,7 +293,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Factory
             }
             else
             {
-                return CreateFilterQuery(fieldKey, fieldType, filter.Relation, filter.Value.ToString());
+                return CreateFilterQuery(fieldKey, fieldType, filter.Relation, filter.Value.AsString());
             }
         }
 
