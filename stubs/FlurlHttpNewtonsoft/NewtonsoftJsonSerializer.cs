@@ -1,5 +1,5 @@
-// Stand-in for Flurl.Http.Newtonsoft's NewtonsoftJsonSerializer, which NuGet does not serve here:
-// a Flurl.Http 4 ISerializer that reads and writes JSON with Newtonsoft.Json and the settings given.
+// Stand-in for Flurl.Http.Newtonsoft (not served here): Flurl.Http 4 reads and writes JSON through
+// Json.NET, so models annotated with [JsonProperty] and Json.NET converters keep their names.
 using System.IO;
 using Flurl.Http.Configuration;
 using Newtonsoft.Json;
@@ -12,19 +12,28 @@ namespace Flurl.Http.Newtonsoft
 
         public NewtonsoftJsonSerializer(JsonSerializerSettings settings = null)
         {
-            _settings = settings ?? new JsonSerializerSettings();
+            _settings = settings;
         }
 
         public string Serialize(object obj) => JsonConvert.SerializeObject(obj, _settings);
 
-        public T Deserialize<T>(string s) => string.IsNullOrEmpty(s) ? default : JsonConvert.DeserializeObject<T>(s, _settings);
+        public T Deserialize<T>(string s) => JsonConvert.DeserializeObject<T>(s, _settings);
 
         public T Deserialize<T>(Stream stream)
         {
-            using (var reader = new StreamReader(stream))
-            {
-                return Deserialize<T>(reader.ReadToEnd());
-            }
+            using var reader = new StreamReader(stream);
+            return Deserialize<T>(reader.ReadToEnd());
+        }
+    }
+
+    public static class ExtensionMethods
+    {
+        /// <summary>
+        /// Makes every client the cache builds from now on use Json.NET.
+        /// </summary>
+        public static IFlurlClientCache UseNewtonsoft(this IFlurlClientCache cache, JsonSerializerSettings settings = null)
+        {
+            return cache.WithDefaults(builder => builder.WithSettings(s => s.JsonSerializer = new NewtonsoftJsonSerializer(settings)));
         }
     }
 }
