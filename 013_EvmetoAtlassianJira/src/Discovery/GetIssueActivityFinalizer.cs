@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Evmeto.IntegrationModule.Discovery;
-using Evmeto.IntegrationModule.Discovery.Exceptions;
 using Evmeto.IntegrationModule.Common.Extensions;
 using Evmeto.IntegrationLibrary.Atlassian.Jira.Domain;
 using Evmeto.Atlassian.Jira.Domain;

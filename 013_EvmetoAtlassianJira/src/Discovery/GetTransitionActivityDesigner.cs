@@ -1,11 +1,6 @@
 using System.Collections;
 using System.Management.Automation;
 using Evmeto.IntegrationModule.Discovery;
-using Evmeto.IntegrationModule.Discovery.Logging;
-using Evmeto.IntegrationModule.Discovery.Authentication;
-using Evmeto.IntegrationModule.Discovery.Connections;
-using Evmeto.IntegrationModule.Discovery.Exceptions;
-using Evmeto.IntegrationModule.Discovery.Rest;
 using Evmeto.IntegrationLibrary.Atlassian.Jira.Domain;
 
 namespace Evmeto.Atlassian.Jira.Discovery

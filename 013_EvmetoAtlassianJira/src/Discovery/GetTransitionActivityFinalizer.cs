@@ -1,5 +1,4 @@
 using Evmeto.IntegrationModule.Discovery;
-using Evmeto.IntegrationModule.Discovery.Exceptions;
 using Evmeto.IntegrationModule.Common.Extensions;
 using Evmeto.IntegrationLibrary.Atlassian.Jira.Domain;
 

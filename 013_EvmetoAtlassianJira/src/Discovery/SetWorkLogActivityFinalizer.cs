@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Evmeto.IntegrationModule.Discovery;
-using Evmeto.IntegrationModule.Discovery.Exceptions;
 using Evmeto.IntegrationModule.Common.Extensions;
 using Evmeto.IntegrationLibrary.Atlassian.Jira.Domain;
 

@@ -93,7 +93,7 @@ namespace Evmeto.Atlassian.Jira.Domain
 						sb.Append(" !~ ");
 						break;
 					}
-				case FilterOperator.Equal:
+				case FilterOperator.EqualTo:
 					{
 						sb.Append(" = ");
 						break;
@@ -103,7 +103,7 @@ namespace Evmeto.Atlassian.Jira.Domain
 						sb.Append(" > ");
 						break;
 					}
-				case FilterOperator.GreaterThanOrEqual:
+				case FilterOperator.GreaterThanOrEqualTo:
 					{
 						sb.Append(" >= ");
 						break;
@@ -113,12 +113,12 @@ namespace Evmeto.Atlassian.Jira.Domain
 						sb.Append(" < ");
 						break;
 					}
-				case FilterOperator.LessThanOrEqual:
+				case FilterOperator.LessThanOrEqualTo:
 					{
 						sb.Append(" <= ");
 						break;
 					}
-				case FilterOperator.NotEqual:
+				case FilterOperator.NotEqualTo:
 					{
 						sb.Append(" != ");
 						break;

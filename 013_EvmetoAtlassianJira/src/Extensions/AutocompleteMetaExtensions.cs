@@ -11,7 +11,7 @@ namespace Evmeto.Atlassian.Jira.Extensions
         /// </summary>
         public static FilterOperator GetOperators(this AutocompleteMeta autocompleteMeta)
         {
-            FilterOperator filterOperator = FilterOperator.None;
+            FilterOperator filterOperator = default(FilterOperator);
             foreach (string operatorString in autocompleteMeta.Operators)
             {
                 switch (operatorString)
@@ -30,7 +30,7 @@ namespace Evmeto.Atlassian.Jira.Extensions
                         }
                     case "=":
                         {
-                            filterOperator |= FilterOperator.Equal;
+                            filterOperator |= FilterOperator.EqualTo;
                             continue;
                         }
                     case ">":
@@ -40,7 +40,7 @@ namespace Evmeto.Atlassian.Jira.Extensions
                         }
                     case ">=":
                         {
-                            filterOperator |= FilterOperator.GreaterThanOrEqual;
+                            filterOperator |= FilterOperator.GreaterThanOrEqualTo;
                             continue;
                         }
                     case "<":
@@ -50,12 +50,12 @@ namespace Evmeto.Atlassian.Jira.Extensions
                         }
                     case "<=":
                         {
-                            filterOperator |= FilterOperator.LessThanOrEqual;
+                            filterOperator |= FilterOperator.LessThanOrEqualTo;
                             continue;
                         }
                     case "!=":
                         {
-                            filterOperator |= FilterOperator.NotEqual;
+                            filterOperator |= FilterOperator.NotEqualTo;
                             continue;
                         }
                 }
