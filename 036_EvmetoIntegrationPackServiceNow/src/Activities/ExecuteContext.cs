@@ -1,3 +1,4 @@
+using FindFilesPatternToRegex = Evmeto.IntegrationLibrary.ServiceNow.Extensions.FindFilesPatternToRegex;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

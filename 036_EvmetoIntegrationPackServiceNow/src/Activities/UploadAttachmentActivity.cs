@@ -1,3 +1,4 @@
+using MimeType = Evmeto.IntegrationLibrary.ServiceNow.Data.MimeType;
 using System.Collections.Generic;
 using System.Linq;
 using Evmeto.IntegrationPack.ServiceNow.Data;
