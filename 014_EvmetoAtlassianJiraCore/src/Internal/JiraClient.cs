@@ -341,9 +341,9 @@ namespace Evmeto.Atlassian.Jira.Core.Internal
             {
                 var body = _jsonBodyBuilder.BuildWorklogBody(worklogRequest);
 
-                // The same request object feeds both the query string, through its public
-                // properties, and the JSON body built from it.
-                return await CreateRequest("issue", issueIdOrKey, "worklog").AppendQueryParams(worklogRequest)
+                // The same request object feeds both the query string, through its estimate
+                // choice, and the JSON body built from it.
+                return await CreateRequest("issue", issueIdOrKey, "worklog").AppendQueryParam(EstimateQuery(worklogRequest))
                     .PostJsonAsync(body)
                     .ReceiveJson<IssueWorklog>().ConfigureAwait(false);
             }
@@ -430,7 +430,7 @@ namespace Evmeto.Atlassian.Jira.Core.Internal
                 // without an exception. deleteSubtasks is always sent, either true or false.
                 await CreateRequest("issue", issueIdOrKey)
                     .AppendQueryParam("deleteSubtasks", deleteSubtasks)
-                    .AllowHttpStatus(HttpStatusCode.NotFound)
+                    .AllowHttpStatus((int)HttpStatusCode.NotFound)
                     .DeleteAsync().ConfigureAwait(false);
             }
             catch (FlurlHttpException ex)
@@ -1016,9 +1016,9 @@ namespace Evmeto.Atlassian.Jira.Core.Internal
             {
                 var body = _jsonBodyBuilder.BuildWorklogBody(worklogRequest);
 
-                // As in AddIssueWorklogAsync, the request's properties go into both the query
-                // string and the body.
-                return await CreateRequest("issue", issueIdOrKey, "worklog", worklogId).AppendQueryParams(worklogRequest)
+                // As in AddIssueWorklogAsync, the request's estimate choice goes into the query
+                // string and the rest into the body.
+                return await CreateRequest("issue", issueIdOrKey, "worklog", worklogId).AppendQueryParam(EstimateQuery(worklogRequest))
                     .PutJsonAsync(body)
                     .ReceiveJson<IssueWorklog>().ConfigureAwait(false);
             }
@@ -1029,6 +1029,25 @@ namespace Evmeto.Atlassian.Jira.Core.Internal
         }
 
         #region Utilities:
+
+        /// <summary>
+        /// The remaining-estimate choice of a work log request under the query names the service reads:
+        /// adjustEstimate new with newEstimate, manual with reduceBy, leave, or auto.
+        /// </summary>
+        private static object EstimateQuery(AddOrUpdateWorklogRequest request)
+        {
+            if (!string.IsNullOrWhiteSpace(request.NewEstimate))
+            {
+                return new { adjustEstimate = "new", newEstimate = request.NewEstimate };
+            }
+
+            if (!string.IsNullOrWhiteSpace(request.ReduceEstimate))
+            {
+                return new { adjustEstimate = "manual", reduceBy = request.ReduceEstimate };
+            }
+
+            return new { adjustEstimate = request.LeaveEstimate ? "leave" : "auto" };
+        }
 
         private static void AfterCall(FlurlCall obj)
         {
@@ -1068,11 +1087,11 @@ namespace Evmeto.Atlassian.Jira.Core.Internal
         /// <summary>
         /// Segments are appended in order after the base URL, so ("issue", "ABC-1", "comment")
         /// gives base/issue/ABC-1/comment. Basic authentication from the configuration is attached
-        /// to every request.
+        /// to every request, which goes through this client's proxy and serializer settings.
         /// </summary>
         private IFlurlRequest CreateRequest(params object[] pathSegments)
         {
-            return BaseUrl.AppendPathSegments(pathSegments).WithBasicAuth(_configuration.UserName,
+            return _httpClient.Request(pathSegments).WithBasicAuth(_configuration.UserName,
                 _configuration.Password);
         }
 
