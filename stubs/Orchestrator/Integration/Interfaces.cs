@@ -226,6 +226,10 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         IsNotEqualTo = NotEqualTo,
         CaseSensitiveComparison = 2097152,
         IsIn = 4194304,
-        IsNotIn = 8388608
+        IsNotIn = 8388608,
+        // Runbook Management pack 070: a wildcard on the left or the right of the value
+        LeftLike = EndsWith,
+        RightLike = StartsWith,
+        NotIn = IsNotIn
     }
 }
