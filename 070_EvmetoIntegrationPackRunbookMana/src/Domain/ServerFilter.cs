@@ -1,8 +1,7 @@
 namespace Evmeto.IntegrationPack.RunbookManagement.Domain
 {
     /// <summary>
-    /// Filter sent to the Orchestrator web service. Op is cast directly from the activity's
-    /// Relation, so its numbers must stay the same as Relation's.
+    /// Filter sent to the Orchestrator web service.
     /// </summary>
     public class ServerFilter
     {

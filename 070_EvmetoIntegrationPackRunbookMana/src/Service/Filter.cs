@@ -10,6 +10,16 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Service
     public class Filter
     {
         /// <summary>
+        /// The designer's filter relation sets, by the kind of value filtered.
+        /// </summary>
+        public static class Relation
+        {
+            public const Microsoft.SystemCenter.Orchestrator.Integration.Relation Guid = Data.ActivityDataBase.IdFilterRelations;
+            public const Microsoft.SystemCenter.Orchestrator.Integration.Relation Text = Data.ActivityDataBase.StringFilterRelations;
+            public const Microsoft.SystemCenter.Orchestrator.Integration.Relation DateTime = Data.ActivityDataBase.DateTimeFilterRelations;
+        }
+
+        /// <summary>
         /// Valid operator values.
         /// </summary>
         public enum Operator

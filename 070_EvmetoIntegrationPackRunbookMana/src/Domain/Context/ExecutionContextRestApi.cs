@@ -104,7 +104,7 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Domain.Context
                     return;
                 }
 
-                filterOperator = GetFilterRelation("Folder Path");
+                filterOperator = FilterBuilder.GetFilterOperator(GetFilterRelation("Folder Path"));
                 // Only equal and not-equal can be expressed as a FolderId comparison; any other
                 // relation leaves the folder path unfiltered here.
                 switch (filterOperator)
