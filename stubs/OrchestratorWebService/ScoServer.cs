@@ -16,7 +16,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
-using System.Web;
 using System.Xml.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -106,20 +105,22 @@ namespace OrchestratorWebService
             }
 
             // Set, Set(guid'id') or Set/id
-            var match = Regex.Match(path.Substring(odata ? ODataPath.Length : RestPath.Length), @"^(\w+)(?:\((?:guid)?'?([^')]+)'?\)|/([^/]+))?$");
+            var match = Regex.Match(path.Substring(odata ? ODataPath.Length : RestPath.Length), @"^(\w+)(?:\((?:guid)?'?([^')]*)'?\)|/([^/]+))?$");
             if (!match.Success || !_sets.ContainsKey(match.Groups[1].Value))
             {
-                Write(context.Response, 404, "text/plain", "no such resource");
+                Write(context.Response, 404, "text/plain", "no such resource: " + path);
                 return;
             }
             var set = match.Groups[1].Value;
-            var key = match.Groups[2].Success ? match.Groups[2].Value : match.Groups[3].Success ? match.Groups[3].Value : null;
+            var key = match.Groups[2].Length > 0 ? match.Groups[2].Value : match.Groups[3].Success ? match.Groups[3].Value : null;
             var body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
             var method = request.Headers["X-HTTP-Method"] ?? request.HttpMethod;
 
             if (method == "GET")
             {
-                var query = HttpUtility.ParseQueryString(request.Url.Query);
+                // Decoded without turning '+' into a space, so a date's "+00:00" offset stays.
+                var query = request.Url.Query.TrimStart('?').Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries)
+                    .Select(p => p.Split(new[] { '=' }, 2)).ToDictionary(p => Uri.UnescapeDataString(p[0]), p => p.Length > 1 ? Uri.UnescapeDataString(p[1]) : "");
                 var records = key != null ? _sets[set].Where(r => SameId((string)r["Id"], key)).ToList() : Query(set, query);
                 if (odata)
                     WriteAtom(context.Response, 200, set, records, key != null);
@@ -230,16 +231,18 @@ namespace OrchestratorWebService
             return job;
         }
 
-        private List<JObject> Query(string set, System.Collections.Specialized.NameValueCollection query)
+        private List<JObject> Query(string set, Dictionary<string, string> query)
         {
             IEnumerable<JObject> records = _sets[set];
-            var filter = query["$filter"];
+            query.TryGetValue("$filter", out var filter);
+            query.TryGetValue("$skip", out var skipText);
+            query.TryGetValue("$top", out var topText);
+            if (!query.TryGetValue("$orderby", out var orderBy)) query.TryGetValue("$orderBy", out orderBy);
             if (!string.IsNullOrEmpty(filter))
             {
                 var conditions = SplitAnd(filter);
                 records = records.Where(r => conditions.All(c => Matches(set, r, c)));
             }
-            var orderBy = query["$orderby"] ?? query["$orderBy"];
             if (!string.IsNullOrEmpty(orderBy))
             {
                 var parts = orderBy.Trim().Split(' ');
@@ -247,8 +250,8 @@ namespace OrchestratorWebService
                 records = parts.Length > 1 && parts[1].Equals("desc", StringComparison.OrdinalIgnoreCase)
                     ? records.OrderByDescending(sortKey) : records.OrderBy(sortKey);
             }
-            if (int.TryParse(query["$skip"], out var skip)) records = records.Skip(skip);
-            if (int.TryParse(query["$top"], out var top)) records = records.Take(top);
+            if (int.TryParse(skipText, out var skip)) records = records.Skip(skip);
+            if (int.TryParse(topText, out var top)) records = records.Take(top);
             return records.ToList();
         }
 

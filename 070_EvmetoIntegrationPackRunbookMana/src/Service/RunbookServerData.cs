@@ -17,7 +17,7 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Service
         public RunbookServerData(RunbookServer server)
         {
             RunbookServerId = server.Id.ToString("D");
-            Name = server.Id.ToString("D");
+            Name = server.Name;
         }
 
         /// <summary>
