@@ -32,9 +32,12 @@ public class ScoFixture : IDisposable
     };
 
     /// <summary>Runs the activity's work with the execution context its Execute builds; returns the activity and what it published.</summary>
-    public (T, ActivityResponse) Run<T>(bool legacy, string[] inputs, params IFilterCriteria[] filters) where T : RunbookManagementActivity, new()
+    public (T, ActivityResponse) Run<T>(bool legacy, string[] inputs, params IFilterCriteria[] filters) where T : RunbookManagementActivity, new() =>
+        Run(legacy, inputs, new T(), filters);
+
+    public (T, ActivityResponse) Run<T>(bool legacy, string[] inputs, T activity, params IFilterCriteria[] filters) where T : RunbookManagementActivity
     {
-        var activity = new T { Connection = Config(legacy) };
+        activity.Connection = Config(legacy);
         var request = new ActivityRequest(inputs.ToDictionary(i => i.Split('=')[0], i => i.Substring(i.IndexOf('=') + 1)), filters);
         var response = new ActivityResponse(request.Filters);
         IExecutionContext context;
@@ -152,5 +155,48 @@ public class RunbookManagementTests : IClassFixture<ScoFixture>
         var (_, response) = sco.Run<GetRunbooksActivity>(false, new string[0], ScoFixture.Filter("Runbook Name", Relation.StartsWith, "Re"),
             ScoFixture.Filter("Created", Relation.GreaterThanOrEqualTo, "2026-11-04T00:00:00"));
         Assert.Equal(new[] { "Restart Service" }, ScoFixture.Items(response, "Runbook Name"));
+    }
+}
+
+public class MonitorEventsTests : IClassFixture<ScoFixture>
+{
+    private readonly ScoFixture sco;
+
+    public MonitorEventsTests(ScoFixture sco) { this.sco = sco; }
+
+    [Fact]
+    public void MonitorEvents_FiresOnEventsLoggedAfterItStarted_AtTheMinimumInterval()
+    {
+        Assert.Throws<ApplicationException>(() => sco.Run<MonitorEventsActivity>(true, new string[0]));
+
+        (MonitorEventsActivity, ActivityResponse) result = default;
+        Exception error = null;
+        var activity = new MonitorEventsActivity { PollingInterval = 15 };
+        var run = new System.Threading.Thread(() => { try { result = sco.Run<MonitorEventsActivity>(true, new string[0], activity); } catch (Exception e) { error = e; } }) { IsBackground = true };
+        run.Start();
+        System.Threading.Thread.Sleep(5000);
+        sco.Server["Events"].Add(new JObject
+        {
+            ["Id"] = Guid.NewGuid().ToString("D"), ["Type"] = "Error", ["SourceName"] = "RBS02", ["SourceId"] = "9f8e7d6c-5b4a-4392-8180-7f6e5d4c3b2a",
+            ["CreationTime"] = DateTime.UtcNow.AddSeconds(5).ToString("o"), ["Summary"] = "Runbook server stopped", ["Description"] = "RBS02 stopped.",
+        });
+        Assert.True(run.Join(TimeSpan.FromSeconds(60)), "the monitor did not fire");
+        Assert.Null(error);
+        Assert.Equal(new[] { "Error|Runbook server stopped" }, ScoFixture.Items(result.Item2, "Event Type", "Summary"));
+        Assert.Equal(1, result.Item1.EventCount);
+    }
+}
+
+public class FilterTests
+{
+    [Fact]
+    public void Filter_WritesODataOperatorsFunctionsAndLiterals()
+    {
+        Assert.Equal("Name Eq 'O''Brien'", new Filter("Name", Filter.Operator.Eq, Filter.Type.String, "O'Brien").ToString());
+        Assert.Equal("not Contains(Summary,'disk')", new Filter("Summary", Filter.Operator.DoesNotContain, Filter.Type.String, "disk").ToString());
+        Assert.Equal("Id Ne 3f1c2b8e-7d4a-4e5f-9a6b-1c2d3e4f5a60", new Filter("Id", Filter.Operator.Ne, Filter.Type.Guid, "{3F1C2B8E-7D4A-4E5F-9A6B-1C2D3E4F5A60}").ToString());
+        Assert.StartsWith("CreationTime Lt 2026-12-01T", new Filter("CreationTime", Filter.Operator.Before, Filter.Type.DateTime, new DateTime(2026, 12, 1, 12, 0, 0, DateTimeKind.Utc)).ToString());
+        Assert.Throws<OrchestratorServiceException>(() => new Filter("Name", Filter.Operator.MatchesPattern, Filter.Type.String, "x").ToString());
+        Assert.Throws<OrchestratorServiceException>(() => new Filter("Id", Filter.Operator.Eq, Filter.Type.Guid, "not-a-guid").ToString());
     }
 }
