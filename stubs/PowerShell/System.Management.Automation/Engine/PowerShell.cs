@@ -1,8 +1,8 @@
 // Stand-in for Windows PowerShell's engine: the PowerShell API that builds statements of commands and scripts
 // and runs them in a runspace. Each command runs through CommandRegistry; output flows from one pipeline
 // element to the next. A script is no script language here: its statements (split at ';' and line breaks) are
-// either an assignment of a literal to a variable ($ErrorActionPreference = 'Stop') or a registered command
-// with literal, $variable, -Named or positional arguments.
+// either an assignment to a variable of a literal ($ErrorActionPreference = 'Stop') or of what a command writes
+// ($group = Get-Thing -Id 1), or a registered command with literal, $variable, -Named or positional arguments.
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -181,21 +181,25 @@ namespace System.Management.Automation
             {
                 try
                 {
-                    if (tokens.Count == 3 && !tokens[0].Quoted && tokens[0].Text.StartsWith("$") && tokens[1].Text == "=")
+                    var assigns = tokens.Count >= 3 && !tokens[0].Quoted && tokens[0].Text.StartsWith("$") && tokens[1].Text == "=";
+                    if (assigns && tokens.Count == 3 && (tokens[2].Quoted || CommandRegistry.Find(tokens[2].Text) == null))
                     {
                         runspace.Variables[tokens[0].Text.Substring(1)] = Value(tokens[2], locals);
                         continue;
                     }
                     // Commands joined by | run as a pipeline: each after the first once per object piped in.
                     List<object> input = null;
-                    foreach (var command in Split(tokens))
+                    foreach (var command in Split(assigns ? tokens.GetRange(2, tokens.Count - 2) : tokens))
                     {
                         var parameters = Bind(command, locals);
                         input = input == null
                             ? RunCommand(command[0].Text, parameters).ToList()
                             : input.SelectMany(item => RunCommand(command[0].Text, new Dictionary<string, object>(parameters, StringComparer.OrdinalIgnoreCase) { ["InputObject"] = item })).ToList();
                     }
-                    output.AddRange(input);
+                    if (assigns)
+                        runspace.Variables[tokens[0].Text.Substring(1)] = input.Count > 1 ? input.ToArray() : input.FirstOrDefault();
+                    else
+                        output.AddRange(input);
                 }
                 catch (Exception ex) when (!(ex is Terminating))
                 {
