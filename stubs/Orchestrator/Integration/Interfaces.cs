@@ -243,6 +243,10 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         IsText = Is | IsntNull,
         IsTextRelation = Is | IsntNull | Contains | DoesNotContain,
         IsNumeric = Is | IsntNull | After | Before | IsAfterOrEqualsTo | IsBeforeOrEqualsTo,
-        IsBetweenRelation = AfterTime | BeforeTime
+        IsBetweenRelation = AfterTime | BeforeTime,
+        // Runbook Management pack 070: a wildcard on the left or the right of the value
+        LeftLike = EndsWith,
+        RightLike = StartsWith,
+        NotIn = IsNotIn
     }
 }
