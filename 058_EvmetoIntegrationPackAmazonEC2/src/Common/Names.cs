@@ -6,7 +6,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Common
     /// Groups sharing one text may appear together on one activity, so the text itself is only a
     /// display label.
     /// </summary>
-    public static class Names
+    public static class Parameters
     {
         /// <summary>
         /// These four label the connection settings, which pair an access key ID and secret key

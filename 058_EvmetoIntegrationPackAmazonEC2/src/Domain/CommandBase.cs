@@ -3,7 +3,7 @@ using Evmeto.IntegrationPack.Amazon.EC2.Common;
 
 namespace Evmeto.IntegrationPack.Amazon.EC2.Domain
 {
-    public abstract class CommandBase
+    public abstract class CommandBase : ICommand
     {
         /// <summary>
         /// The request ID output is always declared after the subclass's own outputs.

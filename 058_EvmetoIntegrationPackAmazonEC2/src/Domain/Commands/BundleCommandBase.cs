@@ -107,7 +107,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
                 .Publish("S3 AWS Access Key ID", s3.AWSAccessKeyId)
                 .Publish("S3 Bucket", s3.Bucket)
                 .Publish("S3 Prefix", s3.Prefix)
-                .Publish("S3 Upload Policy", s3.UploadPolicy)
+                .Publish("S3 Upload Policy", s3.UploadPolicy == null ? null : Convert.ToBase64String(s3.UploadPolicy.ToArray()))
                 .Publish("S3 Upload Policy Signature", s3.UploadPolicySignature);
         }
     }

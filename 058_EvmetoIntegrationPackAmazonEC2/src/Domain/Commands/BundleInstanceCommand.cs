@@ -47,7 +47,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
                         AWSAccessKeyId = context["S3 AWS Access Key ID"].AsString(),
                         Bucket = context["S3 Bucket"].AsString(),
                         Prefix = context["S3 Prefix"].AsString(),
-                        UploadPolicy = context["S3 Upload Policy"].AsString(),
+                        UploadPolicy = new System.IO.MemoryStream(System.Convert.FromBase64String(context["S3 Upload Policy"].AsString())),
                         UploadPolicySignature = context["S3 Upload Policy Signature"].AsString()
                     }
                 }

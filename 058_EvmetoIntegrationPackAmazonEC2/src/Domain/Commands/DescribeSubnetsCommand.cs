@@ -59,7 +59,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
 
         private static readonly List<FilterMap> _filters = new List<FilterMap>
         {
-            new FilterMap(Parameters.Zone, "availability-zone"),
+            new FilterMap(Parameters.AvailabilityZone, "availability-zone"),
             new FilterMap(Parameters.AvailableIpAddressCount, "available-ip-address-count"),
             new FilterMap(Parameters.CidrBlock, "cidr"), 
             new FilterMap("Default for Availability Zone", "defaultForAz").WithBoolean(),

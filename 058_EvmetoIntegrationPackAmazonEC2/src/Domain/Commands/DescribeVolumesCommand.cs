@@ -22,8 +22,8 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
             context.WithOutput(Parameters.VolumeId);
             context.WithOutput("Capacity (GiB)").AsNumber();
             context.WithOutput(Parameters.SnapshotId);
-            context.WithOutput(Parameters.Zone);
-            context.WithOutput(Parameters.Created).AsDateTime();
+            context.WithOutput(Parameters.AvailabilityZone);
+            context.WithOutput(Parameters.CreateTime).AsDateTime();
             context.WithOutput(Parameters.State);
             context.WithOutput(Parameters.Tags);
             context.WithOutput(Parameters.VolumeType);
@@ -51,8 +51,8 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
                 {Parameters.Attachments, (volume.Attachments.Select(ToString)).ToCsv()},
                 {"Capacity (GiB)", volume.Size},
                 {Parameters.SnapshotId, volume.SnapshotId},
-                {Parameters.Zone, volume.AvailabilityZone},
-                {Parameters.Created, volume.CreateTime},
+                {Parameters.AvailabilityZone, volume.AvailabilityZone},
+                {Parameters.CreateTime, volume.CreateTime},
                 {Parameters.Tags, volume.Tags.GetDisplayValue()},
                 {Parameters.VolumeType, volume.VolumeType},
                 {Parameters.Iops, volume.Iops},
@@ -80,7 +80,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
             new FilterMap(Parameters.DeviceName, "attachment.device"), 
             new FilterMap(Parameters.InstanceId, "attachment.instance-id"), 
             new FilterMap(Parameters.AttachmentState, "attachment.status").WithValues(Options.AttachmentStates), 
-            new FilterMap(Parameters.Zone, "availability-zone"), 
+            new FilterMap(Parameters.AvailabilityZone, "availability-zone"), 
             new FilterMap("Capacity (GiB)", "size"), 
             new FilterMap(Parameters.SnapshotId, "snapshot-id"), 
             new FilterMap(Parameters.State, "status").WithValues(Options.VolumeStates),  

@@ -21,7 +21,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
             context.WithOutput(Parameters.VpnGatewayId);
             context.WithOutput(Parameters.State);
             context.WithOutput(Parameters.Type);
-            context.WithOutput(Parameters.Zone);
+            context.WithOutput(Parameters.AvailabilityZone);
             context.WithOutput(Parameters.Attachments);
             context.WithOutput(Parameters.Tags);
         }
@@ -46,7 +46,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
                 {Parameters.VpnGatewayId, source.VpnGatewayId},
                 {Parameters.State, source.State},
                 {Parameters.Type, source.Type},
-                {Parameters.Zone, source.AvailabilityZone},
+                {Parameters.AvailabilityZone, source.AvailabilityZone},
                 {Parameters.Attachments, source.VpcAttachments.Select(attachment => attachment.VpcId).ToCsv()},
                 {Parameters.Tags, source.Tags.GetDisplayValue()}
             };
@@ -56,7 +56,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
         {
             new FilterMap(Parameters.AttachmentState, "attachment.state").WithValues(Options.AttachmentStates), 
             new FilterMap(Parameters.VpcId, "attachment.vpc-id"), 
-            new FilterMap(Parameters.Zone, "availability-zone"), 
+            new FilterMap(Parameters.AvailabilityZone, "availability-zone"), 
             new FilterMap(Parameters.State, "state").WithValues(Options.VpnGatewayState), 
             new FilterMap(Parameters.TagKey, "tag-key"), 
             new FilterMap(Parameters.TagValue, "tag-value"), 
