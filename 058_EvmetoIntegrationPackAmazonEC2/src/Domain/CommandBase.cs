@@ -6,6 +6,15 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain
     public abstract class CommandBase : ICommand
     {
         /// <summary>
+        /// Commands add to a request's lists and read a response's lists as they come, which
+        /// AWSSDK 4 leaves null unless it is told to create them.
+        /// </summary>
+        static CommandBase()
+        {
+            global::Amazon.AWSConfigs.InitializeCollections = true;
+        }
+
+        /// <summary>
         /// The request ID output is always declared after the subclass's own outputs.
         /// </summary>
         public void Design(IDesignContext context)
