@@ -364,6 +364,8 @@ namespace EC2.Server
             {
                 if (f.Key.StartsWith("tag:"))
                     return item.Descendants(Ns + "tagSet").Elements().Any(t => Value(t, "key") == f.Key.Substring(4) && f.Value.Contains(Value(t, "value")));
+                if (f.Key == "tag-key" || f.Key == "tag-value")
+                    return item.Descendants(Ns + "tagSet").Elements().Any(t => f.Value.Contains(Value(t, f.Key.Substring(4))));
                 var last = f.Key.Split('.').Last().Split('-');
                 var element = last[0] + string.Concat(last.Skip(1).Select(w => char.ToUpperInvariant(w[0]) + w.Substring(1)));
                 return item.DescendantsAndSelf(Ns + element).Any(d => f.Value.Contains(d.Value));
