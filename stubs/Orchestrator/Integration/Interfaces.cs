@@ -226,6 +226,12 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         IsNotEqualTo = NotEqualTo,
         CaseSensitiveComparison = 2097152,
         IsIn = 4194304,
-        IsNotIn = 8388608
+        IsNotIn = 8388608,
+        // BMC Enterprise Event Manager pack 059: the relation sets offered per slot type
+        SUPPORTED_RELATIONS_STRING = EqualTo | NotEqualTo | Contains | DoesNotContain | Matches | DoesNotMatch,
+        SUPPORTED_RELATIONS_STRINGLIST = Contains | DoesNotContain | Matches | DoesNotMatch,
+        SUPPORTED_RELATIONS_NUMBER = EqualTo | NotEqualTo | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo,
+        SUPPORTED_RELATIONS_NUMBERLIST_ENUMLIST = Contains | DoesNotContain,
+        SUPPORTED_RELATIONS_ENUMERATION = EqualTo | NotEqualTo
     }
 }
