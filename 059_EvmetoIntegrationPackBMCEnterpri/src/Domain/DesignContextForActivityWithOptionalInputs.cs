@@ -49,7 +49,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Domain
             // or event class has no slots, the loop does nothing and no optional inputs are added.
             var slotsDefs = eventSlotDefinitionBuilder.BuildSlotDefinitions(cellName, eventClass);
 
-            foreach (var slot in slotsDefs)
+            foreach (Slot slot in slotsDefs)
             {
                 // Required slots are skipped so that they are not added a second time as optional
                 // inputs. The derived class decides which names count as required.
