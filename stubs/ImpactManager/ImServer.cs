@@ -104,6 +104,8 @@ namespace ImpactManager.Server
             {
                 var body = XDocument.Load(ctx.Request.InputStream).Root.Element(Soap + "Body").Elements().First();
                 lock (_lock) result = Dispatch(body);
+                // The output element answers in the namespace the request element came in (clients differ on the wrapper's).
+                result.Name = body.Name.Namespace + result.Name.LocalName;
             }
             catch (Exception ex)
             {
