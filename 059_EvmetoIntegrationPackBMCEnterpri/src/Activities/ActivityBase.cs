@@ -16,7 +16,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Activities
     /// logged and rethrown, and web service failures on the primary cell are retried once on the
     /// backup cell.
     /// </summary>
-    public abstract class ActivityBase : IActivity
+    public abstract class ActivityBase : IActivityWithRedesign
     {
         [ActivityConfiguration]
         [ActivityOutput]
