@@ -84,8 +84,12 @@ public class BemJobTests : IClassFixture<ImFixture>
         {
             var designed = ActivityHost.Design(activity, im.Settings, null);
             Assert.Equal(new[] { "CORE_EVENT", "EVENT", "MC_CELL_EVENT" }, designed.Inputs.Single(i => i.Name == "Event Class").Options);
-            var error = Assert.ThrowsAny<Exception>(() => ActivityHost.Run(activity, im.Settings, new Dictionary<string, string> { ["Event Class"] = "EVENT" }, null));
-            Assert.Contains("Evmeto.Management.LicenseValidator", error.ToString() + "@@@@");
+            var error = Assert.ThrowsAny<Exception>(() => ActivityHost.Run(activity, im.Settings, new Dictionary<string, string>
+            {
+                ["Event Class"] = "EVENT", ["msg"] = "m", ["severity"] = "MAJOR", ["mc_priority"] = "PRIORITY_2", ["mc_ueid"] = "mc.cell1.1", ["status"] = "ACK",
+                ["Monitor New Events"] = "true", ["Monitor Updated Events"] = "false", ["Monitor Interval (seconds)"] = "0"
+            }, null));
+            Assert.Contains(@"Evmeto Automation\Licenses", error.ToString()); // part 011 finds no licence on this machine
         }
     }
 
