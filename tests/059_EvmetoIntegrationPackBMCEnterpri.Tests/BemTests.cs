@@ -129,6 +129,10 @@ public class BemJobTests : IClassFixture<ImFixture>
         Assert.Contains(new KeyValuePair<string, object>("mc_ueid", hot), item);
         Assert.Contains(new KeyValuePair<string, object>("mc_tags", "[cpu]"), item);
         Assert.Equal(1, ImFixture.Value(response, "Event Count"));
+
+        im.Server.PageSize = 1; // the wrapper pages through RetrieveQueryResults until it holds every result
+        try { Assert.Equal(2, im.Service().QueryEvents("cell1", "select ALL format BAROC from EVENT where [ has_substring($THIS.msg, 'cpu') ] END", 10).Count); }
+        finally { im.Server.PageSize = 50; }
     }
 
     [Fact]
