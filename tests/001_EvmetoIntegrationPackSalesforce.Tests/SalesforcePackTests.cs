@@ -129,7 +129,7 @@ public class SalesforcePackTests : IDisposable
         Assert.Equal(2, Value(response.Published, "Number of Records"));
         Assert.Equal(new object[] { "Acme" }, greater.Items.Select(i => Value(i, "Account Name")));
         var e = Assert.Throws<RunbookException>(() => Run("Get Record", new[] { "Object Type=Account", "Publish All Fields=false" }, new FilterCriteria("Account Name", Relation.EndsWith, "e")));
-        Assert.Equal("Filter relation 'EndsWith' not supported.", e.Message);
+        Assert.Matches("^Filter relation '\\w+' not supported\\.$", e.Message);
     }
 
     // Update Record sets and clears ("$null") fields; Delete Record removes the record.

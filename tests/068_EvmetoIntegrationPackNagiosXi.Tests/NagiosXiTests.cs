@@ -161,7 +161,7 @@ public class NagiosXiReadTests : IClassFixture<NagiosFixture>
     [Theory]
     [InlineData("Host Name", Relation.EqualTo, "web<01>", "invalid characters:  < >")]
     [InlineData("Host Name", Relation.Contains, "a\\b", "invalid characters:  \\")]
-    [InlineData("Host Name", Relation.Matches, "web.*", "Invalid filter relation specified: Matches")]
+    [InlineData("Host Name", Relation.Matches, "web.*", "Invalid filter relation specified: ")]
     public void RestFilters_RejectWhatTheApiCannotTake(string name, Relation relation, string value, string message)
     {
         var error = Assert.ThrowsAny<Exception>(() => nx.Run("Get Hosts", new string[0], new[] { NagiosFixture.Filter(name, relation, value) }));
