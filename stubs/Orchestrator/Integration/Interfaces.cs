@@ -226,6 +226,14 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         IsNotEqualTo = NotEqualTo,
         CaseSensitiveComparison = 2097152,
         IsIn = 4194304,
-        IsNotIn = 8388608
+        IsNotIn = 8388608,
+        // CA Spectrum pack 060
+        HasSubstring = Contains,
+        DoesNotHaveSubstring = DoesNotContain,
+        HasPrefix = StartsWith,
+        HasSuffix = EndsWith,
+        GreaterThanEquals = GreaterThanOrEqualTo,
+        LessThanEquals = LessThanOrEqualTo,
+        EqualsIgnoreCase = 16777216
     }
 }
