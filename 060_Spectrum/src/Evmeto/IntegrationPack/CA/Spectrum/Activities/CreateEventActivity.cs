@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Security;
 using System.Text;
+using Evmeto.IntegrationPack.CA.Spectrum.Commands;
 using Evmeto.IntegrationPack.CA.Spectrum.Data;
 using Evmeto.IntegrationPack.CA.Spectrum.Domain.Providers;
 using Evmeto.IntegrationPack.CA.Spectrum.Domain.Utils;
@@ -80,6 +81,18 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
 
                 response.Publish("Event Id", output);
             }
+        }
+
+        protected override void Execute(ExecuteContext context)
+        {
+            var command = new CreateEventCommand
+            {
+                ModelHandle = context.GetStringValue("Model Handle"),
+                EventCode = context.GetStringValue("Event Code"),
+                Inputs = context.Inputs
+            };
+
+            context.Execute(command);
         }
 
         private string BuildEventXml(IActivityRequest request, IListProvider<EventType> provider)

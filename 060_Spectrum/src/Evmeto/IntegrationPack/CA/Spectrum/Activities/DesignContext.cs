@@ -320,14 +320,14 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
             IEnumerable<AttributeInfo> attributes = _alarmAttributeProvider.GetItems()
                 .Where(attributeInfo => !attributeInfo.OutputOnly &&
                                         attributeInfo.Label != "Model ID");
-            // Only Opened and Updated get filters; any other monitor type adds none.
+            // Only New and Updated get filters; any other monitor type adds none.
             switch (monitorType)
             {
-                case MonitorType.Opened :
+                case MonitorType.New :
                     AddFilters(attributes);
                     break;
                 case MonitorType.Updated:
-                    // Updated monitors restrict every filter to EqualTo, while Opened keeps the
+                    // Updated monitors restrict every filter to EqualTo, while New keeps the
                     // relations chosen from the data type.
                     AddEqaulsOnlyFilters(attributes);
                     break;
@@ -347,14 +347,14 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
         }
 
         /// <summary>
-        /// Opened and Updated expose every alarm attribute except "Model ID"; Cleared exposes only
+        /// New and Updated expose every alarm attribute except "Model ID"; Cleared exposes only
         /// "Alarm Id". "Alarm Count" is added for every monitor type.
         /// </summary>
         public void AddOutputForMonitorAlarm(MonitorType monitorType)
         {
             switch (monitorType)
             {
-                case MonitorType.Opened :
+                case MonitorType.New :
                 case MonitorType.Updated:
                     // Unlike AddOutputForGetAlarm, this excludes "Model ID", matching the filters
                     // built for monitoring.

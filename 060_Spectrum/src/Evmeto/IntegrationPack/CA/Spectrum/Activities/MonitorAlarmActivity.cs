@@ -1,6 +1,5 @@
 using System;
 using Evmeto.IntegrationPack.CA.Spectrum.Commands;
-using Evmeto.IntegrationPack.CA.Spectrum.DesignTime;
 using Evmeto.IntegrationPack.CA.Spectrum.Domain;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 

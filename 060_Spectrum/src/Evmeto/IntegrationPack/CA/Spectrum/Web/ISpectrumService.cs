@@ -51,6 +51,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Web
         [WebInvoke(Method = "PUT", UriTemplate = "alarms/{alarmId}?attr=0x11f4d&val={acknowledge}", BodyStyle = WebMessageBodyStyle.Bare, RequestFormat = WebMessageFormat.Xml, ResponseFormat = WebMessageFormat.Xml)]
         alarmupdateresponselist AcknowledgeAlarm(string alarmId, bool acknowledge);
 
+        [OperationContract]
         [WebInvoke(Method = "DELETE", UriTemplate = "alarms/{alarmId}", BodyStyle = WebMessageBodyStyle.Bare, RequestFormat = WebMessageFormat.Xml, ResponseFormat = WebMessageFormat.Xml)]
         deletealarmresponse DeleteAlarm(string alarmId);
 

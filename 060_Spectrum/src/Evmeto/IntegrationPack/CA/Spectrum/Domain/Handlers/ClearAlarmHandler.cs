@@ -32,11 +32,11 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain.Handlers
 
             var response = Provider.DeleteAlarm(command.AlarmId);
 
-            if (response.error == Data.AlarmError.NoSuchAlarm)
+            if (response.error == AlarmError.NoSuchAlarm)
             {
                 throw ExceptionFactory.SpecifiedAlarmNotFound(command.AlarmId);
             }
-            else if (response.error == Data.AlarmError.Failure)
+            else if (response.error == AlarmError.Failure)
             {
                 // Only this exact server message maps to the not-clearable exception; any other
                 // wording falls through to the generic error.

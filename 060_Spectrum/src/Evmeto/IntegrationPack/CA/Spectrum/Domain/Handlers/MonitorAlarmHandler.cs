@@ -16,11 +16,11 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain.Handlers
         { }
 
         /// <summary>
-        /// The raised, cleared and updated modes need at least one filter; Cleared needs none.
+        /// The new and updated modes need at least one filter; Cleared needs none.
         /// </summary>
         public override void Validate(MonitorAlarmCommand command)
         {
-            if (command.MonitorType == MonitorType.RaisedOrCleared || command.MonitorType == MonitorType.Updated)
+            if (command.MonitorType == MonitorType.New || command.MonitorType == MonitorType.Updated)
             {
                 if (command.Filters.AsQueryable().Count() == 0)
                 {
@@ -67,7 +67,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain.Handlers
                     // preexisting flag tells them apart.
                     if (notificationList.Items.OfType<addedinstance>().Any())
                     {
-                        if (command.MonitorType == MonitorType.RaisedOrCleared && ContainsNewAlarms(notificationList))
+                        if (command.MonitorType == MonitorType.New && ContainsNewAlarms(notificationList))
                         {
                             return new AlarmNotificationListPublisher(notificationList, alarmAttributeProvider, command.MonitorType);
                         }
@@ -77,7 +77,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain.Handlers
                         }
                     }
 
-                    // The raised-or-cleared mode returns only for new added instances; it never
+                    // The new mode returns only for new added instances; it never
                     // returns on removed ones.
                     if (notificationList.Items.OfType<removedinstance>().Any())
                     {
