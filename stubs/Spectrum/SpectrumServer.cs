@@ -19,7 +19,7 @@ namespace Spectrum.Server
         static readonly XNamespace R = "http://www.ca.com/spectrum/restful/schema/response";
         const string AlarmIdAttr = "0x11f9c", ClearableAttr = "0x11f9b", NameAttr = "0x1006e";
 
-        readonly HttpListener listener = new HttpListener();
+        readonly TcpListener listener;
         readonly string user, password;
         readonly object gate = new object();
         readonly Dictionary<string, Dictionary<string, string>> alarms = new Dictionary<string, Dictionary<string, string>>();
@@ -36,27 +36,20 @@ namespace Spectrum.Server
         {
             this.user = user;
             this.password = password;
-            if (port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
-            Url = $"http://127.0.0.1:{port}/spectrum/restful/";
-            listener.Prefixes.Add(Url);
+            listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            Url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/spectrum/restful/";
         }
 
         public string Url { get; }
 
         public SpectrumServer Start()
         {
-            listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();
             return this;
         }
 
-        public void Dispose() => listener.Close();
+        public void Dispose() => listener.Stop();
 
         /// <summary>Loads models and alarms from a seed document (see seed.xml).</summary>
         public void Load(string xml)
@@ -101,53 +94,103 @@ namespace Spectrum.Server
             }
         }
 
+        public int SubscriptionCount { get { lock (gate) return subscriptions.Count; } }
+
         public void RemoveAlarm(string id) { lock (gate) alarms.Remove(id); }
 
+        // A plain HTTP/1.1 listener: Mono's HttpListener answers 411 to a PUT without a body and length, which is how
+        // the pack's own alarm update and WCF's bodiless PUTs arrive.
         void Serve()
         {
-            while (listener.IsListening)
+            while (true)
             {
-                HttpListenerContext ctx;
-                try { ctx = listener.GetContext(); } catch { return; }
-                ThreadPool.QueueUserWorkItem(_ => Handle(ctx));
+                TcpClient client;
+                try { client = listener.AcceptTcpClient(); } catch { return; }
+                ThreadPool.QueueUserWorkItem(_ => { using (client) Handle(client.GetStream()); });
             }
         }
 
-        void Handle(HttpListenerContext ctx)
+        static string ReadLine(Stream stream)
         {
-            var res = ctx.Response;
+            var line = new StringBuilder();
+            int b;
+            while ((b = stream.ReadByte()) >= 0 && b != '\n') if (b != '\r') line.Append((char)b);
+            return line.ToString();
+        }
+
+        static byte[] ReadBody(Stream stream, Dictionary<string, string> headers)
+        {
+            var body = new MemoryStream();
+            if (headers.TryGetValue("transfer-encoding", out var te) && te.Contains("chunked"))
+                for (int size; (size = Convert.ToInt32(ReadLine(stream).Split(';')[0].Trim(), 16)) > 0; ReadLine(stream))
+                    Copy(stream, body, size);
+            else if (headers.TryGetValue("content-length", out var length))
+                Copy(stream, body, int.Parse(length));
+            return body.ToArray();
+        }
+
+        static void Copy(Stream from, Stream to, int count)
+        {
+            var buffer = new byte[count];
+            for (int read = 0, n; read < count; read += n)
+            {
+                if ((n = from.Read(buffer, read, count - read)) <= 0) throw new EndOfStreamException();
+                to.Write(buffer, read, n);
+            }
+        }
+
+        void Handle(NetworkStream stream)
+        {
+            int status = 200;
+            string text, extra = "";
             try
             {
-                if (ctx.Request.Headers["Authorization"] != "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password)))
+                var start = ReadLine(stream).Split(' ');
+                var headers = new Dictionary<string, string>();
+                for (var line = ReadLine(stream); line.Length > 0; line = ReadLine(stream))
+                    headers[line.Substring(0, line.IndexOf(':')).Trim().ToLowerInvariant()] = line.Substring(line.IndexOf(':') + 1).Trim();
+                if (headers.TryGetValue("expect", out var expect) && expect.StartsWith("100"))
                 {
-                    res.StatusCode = 401;
-                    res.AddHeader("WWW-Authenticate", "Basic realm=\"spectrum\"");
-                    res.Close();
-                    return;
+                    var go = Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n");
+                    stream.Write(go, 0, go.Length);
                 }
-                var path = ctx.Request.Url.AbsolutePath.Substring(new Uri(Url).AbsolutePath.Length).Trim('/');
-                var query = ctx.Request.QueryString;
-                var body = ctx.Request.HasEntityBody ? XElement.Load(ctx.Request.InputStream) : null;
-                XElement answer;
-                lock (gate) answer = Route(ctx.Request.HttpMethod, path.Split('/'), query, ctx.Request.Url.Query, body);
-                if (answer == null)
+                var body = ReadBody(stream, headers);
+                var uri = new Uri(new Uri(Url), start[1]);
+                headers.TryGetValue("authorization", out var authorization);
+                if (authorization != "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password)))
                 {
-                    res.StatusCode = 404;
-                    res.Close();
-                    return;
+                    status = 401;
+                    text = "";
+                    extra = "WWW-Authenticate: Basic realm=\"spectrum\"\r\n";
                 }
-                var bytes = Encoding.UTF8.GetBytes(answer.ToString(SaveOptions.DisableFormatting));
-                res.ContentType = "application/xml; charset=UTF-8";
-                res.OutputStream.Write(bytes, 0, bytes.Length);
-                res.Close();
+                else if (!uri.AbsolutePath.StartsWith(new Uri(Url).AbsolutePath))
+                {
+                    status = 404;
+                    text = "";
+                }
+                else
+                {
+                    var path = uri.AbsolutePath.Substring(new Uri(Url).AbsolutePath.Length).Trim('/');
+                    var request = body.Length > 0 ? XElement.Parse(Encoding.UTF8.GetString(body)) : null;
+                    XElement answer;
+                    lock (gate) answer = Route(start[0], path.Split('/'), System.Web.HttpUtility.ParseQueryString(uri.Query), uri.Query, request);
+                    if (answer == null) status = 404;
+                    text = answer?.ToString(SaveOptions.DisableFormatting) ?? "";
+                }
             }
             catch (Exception e)
             {
-                res.StatusCode = 500;
-                var bytes = Encoding.UTF8.GetBytes(e.Message);
-                res.OutputStream.Write(bytes, 0, bytes.Length);
-                res.Close();
+                status = 500;
+                text = e.Message;
             }
+            var content = Encoding.UTF8.GetBytes(text);
+            var head = Encoding.ASCII.GetBytes($"HTTP/1.1 {status} {(status == 200 ? "OK" : "Error")}\r\n{extra}Content-Type: application/xml; charset=UTF-8\r\nContent-Length: {content.Length}\r\nConnection: close\r\n\r\n");
+            try
+            {
+                stream.Write(head, 0, head.Length);
+                stream.Write(content, 0, content.Length);
+            }
+            catch (IOException) { }
         }
 
         XElement Route(string method, string[] path, System.Collections.Specialized.NameValueCollection query, string rawQuery, XElement body)
@@ -321,6 +364,7 @@ namespace Spectrum.Server
             foreach (var gone in s.Seen.Keys.Where(a => !now.ContainsKey(a)))
                 list.Add(new XElement(R + "removed-instance", new XElement(R + "alarm", new XAttribute("id", gone))));
             s.Seen = now;
+
             return list;
         }
 

@@ -55,3 +55,173 @@ public class SpectrumAlarmTests : IClassFixture<SpectrumFixture>
         Assert.Equal(1, SpectrumFixture.Published(response, "Alarm Count"));
     }
 }
+
+public class SpectrumAlarmJobTests : IClassFixture<SpectrumFixture>
+{
+    private readonly SpectrumFixture sp;
+
+    public SpectrumAlarmJobTests(SpectrumFixture sp) { this.sp = sp; }
+
+    [Fact]
+    public void GetAlarm_FollowsNextLinksAcrossPages()
+    {
+        for (var i = 0; i < 150; i++)
+            sp.Server.AddAlarm("paged-" + i, new Dictionary<string, string> { ["0x11f56"] = "5", ["0x12022"] = "batch" });
+        var response = sp.Run(new GetAlarmCommand { Filters = SpectrumFixture.Filters(new FilterCriteria("Trouble Ticket Id", Relation.StartsWith, "bat")) });
+        Assert.Equal(150, response.Items.Count);
+        Assert.All(response.Items, item => Assert.Equal("Suppressed", SpectrumFixture.Value(item, "Severity")));
+        Assert.Equal(150, SpectrumFixture.Published(response, "Alarm Count"));
+    }
+
+    [Fact]
+    public void GetAlarmById_PublishesThatAlarm()
+    {
+        var response = sp.Run(new GetAlarmByIdCommand { Id = SpectrumFixture.Minor });
+        var alarm = Assert.Single(response.Items);
+        Assert.Equal("Minor", SpectrumFixture.Value(alarm, "Severity"));
+        Assert.Equal("BAD LINK DETECTED", SpectrumFixture.Value(alarm, "Alarm Title"));
+    }
+
+    [Fact]
+    public void AcknowledgeAlarm_SetsTheAttribute_AndRejectsUnknownOrMissingIds()
+    {
+        sp.Run(new AcknowledgeAlarmCommand { AlarmId = SpectrumFixture.Minor, Acknowledge = true });
+        Assert.Equal("true", sp.Server.Alarm(SpectrumFixture.Minor)["0x11f4d"]);
+        Assert.Contains("no-such-alarm", Assert.ThrowsAny<Exception>(() => sp.Run(new AcknowledgeAlarmCommand { AlarmId = "no-such-alarm", Acknowledge = true })).Message);
+        Assert.Contains("Alarm Id", Assert.ThrowsAny<Exception>(() => sp.Run(new AcknowledgeAlarmCommand { AlarmId = "" })).Message);
+    }
+
+    [Fact]
+    public void UpdateAlarm_ThroughTheProvidersOwnRequest_SetsEachMappedAttribute()
+    {
+        sp.Run(new UpdateAlarmCommand { AlarmId = SpectrumFixture.Critical, Inputs = new ActivityRequest(new Dictionary<string, string>
+        {
+            ["Status"] = "Working on it & more", ["Trouble Ticket Id"] = "INC-42", ["Troubleshooter Model Handle"] = "Ops Team (0x1000c3)"
+        }).Inputs });
+        var alarm = sp.Server.Alarm(SpectrumFixture.Critical);
+        Assert.Equal("Working on it & more", alarm["0x11f4f"]);
+        Assert.Equal("INC-42", alarm["0x12022"]);
+        Assert.Equal("0x1000c3", alarm["0x11fc6"]);
+        Assert.ThrowsAny<Exception>(() => sp.Run(new UpdateAlarmCommand { AlarmId = "no-such-alarm", Inputs = new ActivityRequest(new Dictionary<string, string> { ["Status"] = "x" }).Inputs }));
+    }
+
+    [Fact]
+    public void ClearAlarm_RemovesIt_AndReportsNotClearableAndUnknownAlarms()
+    {
+        sp.Server.AddAlarm("to-clear", new Dictionary<string, string> { ["0x11f9b"] = "true" });
+        sp.Run(new ClearAlarmCommand { AlarmId = "to-clear" });
+        Assert.Null(sp.Server.Alarm("to-clear"));
+        Assert.Contains("to-clear", Assert.ThrowsAny<Exception>(() => sp.Run(new ClearAlarmCommand { AlarmId = "to-clear" })).Message);
+        var notClearable = Assert.ThrowsAny<Exception>(() => sp.Run(new ClearAlarmCommand { AlarmId = SpectrumFixture.Minor }));
+        Assert.NotNull(sp.Server.Alarm(SpectrumFixture.Minor));
+        Assert.Contains(SpectrumFixture.Minor, notClearable.Message);
+    }
+}
+
+public class SpectrumModelJobTests : IClassFixture<SpectrumFixture>
+{
+    private readonly SpectrumFixture sp;
+
+    public SpectrumModelJobTests(SpectrumFixture sp) { this.sp = sp; }
+
+    /// <summary>Puts the support files where the pack reads them (HostSystem), as the pack's installation does.</summary>
+    private static void Install()
+    {
+        var support = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Support");
+        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(Evmeto.IntegrationPack.CA.Spectrum.Data.HostSystem.GetEventTypesFilePath)));
+        File.Copy(Path.Combine(support, "EventTypes.xml"), Evmeto.IntegrationPack.CA.Spectrum.Data.HostSystem.GetEventTypesFilePath, true);
+        Directory.CreateDirectory(Evmeto.IntegrationPack.CA.Spectrum.Data.HostSystem.GetModelTypesFolderPath);
+        File.Copy(Path.Combine(support, "ModelTypes", "Device.xml"), Path.Combine(Evmeto.IntegrationPack.CA.Spectrum.Data.HostSystem.GetModelTypesFolderPath, "Device.xml"), true);
+    }
+
+    [Fact]
+    public void SetMaintenanceMode_SetsTheAttributeOnTheModelOfTheHandle()
+    {
+        sp.Run(new SetMaintenanceModeCommand { ModelHandle = "core-router-1 (0x1000a1)", MaintenanceModeState = MaintenanceModeState.Enable });
+        Assert.Equal("true", sp.Server.Model("0x1000a1")["0x1295d"]);
+        sp.Run(new SetMaintenanceModeCommand { ModelHandle = "0x1000a1", MaintenanceModeState = MaintenanceModeState.Disable });
+        Assert.Equal("false", sp.Server.Model("0x1000a1")["0x1295d"]);
+        Assert.Contains("Model Handle", Assert.ThrowsAny<Exception>(() => sp.Run(new SetMaintenanceModeCommand { ModelHandle = "" })).Message);
+    }
+
+    [Fact]
+    public void CreateEvent_SendsTheVarbindsOfItsEventType_AndPublishesTheEventId()
+    {
+        Install();
+        var inputs = new ActivityRequest(new Dictionary<string, string> { ["Message {S 0x10001}"] = "disk full", ["Source {S 0x10002}"] = "runbook" }).Inputs;
+        var response = sp.Run(new CreateEventCommand { ModelHandle = "core-router-1 (0x1000a1)", EventCode = "0xfff00000", Inputs = inputs });
+        Assert.True(Guid.TryParse((string)SpectrumFixture.Published(response, "Event Id"), out _));
+        var sent = sp.Server.Events.Last().ToString();
+        Assert.Contains("0x1000a1", sent);
+        Assert.Contains("disk full", sent);
+        Assert.Contains("0x10002", sent);
+    }
+
+    [Fact]
+    public void GetModel_FiltersByTheModelTypeFileAttributes()
+    {
+        Install();
+        var response = sp.Run(new GetModelCommand { ModelTypeFileName = "Device.xml", Filters = SpectrumFixture.Filters(new FilterCriteria("Name", Relation.Contains, "switch")) });
+        var model = Assert.Single(response.Items);
+        Assert.Equal("edge-switch-2", SpectrumFixture.Value(model, "Name"));
+        Assert.Equal("10.0.0.2", SpectrumFixture.Value(model, "Network Address"));
+        Assert.Throws<ApplicationException>(() => sp.Run(new GetModelCommand { ModelTypeFileName = "Missing.xml", Filters = SpectrumFixture.Filters() }));
+    }
+}
+
+public class SpectrumMonitorTests : IClassFixture<SpectrumFixture>
+{
+    private readonly SpectrumFixture sp;
+
+    public SpectrumMonitorTests(SpectrumFixture sp) { this.sp = sp; }
+
+    private ActivityResponse Fire(MonitorType type, IFilterCriteria[] filters, Action change)
+    {
+        ActivityResponse response = null;
+        Exception error = null;
+        var run = new System.Threading.Thread(() =>
+        {
+            try { response = sp.Run(new MonitorAlarmCommand { MonitorInterval = 1, MonitorType = type, Filters = SpectrumFixture.Filters(filters) }); }
+            catch (Exception e) { error = e; }
+        }) { IsBackground = true };
+        var subscriptions = sp.Server.SubscriptionCount;
+        run.Start();
+        while (sp.Server.SubscriptionCount == subscriptions && run.IsAlive) System.Threading.Thread.Sleep(100);
+        change();
+        Assert.True(run.Join(TimeSpan.FromSeconds(30)), type + " did not fire");
+        Assert.Null(error);
+        return response;
+    }
+
+    [Fact]
+    public void MonitorAlarm_New_FiresOnAMatchingNewAlarmOnly()
+    {
+        var response = Fire(MonitorType.New, new IFilterCriteria[] { new FilterCriteria("Severity", Relation.EqualTo, "Major") }, () =>
+        {
+            sp.Server.AddAlarm("new-minor", new Dictionary<string, string> { ["0x11f56"] = "1" });
+            sp.Server.AddAlarm("new-major", new Dictionary<string, string> { ["0x11f56"] = "2", ["0x11f50"] = "74" });
+        });
+        var alarm = Assert.Single(response.Items);
+        Assert.Equal("new-major", SpectrumFixture.Value(alarm, "Alarm Id"));
+        Assert.Equal(74, SpectrumFixture.Value(alarm, "Cause Code"));
+        Assert.Equal(1, SpectrumFixture.Published(response, "Alarm Count"));
+    }
+
+    [Fact]
+    public void MonitorAlarm_UpdatedAndCleared_FireOnChangesToExistingAlarms()
+    {
+        sp.Server.AddAlarm("watched", new Dictionary<string, string> { ["0x11f56"] = "3", ["0x12022"] = "watch" });
+        var updated = Fire(MonitorType.Updated, new IFilterCriteria[] { new FilterCriteria("Trouble Ticket Id", Relation.EqualTo, "watch") },
+            () => sp.Server.SetAlarmAttribute("watched", "0x11f4d", "true"));
+        Assert.Equal("watched", SpectrumFixture.Value(Assert.Single(updated.Items), "Alarm Id"));
+
+        var cleared = Fire(MonitorType.Cleared, new IFilterCriteria[0], () => sp.Server.RemoveAlarm("watched"));
+        Assert.Equal("watched", SpectrumFixture.Value(Assert.Single(cleared.Items), "Alarm Id"));
+    }
+
+    [Fact]
+    public void MonitorAlarm_NewAndUpdatedNeedAFilter()
+    {
+        Assert.ThrowsAny<Exception>(() => sp.Run(new MonitorAlarmCommand { MonitorInterval = 1, MonitorType = MonitorType.New, Filters = SpectrumFixture.Filters() }));
+    }
+}
