@@ -186,6 +186,10 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         LesserThan = LessThan,
         LesserThanEqual = LessThanOrEqualTo,
         NotMatches = DoesNotMatch,
+        // Sets of relations that pack 067 offers on an output filter under one name.
+        EQUALTO = EqualTo | NotEqualTo,
+        LIKE = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith | Matches | DoesNotMatch,
+        Any = LIKE | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo | After | Before | DoesNotStartWith | DoesNotEndWith,
         StringEquals = EqualTo,
         GreaterOrEqual = GreaterThanOrEqualTo,
         LessOrEqual = LessThanOrEqualTo,
@@ -227,6 +231,19 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         CaseSensitiveComparison = 2097152,
         IsIn = 4194304,
         IsNotIn = 8388608,
+        // Atlassian Jira pack 009
+        AfterTime = 16777216,
+        BeforeTime = 33554432,
+        IsAfterOrEqualsTo = 67108864,
+        IsBeforeOrEqualsTo = 134217728,
+        Is = 268435456,
+        IsntNull = 536870912,
+        IsRelation = Is,
+        IsNotRelation = IsntNull,
+        IsText = Is | IsntNull,
+        IsTextRelation = Is | IsntNull | Contains | DoesNotContain,
+        IsNumeric = Is | IsntNull | After | Before | IsAfterOrEqualsTo | IsBeforeOrEqualsTo,
+        IsBetweenRelation = AfterTime | BeforeTime,
         // CA Spectrum pack 060
         HasSubstring = Contains,
         DoesNotHaveSubstring = DoesNotContain,
@@ -234,6 +251,6 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         HasSuffix = EndsWith,
         GreaterThanEquals = GreaterThanOrEqualTo,
         LessThanEquals = LessThanOrEqualTo,
-        EqualsIgnoreCase = 16777216
+        EqualsIgnoreCase = 1073741824
     }
 }
