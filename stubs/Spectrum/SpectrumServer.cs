@@ -106,7 +106,7 @@ namespace Spectrum.Server
             {
                 TcpClient client;
                 try { client = listener.AcceptTcpClient(); } catch { return; }
-                ThreadPool.QueueUserWorkItem(_ => { using (client) Handle(client.GetStream()); });
+                new Thread(() => { using (client) Handle(client.GetStream()); }) { IsBackground = true }.Start();
             }
         }
 

@@ -225,3 +225,24 @@ public class SpectrumMonitorTests : IClassFixture<SpectrumFixture>
         Assert.ThrowsAny<Exception>(() => sp.Run(new MonitorAlarmCommand { MonitorInterval = 1, MonitorType = MonitorType.New, Filters = SpectrumFixture.Filters() }));
     }
 }
+
+public class SpectrumHostTests
+{
+    private static readonly Dictionary<string, string> Settings = new Dictionary<string, string>
+    {
+        ["Server URL"] = "http://127.0.0.1:1/spectrum/restful/", ["Server Port"] = "1", ["User Name"] = "spectrum", ["Password"] = "secret"
+    };
+
+    [Fact]
+    public void Host_RedesignsMonitorAlarmByType_AndEveryRunEndsInLicenceRefusal()
+    {
+        var monitor = ActivityHost.Find(typeof(SpectrumActivityBase).Assembly, "Monitor Alarm");
+        var cleared = ActivityHost.Design(monitor, Settings, new Dictionary<string, string> { ["Monitor Type"] = "Cleared" });
+        Assert.Equal(new[] { "Alarm Id", "Alarm Count" }, cleared.Outputs.Select(o => o.Name).Where(n => n.StartsWith("Alarm")));
+        foreach (var activity in ActivityHost.Activities(typeof(SpectrumActivityBase).Assembly))
+        {
+            var error = Assert.ThrowsAny<Exception>(() => ActivityHost.Run(activity, Settings, new Dictionary<string, string>(), null));
+            Assert.Contains("Evmeto.Management.LicenseValidator", error.StackTrace);
+        }
+    }
+}
