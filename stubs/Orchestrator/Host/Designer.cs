@@ -80,9 +80,11 @@ namespace Orchestrator.Host
         public IActivityFilter WithFolderBrowser() { Browser = "folder"; return this; }
         public IActivityFilter WithRelations(Relation relations) { Relations = relations; return this; }
 
-        // The relations as the SDK declares them, one name a value, since packs spell some relations under other
-        // names of the same value.
-        static readonly FieldInfo[] Declared = typeof(Relation).GetFields(BindingFlags.Public | BindingFlags.Static).Take(16).ToArray();
+        // The relations as the SDK declares them, the first name of each single value, since packs spell some
+        // relations under other names of the same value.
+        static readonly FieldInfo[] Declared = typeof(Relation).GetFields(BindingFlags.Public | BindingFlags.Static)
+            .Where(f => { var v = Convert.ToInt64(f.GetValue(null)); return v != 0 && (v & (v - 1)) == 0; })
+            .GroupBy(f => f.GetValue(null)).Select(g => g.First()).ToArray();
 
         static string Names(Relation relations) =>
             string.Join(", ", Declared.Where(f => (relations & (Relation)f.GetValue(null)) != 0).Select(f => f.Name));

@@ -244,6 +244,16 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         IsTextRelation = Is | IsntNull | Contains | DoesNotContain,
         IsNumeric = Is | IsntNull | After | Before | IsAfterOrEqualsTo | IsBeforeOrEqualsTo,
         IsBetweenRelation = AfterTime | BeforeTime,
+        // Runbook Management pack 070: a wildcard on the left or the right of the value
+        LeftLike = EndsWith,
+        RightLike = StartsWith,
+        NotIn = IsNotIn,
+        // BMC Enterprise Event Manager pack 059: the relation sets offered per slot type
+        SUPPORTED_RELATIONS_STRING = EqualTo | NotEqualTo | Contains | DoesNotContain | Matches | DoesNotMatch,
+        SUPPORTED_RELATIONS_STRINGLIST = Contains | DoesNotContain | Matches | DoesNotMatch,
+        SUPPORTED_RELATIONS_NUMBER = EqualTo | NotEqualTo | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo,
+        SUPPORTED_RELATIONS_NUMBERLIST_ENUMLIST = Contains | DoesNotContain,
+        SUPPORTED_RELATIONS_ENUMERATION = EqualTo | NotEqualTo,
         // CA Spectrum pack 060
         HasSubstring = Contains,
         DoesNotHaveSubstring = DoesNotContain,
