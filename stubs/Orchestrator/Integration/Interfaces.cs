@@ -253,6 +253,9 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         SUPPORTED_RELATIONS_STRINGLIST = Contains | DoesNotContain | Matches | DoesNotMatch,
         SUPPORTED_RELATIONS_NUMBER = EqualTo | NotEqualTo | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo,
         SUPPORTED_RELATIONS_NUMBERLIST_ENUMLIST = Contains | DoesNotContain,
-        SUPPORTED_RELATIONS_ENUMERATION = EqualTo | NotEqualTo
+        SUPPORTED_RELATIONS_ENUMERATION = EqualTo | NotEqualTo,
+        // Azure DevOps pack 031: the date relations under their "occurred since" / "occurs by" names
+        GreaterThanOrOccurredSince = After,
+        LessThanOrOccursBy = Before
     }
 }
