@@ -141,5 +141,56 @@ namespace Evmeto.IntegrationPack.Azure.DevOps
             /// </summary>
             public const string AuthenticationTypes = "Windows Authentication,Personal Access Token,Managed Identity";
         }
+
+        public static class Inputs
+        {
+            public const string Collection = Names.Collection;
+            public const string Project = Names.Project;
+            public const string WorkItemType = Names.WorkItemType;
+            public const string WorkItemId = Names.WorkItemId;
+            public const string AttachmentId = Names.AttachmentId;
+            public const string FilePath = Names.FilePath;
+            public const string FolderPath = Names.FolderPath;
+            public const string Comment = Names.Comment;
+            public const string IfAttachmentExists = Names.IfAttachmentExists;
+        }
+
+        public static class Outputs
+        {
+            public const string Collection = Names.Collection;
+            public const string Project = Names.Project;
+            public const string WorkItemType = Names.WorkItemType;
+            public const string WorkItemId = Names.WorkItemId;
+            public const string AttachmentId = Names.AttachmentId;
+            public const string FilePath = Names.FilePath;
+        }
+
+        public static class CommonInputs
+        {
+            public const string PollingInterval = Names.PollingInterval;
+            public const string UserName = Names.TfsUser;
+            public const string Password = Names.TfsPassword;
+            public const string CustomConfigFile = Names.CustomConfigFile;
+        }
+
+        public static class CommonOutputs
+        {
+            public const string Count = Names.Count;
+        }
+
+        public static class MonitorWorkItem
+        {
+            public static class Inputs
+            {
+                public const string MonitorType = Names.MonitorType;
+            }
+        }
+
+        public static class IfAttachmentExists
+        {
+            public const string Rename = nameof(Common.AttachmentOptions.Rename);
+            public const string Overwrite = nameof(Common.AttachmentOptions.Overwrite);
+            public const string Ignore = nameof(Common.AttachmentOptions.Ignore);
+        }
     }
 }

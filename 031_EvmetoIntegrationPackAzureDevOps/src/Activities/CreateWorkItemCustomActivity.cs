@@ -5,10 +5,9 @@ using Microsoft.SystemCenter.Orchestrator.Integration;
 namespace Evmeto.IntegrationPack.Azure.DevOps.Activities
 {
     /// <summary>
-    /// Shares its display name with the plain create activity but reads extra settings from the
-    /// configured custom file.
+    /// Like the plain create activity, but reads extra settings from the configured custom file.
     /// </summary>
-    [Activity("Create Work Item", ShowFilters = false, ShowInputs = true)]
+    [Activity("Create Work Item (Custom)", ShowFilters = false, ShowInputs = true)]
     public class CreateWorkItemCustomActivity : MicrosoftTfsActivityBase
     {
         protected override void Design(IDesignContext designContext)

@@ -4,7 +4,7 @@ using System.Reflection;
 using Evmeto.Common.Integration.Activity.Null;
 using Evmeto.IntegrationPack.Azure.DevOps.Common;
 using Evmeto.IntegrationPack.Azure.DevOps.Domain;
-using Evmeto.IntegrationPack.Azure.DevOps.Domain.Constants;
+using static Evmeto.IntegrationPack.Azure.DevOps.Constants;
 using Evmeto.Management;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
