@@ -607,18 +607,18 @@ namespace Evmeto.IntegrationPack.Azure.DevOps.Domain
 
         private void SetIntegerFieldValue(Field field, WorkItem workItem)
         {
-            // Area ID and Iteration ID come from path inputs named "Area" and "Iteration",
-            // resolved to numeric ids through the client rather than parsed directly.
+            // Area ID and Iteration ID come from the optional path inputs named "Area" and
+            // "Iteration", resolved to numeric ids through the client rather than parsed directly.
             if (field.Name == "Area ID")
             {
-                if (!_executeContext.Inputs["Area"].IsNullOrEmpty())
+                if (_executeContext.Inputs.Contains("Area") && !_executeContext.Inputs["Area"].IsNullOrEmpty())
                 {
                     SetAreaIdFieldValue(field, workItem);
                 }
             }
             else if (field.Name == "Iteration ID")
             {
-                if (!_executeContext.Inputs["Iteration"].IsNullOrEmpty())
+                if (_executeContext.Inputs.Contains("Iteration") && !_executeContext.Inputs["Iteration"].IsNullOrEmpty())
                 {
                     SetIterationIdFieldValue(field, workItem);
                 }
