@@ -55,6 +55,7 @@ namespace Orchestrator.Host
             if (target.IsEnum) return Enum.Parse(target, text, true);
             if (target == typeof(Guid)) return Guid.Parse(text);
             if (target == typeof(TimeSpan)) return TimeSpan.Parse(text, CultureInfo.InvariantCulture);
+            if (target == typeof(System.IO.FileInfo)) return new System.IO.FileInfo(text);
             if (target == typeof(DateTime)) return DateTime.Parse(text, CultureInfo.InvariantCulture);
             if (target == typeof(System.Security.SecureString))
             {
