@@ -99,6 +99,15 @@ public class AzureDevOpsJobTests
     }
 
     [Fact]
+    public void GetWorkItem_DateFilterAfterIsStrict()
+    {
+        Create("Early", "Due Date=2026-12-01");
+        Create("Late", "Due Date=2026-12-20");
+        var response = Run(new GetWorkItemCommand(), In("Collection=DefaultCollection"), new FilterCriteria("Due Date", Relation.After, "2026-12-01"));
+        Assert.Equal(1, Value(response, "Count"));
+    }
+
+    [Fact]
     public void GetWorkItem_RejectsTextForNumericFilter()
     {
         var e = Assert.Throws<ApplicationException>(() => Run(new GetWorkItemCommand(), In("Collection=DefaultCollection"), new FilterCriteria("Work Item Id", Relation.EqualTo, "one")));
