@@ -254,6 +254,14 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         SUPPORTED_RELATIONS_NUMBER = EqualTo | NotEqualTo | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo,
         SUPPORTED_RELATIONS_NUMBERLIST_ENUMLIST = Contains | DoesNotContain,
         SUPPORTED_RELATIONS_ENUMERATION = EqualTo | NotEqualTo,
+        // CA Spectrum pack 060
+        HasSubstring = Contains,
+        DoesNotHaveSubstring = DoesNotContain,
+        HasPrefix = StartsWith,
+        HasSuffix = EndsWith,
+        GreaterThanEquals = GreaterThanOrEqualTo,
+        LessThanEquals = LessThanOrEqualTo,
+        EqualsIgnoreCase = 1073741824,
         // Azure DevOps pack 031: the date relations under their "occurred since" / "occurs by" names
         GreaterThanOrOccurredSince = After,
         LessThanOrOccursBy = Before
