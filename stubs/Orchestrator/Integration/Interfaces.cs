@@ -261,6 +261,9 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         HasSuffix = EndsWith,
         GreaterThanEquals = GreaterThanOrEqualTo,
         LessThanEquals = LessThanOrEqualTo,
-        EqualsIgnoreCase = 1073741824
+        EqualsIgnoreCase = 1073741824,
+        // Azure DevOps pack 031: the date relations under their "occurred since" / "occurs by" names
+        GreaterThanOrOccurredSince = After,
+        LessThanOrOccursBy = Before
     }
 }
