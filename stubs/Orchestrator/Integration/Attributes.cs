@@ -57,8 +57,8 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
     public sealed class ActivityOutputAttribute : Attribute
     {
         public ActivityOutputAttribute() { }
-        public ActivityOutputAttribute(string name) { Name = name; }
-        public ActivityOutputAttribute(string name, string description) { Name = name; Description = description; }
+        public ActivityOutputAttribute(string outputName) { Name = outputName; }
+        public ActivityOutputAttribute(string outputName, string description) { Name = outputName; Description = description; }
         public string Name { get; set; }
         public string Description { get; set; }
     }

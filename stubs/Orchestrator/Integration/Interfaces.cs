@@ -253,6 +253,8 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         SUPPORTED_RELATIONS_STRINGLIST = Contains | DoesNotContain | Matches | DoesNotMatch,
         SUPPORTED_RELATIONS_NUMBER = EqualTo | NotEqualTo | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo,
         SUPPORTED_RELATIONS_NUMBERLIST_ENUMLIST = Contains | DoesNotContain,
-        SUPPORTED_RELATIONS_ENUMERATION = EqualTo | NotEqualTo
+        SUPPORTED_RELATIONS_ENUMERATION = EqualTo | NotEqualTo,
+        // Microsoft 365 pack 002: the text relations offered on a filter of many records
+        Many = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith
     }
 }
