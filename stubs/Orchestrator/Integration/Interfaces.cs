@@ -255,6 +255,12 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         SUPPORTED_RELATIONS_NUMBERLIST_ENUMLIST = Contains | DoesNotContain,
         SUPPORTED_RELATIONS_ENUMERATION = EqualTo | NotEqualTo,
         // Microsoft 365 pack 002: the text relations offered on a filter of many records
-        Many = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith
+        Many = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith,
+        Greater = GreaterThan,
+        GreaterOrEquals = GreaterThanOrEqualTo,
+        Less = LessThan,
+        LessOrEquals = LessThanOrEqualTo,
+        ContainsRegExp = Matches,
+        NotContainsRegExp = DoesNotMatch
     }
 }
