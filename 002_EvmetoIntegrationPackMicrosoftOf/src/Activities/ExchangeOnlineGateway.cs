@@ -57,21 +57,20 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Activities
             ExchangeConfiguration configuration,
             IActivityLogger logger)
         {
-            // Uses CredSSP over WSMan. The operation timeout is fixed at 60 s, while the open
-            // timeout comes from settings, e.g. 60 s becomes 60000 ms.
+            // Uses CredSSP over WSMan. The open timeout comes from settings, e.g. 60 s becomes
+            // 60000 ms.
             var psConnectionInfo = PsConnectionInfo.Create(
                 configuration.WinRmServer,
                 configuration.WinRmPort,
                 configuration.WinRmUser,
                 configuration.WinRmPassword,
-                authenticationMechanism: "WSMAN",
-                authentication: "Credssp",
+                appName: "WSMAN",
+                authMech: "Credssp",
                 useSsl: configuration.UseSsl,
                 skipCaCheck: configuration.SkipCaCheck,
                 skipCnCheck: configuration.SkipCnCheck,
                 skipRevocationCheck: configuration.SkipRevocationCheck,
                 openTimeoutMs: configuration.OpenTimeoutSeconds * 1000,
-                operationTimeoutMs: 60000,
                 shellUri: "http://schemas.microsoft.com/powershell/Microsoft.PowerShell");
 
             var remotePsGateway = new RemoteGateway(
@@ -157,13 +156,13 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Activities
         private void ReportWarning(Exception ex, string summary)
         {
             _logger.LogWarning(string.Format(CultureInfo.InvariantCulture, "{0}. {1}", summary, ex.Message));
-            _logger.ReportWarning(summary: summary, details: ex.Message);
+            _logger.ReportWarning(summary: summary, message: ex.Message);
         }
 
         private void ReportError(Exception ex, string summary)
         {
             _logger.LogError(string.Format(CultureInfo.InvariantCulture, "{0}. {1}", summary, ex.Message));
-            _logger.ReportError(summary: summary, details: ex.Message);
+            _logger.ReportError(summary: summary, message: ex.Message);
         }
 
         /// <summary>

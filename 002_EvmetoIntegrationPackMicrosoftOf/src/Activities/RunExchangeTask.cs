@@ -2,7 +2,7 @@ using Evmeto.Common.Integration.Activity.Log;
 using Evmeto.Common.PowerShellFramework.PsGateway;
 using Evmeto.IntegrationPack.Microsoft.Office365.Domain;
 using Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command;
-using Evmeto.IntegrationPack.Microsoft.Office365.Strings.Common;
+using static Evmeto.IntegrationPack.Microsoft.Office365.Strings.Common;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Evmeto.IntegrationPack.Microsoft.Office365.Activities

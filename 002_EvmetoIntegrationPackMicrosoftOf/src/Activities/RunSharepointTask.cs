@@ -3,7 +3,7 @@ using Evmeto.Common.Integration.Activity.Null;
 using Evmeto.IntegrationPack.Microsoft.Office365.Domain;
 using Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command;
 using Evmeto.IntegrationPack.Microsoft.Office365.Service;
-using Evmeto.IntegrationPack.Microsoft.Office365.Strings.Common;
+using static Evmeto.IntegrationPack.Microsoft.Office365.Strings.Common;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Evmeto.IntegrationPack.Microsoft.Office365.Activities
@@ -12,6 +12,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Activities
     /// Runs SharePoint commands through SharePointService directly, with no PowerShell gateway. It
     /// therefore overrides the designer and execute entry points itself.
     /// </summary>
+    [Activity("Run SharePoint Task", ShowInputs = true, ShowFilters = true)]
     public class RunSharePointTask : ActivityBase
     {
         [ActivityOutput(outputName: "Task", description: "Task that was executed")]
@@ -86,8 +87,8 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Activities
 
             var ctx = new ExecuteContextSp(
                 spService: spService,
-                request: activityRequest,
-                response: activityResponse,
+                activityRequest: activityRequest,
+                activityResponse: activityResponse,
                 logger: activityLogger);
 
             activityLogger.LogInfo("Execute activity start");
@@ -102,7 +103,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Activities
             ValidateRequiredConfigurationProperty("SharePoint Admin User", Configuration.SharePointAdminUser);
             ValidateRequiredConfigurationProperty("SharePoint Admin Password", Configuration.SharePointAdminPassword);
             ValidateRequiredConfigurationProperty("SharePoint Resource URL", Configuration.SharePointResourceUrl);
-            ValidateRequiredConfigurationProperty("SharePoint Admin URL", Configuration.SharePointResourceUrl);
+            ValidateRequiredConfigurationProperty("SharePoint Admin URL", Configuration.SharePointTenantAdminUrl);
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Evmeto.Common.Extensions;
 using Evmeto.Common.Integration.Activity.Log;
+using Evmeto.Common.Integration.Activity.Null;
 using Evmeto.Common.PowerShellFramework.Context;
 using Evmeto.IntegrationPack.Microsoft.Office365.Service;
 using Microsoft.SystemCenter.Orchestrator.Integration;

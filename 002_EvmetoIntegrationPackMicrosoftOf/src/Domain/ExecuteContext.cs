@@ -1,6 +1,7 @@
 using System;
 using Evmeto.Common.Integration.Activity.Log;
 using Evmeto.Common.PowerShellFramework.Context;
+using IActivityLogger = Evmeto.Common.Integration.Activity.Log.IActivityLogger;
 using Evmeto.Common.PowerShellFramework.PsGateway;
 using Evmeto.IntegrationPack.Microsoft.Office365.Service;
 using Microsoft.SystemCenter.Orchestrator.Integration;

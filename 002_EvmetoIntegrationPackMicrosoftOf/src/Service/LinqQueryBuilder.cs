@@ -61,7 +61,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Service
             {
                 // Filter display names map through the SiteUser name table; an unknown name throws
                 // KeyNotFoundException, and a name absent from T fails on the next line.
-                string internalName = ActivityData.SiteUser.InternalNames[activityFilter.Name];
+                string internalName = Activities.ActivityData.SiteUser.InternalNames[activityFilter.Name];
                 Type propertyType = typeof(T).GetProperty(internalName, BindingFlags.Public | BindingFlags.Instance).PropertyType;
                 // The filter value is converted to the property type so Expression.Equal sees
                 // matching operand types.

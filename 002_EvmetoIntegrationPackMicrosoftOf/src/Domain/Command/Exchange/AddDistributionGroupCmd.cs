@@ -3,7 +3,7 @@ using Evmeto.Common.PowerShellFramework.Bind;
 using Evmeto.Common.PowerShellFramework.Context;
 using Evmeto.Common.PowerShellFramework.PsGateway;
 using Evmeto.IntegrationPack.Microsoft.Office365.Strings.Exchange;
-using Evmeto.IntegrationPack.Microsoft.Office365.Strings.Exchange.Display;
+using static Evmeto.IntegrationPack.Microsoft.Office365.Strings.Exchange.Display;
 
 namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.Exchange
 {

@@ -6,7 +6,7 @@ using Evmeto.Common.PowerShellFramework;
 using Evmeto.Common.PowerShellFramework.Bind;
 using Evmeto.Common.PowerShellFramework.Context;
 using Evmeto.Common.PowerShellFramework.PsGateway;
-using Evmeto.IntegrationPack.Microsoft.Office365.Strings.Exchange.Display;
+using static Evmeto.IntegrationPack.Microsoft.Office365.Strings.Exchange.Display;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.Exchange
@@ -172,13 +172,13 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.Exchange
         {
             get
             {
-                yield return BindOutput.StringListProperty("AcceptMessagesOnlyFrom", OutputSerializeType.Separated).To("Accept Messages Only From");
-                yield return BindOutput.StringListProperty("AcceptMessagesOnlyFromWithDisplayNames", OutputSerializeType.Separated).To("Accept Messages Only From With Display Names");
-                yield return BindOutput.StringListProperty("AcceptMessagesOnlyFromDLMembers", OutputSerializeType.Separated).To("Accept Messages Only From DG Members");
-                yield return BindOutput.StringListProperty("AcceptMessagesOnlyFromSendersOrMembers", OutputSerializeType.Separated).To("Accept Messages Only From Senders/Members");
-                yield return BindOutput.StringListProperty("AddressListMembership", OutputSerializeType.Separated).To("Address List Membership");
+                yield return BindOutput.StringListProperty("AcceptMessagesOnlyFrom", OutputSerializeType.Csv).To("Accept Messages Only From");
+                yield return BindOutput.StringListProperty("AcceptMessagesOnlyFromWithDisplayNames", OutputSerializeType.Csv).To("Accept Messages Only From With Display Names");
+                yield return BindOutput.StringListProperty("AcceptMessagesOnlyFromDLMembers", OutputSerializeType.Csv).To("Accept Messages Only From DG Members");
+                yield return BindOutput.StringListProperty("AcceptMessagesOnlyFromSendersOrMembers", OutputSerializeType.Csv).To("Accept Messages Only From Senders/Members");
+                yield return BindOutput.StringListProperty("AddressListMembership", OutputSerializeType.Csv).To("Address List Membership");
                 yield return BindOutput.StringProperty("Alias").To("Alias");
-                yield return BindOutput.StringListProperty("BypassModerationFromSendersOrMembers", OutputSerializeType.Separated).To("Bypass Moderation From Senders/Members");
+                yield return BindOutput.StringListProperty("BypassModerationFromSendersOrMembers", OutputSerializeType.Csv).To("Bypass Moderation From Senders/Members");
                 yield return BindOutput.BoolProperty("BypassNestedModerationEnabled").To("Bypass Nested Moderation");
                 yield return BindOutput.StringProperty("CustomAttribute1").To("Custom Attribute 1");
                 yield return BindOutput.StringProperty("CustomAttribute2").To("Custom Attribute 2");
@@ -197,20 +197,20 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.Exchange
                 yield return BindOutput.StringProperty("CustomAttribute15").To("Custom Attribute 15");
                 yield return BindOutput.StringProperty("DistinguishedName").To("Distinguished Name");
                 yield return BindOutput.StringProperty("DisplayName").To("Display Name");
-                yield return BindOutput.StringListProperty("EmailAddresses", OutputSerializeType.Separated).To("Email Addresses");
+                yield return BindOutput.StringListProperty("EmailAddresses", OutputSerializeType.Csv).To("Email Addresses");
                 // This duplicate binding of EmailAddresses exists so the designed "Email Addresses
                 // Member" filter resolves to a property. No output of that name is declared in
                 // DesignOutputs.
-                yield return BindOutput.StringListProperty("EmailAddresses", OutputSerializeType.Separated).To("Email Addresses Member");
+                yield return BindOutput.StringListProperty("EmailAddresses", OutputSerializeType.Csv).To("Email Addresses Member");
                 yield return BindOutput.BoolProperty("EmailAddressPolicyEnabled").To("Email Address Policy Enabled");
                 yield return BindOutput.StringProperty("ExchangeVersion").To("Exchange Version");
-                yield return BindOutput.StringListProperty("ExtensionCustomAttribute1", OutputSerializeType.Separated).To("Extension Custom Attribute 1");
-                yield return BindOutput.StringListProperty("ExtensionCustomAttribute2", OutputSerializeType.Separated).To("Extension Custom Attribute 2");
-                yield return BindOutput.StringListProperty("ExtensionCustomAttribute3", OutputSerializeType.Separated).To("Extension Custom Attribute 3");
-                yield return BindOutput.StringListProperty("ExtensionCustomAttribute4", OutputSerializeType.Separated).To("Extension Custom Attribute 4");
-                yield return BindOutput.StringListProperty("ExtensionCustomAttribute5", OutputSerializeType.Separated).To("Extension Custom Attribute 5");
-                yield return BindOutput.StringListProperty("GrantSendOnBehalfTo", OutputSerializeType.Separated).To("Grant Send On Behalf To");
-                yield return BindOutput.StringListProperty("GrantSendOnBehalfToWithDisplayNames", OutputSerializeType.Separated).To("Grant Send On Behalf To With Display Names");
+                yield return BindOutput.StringListProperty("ExtensionCustomAttribute1", OutputSerializeType.Csv).To("Extension Custom Attribute 1");
+                yield return BindOutput.StringListProperty("ExtensionCustomAttribute2", OutputSerializeType.Csv).To("Extension Custom Attribute 2");
+                yield return BindOutput.StringListProperty("ExtensionCustomAttribute3", OutputSerializeType.Csv).To("Extension Custom Attribute 3");
+                yield return BindOutput.StringListProperty("ExtensionCustomAttribute4", OutputSerializeType.Csv).To("Extension Custom Attribute 4");
+                yield return BindOutput.StringListProperty("ExtensionCustomAttribute5", OutputSerializeType.Csv).To("Extension Custom Attribute 5");
+                yield return BindOutput.StringListProperty("GrantSendOnBehalfTo", OutputSerializeType.Csv).To("Grant Send On Behalf To");
+                yield return BindOutput.StringListProperty("GrantSendOnBehalfToWithDisplayNames", OutputSerializeType.Csv).To("Grant Send On Behalf To With Display Names");
                 yield return BindOutput.StringProperty("GroupType").To("Group Type");
                 yield return BindOutput.StringProperty("Guid").To("GUID");
                 yield return BindOutput.BoolProperty("HiddenFromAddressListsEnabled").To("Hidden From Address Lists");
@@ -220,29 +220,29 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.Exchange
                 yield return BindOutput.DateTimeProperty("LastExchangeChangedTime").To("Last Exchange Changed Time");
                 yield return BindOutput.StringProperty("LegacyExchangeDN").To("Legacy Exchange DN");
                 yield return BindOutput.StringProperty("MailTip").To("Mail Tip");
-                yield return BindOutput.StringListProperty("MailTipTranslations", OutputSerializeType.Separated).To("Mail Tip Translations");
-                yield return BindOutput.StringListProperty("ManagedBy", OutputSerializeType.Separated).To("Managed By");
+                yield return BindOutput.StringListProperty("MailTipTranslations", OutputSerializeType.Csv).To("Mail Tip Translations");
+                yield return BindOutput.StringListProperty("ManagedBy", OutputSerializeType.Csv).To("Managed By");
                 yield return BindOutput.StringProperty("MaxSendSize").To("Max Send Size (Bytes)");
                 yield return BindOutput.StringProperty("MaxReceiveSize").To("Max Receive Size (Bytes)");
                 yield return BindOutput.StringProperty("MemberDepartRestriction").To("Member Depart Restriction");
                 yield return BindOutput.StringProperty("MemberJoinRestriction").To("Member Join Restriction");
-                yield return BindOutput.StringListProperty("ModeratedBy", OutputSerializeType.Separated).To("Moderated By");
-                yield return BindOutput.StringListProperty("ModeratedByWithDisplayNames", OutputSerializeType.Separated).To("Moderated By With Display Names");
+                yield return BindOutput.StringListProperty("ModeratedBy", OutputSerializeType.Csv).To("Moderated By");
+                yield return BindOutput.StringListProperty("ModeratedByWithDisplayNames", OutputSerializeType.Csv).To("Moderated By With Display Names");
                 yield return BindOutput.BoolProperty("ModerationEnabled").To("Moderation Enabled");
                 yield return BindOutput.StringProperty("Name").To("Name");
                 yield return BindOutput.StringProperty("ObjectState").To("Object State");
                 yield return BindOutput.StringProperty("OrganizationId").To("Organization ID");
                 yield return BindOutput.StringProperty("OrganizationalUnit").To("Organizational Unit");
-                yield return BindOutput.StringListProperty("PoliciesIncluded", OutputSerializeType.Separated).To("Policies Included");
-                yield return BindOutput.StringListProperty("PoliciesExcluded", OutputSerializeType.Separated).To("Policies Excluded");
+                yield return BindOutput.StringListProperty("PoliciesIncluded", OutputSerializeType.Csv).To("Policies Included");
+                yield return BindOutput.StringListProperty("PoliciesExcluded", OutputSerializeType.Csv).To("Policies Excluded");
                 yield return BindOutput.StringProperty("PrimarySmtpAddress").To("Primary SMTP Address");
                 yield return BindOutput.BoolProperty("ReportToManagerEnabled").To("Report To Manager");
                 yield return BindOutput.BoolProperty("ReportToOriginatorEnabled").To("Report To Originator");
                 yield return BindOutput.StringProperty("RecipientType").To("Recipient Type");
                 yield return BindOutput.StringProperty("RecipientTypeDetails").To("Recipient Type Details");
-                yield return BindOutput.StringListProperty("RejectMessagesFrom", OutputSerializeType.Separated).To("Reject Messages From");
-                yield return BindOutput.StringListProperty("RejectMessagesFromDLMembers", OutputSerializeType.Separated).To("Reject Messages From DG Members");
-                yield return BindOutput.StringListProperty("RejectMessagesFromSendersOrMembers", OutputSerializeType.Separated).To("Reject Messages From Senders/Members");
+                yield return BindOutput.StringListProperty("RejectMessagesFrom", OutputSerializeType.Csv).To("Reject Messages From");
+                yield return BindOutput.StringListProperty("RejectMessagesFromDLMembers", OutputSerializeType.Csv).To("Reject Messages From DG Members");
+                yield return BindOutput.StringListProperty("RejectMessagesFromSendersOrMembers", OutputSerializeType.Csv).To("Reject Messages From Senders/Members");
                 yield return BindOutput.BoolProperty("RequireSenderAuthenticationEnabled").To("Require Sender Authentication");
                 yield return BindOutput.BoolProperty("SendOofMessageToOriginatorEnabled").To("Send Out-of-Office Message To Originator");
                 yield return BindOutput.StringProperty("SimpleDisplayName").To("Simple Display Name");

@@ -5,7 +5,7 @@ using Evmeto.Common.PowerShellFramework.Activities;
 using Evmeto.Common.PowerShellFramework.Bind;
 using Evmeto.Common.PowerShellFramework.Context;
 using Evmeto.Common.PowerShellFramework.PsGateway;
-using Evmeto.IntegrationPack.Microsoft.Office365.Strings.Exchange.Display;
+using static Evmeto.IntegrationPack.Microsoft.Office365.Strings.Exchange.Display;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using OutputBindings = System.Collections.Generic.IEnumerable<Evmeto.Common.PowerShellFramework.Bind.OutputBinding>;
 using InputBindings = System.Collections.Generic.IEnumerable<Evmeto.Common.PowerShellFramework.Bind.InputBinding>;

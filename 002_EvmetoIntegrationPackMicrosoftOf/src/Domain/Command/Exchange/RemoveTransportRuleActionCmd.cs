@@ -2,7 +2,7 @@ using System;
 using Evmeto.Common.PowerShellFramework.Activities;
 using Evmeto.Common.PowerShellFramework.Context;
 using Evmeto.Common.PowerShellFramework.PsGateway;
-using Evmeto.IntegrationPack.Microsoft.Office365.Strings.Exchange.Display;
+using static Evmeto.IntegrationPack.Microsoft.Office365.Strings.Exchange.Display;
 using PsRequestBuilder = Evmeto.Common.PowerShellFramework.PsGateway.PsRequestBuilder;
 using InputBindings = System.Collections.Generic.IEnumerable<Evmeto.Common.PowerShellFramework.Bind.InputBinding>;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using Evmeto.Common.PowerShellFramework.Bind;
 using Evmeto.Common.PowerShellFramework.Context;
 using Evmeto.Common.PowerShellFramework.PsGateway;
-using Evmeto.IntegrationPack.Microsoft.Office365.Strings.Exchange.Display;
+using static Evmeto.IntegrationPack.Microsoft.Office365.Strings.Exchange.Display;
 
 namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.Exchange
 {

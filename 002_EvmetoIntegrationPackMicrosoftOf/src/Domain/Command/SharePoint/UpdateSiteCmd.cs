@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Evmeto.IntegrationPack.Microsoft.Office365.Service;
 using Evmeto.IntegrationPack.Microsoft.Office365.Strings.SharePoint;
-using Evmeto.IntegrationPack.Microsoft.Office365.Strings.SharePoint.Display;
+using static Evmeto.IntegrationPack.Microsoft.Office365.Strings.SharePoint.Display;
 
 namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.SharePoint
 {
@@ -65,7 +65,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.SharePoint
             ValidateRequiredInput("Site URL", ctx);
         }
 
-        protected override Context.Publisher.IPublisher DoExecute(IExecuteContext ctx)
+        protected override IPublisher DoExecute(IExecuteContext ctx)
         {
             var url = ctx["Site URL"].AsString();
             // The site URL addresses the target and is not one of the properties to update.

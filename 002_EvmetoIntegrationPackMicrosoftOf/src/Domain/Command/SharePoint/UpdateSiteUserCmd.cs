@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Evmeto.IntegrationPack.Microsoft.Office365.Service;
 using Evmeto.IntegrationPack.Microsoft.Office365.Strings.SharePoint;
-using Evmeto.IntegrationPack.Microsoft.Office365.Strings.SharePoint.Display;
+using static Evmeto.IntegrationPack.Microsoft.Office365.Strings.SharePoint.Display;
 
 namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.SharePoint
 {
@@ -48,7 +48,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.SharePoint
             ValidateRequiredInput("Login Name", ctx);
         }
 
-        protected override Context.Publisher.IPublisher DoExecute(IExecuteContext ctx)
+        protected override IPublisher DoExecute(IExecuteContext ctx)
         {
             var siteUrl = ctx["Site URL"].AsString();
             var loginName = ctx["Login Name"].AsString();
