@@ -261,6 +261,14 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         Less = LessThan,
         LessOrEquals = LessThanOrEqualTo,
         ContainsRegExp = Matches,
-        NotContainsRegExp = DoesNotMatch
+        NotContainsRegExp = DoesNotMatch,
+        // CA Spectrum pack 060
+        HasSubstring = Contains,
+        DoesNotHaveSubstring = DoesNotContain,
+        HasPrefix = StartsWith,
+        HasSuffix = EndsWith,
+        GreaterThanEquals = GreaterThanOrEqualTo,
+        LessThanEquals = LessThanOrEqualTo,
+        EqualsIgnoreCase = 1073741824
     }
 }
