@@ -40,20 +40,24 @@ public class Office365Tests : IDisposable
     static Dictionary<string, string> Inputs(string[] pairs) =>
         pairs.ToDictionary(p => p.Substring(0, p.IndexOf('=')), p => p.Substring(p.IndexOf('=') + 1));
 
-    static ActivityResponse RunExchange(params string[] pairs)
+    static ActivityResponse RunExchange(params string[] pairs) => RunExchange(null, pairs);
+
+    static ActivityResponse RunExchange(FilterCriteria[] filters, params string[] pairs)
     {
         var response = new ActivityResponse();
         var logger = new ActivityLogger("Evmeto.Office365.IP", response);
         using (var gateway = new RemoteGateway(PsConnectionInfo.Create("127.0.0.1", 5986, "winrm", "pw", useSsl: true), logger))
         {
             gateway.OpenRunspace(null, null);
-            var ctx = new ExecuteContextPs(gateway, new ActivityRequest(Inputs(pairs)), response, logger);
+            var ctx = new ExecuteContextPs(gateway, new ActivityRequest(Inputs(pairs), filters), response, logger);
             CommandFactory.CreateCommand("Exchange", ctx.GetInputValue<string>("Task")).Execute(ctx);
         }
         return response;
     }
 
-    static ActivityResponse RunSharePoint(string user, string adminUrl, params string[] pairs)
+    static ActivityResponse RunSharePoint(string user, string adminUrl, params string[] pairs) => RunSharePoint(user, adminUrl, null, pairs);
+
+    static ActivityResponse RunSharePoint(string user, string adminUrl, FilterCriteria[] filters, params string[] pairs)
     {
         var response = new ActivityResponse();
         var logger = new ActivityLogger("Evmeto.Office365.IP", response);
@@ -62,7 +66,7 @@ public class Office365Tests : IDisposable
             SharePointAdminUser = user, SharePointAdminPassword = "pw", SharePointResourceUrl = Root, SharePointTenantAdminUrl = adminUrl,
             ConfigurationFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SharePointConfiguration.ConfigFileName)
         };
-        var ctx = new ExecuteContextSp(new SharePointService(configuration.SharePointServiceConfig, logger), new ActivityRequest(Inputs(pairs)), response, logger);
+        var ctx = new ExecuteContextSp(new SharePointService(configuration.SharePointServiceConfig, logger), new ActivityRequest(Inputs(pairs), filters), response, logger);
         CommandFactory.CreateCommand("SharePoint", ctx.GetInputValue<string>("Task")).Execute(ctx);
         return response;
     }
@@ -99,6 +103,29 @@ public class Office365Tests : IDisposable
         RunExchange("Task=Add Distribution Group Member", "Distribution Group Identity=Sales", "Member Identity=bob");
         var members = RunExchange("Task=Get Distribution Group Members", "Distribution Group Identity=Sales");
         Assert.Equal(new[] { "ann", "bob" }, members.Items.Select(i => Convert.ToString(i.First(p => p.Key == "Alias").Value)));
+    }
+
+    [Fact]
+    public void Exchange_GetDistributionGroup_FiltersByName_AndRefusesAnrWithFilters()
+    {
+        RunExchange("Task=Add Distribution Group", "Name=Sales");
+        RunExchange("Task=Add Distribution Group", "Name=Support");
+        var filter = new[] { new FilterCriteria("Name", Microsoft.SystemCenter.Orchestrator.Integration.Relation.EqualTo, "Support") };
+
+        var got = RunExchange(filter, "Task=Get Distribution Group");
+        Assert.Equal(new object[] { "Support" }, got.Items.Select(i => i.First(p => p.Key == "Name").Value));
+        Assert.ThrowsAny<Exception>(() => RunExchange(filter, "Task=Get Distribution Group", "Name Starts With=S"));
+    }
+
+    [Fact]
+    public void SharePoint_GetSiteUser_KeepsTheUsersTheFilterMatches()
+    {
+        RunSharePoint("admin@contoso.example", Admin, "Task=Add Site User", "Site URL=" + Root, "Login Name=ann@contoso.example", "User Email=ann@contoso.example");
+        RunSharePoint("admin@contoso.example", Admin, "Task=Add Site User", "Site URL=" + Root, "Login Name=bob@contoso.example", "User Email=bob@contoso.example");
+        var filter = new[] { new FilterCriteria("Email", Microsoft.SystemCenter.Orchestrator.Integration.Relation.EqualTo, "bob@contoso.example") };
+
+        var got = RunSharePoint("admin@contoso.example", Admin, filter, "Task=Get Site User", "Site URL=" + Root);
+        Assert.Equal(new object[] { "i:0#.f|membership|bob@contoso.example" }, got.Items.Select(i => i.First(p => p.Key == "Login Name").Value));
     }
 
     [Fact]
