@@ -254,6 +254,14 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         SUPPORTED_RELATIONS_NUMBER = EqualTo | NotEqualTo | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo,
         SUPPORTED_RELATIONS_NUMBERLIST_ENUMLIST = Contains | DoesNotContain,
         SUPPORTED_RELATIONS_ENUMERATION = EqualTo | NotEqualTo,
+        // Microsoft 365 pack 002: the text relations offered on a filter of many records
+        Many = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith,
+        Greater = GreaterThan,
+        GreaterOrEquals = GreaterThanOrEqualTo,
+        Less = LessThan,
+        LessOrEquals = LessThanOrEqualTo,
+        ContainsRegExp = Matches,
+        NotContainsRegExp = DoesNotMatch,
         // CA Spectrum pack 060
         HasSubstring = Contains,
         DoesNotHaveSubstring = DoesNotContain,
