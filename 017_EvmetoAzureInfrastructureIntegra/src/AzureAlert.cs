@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Evmeto.Azure.Infrastructure.Integration.Data;
 using Evmeto.Azure.Infrastructure.Integration.Service;
 
-namespace Evmeto.Azure.Infrastructure.Integration
+namespace Evmeto.Azure.Infrastructure.Integration.Data
 {
     /// <summary>
     /// Alert as read from the REST response. Most members read through Properties.Essentials and

@@ -1,4 +1,5 @@
 using System;
+using Evmeto.Azure.Infrastructure.Integration.Data;
 
 namespace Evmeto.Azure.Infrastructure.Integration
 {

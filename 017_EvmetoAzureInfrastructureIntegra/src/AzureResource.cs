@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Evmeto.Azure.Infrastructure.Integration.Data;
 
-namespace Evmeto.Azure.Infrastructure.Integration
+namespace Evmeto.Azure.Infrastructure.Integration.Data
 {
     /// <summary>
     /// Read-only view over a GenericResource. Members return null when Data or a nested part is

@@ -5,7 +5,7 @@ using Evmeto.Azure.Infrastructure.Integration.Exceptions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-namespace Evmeto.Azure.Infrastructure.Integration
+namespace Evmeto.Azure.Infrastructure.Integration.Data
 {
     /// <summary>
     /// Wraps a deployment template JSON object, which must have a top-level "resources" child.

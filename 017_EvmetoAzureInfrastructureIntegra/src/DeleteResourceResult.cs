@@ -2,7 +2,7 @@ using System;
 using Evmeto.Azure.Infrastructure.Integration.Data;
 using Evmeto.Azure.Infrastructure.Integration.Extensions;
 
-namespace Evmeto.Azure.Infrastructure.Integration
+namespace Evmeto.Azure.Infrastructure.Integration.Data
 {
     /// <summary>
     /// Outcome of deleting one resource. Name and type are derived from the resource ID.

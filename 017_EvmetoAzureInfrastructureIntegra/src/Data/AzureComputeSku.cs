@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.Azure.Management.Compute.Fluent;
-using Microsoft.Azure.Management.ResourceManager.Fluent.Core;
+using Azure.ResourceManager.Compute.Models;
 
 namespace Evmeto.Azure.Infrastructure.Integration.Data
 {
@@ -11,18 +10,18 @@ namespace Evmeto.Azure.Infrastructure.Integration.Data
     /// </summary>
     public class AzureComputeSku : IAzureComputeSku
     {
-        private readonly IComputeSku _sku;
+        private readonly ComputeResourceSku _sku;
 
-        public AzureComputeSku(IComputeSku sku)
+        public AzureComputeSku(ComputeResourceSku sku)
         {
             _sku = sku ?? throw new ArgumentNullException(nameof(sku));
         }
 
-        public string Name => _sku.Name.Value;
+        public string Name => _sku.Name;
 
         /// <summary>
         /// Evaluated lazily, so the regions are read again on each enumeration.
         /// </summary>
-        public IEnumerable<string> Regions => _sku.Regions.Select(r => r.Name);
+        public IEnumerable<string> Regions => _sku.Locations.Select(r => r.Name);
     }
 }

@@ -22,7 +22,7 @@ namespace Evmeto.Azure.Infrastructure.Integration.Data
 
         public string ResourceGroupId => _resourceGroup.Id;
 
-        public string Location => _resourceGroup?.Data?.Location is AzureLocation location ? (string)location : null;
+        public string Location => _resourceGroup?.Data?.Location is global::Azure.Core.AzureLocation location ? (string)location : null;
 
         public string Name => _resourceGroup?.Data?.Name;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using Evmeto.Azure.Infrastructure.Integration.Data;
-using Evmeto.Azure.Infrastructure.Integration.Data.Filter;
+using static Evmeto.Azure.Infrastructure.Integration.Data.Filter;
 
 namespace Evmeto.Azure.Infrastructure.Integration.Exceptions
 {

@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Evmeto.Azure.Infrastructure.Exceptions;
 using Evmeto.Azure.Infrastructure.Integration.Data;
-using Evmeto.Azure.Infrastructure.Integration.Data.Filter;
+using static Evmeto.Azure.Infrastructure.Integration.Data.Filter;
 using Evmeto.Azure.Infrastructure.Integration.Service.Interface;
 using Evmeto.IntegrationModule.Common.Extensions;
 

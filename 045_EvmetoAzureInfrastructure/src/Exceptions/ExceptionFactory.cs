@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using Evmeto.Azure.Infrastructure.Integration.Data.Filter;
+using static Evmeto.Azure.Infrastructure.Integration.Data.Filter;
 using Evmeto.IntegrationModule.Discovery;
 
 namespace Evmeto.Azure.Infrastructure.Exceptions
