@@ -2,6 +2,7 @@ using Evmeto.Azure.Infrastructure.Integration.Data;
 using Evmeto.Azure.Infrastructure.Integration.Exceptions;
 using Evmeto.Azure.Infrastructure.Integration.Service;
 using Evmeto.Azure.Monitor.Common;
+using AzureObject = Evmeto.Azure.Monitor.Common.AzureObject;
 using Evmeto.Azure.Monitor.Common.Strings;
 using System;
 using System.Collections.Generic;

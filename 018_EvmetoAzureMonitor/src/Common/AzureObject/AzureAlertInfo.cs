@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Evmeto.Azure.Infrastructure.Integration.Common.Strings.Alert;
+using static Evmeto.Azure.Infrastructure.Integration.Common.Strings.Alert;
 using Evmeto.Azure.Infrastructure.Integration.Data;
 
 namespace Evmeto.Azure.Monitor.Common.AzureObject
@@ -50,25 +50,25 @@ namespace Evmeto.Azure.Monitor.Common.AzureObject
         /// </summary>
         public static IEnumerable<Infrastructure.Integration.Data.FieldInfo> Fields = Sort(new List<Infrastructure.Integration.Data.FieldInfo>
         {
-            Field("AlertRule").WithLabel("AlertRuleId").WithType(typeof(string)).WithFilter("alertRule").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.Equals).CanFilterNullOrEmptyString(false),
-            Field("AlertState").WithType(typeof(string)).WithFilter("alertState").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.Equals).WithFilterValues(AlertStates).WithSort("alertState").CanFilterNullOrEmptyString(false),
+            Field("AlertRule").WithLabel("AlertRuleId").WithType(typeof(string)).WithFilter("alertRule").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.EqualTo).CanFilterNullOrEmptyString(false),
+            Field("AlertState").WithType(typeof(string)).WithFilter("alertState").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.EqualTo).WithFilterValues(AlertStates).WithSort("alertState").CanFilterNullOrEmptyString(false),
             Field("Description").WithType(typeof(string)),
             Field("AlertId").WithType(typeof(string)),
             Field("IsSuppressed").WithType(typeof(bool?)),
             Field("LastModifiedDateTime").WithType(typeof(System.DateTime?)).WithSort("lastModifiedDateTime"),
-            Field("MonitorCondition").WithType(typeof(string)).WithFilter("monitorCondition").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.Equals).WithFilterValues(MonitorConditions).WithSort("monitorCondition").CanFilterNullOrEmptyString(false),
-            Field("MonitorService").WithType(typeof(string)).WithFilter("monitorService").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.Equals).WithFilterValues(MonitorServices).CanFilterNullOrEmptyString(false),
+            Field("MonitorCondition").WithType(typeof(string)).WithFilter("monitorCondition").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.EqualTo).WithFilterValues(MonitorConditions).WithSort("monitorCondition").CanFilterNullOrEmptyString(false),
+            Field("MonitorService").WithType(typeof(string)).WithFilter("monitorService").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.EqualTo).WithFilterValues(MonitorServices).CanFilterNullOrEmptyString(false),
             Field("Name").WithType(typeof(string)).WithSort("name"),
-            Field("Severity").WithType(typeof(string)).WithFilter("severity").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.Equals).WithFilterValues(Severities).WithSort("severity").CanFilterNullOrEmptyString(false),
+            Field("Severity").WithType(typeof(string)).WithFilter("severity").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.EqualTo).WithFilterValues(Severities).WithSort("severity").CanFilterNullOrEmptyString(false),
             Field("SignalType").WithType(typeof(string)),
             Field("SmartGroupId").WithType(typeof(string)),
             Field("SmartGroupingReason").WithType(typeof(string)),
             Field("SourceCreatedId").WithType(typeof(string)),
             Field("StartDateTime").WithType(typeof(System.DateTime?)).WithSort("startDateTime"),
-            Field("TargetResource").WithLabel("TargetResourceId").WithType(typeof(string)).WithFilter("targetResource").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.Equals).CanFilterNullOrEmptyString(false),
-            Field("TargetResourceGroup").WithType(typeof(string)).WithFilter("targetResourceGroup").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.Equals).WithSort("targetResourceGroup").CanFilterNullOrEmptyString(false),
+            Field("TargetResource").WithLabel("TargetResourceId").WithType(typeof(string)).WithFilter("targetResource").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.EqualTo).CanFilterNullOrEmptyString(false),
+            Field("TargetResourceGroup").WithType(typeof(string)).WithFilter("targetResourceGroup").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.EqualTo).WithSort("targetResourceGroup").CanFilterNullOrEmptyString(false),
             Field("TargetResourceName").WithType(typeof(string)).WithSort("targetResourceName"),
-            Field("TargetResourceType").WithType(typeof(string)).WithFilter("targetResourceType").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.Equals).WithSort("targetResourceType").CanFilterNullOrEmptyString(false),
+            Field("TargetResourceType").WithType(typeof(string)).WithFilter("targetResourceType").WithFilterOperator(Infrastructure.Integration.Data.Filter.Operator.EqualTo).WithSort("targetResourceType").CanFilterNullOrEmptyString(false),
         });
 
         /// <summary>
