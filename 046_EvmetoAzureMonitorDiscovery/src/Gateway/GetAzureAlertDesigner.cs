@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Evmeto.IntegrationModule.Discovery;
 using Evmeto.Azure.Monitor.Common;
+using AzureObject = Evmeto.Azure.Monitor.Common.AzureObject;
+using Strings = Evmeto.Azure.Monitor.Common.Strings;
 using Evmeto.Azure.Monitor.Discovery.Exceptions;
 using Evmeto.Azure.Infrastructure.Integration.Data;
 using static Evmeto.Azure.Monitor.Discovery.Extensions.DesignContextExtensions;

@@ -1,6 +1,7 @@
 using System.Collections;
 using Evmeto.IntegrationModule.Discovery;
 using Evmeto.Azure.Monitor.Common;
+using AzureObject = Evmeto.Azure.Monitor.Common.AzureObject;
 
 namespace Evmeto.Azure.Monitor.Discovery.Gateway
 {
