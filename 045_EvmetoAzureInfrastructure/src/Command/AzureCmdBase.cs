@@ -8,6 +8,7 @@ using FieldInfo = Evmeto.Azure.Infrastructure.Integration.Data.FieldInfo;
 using Evmeto.Azure.Infrastructure.Common;
 using Evmeto.Azure.Infrastructure.Exceptions;
 using Evmeto.Azure.Infrastructure.Integration.Exceptions;
+using ExceptionFactory = Evmeto.Azure.Infrastructure.Exceptions.ExceptionFactory;
 using Evmeto.Azure.Infrastructure.Integration.Service;
 using Evmeto.IntegrationModule.Common;
 using Evmeto.IntegrationModule.Common.Extensions;

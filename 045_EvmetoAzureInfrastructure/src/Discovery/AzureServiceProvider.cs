@@ -22,7 +22,7 @@ namespace Evmeto.Azure.Infrastructure.Discovery
 
         public IEnumerable<string> GetResourceGroups(string location)
         {
-            return Service.ResourceService.GetResourceGroups(location).Select(rg => rg.Name);
+            return Service.ResourceService.GetResourceGroupsByLocation(location).Select(rg => rg.Name);
         }
 
         public IEnumerable<IAzureDeployment> GetDeployments(string resourceGroup)

@@ -19,7 +19,7 @@ namespace Evmeto.Azure.Infrastructure.Common.AzureObject
         /// Flag combinations, so the operator values must be distinct bits for the union to keep
         /// each one.
         /// </summary>
-        protected static Filter.Operator EqualityOperators = Filter.Operator.Equal | Filter.Operator.NotEqual;
+        protected static Filter.Operator EqualityOperators = Filter.Operator.EqualTo | Filter.Operator.NotEqualTo;
         protected static Filter.Operator StringOperators = EqualityOperators | Filter.Operator.StartsWith;
 
         /// <summary>
