@@ -69,12 +69,13 @@ namespace Evmeto.Azure.Monitor.Common
 
         private static Filter.Operator Convert(FilterOperator opIn)
         {
-            // Operators are matched by enum name, so both enums must keep the same member names.
-            if (!Filter.Operator.TryParse(opIn.ToString(), out Filter.Operator opOut))
+            // Both enums give each operator the same bit, so the value carries over (the run-time enum
+            // also has other names for some values, so its names can't be matched).
+            if (!Enum.IsDefined(typeof(Filter.Operator), (int)opIn))
             {
                 throw ExceptionFactory.FilterOperatorConversionEx(opIn);
             }
-            return opOut;
+            return (Filter.Operator)(int)opIn;
         }
 
         private FieldInfo.FilterInfo GetFilterInfo(FilterDescriptor fd)

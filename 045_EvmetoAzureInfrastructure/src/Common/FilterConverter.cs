@@ -37,17 +37,17 @@ namespace Evmeto.Azure.Infrastructure.Common
         }
 
         /// <summary>
-        /// Operators are matched by enum member name, so both enums must keep the same names for
-        /// the operators used.
+        /// Both enums give each operator the same bit, so the value carries over (the run-time enum
+        /// also has other names for some values, so its names can't be matched).
         /// </summary>
         public static Filter.Operator Convert(FilterOperator opIn)
         {
-            if (!Enum.TryParse(opIn.ToString(), out Filter.Operator opOut))
+            if (!Enum.IsDefined(typeof(Filter.Operator), (int)opIn))
             {
                 throw ExceptionFactory.FilterOperatorConversionEx(opIn);
             }
 
-            return opOut;
+            return (Filter.Operator)(int)opIn;
         }
 
         private FieldInfo.FilterInfo GetFilterInfo(FilterDescriptor fd)
