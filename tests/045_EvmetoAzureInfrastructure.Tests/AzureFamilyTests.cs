@@ -68,6 +68,24 @@ public class AzureFamilyTests
         Assert.Empty(final.Mappings.Select(m => m.Key).Except(cmdletParameters));
     }
 
+    [Theory]
+    [InlineData(null, "Default")]
+    [InlineData("Name", "GetByName")]
+    [InlineData("Tag Name", "GetByTagName")]
+    [InlineData("Tag Name And Value", "GetByTagNameAndValue")]
+    public void GetResourceGroupFinalizesToItsParameterSet(string searchBy, string parameterSet)
+    {
+        var properties = new Dictionary<string, object>(Connection);
+        if (searchBy != null) properties["Search By"] = searchBy;
+        var final = DesignerHost.Finalize(Designer.Gateway(Infrastructure), "Get-AzureKaResourceGroup", properties,
+            new Dictionary<string, object>(), Enumerable.Empty<FilterValue>());
+        Assert.Equal(parameterSet, final.ParameterSet);
+        var sets = CmdletHost.Find(Infrastructure, "Get-AzureKaResourceGroup").GetProperties()
+            .SelectMany(p => p.GetCustomAttributes<ParameterAttribute>().Select(a => (p.Name, a)))
+            .Where(x => x.a.Mandatory && x.a.ParameterSetName == parameterSet).Select(x => x.Name);
+        Assert.Empty(sets.Except(final.Mappings.Select(m => m.Key)));
+    }
+
     [Fact]
     public void GatewayRefusesAnUnknownActivity()
     {

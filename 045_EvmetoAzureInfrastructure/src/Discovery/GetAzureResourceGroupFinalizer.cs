@@ -59,7 +59,7 @@ namespace Evmeto.Azure.Infrastructure.Discovery
 
         private void FinalizeGetByTagName()
         {
-            Context.UseParameterSet("GetByTagNameAndValue")
+            Context.UseParameterSet("GetByTagName")
                 .SetParameter("Connection").ToParameter("Connection")
                 .SetParameter("TagName").ToParameter("TagName");
         }
