@@ -230,6 +230,19 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         IsNotEqualTo = NotEqualTo,
         CaseSensitiveComparison = 2097152,
         IsIn = 4194304,
-        IsNotIn = 8388608
+        IsNotIn = 8388608,
+        // Atlassian Jira pack 009
+        AfterTime = 16777216,
+        BeforeTime = 33554432,
+        IsAfterOrEqualsTo = 67108864,
+        IsBeforeOrEqualsTo = 134217728,
+        Is = 268435456,
+        IsntNull = 536870912,
+        IsRelation = Is,
+        IsNotRelation = IsntNull,
+        IsText = Is | IsntNull,
+        IsTextRelation = Is | IsntNull | Contains | DoesNotContain,
+        IsNumeric = Is | IsntNull | After | Before | IsAfterOrEqualsTo | IsBeforeOrEqualsTo,
+        IsBetweenRelation = AfterTime | BeforeTime
     }
 }
