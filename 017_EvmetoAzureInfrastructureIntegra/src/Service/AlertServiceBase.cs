@@ -16,7 +16,12 @@ namespace Evmeto.Azure.Infrastructure.Integration.Service
     /// </summary>
     public abstract class AlertServiceBase : IDisposable
     {
-        private const string AzureManagementUrl = "https://management.azure.com";
+        /// <summary>
+        /// ARM's endpoint; the AZURE_RESOURCE_MANAGER_URL environment variable points it elsewhere
+        /// (a stand-in), as AZURE_AUTHORITY_HOST does the credential's sign-in.
+        /// </summary>
+        internal static readonly string AzureManagementUrl =
+            Environment.GetEnvironmentVariable("AZURE_RESOURCE_MANAGER_URL")?.TrimEnd('/') ?? "https://management.azure.com";
         private const string AlertsManagementProvider = "providers/Microsoft.AlertsManagement";
         /// <summary>
         /// Applied to every request made by the shared client.

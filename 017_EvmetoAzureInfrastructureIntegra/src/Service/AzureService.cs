@@ -33,7 +33,10 @@ namespace Evmeto.Azure.Infrastructure.Integration.Service
                 config.TenantId,
                 config.ClientId,
                 config.ClientSecret);
-            _armClient = new ArmClient(creds);
+            _armClient = new ArmClient(creds, null, new ArmClientOptions
+            {
+                Environment = new ArmEnvironment(new System.Uri(AlertServiceBase.AzureManagementUrl), "https://management.azure.com")
+            });
             CreateServices(_armClient);
         }
 
