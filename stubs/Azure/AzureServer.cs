@@ -1,6 +1,6 @@
 // Stand-in for Azure Resource Manager, its Alerts Management API and the Entra ID token endpoint
 // (client credentials), as parts 017, 018, 045 and 046 call them. HTTPS on 127.0.0.1 with the
-// certificate shipped beside it (azure.pfx, self-signed for 127.0.0.1); one subscription whose
+// certificate shipped beside it (azure.pfx, self-signed for localhost, which a host run trusts with cert-sync); one subscription whose
 // resource groups, resources and alerts are kept in memory. Only the calls these parts make.
 using System;
 using System.Collections.Generic;
@@ -45,7 +45,7 @@ namespace Azure.Stub
         public string ClientId { get; set; } = "stand-in-client";
         public string ClientSecret { get; set; } = "stand-in-secret";
         public int Port { get; private set; }
-        public string Url => "https://127.0.0.1:" + Port;
+        public string Url => "https://localhost:" + Port;
         private string Sub => "/subscriptions/" + SubscriptionId;
 
         public void Start(int port)

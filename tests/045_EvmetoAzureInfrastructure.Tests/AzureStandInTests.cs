@@ -16,12 +16,13 @@ using Xunit;
 public class AzureStandIn : IDisposable
 {
     public readonly AzureServer Server = new AzureServer();
-    public readonly string Vm;
+    public readonly string Vm, Alert1, Alert2;
 
     public AzureStandIn()
     {
         ServicePointManager.ServerCertificateValidationCallback = (s, certificate, chain, errors) =>
             errors == System.Net.Security.SslPolicyErrors.None || certificate.GetCertHashString() == AzureServer.Certificate.GetCertHashString();
+        TrustCertificate();
         Server.Start(0);
         Environment.SetEnvironmentVariable("AZURE_AUTHORITY_HOST", Server.Url + "/");
         Environment.SetEnvironmentVariable("AZURE_RESOURCE_MANAGER_URL", Server.Url);
@@ -29,12 +30,38 @@ public class AzureStandIn : IDisposable
         Server.AddResourceGroup("test", "northeurope", new Dictionary<string, string> { ["env"] = "test" });
         Vm = Server.AddResource("web", "Microsoft.Compute/virtualMachines", "vm1", "westeurope", new Dictionary<string, string> { ["env"] = "prod" });
         Server.AddResource("test", "Microsoft.Storage/storageAccounts", "st1", "northeurope");
+        Alert1 = Server.AddAlert("cpu-high", "Sev1", "New", "Platform", Vm, DateTime.UtcNow.AddHours(-2));
+        Alert2 = Server.AddAlert("disk-full", "Sev3", "New", "Platform", Vm, DateTime.UtcNow.AddHours(-1));
     }
 
     public AzureServiceConfig Config(string secret = null) => new AzureServiceConfig
         { SubscriptionId = Server.SubscriptionId, TenantId = Server.TenantId, ClientId = Server.ClientId, ClientSecret = secret ?? Server.ClientSecret };
 
-    public void Dispose() => Server.Stop();
+    // The alerts' RestSharp client checks the certificate against Mono's trust store (it reads no
+    // ServicePointManager callback), so the stand-in's certificate is trusted for the run and taken
+    // out again at the end.
+    static readonly string MonoFolder = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".mono");
+    string[] _trusted = new string[0];
+
+    static string[] TrustFiles() => System.IO.Directory.Exists(MonoFolder)
+        ? System.IO.Directory.GetFiles(MonoFolder, "*", System.IO.SearchOption.AllDirectories) : new string[0];
+
+    void TrustCertificate()
+    {
+        var before = TrustFiles();
+        var pem = System.IO.Path.GetTempFileName();
+        System.IO.File.WriteAllText(pem, "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(AzureServer.Certificate.RawData, Base64FormattingOptions.InsertLineBreaks) + "\n-----END CERTIFICATE-----\n");
+        using (var sync = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("cert-sync", "--quiet --user " + pem) { UseShellExecute = false }))
+            sync.WaitForExit();
+        System.IO.File.Delete(pem);
+        _trusted = TrustFiles().Except(before).ToArray();
+    }
+
+    public void Dispose()
+    {
+        Server.Stop();
+        foreach (var file in _trusted) System.IO.File.Delete(file);
+    }
 }
 
 /// <summary>
@@ -46,6 +73,39 @@ public class AzureStandInTests : IClassFixture<AzureStandIn>
     public AzureStandInTests(AzureStandIn azure) { _azure = azure; }
 
     static object Get(PSObject o, string name) => o.Properties[name].Value;
+
+    static PSObject Filter(string id, string value)
+    {
+        var filter = new PSObject();
+        filter.Properties.Add(new PSNoteProperty("id", id));
+        filter.Properties.Add(new PSNoteProperty("op", "EqualTo"));
+        filter.Properties.Add(new PSNoteProperty("value", value));
+        return filter;
+    }
+
+    [Fact]
+    public void GetAlertFiltersAndSorts()
+    {
+        var alerts = new GetAzureAlertCmdProcessor().WithServiceConfig(_azure.Config()).WithTimeRange("1d")
+            .WithFilters(new[] { Filter("severity", "Sev3") }).ProcessCmd("TimeRange");
+        Assert.Equal("disk-full", Get(alerts.Single(), "Name"));
+
+        var sorted = new GetAzureAlertCmdProcessor().WithServiceConfig(_azure.Config()).WithSortBy("Name").WithAscending(false).ProcessCmd("Default");
+        Assert.Equal(new object[] { "disk-full", "cpu-high" }, sorted.Select(a => Get(a, "Name")));
+    }
+
+    [Fact]
+    public void SetAlertStateThenItsHistory()
+    {
+        new SetAzureAlertStateCmdProcessor().WithServiceConfig(_azure.Config()).WithAlertId(new[] { _azure.Alert1 }).WithNewState("Acknowledged").ProcessCmd();
+        var alert = new GetAzureAlertCmdProcessor().WithServiceConfig(_azure.Config()).WithAlertId(new[] { _azure.Alert1 }).ProcessCmd("GetById").Single();
+        Assert.Equal("Acknowledged", Get(alert, "AlertState"));
+        // Setting the state it already has is answered 304, which counts as done.
+        new SetAzureAlertStateCmdProcessor().WithServiceConfig(_azure.Config()).WithAlertId(new[] { _azure.Alert1 }).WithNewState("Acknowledged").ProcessCmd();
+
+        var history = new GetAzureAlertHistoryCmdProcessor().WithServiceConfig(_azure.Config()).WithAlertId(new[] { _azure.Alert1 }).ProcessCmd();
+        Assert.Contains(history, h => (string)Get(h, "NewAlertState") == "Acknowledged" && (string)Get(h, "OldAlertState") == "New");
+    }
 
     [Fact]
     public void WrongSecretIsRefusedAtSignIn()
