@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Evmeto.Azure.Infrastructure.Exceptions;
 using Evmeto.Azure.Infrastructure.Integration.Data;
-using Evmeto.Azure.Infrastructure.Integration.Data.Filter;
+using static Evmeto.Azure.Infrastructure.Integration.Data.Filter;
 using Evmeto.Azure.Infrastructure.Integration.Service.Interface;
 using Evmeto.IntegrationModule.Common.Extensions;
 
@@ -22,7 +22,7 @@ namespace Evmeto.Azure.Infrastructure.Discovery
 
         public IEnumerable<string> GetResourceGroups(string location)
         {
-            return Service.ResourceService.GetResourceGroups(location).Select(rg => rg.Name);
+            return Service.ResourceService.GetResourceGroupsByLocation(location).Select(rg => rg.Name);
         }
 
         public IEnumerable<IAzureDeployment> GetDeployments(string resourceGroup)
