@@ -181,6 +181,11 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         Equal = EqualTo,
         NotEqual = NotEqualTo,
         MatchesRegEx = Matches,
-        DoesNotMatchRegEx = DoesNotMatch
+        DoesNotMatchRegEx = DoesNotMatch,
+        IsEqualTo = EqualTo,
+        IsNotEqualTo = NotEqualTo,
+        None = 0,
+        And = 65536,
+        Text = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith
     }
 }
