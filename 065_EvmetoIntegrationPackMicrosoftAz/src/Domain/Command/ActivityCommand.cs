@@ -1,10 +1,11 @@
+using IInputContext = Evmeto.Common.PowerShellFramework.Context.IInputContext;
 using System;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Exception;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Publisher;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph;
-using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Strings.Display;
+using static Evmeto.IntegrationPack.Microsoft.Azure.Ad.Strings.Display;
 
 
 namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Command

@@ -1,3 +1,4 @@
+using static Evmeto.Common.PowerShellFramework.Context.RuntimeValueExtensions;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Exception;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Publisher;
@@ -33,19 +34,19 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Command
             // any call to the service.
             var assignedLicenses = BuildAssignedLicenses(ctx);
 
-            switch (ctx[Common.Param.IdentifyBy].AsString())
+            switch (ctx[Strings.Common.Param.IdentifyBy].AsString())
             {
-                case Common.Param.ObjectId:
-                    var objectId = ctx[Common.Param.ObjectId].AsString();
+                case Strings.Common.Param.ObjectId:
+                    var objectId = ctx[Strings.Common.Param.ObjectId].AsString();
                     ctx.AdService.AddUserLicense(objectId, assignedLicenses);
                     break;
-                case Common.Param.IdentifyByUserPrincipalName:
-                    var userPrincipalName = ctx[Common.Param.UserPrincipalName].AsString();
+                case Strings.Common.Param.IdentifyByUserPrincipalName:
+                    var userPrincipalName = ctx[Strings.Common.Param.UserPrincipalName].AsString();
                     ctx.AdService.AddUserLicense(userPrincipalName, assignedLicenses);
                     break;
             }
 
-            var identifyBy = ctx[Common.Param.IdentifyBy].AsString();
+            var identifyBy = ctx[Strings.Common.Param.IdentifyBy].AsString();
             return new SingleValuePublisher(identifyBy, ctx[identifyBy].AsString());
         }
 

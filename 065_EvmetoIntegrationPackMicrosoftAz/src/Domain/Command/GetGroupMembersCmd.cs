@@ -5,7 +5,7 @@ using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Publisher;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph.Model;
 using Microsoft.SystemCenter.Orchestrator.Integration;
-using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Strings.Display;
+using static Evmeto.IntegrationPack.Microsoft.Azure.Ad.Strings.Display;
 
 namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Command
 {

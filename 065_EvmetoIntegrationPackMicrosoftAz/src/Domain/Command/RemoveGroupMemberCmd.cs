@@ -11,16 +11,16 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Command
     {
         protected override void DoDesign(IDesignContext ctx)
         {
-            ctx.DesignInput(Common.Param.GroupObjectId)
+            ctx.DesignInput(Strings.Common.Param.GroupObjectId)
                 .AsString();
-            ctx.DesignInput(Common.Param.GroupMemberObjectId)
+            ctx.DesignInput(Strings.Common.Param.GroupMemberObjectId)
                 .AsString();
         }
 
         protected override IPublisher DoExecute(IExecuteContext ctx)
         {
-            var groupId = ctx[Common.Param.GroupObjectId].AsString();
-            var memberId = ctx[Common.Param.GroupMemberObjectId].AsString();
+            var groupId = ctx[Strings.Common.Param.GroupObjectId].AsString();
+            var memberId = ctx[Strings.Common.Param.GroupMemberObjectId].AsString();
             ctx.AdService.RemoveGroupMember(groupId, memberId);
 
             return new NullPublisher();
@@ -30,8 +30,8 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Command
         {
             // Only presence is checked here; the ids are not parsed as GUIDs, and malformed values
             // are left for the service to reject.
-            ValidateRequiredInput(Common.Param.GroupObjectId, ctx);
-            ValidateRequiredInput(Common.Param.GroupMemberObjectId, ctx);
+            ValidateRequiredInput(Strings.Common.Param.GroupObjectId, ctx);
+            ValidateRequiredInput(Strings.Common.Param.GroupMemberObjectId, ctx);
         }
     }
 }

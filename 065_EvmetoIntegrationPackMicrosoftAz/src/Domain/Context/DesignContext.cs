@@ -1,3 +1,4 @@
+using IInputContext = Evmeto.Common.PowerShellFramework.Context.IInputContext;
 using System.Linq;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using EnsureThat;
@@ -15,12 +16,12 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context
         private readonly IActivityDesigner _designer;
         private readonly IInputContext _inputContext;
 
-        public DesignContext(IActivityDesigner designer, IAdService adService)
+        public DesignContext(IActivityDesigner designer, IAdService adService = null)
             : this(designer, redesignRequest: null, adService: adService)
         {
         }
 
-        public DesignContext(IActivityDesigner designer, IRedesignRequest redesignRequest, IAdService adService)
+        public DesignContext(IActivityDesigner designer, IRedesignRequest redesignRequest, IAdService adService = null)
         {
             _designer = designer;
             // Inputs exist only while the designer is redesigning; on the first design pass there

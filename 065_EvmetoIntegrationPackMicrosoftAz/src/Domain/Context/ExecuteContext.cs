@@ -1,3 +1,4 @@
+using IInputContext = Evmeto.Common.PowerShellFramework.Context.IInputContext;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using EnsureThat;
 using Evmeto.Common.Integration.Activity.Log;

@@ -1,3 +1,4 @@
+using IInputContext = Evmeto.Common.PowerShellFramework.Context.IInputContext;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.AdService;
 

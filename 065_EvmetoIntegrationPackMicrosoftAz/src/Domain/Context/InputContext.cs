@@ -1,3 +1,5 @@
+using static Evmeto.Common.PowerShellFramework.Context.RuntimeValueExtensions;
+using IInputContext = Evmeto.Common.PowerShellFramework.Context.IInputContext;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context

@@ -1,3 +1,4 @@
+using ISerializer = Evmeto.Common.PowerShellFramework.Context.ISerializer;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using ISerializer = Evmeto.Common.PowerShellFramework.Context.ISerializer;
 using System.Web.Script.Serialization;
 
 namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Publisher

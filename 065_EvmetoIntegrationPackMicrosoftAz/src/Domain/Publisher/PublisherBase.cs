@@ -1,3 +1,4 @@
+using ISerializer = Evmeto.Common.PowerShellFramework.Context.ISerializer;
 using EnsureThat;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context;

@@ -67,4 +67,18 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph.Model
             return null;
         }
     }
+
+    /// <summary>
+    /// The group kinds of GetGroupType and the groupTypes tags; each name is the text of the
+    /// Group constant of the same name.
+    /// </summary>
+    public enum GroupTypes
+    {
+        Security,
+        MailEnabledSecurity,
+        Microsoft365,
+        DistributionList,
+        Unified,
+        DynamicMembership
+    }
 }
