@@ -20,7 +20,10 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph
     public class GraphService : IGraphService
     {
         private readonly string _accessToken;
-        private const string GraphUrl = "https://graph.microsoft.com/v1.0";
+        /// <summary>
+        /// The Graph v1.0 base address, or the one the AZURE_AD_GRAPH_URL environment variable names.
+        /// </summary>
+        private static string GraphUrl => Environment.GetEnvironmentVariable("AZURE_AD_GRAPH_URL") ?? "https://graph.microsoft.com/v1.0";
         private readonly HttpClient _httpClient;
 
         public GraphService(string accessToken)

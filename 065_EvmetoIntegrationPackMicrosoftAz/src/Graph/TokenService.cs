@@ -8,6 +8,11 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph
     public class TokenService
     {
         /// <summary>
+        /// The sign-in authority, or the one the AZURE_AD_LOGIN_URL environment variable names.
+        /// </summary>
+        private static string LoginUrl => System.Environment.GetEnvironmentVariable("AZURE_AD_LOGIN_URL") ?? "https://login.microsoftonline.com";
+
+        /// <summary>
         /// Password (resource owner) grant: the token acts as the signed-in user, with the
         /// delegated scopes listed below.
         /// </summary>
@@ -56,7 +61,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph
 
             var postContent = new FormUrlEncodedContent(parameters);
 
-            var response = httpClient.PostAsync($"https://login.microsoftonline.com/{tenantId}/oauth2/v2.0/token",
+            var response = httpClient.PostAsync($"{LoginUrl}/{tenantId}/oauth2/v2.0/token",
                                      postContent)
                                  .Result.Content.ReadAsStringAsync().Result;
 
