@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Evmeto.Common.Integration.Activity.Log;
+using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Activities;
+using Evmeto.IntegrationPack.Microsoft.Azure.Ad.AdService;
+using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Command;
+using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context;
+using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph;
+using Graph.Stub;
+using Microsoft.SystemCenter.Orchestrator.Integration;
+using Newtonsoft.Json.Linq;
+using Orchestrator.Host;
+using Xunit;
+
+/// <summary>
+/// Pack 065 behind its licence check: the contexts ActivityBase.Execute builds (AdService signing in, ExecuteContext,
+/// ActivityLogger), against the Microsoft Graph stand-in started in-process on a free 127.0.0.1 port.
+/// </summary>
+public class AzureAdPackTests : IDisposable
+{
+    const string E3 = "6fd2c87f-b296-42f0-b197-1e91e994b900";
+    const string Exchange = "efb87545-963c-4e0d-99df-69c6916d9eb0";
+    readonly GraphServer _server = new GraphServer();
+    readonly AdServiceConfiguration _config = new AdServiceConfiguration { TenantId = "stand-in-tenant", ClientId = "app", ClientSecret = "secret" };
+
+    public AzureAdPackTests()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        _server.AddApplication("app", "secret");
+        _server.Seed(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json")));
+        _server.Start(port);
+        Environment.SetEnvironmentVariable("AZURE_AD_LOGIN_URL", $"http://127.0.0.1:{port}");
+        Environment.SetEnvironmentVariable("AZURE_AD_GRAPH_URL", $"http://127.0.0.1:{port}/v1.0");
+    }
+
+    public void Dispose() => _server.Stop();
+
+    ActivityResponse Run(string activity, string[] inputs, params IFilterCriteria[] filters)
+    {
+        var response = new ActivityResponse(new FilterCollection(filters));
+        var logger = new ActivityLogger("Evmeto.Azure.AD.IP", response);
+        var request = new ActivityRequest(inputs.ToDictionary(i => i.Split('=')[0], i => i.Substring(i.IndexOf('=') + 1)), filters);
+        CommandFactory.CreateCommand(activity).Execute(new ExecuteContext(new AdService(_config, logger), request, response, logger));
+        return response;
+    }
+
+    static object Value(IEnumerable<KeyValuePair<string, object>> item, string name) => item.Single(o => o.Key == name).Value;
+
+    string Id(string upn) => (string)_server.User(upn)["id"];
+
+    [Fact]
+    public void HostDesignsEveryActivityAndRunEndsInLicenceRefusal()
+    {
+        var settings = new Dictionary<string, string> { ["Azure AD Tenant ID"] = "stand-in-tenant", ["Azure AD Client ID"] = "app", ["Azure AD Client Secret"] = "secret" };
+        var activities = ActivityHost.Activities(typeof(ActivityBase).Assembly).ToList();
+        Assert.Equal(14, activities.Count);
+        foreach (var activity in activities)
+        {
+            Assert.NotEmpty(ActivityHost.Design(activity, settings, null).Lines());
+            var error = Assert.ThrowsAny<Exception>(() => ActivityHost.Run(activity, settings, new Dictionary<string, string>(), null));
+            Assert.Contains("Evmeto.Management.LicenseValidator", error.StackTrace);
+        }
+    }
+
+    [Fact]
+    public void GetUserByObjectIdOrUserPrincipalName()
+    {
+        var byId = Run("Get User", new[] { "Identify By=Object ID", "Object ID=" + Id("ada@contoso.example") });
+        var item = byId.Items.Single();
+        Assert.Equal("Ada Lovelace", Value(item, "Display Name"));
+        Assert.Equal(E3, Value(item, "Assigned Licenses"));
+        Assert.Equal("+44 20 7946 0000", Value(item, "Phone Number"));
+        var byUpn = Run("Get User", new[] { "Identify By=User Principal Name", "User Principal Name=alan@contoso.example" });
+        Assert.Equal("true", Value(byUpn.Items.Single(), "Block Credential").ToString().ToLowerInvariant());
+    }
+
+    [Fact]
+    public void GetUsersSendsInputsAndFiltersToTheServerAndPages()
+    {
+        var research = Run("Get Users", new[] { "Department=Research", "Enabled Status=Enabled" });
+        Assert.Equal("Ada Lovelace", Value(research.Items.Single(), "Display Name"));
+
+        var filtered = Run("Get Users", new string[0], new FilterCriteria("City", Relation.StartsWith, "Man"));
+        Assert.Equal("alan@contoso.example", Value(filtered.Items.Single(), "User Principal Name"));
+
+        var notResearch = Run("Get Users", new[] { "Order By=Display Name", "Descending=true" }, new FilterCriteria("Department", Relation.NotEqualTo, "Research"));
+        Assert.Equal("Grace Hopper", Value(notResearch.Items.Single(), "Display Name"));
+
+        _server.PageSize = 1;
+        var all = Run("Get Users", new[] { "Order By=User Principal Name", "Descending=false" });
+        Assert.Equal(new object[] { "ada@contoso.example", "alan@contoso.example", "grace@contoso.example" }, all.Items.Select(i => Value(i, "User Principal Name")));
+        Assert.Equal(3, Value(all.Published, "User Count"));
+        Assert.Equal(2, Run("Get Users", new[] { "Return Max Results=2" }).Items.Count);
+    }
+}
