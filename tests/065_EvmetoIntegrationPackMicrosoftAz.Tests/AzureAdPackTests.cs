@@ -99,4 +99,74 @@ public class AzureAdPackTests : IDisposable
         Assert.Equal(3, Value(all.Published, "User Count"));
         Assert.Equal(2, Run("Get Users", new[] { "Return Max Results=2" }).Items.Count);
     }
+
+    [Fact]
+    public void UserLifecycleAddUpdateRenamePasswordRemove()
+    {
+        var added = Run("Add User", new[] { "Display Name=Edsger Dijkstra", "Mail Alias=edsger", "Password=Pw-1!", "Password Confirm=Pw-1!",
+            "User Principal Name=edsger@contoso.example", "Block Credential=false", "Password Never Expires=true", "Strong Password Required=false",
+            "Alternate Email Addresses=e@example.org, d@example.org", "City=Austin", "Force Change Password=false" });
+        var id = (string)Value(added.Items.Single(), "Object ID");
+        var user = _server.User(id);
+        Assert.True((bool)user["accountEnabled"]);
+        Assert.Equal("DisablePasswordExpiration, DisableStrongPassword", (string)user["passwordPolicies"]);
+        Assert.Equal(new[] { "e@example.org", "d@example.org" }, user["otherMails"].Select(m => (string)m));
+        Assert.Equal("Pw-1!", (string)user["passwordProfile"]["password"]);
+
+        Run("Update User", new[] { "Identify By=User Principal Name", "User Principal Name=edsger@contoso.example", "Department=Algorithms", "Block Credential=true" });
+        Assert.Equal("Algorithms", (string)_server.User(id)["department"]);
+        Assert.False((bool)_server.User(id)["accountEnabled"]);
+        Assert.Equal("Austin", (string)_server.User(id)["city"]);
+
+        Run("Update User UPN", new[] { "Identify By=Object ID", "Object ID=" + id, "New User Principal Name=ewd@contoso.example" });
+        Assert.Equal("ewd@contoso.example", (string)_server.User(id)["userPrincipalName"]);
+
+        Run("Update User Password", new[] { "Identify By=Object ID", "Object ID=" + id, "New Password=Pw-2!", "New Password Confirm=Pw-2!", "Force Change Password=true" });
+        Assert.Equal("Pw-2!", (string)_server.User(id)["passwordProfile"]["password"]);
+        Assert.True((bool)_server.User(id)["passwordProfile"]["forceChangePasswordNextSignIn"]);
+
+        Assert.Equal(id, Value(Run("Remove User", new[] { "Object ID=" + id }).Published, "Object ID"));
+        Assert.Null(_server.User(id));
+    }
+
+    [Fact]
+    public void LicencesAreAddedReadAndRemoved()
+    {
+        var grace = Id("grace@contoso.example");
+        Run("Add User License", new[] { "Identify By=Object ID", "Object ID=" + grace, "License SKU ID=" + E3, "Disabled Plans=" + Exchange });
+        var details = Run("Get User License", new[] { "Identify By=User Principal Name", "User Principal Name=grace@contoso.example" });
+        var item = details.Items.Single();
+        Assert.Equal("ENTERPRISEPACK", Value(item, "SKU Part Number"));
+        Assert.Equal(1, Value(details.Published, "License Count"));
+        Assert.Equal(E3, Value(item, "License SKU ID").ToString());
+        Assert.Equal("grace@contoso.example", Value(details.Published, "User Principal Name"));
+        Assert.Equal(new[] { Exchange }, _server.User(grace)["assignedLicenses"][0]["disabledPlans"].Select(p => (string)p));
+
+        Run("Remove User License", new[] { "Identify By=Object ID", "Object ID=" + grace, "License SKU ID=" + E3 });
+        Assert.Empty(_server.User(grace)["assignedLicenses"]);
+        Assert.Equal(0, Value(Run("Get User License", new[] { "Identify By=Object ID", "Object ID=" + grace }).Published, "License Count"));
+    }
+
+    [Fact]
+    public void GroupsAndMembers()
+    {
+        var groups = Run("Get Groups", new[] { "Group Type=Microsoft365" });
+        var all = groups.Items.Single();
+        Assert.Equal("All Company", Value(all, "Display Name"));
+        var allId = (string)Value(all, "Object ID");
+        Assert.Equal("DistributionList", Value(Run("Get Groups", new[] { "Group Type=DistributionList" }).Items.Single(), "Group Type"));
+        Assert.Equal(new object[] { "Newsletter", "Research" },
+            Run("Get Groups", new[] { "Order By=Display Name", "Descending=true", "Search String=" }, new FilterCriteria("Display Name", Relation.DoesNotContain, "All")).Items.Select(i => Value(i, "Display Name")).Reverse());
+
+        var users = Run("Get Group Members", new[] { "Group Object ID=" + allId, "Group Member Type=User" });
+        Assert.Equal("Grace Hopper", Value(users.Items.Single(), "Display Name"));
+        var groupsIn = Run("Get Group Members", new[] { "Group Object ID=" + allId, "Group Member Type=Group" });
+        Assert.Equal("Research", Value(groupsIn.Items.Single(), "Display Name"));
+
+        var ada = Id("ada@contoso.example");
+        Run("Add Group Member", new[] { "Group Object ID=" + allId, "Group Member Object ID=" + ada });
+        Assert.Contains(ada, _server.Members(allId));
+        Run("Remove Group Member", new[] { "Group Object ID=" + allId, "Group Member Object ID=" + ada });
+        Assert.DoesNotContain(ada, _server.Members(allId));
+    }
 }
