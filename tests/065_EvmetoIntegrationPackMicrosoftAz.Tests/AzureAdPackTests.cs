@@ -9,6 +9,7 @@ using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Activities;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.AdService;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Command;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context;
+using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Exception;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph;
 using Graph.Stub;
 using Microsoft.SystemCenter.Orchestrator.Integration;
@@ -67,6 +68,11 @@ public class AzureAdPackTests : IDisposable
             var error = Assert.ThrowsAny<Exception>(() => ActivityHost.Run(activity, settings, new Dictionary<string, string>(), null));
             Assert.Contains("Evmeto.Management.LicenseValidator", error.StackTrace);
         }
+        // A redesign on "Identify By" asks for the chosen identifier instead of the Object ID.
+        var redesigned = ActivityHost.Design(ActivityHost.Find(typeof(ActivityBase).Assembly, "Get User"), settings,
+            new Dictionary<string, string> { ["Identify By"] = "User Principal Name" }).Lines().ToList();
+        Assert.Contains(redesigned, l => l.StartsWith("input  User Principal Name"));
+        Assert.DoesNotContain(redesigned, l => l.StartsWith("input  Object ID"));
     }
 
     [Fact]
@@ -168,5 +174,57 @@ public class AzureAdPackTests : IDisposable
         Assert.Contains(ada, _server.Members(allId));
         Run("Remove Group Member", new[] { "Group Object ID=" + allId, "Group Member Object ID=" + ada });
         Assert.DoesNotContain(ada, _server.Members(allId));
+    }
+
+    // GetUsersFilterBuilder rewrites outputs that Graph has no property for; the search string matches either name.
+    [Fact]
+    public void GetUsersRewritesDerivedFiltersForTheServer()
+    {
+        string Upns(string[] inputs, params IFilterCriteria[] filters) =>
+            string.Join(",", Run("Get Users", inputs, filters).Items.Select(i => Value(i, "User Principal Name")).OrderBy(u => u));
+        Assert.Equal("ada@contoso.example", Upns(new string[0], new FilterCriteria("Is Licensed", Relation.EqualTo, "true")));
+        Assert.Equal("alan@contoso.example,grace@contoso.example", Upns(new string[0], new FilterCriteria("Is Licensed", Relation.NotEqualTo, "true")));
+        Assert.Equal("alan@contoso.example", Upns(new string[0], new FilterCriteria("Block Credential", Relation.EqualTo, "true")));
+        Assert.Equal("ada@contoso.example", Upns(new string[0], new FilterCriteria("Phone Number", Relation.EqualTo, "+44 20 7946 0000")));
+        Assert.Equal("grace@contoso.example", Upns(new[] { "Search String=gr" }));
+        // Unlicensed Users = true keeps the licensed ones, as the code says.
+        Assert.Equal("ada@contoso.example", Upns(new[] { "Unlicensed Users=true" }));
+        Assert.Equal("", Upns(new string[0], new FilterCriteria("When Created", Relation.LessThan, "2001-01-01")));
+        Assert.Equal(3, Run("Get Users", new string[0], new FilterCriteria("When Created", Relation.GreaterThan, "2001-01-01")).Items.Count);
+    }
+
+    // Inputs are checked before any call; the directory's own error message ends a failed call.
+    [Fact]
+    public void FailuresNameTheActivityAndTheReason()
+    {
+        var mismatch = Assert.Throws<CommandFailureException>(() => Run("Add User", new[] { "Display Name=X", "User Principal Name=x@contoso.example", "Password=a", "Password Confirm=b" }));
+        Assert.Contains("Password fields 'Password' and 'Password Confirm' must match.", mismatch.Message);
+        Assert.Null(_server.User("x@contoso.example"));
+
+        Assert.Throws<CommandFailureException>(() => Run("Get User", new[] { "Identify By=Object ID", "Object ID=" }));
+        var notGuid = Assert.Throws<CommandFailureException>(() => Run("Get User", new[] { "Identify By=Object ID", "Object ID=nobody" }));
+        Assert.Contains("not a valid GUID", notGuid.Message);
+        var nobody = Guid.NewGuid().ToString();
+        // Get User turns "not found" into a count of 0; other activities end in the directory's message.
+        Assert.Equal(0, Value(Run("Get User", new[] { "Identify By=Object ID", "Object ID=" + nobody }).Published, "User Count"));
+        var missing = Assert.Throws<CommandFailureException>(() => Run("Remove User", new[] { "Object ID=" + nobody }));
+        Assert.Equal($"Remove User failure. Resource '{nobody}' does not exist or one of its queried reference-property objects are not present.", missing.Message);
+        var duplicate = Assert.Throws<CommandFailureException>(() => Run("Add User", new[] { "Display Name=Ada", "Mail Alias=ada2", "Password=p", "Password Confirm=p", "User Principal Name=ada@contoso.example" }));
+        Assert.Contains("already exists", duplicate.Message);
+        var twoSkus = Assert.Throws<CommandFailureException>(() => Run("Add User License", new[] { "Identify By=Object ID", "Object ID=" + Id("grace@contoso.example"), "License SKU ID=a,b", "Disabled Plans=" + Exchange }));
+        Assert.Contains("Disabled Plans are not supported", twoSkus.Message);
+    }
+
+    // Client credentials or, with no secret, the user's own sign-in; a refused sign-in shows at the first call.
+    [Fact]
+    public void SignInWithSecretOrPassword()
+    {
+        _config.ClientSecret = null;
+        _config.Username = "ada@contoso.example";
+        _config.Password = "Stand-in-1!";
+        Assert.Single(Run("Get User", new[] { "Identify By=User Principal Name", "User Principal Name=ada@contoso.example" }).Items);
+        _config.Password = "wrong";
+        var refused = Assert.Throws<CommandFailureException>(() => Run("Get User", new[] { "Identify By=User Principal Name", "User Principal Name=ada@contoso.example" }));
+        Assert.Contains("Access token is empty or not valid.", refused.Message);
     }
 }
