@@ -254,6 +254,14 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         SUPPORTED_RELATIONS_NUMBER = EqualTo | NotEqualTo | LessThan | LessThanOrEqualTo | GreaterThan | GreaterThanOrEqualTo,
         SUPPORTED_RELATIONS_NUMBERLIST_ENUMLIST = Contains | DoesNotContain,
         SUPPORTED_RELATIONS_ENUMERATION = EqualTo | NotEqualTo,
+        // Microsoft 365 pack 002: the text relations offered on a filter of many records
+        Many = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith,
+        Greater = GreaterThan,
+        GreaterOrEquals = GreaterThanOrEqualTo,
+        Less = LessThan,
+        LessOrEquals = LessThanOrEqualTo,
+        ContainsRegExp = Matches,
+        NotContainsRegExp = DoesNotMatch,
         // CA Spectrum pack 060
         HasSubstring = Contains,
         DoesNotHaveSubstring = DoesNotContain,
@@ -262,6 +270,9 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         GreaterThanEquals = GreaterThanOrEqualTo,
         LessThanEquals = LessThanOrEqualTo,
         EqualsIgnoreCase = 1073741824,
+        // Azure DevOps pack 031: the date relations under their "occurred since" / "occurs by" names
+        GreaterThanOrOccurredSince = After,
+        LessThanOrOccursBy = Before,
         None = 0,
         And = 1,
         Text = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith
