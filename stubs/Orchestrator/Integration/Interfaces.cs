@@ -136,22 +136,22 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
     [Flags]
     public enum Relation
     {
-        EqualTo = 1,
-        NotEqualTo = 2,
-        Contains = 4,
-        DoesNotContain = 8,
-        StartsWith = 16,
-        EndsWith = 32,
-        Matches = 64,
-        DoesNotMatch = 128,
-        LessThan = 256,
-        LessThanOrEqualTo = 512,
-        GreaterThan = 1024,
-        GreaterThanOrEqualTo = 2048,
-        After = 4096,
-        Before = 8192,
-        DoesNotStartWith = 16384,
-        DoesNotEndWith = 32768,
+        EqualTo = 2,
+        NotEqualTo = 4,
+        Contains = 8192,
+        DoesNotContain = 16384,
+        StartsWith = 2048,
+        EndsWith = 4096,
+        Matches = 512,
+        DoesNotMatch = 1024,
+        LessThan = 8,
+        LessThanOrEqualTo = 16,
+        GreaterThan = 32,
+        GreaterThanOrEqualTo = 64,
+        After = 256,
+        Before = 128,
+        DoesNotStartWith = 32768,
+        DoesNotEndWith = -2147483648,
         MatchesPattern = Matches,
         DoesNotMatchPattern = DoesNotMatch,
         DoesNotEqual = NotEqualTo,
@@ -272,6 +272,9 @@ namespace Microsoft.SystemCenter.Orchestrator.Integration
         EqualsIgnoreCase = 1073741824,
         // Azure DevOps pack 031: the date relations under their "occurred since" / "occurs by" names
         GreaterThanOrOccurredSince = After,
-        LessThanOrOccursBy = Before
+        LessThanOrOccursBy = Before,
+        None = 0,
+        And = 1,
+        Text = EqualTo | NotEqualTo | Contains | DoesNotContain | StartsWith | EndsWith
     }
 }
