@@ -83,7 +83,7 @@ namespace Orchestrator.Host
         // The relations as the SDK declares them, the first name of each single value, since packs spell some
         // relations under other names of the same value.
         static readonly FieldInfo[] Declared = typeof(Relation).GetFields(BindingFlags.Public | BindingFlags.Static)
-            .Where(f => { var v = Convert.ToInt64(f.GetValue(null)); return v != 0 && (v & (v - 1)) == 0; })
+            .Where(f => { var v = unchecked((uint)Convert.ToInt32(f.GetValue(null))); return v != 0 && (v & (v - 1)) == 0; })
             .GroupBy(f => f.GetValue(null)).Select(g => g.First()).ToArray();
 
         static string Names(Relation relations) =>
