@@ -88,7 +88,7 @@ namespace Evmeto.Azure.Infrastructure.Integration.Data
             if (_deployment.Data?.Properties?.Outputs == null) return null;
 
             // Each output is an object with "type" and "value" properties, keyed by output name.
-            var jProperties = _deployment.Data?.Properties?.Outputs.ToObjectFromJson<JObject>().Properties();
+            var jProperties = JObject.Parse(_deployment.Data.Properties.Outputs.ToString()).Properties();
 
             return jProperties.Select(prop => {
                 // When an output is not a JSON object, Type and Value are null.
