@@ -198,11 +198,30 @@ namespace Azure.Stub
                     return new JObject { ["value"] = new JArray(_resources.Where(r => Matches(r, filter))) };
                 if (rest.StartsWith("/providers/Microsoft.AlertsManagement/alerts", StringComparison.OrdinalIgnoreCase))
                     return Alerts(method, path, rest, query, uri, out status);
+                var move = Regex.Match(rest, "^/resourcegroups/([^/]+)/(validateMoveResources|moveResources)$", RegexOptions.IgnoreCase);
+                if (move.Success && method == "POST")
+                    return Move(move.Groups[1].Value, move.Groups[2].Value.Equals("moveResources", StringComparison.OrdinalIgnoreCase), JObject.Parse(body), out status);
+                var deployment = Regex.Match(rest, "^/resourcegroups/([^/]+)/providers/Microsoft.Resources/deployments/([^/]+)$", RegexOptions.IgnoreCase);
+                if (deployment.Success)
+                    return Deployment(method, deployment.Groups[1].Value, deployment.Groups[2].Value, body, out status);
+                var tags = Regex.Match(path, "^(.+)/providers/Microsoft.Resources/tags/default$", RegexOptions.IgnoreCase);
+                var tagged = tags.Success ? _resources.FirstOrDefault(r => ((string)r["id"]).Equals(tags.Groups[1].Value, StringComparison.OrdinalIgnoreCase)) : null;
+                // The tags API: a PATCH merges the tags it names into the resource's, or deletes them.
+                if (tagged != null && method == "PATCH")
+                {
+                    var patch = JObject.Parse(body);
+                    var given = (JObject)patch["properties"]?["tags"] ?? new JObject();
+                    var current = (JObject)tagged["tags"];
+                    if ((string)patch["operation"] == "Delete") foreach (var t in given.Properties()) current.Remove(t.Name);
+                    else current.Merge(given);
+                    return new JObject { ["id"] = path, ["name"] = "default", ["type"] = "Microsoft.Resources/tags", ["properties"] = new JObject { ["tags"] = tagged["tags"] } };
+                }
                 var provider = Regex.Match(rest, "^/providers/([^/]+)$", RegexOptions.IgnoreCase);
                 var found = provider.Success ? Providers().FirstOrDefault(p => ((string)p["namespace"]).Equals(provider.Groups[1].Value, StringComparison.OrdinalIgnoreCase)) : null;
                 if (found != null) return found;
                 var resource = _resources.FirstOrDefault(r => ((string)r["id"]).Equals(path, StringComparison.OrdinalIgnoreCase));
                 if (resource != null && method == "GET") return resource;
+                if (resource != null && method == "DELETE") { _resources.Remove(resource); return null; }
                 status = 404;
                 return Error("ResourceNotFound", "The resource '" + path + "' was not found.");
             }
@@ -249,6 +268,89 @@ namespace Azure.Stub
             essentials["lastModifiedDateTime"] = DateTime.UtcNow;
             _history[id].Add(History(id, (string)alert["name"], "StateChange", oldState, newState));
             return alert;
+        }
+
+        // Validation and move check that every resource stands in the source group and that the target group exists;
+        // the move gives each resource its id in the target group. Both answer 204 when done, 409 when refused.
+        private JToken Move(string sourceGroup, bool move, JObject content, out int status)
+        {
+            status = 409;
+            var targetId = (string)content["targetResourceGroup"] ?? "";
+            var target = _groups.FirstOrDefault(g => ((string)g["id"]).Equals(targetId, StringComparison.OrdinalIgnoreCase));
+            if (target == null) return Error("ResourceMoveValidationFailed", "Target resource group '" + targetId + "' was not found.");
+            var moving = new List<JObject>();
+            foreach (var id in content["resources"]?.Values<string>() ?? Enumerable.Empty<string>())
+            {
+                var found = _resources.FirstOrDefault(r => ((string)r["id"]).Equals(id, StringComparison.OrdinalIgnoreCase)
+                    && id.StartsWith(Sub + "/resourceGroups/" + sourceGroup + "/", StringComparison.OrdinalIgnoreCase));
+                if (found == null) return Error("ResourceMoveValidationFailed", "Resource '" + id + "' is not in resource group '" + sourceGroup + "'.");
+                moving.Add(found);
+            }
+            status = 204;
+            if (move)
+                foreach (var r in moving) r["id"] = (string)target["id"] + "/providers/" + r["type"] + "/" + r["name"];
+            return null;
+        }
+
+        // A deployment is accepted Running (201) after its template is checked; the first read after that does the work:
+        // the template's resources are put in the group (Incremental) and its outputs worked out. Expressions known:
+        // [parameters('name')] and [resourceGroup().location].
+        private readonly Dictionary<string, JObject> _deployments = new Dictionary<string, JObject>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, Action> _pending = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
+
+        private JToken Deployment(string method, string groupName, string name, string body, out int status)
+        {
+            status = 200;
+            var group = _groups.FirstOrDefault(g => ((string)g["name"]).Equals(groupName, StringComparison.OrdinalIgnoreCase));
+            if (group == null) { status = 404; return Error("ResourceGroupNotFound", "Resource group '" + groupName + "' could not be found."); }
+            var id = (string)group["id"] + "/providers/Microsoft.Resources/deployments/" + name;
+            if (method == "GET")
+            {
+                if (!_deployments.TryGetValue(id, out var existing)) { status = 404; return Error("DeploymentNotFound", "Deployment '" + name + "' could not be found."); }
+                if (_pending.TryGetValue(id, out var work)) { _pending.Remove(id); work(); existing["properties"]["provisioningState"] = "Succeeded"; }
+                return existing;
+            }
+            if (method != "PUT") { status = 405; return Error("MethodNotAllowed", method); }
+            var properties = (JObject)JObject.Parse(body)["properties"];
+            var template = (JObject)properties["template"];
+            var given = (JObject)properties["parameters"] ?? new JObject();
+            var values = new JObject();
+            var created = new List<JObject>();
+            var outputs = new JObject();
+            try
+            {
+                foreach (var p in ((JObject)template["parameters"] ?? new JObject()).Properties())
+                    values[p.Name] = given[p.Name]?["value"] ?? p.Value["defaultValue"] ?? throw new ArgumentException("The value for the template parameter '" + p.Name + "' is not provided.");
+                Func<JToken, JToken> eval = token =>
+                {
+                    var text = token?.Type == JTokenType.String ? (string)token : null;
+                    if (text == null || !text.StartsWith("[") || !text.EndsWith("]")) return token;
+                    var parameter = Regex.Match(text, "^\\[parameters\\('([^']+)'\\)\\]$");
+                    if (parameter.Success) return values[parameter.Groups[1].Value] ?? throw new ArgumentException("The template parameter '" + parameter.Groups[1].Value + "' is not found.");
+                    if (text == "[resourceGroup().location]") return group["location"];
+                    throw new ArgumentException("The template expression '" + text + "' is not valid.");
+                };
+                foreach (var r in template["resources"] ?? new JArray())
+                    created.Add(new JObject { ["type"] = eval(r["type"]), ["name"] = eval(r["name"]), ["location"] = eval(r["location"] ?? group["location"]),
+                        ["tags"] = r["tags"] ?? new JObject(), ["properties"] = r["properties"] ?? new JObject() });
+                foreach (var o in ((JObject)template["outputs"] ?? new JObject()).Properties())
+                    outputs[o.Name] = new JObject { ["type"] = o.Value["type"], ["value"] = eval(o.Value["value"]) };
+            }
+            catch (ArgumentException e) { status = 400; return Error("InvalidTemplate", "Deployment template validation failed: " + e.Message); }
+            _pending[id] = () =>
+            {
+                foreach (var r in created)
+                {
+                    _resources.RemoveAll(x => ((string)x["id"]).Equals((string)group["id"] + "/providers/" + r["type"] + "/" + r["name"], StringComparison.OrdinalIgnoreCase));
+                    AddResource(groupName, (string)r["type"], (string)r["name"], (string)r["location"], ((JObject)r["tags"]).ToObject<Dictionary<string, string>>(), (JObject)r["properties"]);
+                }
+                _deployments[id]["properties"]["outputs"] = outputs;
+            };
+            _deployments[id] = new JObject { ["id"] = id, ["name"] = name, ["type"] = "Microsoft.Resources/deployments",
+                ["properties"] = new JObject { ["provisioningState"] = "Running", ["mode"] = properties["mode"], ["correlationId"] = Guid.NewGuid().ToString(),
+                    ["timestamp"] = DateTime.UtcNow, ["parameters"] = given } };
+            status = 201;
+            return _deployments[id];
         }
 
         private static readonly HashSet<string> FilterKeys = new HashSet<string>(StringComparer.OrdinalIgnoreCase)

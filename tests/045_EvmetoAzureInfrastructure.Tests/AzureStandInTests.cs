@@ -7,6 +7,7 @@ using Azure.Stub;
 using Evmeto.Azure.Infrastructure.CustomAppDomain;
 using Evmeto.Azure.Infrastructure.Integration.Service;
 using Evmeto.Azure.Monitor.CustomAppDomain;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
@@ -139,5 +140,68 @@ public class AzureStandInTests : IClassFixture<AzureStandIn>
         Assert.Equal("vm1", Get(byTag.Single(), "Name"));
         var byId = new GetAzureResourceCmdProcessor().WithServiceConfig(_azure.Config()).WithResourceId(new[] { _azure.Vm }).ProcessCmd("GetById");
         Assert.Equal("westeurope", Get(byId.Single(), "Location"));
+    }
+
+    bool Exists(string id) => Record.Exception(() => new GetAzureResourceCmdProcessor().WithServiceConfig(_azure.Config()).WithResourceId(new[] { id }).ProcessCmd("GetById")) == null;
+
+    [Fact]
+    public void RemoveResourceDeletesIt()
+    {
+        var id = _azure.Server.AddResource("test", "Microsoft.Storage/storageAccounts", "st-gone", "northeurope");
+        var result = new RemoveAzureResourceCmdProcessor().WithServiceConfig(_azure.Config()).WithResourceId(new[] { id }).ProcessCmd().Single();
+        Assert.Equal(("Success", "2023-03-01"), (Get(result, "DeleteStatus").ToString(), (string)Get(result, "ApiVersion")));
+        Assert.False(Exists(id));
+    }
+
+    [Fact]
+    public void MoveResourceGivesItsIdInTheNewGroup()
+    {
+        var id = _azure.Server.AddResource("test", "Microsoft.Storage/storageAccounts", "st-move", "northeurope");
+        var web = "/subscriptions/" + _azure.Server.SubscriptionId + "/resourceGroups/web";
+        var moved = new MoveAzureResourceCmdProcessor().WithServiceConfig(_azure.Config()).WithResourceId(new[] { id }).WithNewResourceGroupId(web).ProcessCmd().Single();
+        Assert.Equal(web + "/providers/Microsoft.Storage/storageAccounts/st-move", moved);
+        Assert.True(Exists(moved));
+        Assert.False(Exists(id));
+    }
+
+    [Fact]
+    public void SetThenRemoveResourceTag()
+    {
+        var id = _azure.Server.AddResource("test", "Microsoft.Storage/storageAccounts", "st-tag", "northeurope");
+        new SetAzureResourceTagCmdProcessor().WithServiceConfig(_azure.Config()).WithResourceId(new[] { id }).WithTagName("owner").WithTagValue("ops").WithWait(10).ProcessCmd();
+        var tagged = new GetAzureResourceCmdProcessor().WithServiceConfig(_azure.Config()).WithTagName("owner").WithTagValue("ops").ProcessCmd("GetByTagNameAndValue");
+        Assert.Equal("st-tag", Get(tagged.Single(), "Name"));
+        Assert.Equal(new[] { id }, new RemoveAzureResourceTagCmdProcessor().WithServiceConfig(_azure.Config()).WithResourceId(new[] { id }).WithTagName("owner").WithWait(10).ProcessCmd());
+        Assert.Empty(new GetAzureResourceCmdProcessor().WithServiceConfig(_azure.Config()).WithTagName("owner").ProcessCmd("GetByTagName"));
+    }
+
+    [Fact]
+    public void RemoveVmTakesItsNicPublicIpAndDisk()
+    {
+        var ip = _azure.Server.AddResource("web", "Microsoft.Network/publicIPAddresses", "ip2", "westeurope");
+        var nic = _azure.Server.AddResource("web", "Microsoft.Network/networkInterfaces", "nic2", "westeurope", null,
+            JObject.Parse("{ ipConfigurations: [ { properties: { publicIPAddress: { id: '" + ip + "' } } } ] }"));
+        var disk = _azure.Server.AddResource("web", "Microsoft.Compute/disks", "disk2", "westeurope");
+        var vm = _azure.Server.AddResource("web", "Microsoft.Compute/virtualMachines", "vm2", "westeurope", null,
+            JObject.Parse("{ storageProfile: { osDisk: { managedDisk: { id: '" + disk + "' } } }, networkProfile: { networkInterfaces: [ { id: '" + nic + "' } ] } }"));
+        var results = new RemoveAzureVmCmdProcessor().WithServiceConfig(_azure.Config()).WithVmId(new[] { vm })
+            .WithRemoveDisks(true).WithRemoveNics(true).WithRemovePublicIps(true).ProcessCmd().ToList();
+        Assert.Equal(new[] { "vm2", "nic2", "ip2", "disk2" }, results.Select(r => (string)Get(r, "ResourceName")));
+        Assert.All(results, r => Assert.Equal("Success", Get(r, "DeleteStatus").ToString()));
+        Assert.DoesNotContain(new[] { vm, nic, ip, disk }, Exists);
+    }
+
+    [Fact]
+    public void NewDeploymentCreatesTheTemplateResourcesAndGivesItsOutputs()
+    {
+        var template = @"{ ""$schema"": ""https://schema.management.azure.com/schemas/2019-04-01/deploymentTemplate.json#"", ""contentVersion"": ""1.0.0.0"",
+            ""parameters"": { ""accountName"": { ""type"": ""string"" } },
+            ""resources"": [ { ""type"": ""Microsoft.Storage/storageAccounts"", ""name"": ""[parameters('accountName')]"", ""location"": ""[resourceGroup().location]"" } ],
+            ""outputs"": { ""account"": { ""type"": ""string"", ""value"": ""[parameters('accountName')]"" } } }";
+        var result = new NewAzureResourceDeploymentCmdProcessor().WithServiceConfig(_azure.Config()).WithDeploymentName("d1").WithResourceGroup("web")
+            .WithTemplate(template).WithParameters(new System.Collections.Hashtable { ["accountName"] = "stdeployed" }).ProcessCmd();
+        Assert.EndsWith("/resourceGroups/web/providers/Microsoft.Resources/deployments/d1", (string)Get(result, "DeploymentId"));
+        Assert.Equal("stdeployed", Get(result, "account"));
+        Assert.True(Exists("/subscriptions/" + _azure.Server.SubscriptionId + "/resourceGroups/web/providers/Microsoft.Storage/storageAccounts/stdeployed"));
     }
 }
