@@ -5,6 +5,7 @@
 // - Nagios Core's GET /nagios/cgi-bin/cmd.cgi?cmd_typ=N&cmd_mod=2&... behind Basic auth, which acknowledges problems,
 //   removes acknowledgements and schedules downtime on the records kept in memory.
 using System;
+using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -145,12 +146,19 @@ namespace NagiosXi.Server
                 (status, body) = (500, SecurityElement.Escape(e.Message));
             }
             var bytes = Encoding.UTF8.GetBytes(body);
-            context.Response.KeepAlive = false;
-            context.Response.StatusCode = status;
-            context.Response.ContentType = type + "; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            try
+            {
+                context.Response.KeepAlive = false;
+                context.Response.StatusCode = status;
+                context.Response.ContentType = type + "; charset=utf-8";
+                context.Response.ContentLength64 = bytes.Length;
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+            catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+            {
+                // The client went away (a monitor's poll outliving its test, or the server stopping): nothing to answer.
+            }
         }
 
         private string List(string[] obj, System.Collections.Specialized.NameValueCollection query)
