@@ -88,32 +88,7 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Domain
 
         private static Filter.Operator GetFilterOperator(IFilterCriteria filterCriteria)
         {
-            return GetFilterOperator(filterCriteria.Relation);
-        }
-
-        /// <summary>
-        /// The service operator of the same meaning as the designer's relation.
-        /// </summary>
-        public static Filter.Operator GetFilterOperator(Relation relation)
-        {
-            switch (relation)
-            {
-                case Relation.EqualTo: return Filter.Operator.Eq;
-                case Relation.NotEqualTo: return Filter.Operator.Ne;
-                case Relation.LessThan: return Filter.Operator.Lt;
-                case Relation.LessThanOrEqualTo: return Filter.Operator.Le;
-                case Relation.GreaterThan: return Filter.Operator.Gt;
-                case Relation.GreaterThanOrEqualTo: return Filter.Operator.Ge;
-                case Relation.Before: return Filter.Operator.Before;
-                case Relation.After: return Filter.Operator.After;
-                case Relation.Matches: return Filter.Operator.MatchesPattern;
-                case Relation.DoesNotMatch: return Filter.Operator.DoesNotMatchPattern;
-                case Relation.StartsWith: return Filter.Operator.StartsWith;
-                case Relation.EndsWith: return Filter.Operator.EndsWith;
-                case Relation.Contains: return Filter.Operator.Contains;
-                case Relation.DoesNotContain: return Filter.Operator.DoesNotContain;
-                default: throw new InvalidActivityException($"Filter relation {relation} is not supported.");
-            }
+            return (Filter.Operator)filterCriteria.Relation;
         }
 
         private object GetFilterValue(IFilterCriteria filterCriteria)

@@ -1,7 +1,8 @@
 namespace Evmeto.IntegrationPack.RunbookManagement.Domain
 {
     /// <summary>
-    /// Filter sent to the Orchestrator web service.
+    /// Filter sent to the Orchestrator web service. Op is cast directly from the activity's
+    /// Relation, so its numbers must stay the same as Relation's.
     /// </summary>
     public class ServerFilter
     {

@@ -121,7 +121,9 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Domain.Context
 
             if (!String.IsNullOrEmpty(value))
             {
-                filters.Add(new ServerFilter { Name = filterName, Op = relation == Relation.EqualTo ? ServerFilter.Operator.Eq : ServerFilter.Operator.Ne, Value = value });
+                // Works only because the Relation and Operator enums share the same numbers, for
+                // example EqualTo and Eq are both 2.
+                filters.Add(new ServerFilter { Name = filterName, Op = (ServerFilter.Operator)relation, Value = value });
             }
         }
 

@@ -104,7 +104,7 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Domain.Context
                     return;
                 }
 
-                filterOperator = FilterBuilder.GetFilterOperator(GetFilterRelation("Folder Path"));
+                filterOperator = (Filter.Operator)GetFilterRelation("Folder Path");
                 // Only equal and not-equal can be expressed as a FolderId comparison; any other
                 // relation leaves the folder path unfiltered here.
                 switch (filterOperator)
