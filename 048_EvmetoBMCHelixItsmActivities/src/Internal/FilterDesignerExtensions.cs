@@ -4,16 +4,14 @@ using Microsoft.SystemCenter.Orchestrator.Integration;
 namespace Evmeto.BMC.Helix.Itsm.Activities.Internal
 {
     /// <summary>
-    /// Attaches preset sets of filter relations to designer filters, as Relation flag
+    /// Attaches preset sets of filter relations to designer filters. The numbers are Relation flag
     /// combinations.
     /// </summary>
     public static class FilterDesignerExtensions
     {
-        private const Relation EqualityRelations = Relation.EqualTo | Relation.NotEqualTo;
-        private const Relation NumericRelations = EqualityRelations | Relation.LessThan | Relation.LessThanOrEqualTo
-            | Relation.GreaterThan | Relation.GreaterThanOrEqualTo;
-        private const Relation StringRelations = EqualityRelations | Relation.Matches | Relation.DoesNotMatch
-            | Relation.StartsWith | Relation.EndsWith | Relation.Contains;
+        private const Relation EqualityRelations = (Relation)6;
+        private const Relation NumericRelations = (Relation)126;
+        private const Relation StringRelations = (Relation)15878;
 
         /// <summary>
         /// Each method throws if source is null and otherwise returns the same filter so calls can
