@@ -332,4 +332,28 @@ public class JiraModuleTests : IDisposable
             Assert.All(set.Values.Concat(filters.Select(f => f.Value)), v => Assert.Contains(final.Mappings, m => m.Value.Contains("'" + v + "'")));
         }
     }
+
+    // New-JiraIssue, Invoke-JiraIssueTransition and Add-, Set-, Remove-JiraIssueWorklog designed as they open and finalized
+    // with each designed parameter set: the command binds to its cmdlet, which runs into the licence check. The connection
+    // is the activity's $Connection; other variables name parameters the activity doesn't have and are left out.
+    [Theory]
+    [InlineData("New-JiraIssue")]
+    [InlineData("Invoke-JiraIssueTransition")]
+    [InlineData("Add-JiraIssueWorklog")]
+    [InlineData("Set-JiraIssueWorklog")]
+    [InlineData("Remove-JiraIssueWorklog")]
+    public void FinalizedCommandBindsToCmdlet(string activity)
+    {
+        var gateway = Designer.Gateway(Module);
+        var properties = Connection.ToDictionary(p => p.Key, p => (object)p.Value);
+        properties["Project"] = "DEMO";
+        properties["Issue Type"] = "Task";
+        var set = DesignerHost.Design(gateway, activity, properties).Parameters.Where(p => p.Id != "Connection").ToDictionary(p => p.Id,
+            p => (object)(p.Settings.TryGetValue("DataType", out var type) && Equals(type, typeof(DateTime)) ? "2026-01-31" : "v-" + p.Id));
+        var final = DesignerHost.Finalize(gateway, activity, properties, set);
+
+        var bound = final.Mappings.Where(m => m.Key == "Connection" || !m.Value.StartsWith("$")).ToDictionary(m => m.Key,
+            m => m.Key == "Connection" ? new Hashtable(Connection) { ["LicenseKey"] = "not-a-licence" } : (object)m.Value.Trim('\''));
+        Assert.Throws<LicensingException>(() => CmdletHost.Invoke(CmdletHost.Find(Module, activity), bound));
+    }
 }

@@ -118,6 +118,7 @@ namespace Evmeto.Atlassian.Jira.Commands
         public string IssueType { get; set; }
 
         [Parameter(Mandatory = true)]
+        [ActivityInput(UseValueExpression = true)]
         [ValidateNotNull]
         public Hashtable Values { get; set; }
 

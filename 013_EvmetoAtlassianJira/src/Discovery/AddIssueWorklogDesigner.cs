@@ -21,9 +21,8 @@ namespace Evmeto.Atlassian.Jira.Discovery
             // parameters.
             if (!TryInitializeProject()) return;
 
-            // An unset property yields a value that matches none of the switch cases below, so no
-            // estimate parameter is added.
-            var estimateType = Properties.GetValueOrDefault("Adjust Estimate") ?? "Leave estimate unchanged";
+            // An unset property takes the Default set, which adds no estimate parameter below.
+            var estimateType = Properties.GetValueOrDefault("Adjust Estimate") ?? "Default";
 
             // The switch below compares against the option values, not their display names.
             AddDiscovery("Adjust Estimate")

@@ -18,9 +18,8 @@ namespace Evmeto.Atlassian.Jira.Discovery
         /// <inheritdoc />
         public override void FinalizeActivity()
         {
-            // When no Adjust Estimate property is set, the parameter set for leaving the estimate
-            // unchanged is used.
-            var estimateHandling = Properties.GetValueOrDefault("Adjust Estimate") ?? "Leave estimate unchanged";
+            // When no Adjust Estimate property is set, the Default set is used, as in the designer.
+            var estimateHandling = Properties.GetValueOrDefault("Adjust Estimate") ?? "Default";
 
             FinalizeUsingParameterSet(estimateHandling);
         }

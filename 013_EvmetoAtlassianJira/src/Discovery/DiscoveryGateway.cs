@@ -62,12 +62,16 @@ namespace Evmeto.Atlassian.Jira.Discovery
         {
             switch (context.ActivityName)
             {
+                case Names.Commands.NewIssue:
+                    return new NewIssueFinalizer(context);
                 case Names.Commands.GetIssue:
                     return new GetIssueFinalizer(context);
                 case Names.Commands.GetUser:
                     return new GetUserFinalizer(context);
                 case Names.Commands.SetIssue:
                     return new SetIssueFinalizer(context);
+                case Names.Commands.TransitionIssue:
+                    return new DefaultActivityFinalizer(context) { ParameterSetName = "TransitionId" };
                 case Names.Commands.AddIssueWorklog:
                     return new AddIssueWorklogFinalizer(context);
                 case Names.Commands.RemoveIssueWorklog:

@@ -11,9 +11,9 @@ namespace Evmeto.Atlassian.Jira.Discovery
 
         public override void DesignActivity()
         {
-            // Without a stored choice, the default text is both the shown value and the parameter
+            // Without a stored choice, Default is both the shown value and the parameter
             // set used for design; the finalizer applies the same default.
-            var searchBy = Properties.GetValueOrDefault("Adjust Estimate") ?? "Leave estimate unchanged";
+            var searchBy = Properties.GetValueOrDefault("Adjust Estimate") ?? "Default";
             AddDiscovery("Adjust Estimate").WithValue(searchBy)
                 .WithOption("Default").WithDisplayName("Update estimate")
                 .WithOption("NewEstimate").WithDisplayName("Set new estimate")

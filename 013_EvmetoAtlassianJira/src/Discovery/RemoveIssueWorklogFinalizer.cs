@@ -13,7 +13,7 @@ namespace Evmeto.Atlassian.Jira.Discovery
         {
             // Must use the same default as the designer, or design and finalize choose different
             // parameter sets.
-            var searchType = Properties.GetValueOrDefault("Adjust Estimate") ?? "Leave estimate unchanged";
+            var searchType = Properties.GetValueOrDefault("Adjust Estimate") ?? "Default";
 
             FinalizeUsingParameterSet(searchType);
         }

@@ -21,7 +21,7 @@ namespace Evmeto.Atlassian.Jira.Discovery
 
             // The chosen value is passed on as the parameter-set name below, so it must match a
             // parameter set the activity defines.
-            var adjustEstimate = Properties.GetValueOrDefault("Adjust Estimate") ?? "Leave estimate unchanged";
+            var adjustEstimate = Properties.GetValueOrDefault("Adjust Estimate") ?? "Default";
             AddDiscovery("Adjust Estimate")
                 .WithValue(adjustEstimate)
                 .WithOption("Default").WithDisplayName("Update estimate")
