@@ -62,14 +62,16 @@ public class SystemCenterTests
         pairs.ToDictionary(p => p.Substring(0, p.IndexOf('=')), p => p.Substring(p.IndexOf('=') + 1));
 
     /// <summary>Runs one SCCM task as SccmActivity.Execute does after its preamble.</summary>
-    static ActivityResponse RunSccm(params string[] pairs)
+    static ActivityResponse RunSccm(params string[] pairs) => RunSccm(null, pairs);
+
+    static ActivityResponse RunSccm(FilterCriteria[] filters, params string[] pairs)
     {
         var response = new ActivityResponse();
         var logger = new ActivityLogger("Evmeto.SystemCenter.IP", response);
         var activity = new Sccm { Configuration = new SccmConfiguration { Server = "127.0.0.1", Port = 5985, User = "admin", Password = "pw", Drive = "PS1", OpenTimeoutSeconds = 60 } };
         using (var gateway = activity.Gateway(logger))
         {
-            var ctx = new ExecuteContext(gateway, new ActivityRequest(Inputs(pairs)), response, logger);
+            var ctx = new ExecuteContext(gateway, new ActivityRequest(Inputs(pairs), filters), response, logger);
             CommandFactory.CreateCommand("SCCM", ctx.GetInputValue<string>("Task")).Execute(ctx);
         }
         return response;
@@ -185,6 +187,17 @@ public class SystemCenterTests
 
         // Merge If Exists defaults to true in the designer; a run that clears it meets the existing record.
         Assert.Throws<CommandFailureException>(() => RunSccm("Task=Import Computer", "Computer Name=DESK01", "MAC Address=00:11:22:33:44:77", "Merge If Exists=false"));
+    }
+
+    [Fact]
+    public void Sccm_GetDevice_KeepsTheDevicesItsFilterMatches()
+    {
+        foreach (var name in new[] { "KIOSK01", "kiosk02", "DESK01" })
+            RunSccm("Task=Import Computer", "Computer Name=" + name, "MAC Address=00:11:22:33:44:55");
+
+        var got = RunSccm(new[] { new FilterCriteria("Name", Relation.StartsWith, "KIOSK") }, "Task=Get Device");
+        Assert.Equal(new object[] { "KIOSK01" }, Items(got, "Name"));
+        Assert.Equal(1, Published(got, "Device Count"));
     }
 
     [Theory]

@@ -3,6 +3,7 @@
 // element to the next. A script is no script language here: its statements (split at ';' and line breaks) are
 // either an assignment to a variable of a literal ($ErrorActionPreference = 'Stop') or of what a command writes
 // ($group = Get-Thing -Id 1), or a registered command with literal, $variable, -Named or positional arguments.
+// A script that is one filter definition defines a function in the runspace instead (see ScriptFilter).
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -102,7 +103,7 @@ namespace System.Management.Automation
             {
                 foreach (var statement in statements.Where(s => s.Count > 0))
                 {
-                    var missing = statement.FirstOrDefault(e => !e.IsScript && CommandRegistry.Find(e.Text) == null);
+                    var missing = statement.FirstOrDefault(e => !e.IsScript && CommandRegistry.Find(e.Text) == null && !runspace.Functions.ContainsKey(e.Text));
                     if (missing != null)
                         throw new Terminating(new CommandNotFoundException(missing.Text));
                     try
@@ -157,6 +158,11 @@ namespace System.Management.Automation
 
         private IEnumerable<object> RunCommand(string name, IDictionary<string, object> parameters)
         {
+            if (runspace.Functions.TryGetValue(name, out var filter))
+            {
+                parameters.TryGetValue("InputObject", out var item);
+                return filter(item) ? new[] { item } : new object[0];
+            }
             var handler = CommandRegistry.Find(name) ?? throw new CommandNotFoundException(name);
             var output = new List<object>();
             foreach (var item in handler(parameters) ?? Enumerable.Empty<object>())
@@ -177,6 +183,11 @@ namespace System.Management.Automation
             var output = new List<object>();
             // A leading [CmdletBinding()] param(...) block only declares the parameters that AddParameter binds.
             var text = ParamBlock.Replace(script.Text, string.Empty);
+            if (ScriptFilter.TryDefine(text, out var name, out var filter))
+            {
+                runspace.Functions[name] = filter;
+                return output;
+            }
             foreach (var tokens in Statements(text))
             {
                 try

@@ -70,6 +70,9 @@ namespace System.Management.Automation.Runspaces
 
         internal Dictionary<string, object> Variables { get; } = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
+        /// <summary>The filter functions scripts defined, by name: each says whether it writes the object piped in.</summary>
+        internal Dictionary<string, Func<object, bool>> Functions { get; } = new Dictionary<string, Func<object, bool>>(StringComparer.OrdinalIgnoreCase);
+
         public void Open() => IsOpen = true;
 
         public void Close() => IsOpen = false;
