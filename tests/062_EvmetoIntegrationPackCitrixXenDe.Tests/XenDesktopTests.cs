@@ -156,6 +156,34 @@ public class XenDesktopTests
     }
 
     [Fact]
+    public void Registration_state_filter_offers_the_broker_registration_states()
+    {
+        var designer = new ActivityDesigner();
+        new Designed(false, false).Design(designer);
+        Assert.Equal(new[] { "Unregistered", "Initializing", "Registered", "AgentError" }, designer.Filters.Single(f => f.Name == "Registration State").Options);
+    }
+
+    [Fact]
+    public void First_design_has_the_input_of_the_default_target()
+    {
+        foreach (var (activity, input) in new (ActivityBase, string)[] { (new AddMachineActivity(), "Desktop Group UID"), (new AssignUserActivity(), "Private (Static) Desktop Name") })
+        {
+            var designer = new ActivityDesigner();
+            activity.Configuration = new Designed(false, false).Configuration;
+            activity.Design(designer);
+            Assert.Contains(designer.Inputs, i => i.Name == input);
+        }
+    }
+
+    [Fact]
+    public void A_missing_configuration_setting_is_refused()
+    {
+        var activity = new Designed(false, false);
+        activity.Configuration.XenDesktopServer = "";
+        Assert.Contains("must specify a valid XenDesktop Server", Assert.ThrowsAny<Exception>(() => activity.Connection()).Message);
+    }
+
+    [Fact]
     public void The_configurations_cn_and_revocation_checks_reach_the_connection_under_their_own_names()
     {
         var connection = new Designed(true, false).Connection();

@@ -106,6 +106,26 @@ public class RunbookManagementTests : IClassFixture<ScoFixture>
         Assert.Equal("<hello & bye>", (string)parameter["Value"]);
     }
 
+    [Fact]
+    public void StartRunbook_RefusesARunbookParameterGivenNoValue()
+    {
+        var error = Assert.ThrowsAny<Exception>(() => sco.Run<StartRunbookActivity>(true, new[]
+        {
+            "Runbook ID=8a9b0c1d-2e3f-4a5b-8c7d-9e0f1a2b3c4d", "Parameter Count=1", "Parameter Name 1=Service", "Parameter Value 1=spooler", "Wait for Completion=false",
+        }));
+        Assert.Equal("You must provide a value for the 'Service Name' runbook parameter.", error.Message);
+    }
+
+    [Fact]
+    public void StartRunbook_PublishesTheIdOfTheRunbookItStarted()
+    {
+        var inputs = new[] { "Runbook ID=" + ScoFixture.Echo, "Parameter Count=0", "Wait for Completion=false" };
+        var activity = new StartRunbookActivity();
+        ActivityHost.Fill(activity, inputs.ToDictionary(i => i.Split('=')[0], i => i.Substring(i.IndexOf('=') + 1)));
+        sco.Run(false, inputs, activity);
+        Assert.Equal(ScoFixture.Echo, activity.RunbookId.ToString("D"));
+    }
+
     [Theory]
     [InlineData(true)]
     [InlineData(false)]

@@ -159,14 +159,13 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Activities
         }
 
         /// <summary>
-        /// Rejects both null and empty strings. Whitespace-only values pass. The factory call is
-        /// expected to throw, since its result is ignored.
+        /// Rejects both null and empty strings. Whitespace-only values pass.
         /// </summary>
         protected static void ValidateRequiredConfigProperty(string propertyName, string propertyValue)
         {
             if (string.IsNullOrEmpty(propertyValue))
             {
-                ExceptionFactory.MissingConfigurationPropertyException(propertyName);
+                throw ExceptionFactory.MissingConfigurationPropertyException(propertyName);
             }
         }
 

@@ -223,18 +223,14 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Strings
             public static IEnumerable<string> List => new[] { None, Requested, PoweringOn, Working };
         }
 
-        /// <summary>
-        /// These values are the same as PvdStage's; keep the two lists separate so either can
-        /// change alone.
-        /// </summary>
         public static class RegistrationState
         {
-            public const string None = "None";
-            public const string Requested = "Requested";
-            public const string PoweringOn = "PoweringOn";
-            public const string Working = "Working";
+            public const string Unregistered = "Unregistered";
+            public const string Initializing = "Initializing";
+            public const string Registered = "Registered";
+            public const string AgentError = "AgentError";
 
-            public static IEnumerable<string> List => new[] { None, Requested, PoweringOn, Working };
+            public static IEnumerable<string> List => new[] { Unregistered, Initializing, Registered, AgentError };
         }
 
         public static class ScheduledReboot

@@ -12,6 +12,7 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Activities
     [Activity("Start Runbook", ShowFilters = false)]
     public class StartRunbookActivity : RunbookManagementActivity
     {
+        [ActivityInput("Runbook ID")]
         [ActivityOutput("Runbook ID", "The unique ID of the runbook")]
         public Guid RunbookId { get; set; }
 

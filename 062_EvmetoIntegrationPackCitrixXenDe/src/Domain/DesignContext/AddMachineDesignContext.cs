@@ -12,13 +12,14 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.DesignContext
 		}
 
 		/// <summary>
-		/// On first design no request exists, so inputs are built from defaults and only the shared
-		/// inputs appear.
+		/// On first design no request exists, so inputs are built from defaults: the shared inputs
+		/// and the input of the default group target.
 		/// </summary>
 		public override void Design()
 		{
 			DesignMachine(null);
 			DesignTarget(null);
+			DesignAddToGroup(null);
 
 			DesignOutputs();
 		}

@@ -46,6 +46,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.DesignContext
         {
             DesignUserName(null);
             DesignUserAssignmentTarget(null);
+            DesignStringInput("Private (Static) Desktop Name", null);
             DesignOutputs();
 
         }

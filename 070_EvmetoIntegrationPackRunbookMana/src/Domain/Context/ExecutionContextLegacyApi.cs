@@ -240,7 +240,7 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Domain.Context
                 }
                 else
                 {
-                    ExceptionFactory.MissingRunbookParameterException(p.Name);
+                    throw ExceptionFactory.MissingRunbookParameterException(p.Name);
                 }
             }
             xml.Append("</Data>");
