@@ -75,6 +75,15 @@ public class Ec2JobTests : IClassFixture<Ec2Fixture>
     }
 
     [Fact]
+    public void LaunchInstances_OffersTheShutdownBehaviorsEc2Accepts()
+    {
+        Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_EC2", ec2.Server.Url);
+        var settings = new Dictionary<string, string> { ["Access Key ID"] = "AKIDSTANDIN", ["Secret Access Key"] = "secret", ["Region"] = "US East (N. Virginia)" };
+        var behavior = ActivityHost.Design(ActivityHost.Find(typeof(ActivityBase).Assembly, "Launch Instances"), settings, null).Inputs.First(i => i.Name == "Shutdown Behavior");
+        Assert.Equal(new[] { "stop", "terminate" }, behavior.Options);
+    }
+
+    [Fact]
     public void Instances_LaunchStopStartRebootTerminate()
     {
         var launched = ec2.Run("Launch Instances", $"AMI ID={ec2.Image}", "Number of Instances=2", "Instance Type=t2.micro", "Zone=us-east-1b");

@@ -187,8 +187,8 @@ public class AzureAdPackTests : IDisposable
         Assert.Equal("alan@contoso.example", Upns(new string[0], new FilterCriteria("Block Credential", Relation.EqualTo, "true")));
         Assert.Equal("ada@contoso.example", Upns(new string[0], new FilterCriteria("Phone Number", Relation.EqualTo, "+44 20 7946 0000")));
         Assert.Equal("grace@contoso.example", Upns(new[] { "Search String=gr" }));
-        // Unlicensed Users = true keeps the licensed ones, as the code says.
-        Assert.Equal("ada@contoso.example", Upns(new[] { "Unlicensed Users=true" }));
+        // Unlicensed Users = true keeps the users with no licence.
+        Assert.Equal("alan@contoso.example,grace@contoso.example", Upns(new[] { "Unlicensed Users=true" }));
         Assert.Equal("", Upns(new string[0], new FilterCriteria("When Created", Relation.LessThan, "2001-01-01")));
         Assert.Equal(3, Run("Get Users", new string[0], new FilterCriteria("When Created", Relation.GreaterThan, "2001-01-01")).Items.Count);
     }

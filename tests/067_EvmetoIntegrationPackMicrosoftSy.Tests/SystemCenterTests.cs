@@ -217,6 +217,13 @@ public class SystemCenterTests
         Assert.DoesNotContain(hidden, names);
     }
 
+    [Fact]
+    public void Scom_TaskList_OffersGetAlert()
+    {
+        var task = ActivityHost.Design(typeof(ScomActivity), new Dictionary<string, string>(), null).Inputs.Single(i => i.Name == "Task");
+        Assert.Contains("Get Alert", task.Options);
+    }
+
     [Theory]
     [InlineData("SCCM", "Reboot Device")]
     [InlineData("SCCM", "get device")]

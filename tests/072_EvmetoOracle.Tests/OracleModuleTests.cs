@@ -234,11 +234,11 @@ public class OracleModuleTests : IDisposable
             ? new DateTimeOffset(stamp.Value, stamp.GetTimeZoneOffset()).ToString("yyyy-MM-dd HH:mm:ss zzz") : (string)parameter);
     }
 
-    // Row limits: ROW for one, PERCENT always ROWS, WITH TIES in place of ONLY, none without a positive top.
+    // Row limits: ROW for one, PERCENT always ROWS, WITH TIES in place of ONLY, an offset alone without a positive top.
     [Theory]
     [InlineData(1, 0, false, false, " FETCH FIRST 1 ROW ONLY")]
     [InlineData(10, 0, true, true, " FETCH FIRST 10 PERCENT ROWS WITH TIES")]
-    [InlineData(0, 5, false, false, "")]
+    [InlineData(0, 5, false, false, " OFFSET 5 ROWS")]
     public void SelectLimitsRows(int top, int offset, bool percent, bool withTies, string limit)
     {
         var gateway = _cmdlet.Gateway();

@@ -109,7 +109,7 @@ namespace Evmeto.Oracle.Domain
                     sb.Append(" DESC");
             }
 
-            // A null or non-positive top skips row limiting, and with it any offset.
+            // A null or non-positive top skips the row limit; an offset alone still skips its rows.
             if (0 < _top)
             {
                 // With an offset of 5 and top of 10 this gives "OFFSET 5 ROWS FETCH NEXT 10 ROWS
@@ -135,6 +135,8 @@ namespace Evmeto.Oracle.Domain
                 // WITH TIES also returns rows that tie with the last one on the order column.
                 sb.AppendFormatInvariant($" {(_withTies ? "WITH TIES" : "ONLY")}");
             }
+            else if (0 < _offset)
+                sb.AppendFormatInvariant($" OFFSET {_offset} {(_offset == 1 ? "ROW" : "ROWS")}");
             return sb.ToString();
         }
     }

@@ -40,7 +40,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
             context.WithInput("Monitoring").Optional().WithBooleanBrowser().WithDefault(false);
             context.WithInput("User Data").Optional();
             context.WithInput("Disable Termination Protection").Optional().WithBooleanBrowser().WithDefault(false);
-            context.WithInput("Shutdown Behavior").Optional().WithListBrowser("stop", "shutdown").WithDefault("stop");
+            context.WithInput("Shutdown Behavior").Optional().WithListBrowser("stop", "terminate").WithDefault("stop");
             context.WithInput("Primary IP").Optional();
             context.WithInput("Root Volume Size (GiB)").Optional().WithDefault(DefaultVolumeSize);
             context.WithInput("Root Volume Type").Optional().WithVolumeTypeBrowser().WithDefault(VolumeType.Gp2);

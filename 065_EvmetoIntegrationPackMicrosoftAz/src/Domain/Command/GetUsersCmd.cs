@@ -261,10 +261,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Command
             // Unlicensed Users - Is Licensed
             if (ctx.ContainsInput(Strings.Common.Param.UnlicensedUsers))
             {
-                // Unlicensed Users = true keeps only users with at least one licence (count != 0),
-                // and false keeps only users with no licences, which is the reverse of what the
-                // name suggests.
-                var operation = ctx[Strings.Common.Param.UnlicensedUsers].AsBoolean() ? Filter.OperatorEnum.Ne : Filter.OperatorEnum.Eq;
+                var operation = ctx[Strings.Common.Param.UnlicensedUsers].AsBoolean() ? Filter.OperatorEnum.Eq : Filter.OperatorEnum.Ne;
                 filterBuilder.AddFilter("assignedLicenses/$count", operation, 0, typeof(int));
             }
             // Usage Location equals

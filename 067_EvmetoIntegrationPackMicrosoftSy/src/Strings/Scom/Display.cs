@@ -261,6 +261,7 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Strings.Scom
       /// </summary>
       public static readonly IEnumerable<string> List = new[]
       {
+        GetAlert,
         GetClass,
         GetClassInstance,
         GetManagementPack,
