@@ -464,6 +464,11 @@ namespace Freshservice.Stub
                     {
                         attachments.Add(new JObject { ["name"] = part.FileName, ["content_type"] = part.ContentType, ["size"] = part.Content.Length });
                     }
+                    else if (part.Name.EndsWith("[]", StringComparison.Ordinal))
+                    {
+                        var name = part.Name.Substring(0, part.Name.Length - 2);
+                        ((JArray)(note[name] ?? (note[name] = new JArray()))).Add(Encoding.UTF8.GetString(part.Content));
+                    }
                     else
                     {
                         var text = Encoding.UTF8.GetString(part.Content);

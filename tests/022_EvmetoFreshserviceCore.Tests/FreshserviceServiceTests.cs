@@ -95,6 +95,17 @@ public class FreshserviceServiceTests : IDisposable
         Assert.Equal(new[] { "first", "second" }, _service.GetTicketNotes(id).Select(n => n["body"]));
     }
 
+    // A note with an attachment sends an array field as one form field per element.
+    [Fact]
+    public void NoteWithAttachmentSendsArrayFields()
+    {
+        var id = (long)Ticket("Printer")["id"];
+
+        var note = _service.AddTicketNoteWithAttachment(id, new Dictionary<string, object> { ["body"] = "b", ["notify_emails"] = new[] { "a@example.com", "b@example.com" } }, "log.txt", new byte[] { 1 });
+
+        Assert.Equal(new object[] { "a@example.com", "b@example.com" }, (IList<object>)note["to_emails"]);
+    }
+
     // Agents and requesters: by id, state, email, phone and mobile; a requester lookup with and without a state.
     [Fact]
     public void UsersAreFoundByEachKey()

@@ -117,8 +117,9 @@ public class SoapPackTests : IDisposable
     [Fact]
     public void ImportSet_InsertsIntoTheStagingTableAndTransforms()
     {
-        var (response, _) = Run("Import Set", Inputs("Import Set=Incident Import [u_incident_import]", "Number=INC9990101", "Short description=SOAP import"));
-        Assert.Equal(1, response.Published.Single(p => p.Key == "Record count").Value);
+        var (response, activity) = Run("Import Set", Inputs("Import Set=Incident Import [u_incident_import]", "Number=INC9990101", "Short description=SOAP import"));
+        Assert.Equal(1, ((ImportSetActivity)activity).RecordCount);
+        Assert.DoesNotContain(response.Published, p => p.Key == "Record count");
         Assert.Equal("inserted", response.Items.Single().Single(p => p.Key == "Import Status").Value);
         Assert.Equal("SOAP import", server.Store.Query("incident", "number=INC9990101").Single()["short_description"]);
     }

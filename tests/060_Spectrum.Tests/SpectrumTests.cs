@@ -106,6 +106,16 @@ public class SpectrumAlarmJobTests : IClassFixture<SpectrumFixture>
     }
 
     [Fact]
+    public async System.Threading.Tasks.Task UpdateAlarm_ClosesItsResponse_SoLaterUpdatesToTheHostAreAnswered()
+    {
+        // Under Mono an unclosed response holds one of the host's two connections only when its body came apart from its head.
+        var update = new UpdateAlarmCommand { AlarmId = SpectrumFixture.Minor, Inputs = new ActivityRequest(new Dictionary<string, string> { ["Trouble Ticket Id"] = "INC-7" }).Inputs };
+        var updates = System.Threading.Tasks.Task.Run(() => { for (var i = 0; i < 10; i++) sp.Run(update); });
+        Assert.Same(updates, await System.Threading.Tasks.Task.WhenAny(updates, System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(30))));
+        await updates;
+    }
+
+    [Fact]
     public void ClearAlarm_RemovesIt_AndReportsNotClearableAndUnknownAlarms()
     {
         sp.Server.AddAlarm("to-clear", new Dictionary<string, string> { ["0x11f9b"] = "true" });

@@ -23,9 +23,6 @@ public class XmlWire : ISpectrumProvider
     {
         var request = (HttpWebRequest)WebRequest.Create(url + path);
         request.Method = method;
-        // A group of its own: SpectrumProvider.UpdateAlarm leaves its responses open, which holds the server's default
-        // two connections until they are collected.
-        request.ConnectionGroupName = "wire";
         request.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password));
         if (body != null)
         {

@@ -84,8 +84,17 @@ namespace Evmeto.Freshservice.Core.Service
                     value = value.ToString().ToLower();
                 }
 
-                // GetOrPost puts each field in the form body of this POST, so nested values are
-                // sent only as their ToString text.
+                // GetOrPost puts each field in the form body of this POST; an array goes as one
+                // bracketed field per element, as the attachments do.
+                if (value is Array array)
+                {
+                    foreach (var element in array)
+                    {
+                        request.AddParameter(item.Key + "[]", element, ParameterType.GetOrPost);
+                    }
+                    continue;
+                }
+
                 request.AddParameter(item.Key, value, ParameterType.GetOrPost);
             }
 

@@ -205,7 +205,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Activities
             Publish(record);
         }
 
-        public void ImportSet(string tableName)
+        public int ImportSet(string tableName)
         {
             var table = ServiceNowUtils.GetSystemNameFromDisplayName(tableName);
 
@@ -218,14 +218,13 @@ namespace Evmeto.IntegrationPack.ServiceNow.Activities
 
             var responses = tableOrView.ImportSet(recordBuilder.Build());
 
-            PublishRange(responses);
+            return PublishRange(responses);
         }
 
         /// <summary>
-        /// Publishes one output set per response and then the total. An empty sequence still
-        /// publishes a Record count of 0.
+        /// Publishes one output set per response and returns how many there were.
         /// </summary>
-        public void PublishRange(IEnumerable<ImportResponse> responses)
+        public int PublishRange(IEnumerable<ImportResponse> responses)
         {
             var count = 0;
             foreach (var response in responses)
@@ -234,7 +233,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Activities
                 count++;
             }
 
-            _response.Publish("Record count", count);
+            return count;
         }
 
         public void Publish(ImportResponse response)

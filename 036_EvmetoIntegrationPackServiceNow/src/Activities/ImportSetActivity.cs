@@ -48,7 +48,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Activities
 
         protected override void Execute(ExecuteContext context)
         {
-            context.ImportSet(ImportSet);
+            RecordCount = context.ImportSet(ImportSet);
         }
     }
 }

@@ -212,7 +212,10 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain
             if (responseStream != null)
             {
                 var serializer = new XmlSerializer(typeof (alarmupdateresponselist));
-                return serializer.Deserialize(responseStream) as alarmupdateresponselist;
+                using (response)
+                {
+                    return serializer.Deserialize(responseStream) as alarmupdateresponselist;
+                }
             }
             throw new Exception();
         }
