@@ -110,6 +110,16 @@ public class HaloModuleTests : IDisposable
         Assert.Equal("Evmeto.HaloItsm.Core.Models.Ticket", PSObject.AsPSObject(ticket).TypeNames[0]);
     }
 
+    // New-HaloItsmTicket: each output designed for the ticket type is a property of the ticket written (custom fields by label).
+    [Fact]
+    public void TicketOutputsArePublishedUnderTheirDesignedIds()
+    {
+        var design = DesignerHost.Design(Designer.Gateway(Module), "New-HaloItsmTicket", new Dictionary<string, object>(_connection) { ["ITIL Ticket Type"] = 1, ["Ticket Type"] = 1 });
+        var ticket = PSObject.AsPSObject(Assert.Single(Run("New-HaloItsmTicket", "Default", "TicketType", 1, "Values", new Hashtable { ["CFCostCentre"] = "CC1", ["CFWorkplace"] = "remote" })));
+
+        Assert.Empty(design.Items.Where(i => i.Kind == "output").Select(i => i.Id).Except(ticket.Properties.Select(p => p.Name)));
+    }
+
     // Set-HaloItsmTicket: each ticket read for its type, then updated with the same values.
     [Fact]
     public void SetTicketUpdatesEachTicket()

@@ -51,7 +51,7 @@ public class AzureFamilyTests
 
     [Theory]
     [InlineData("Set-AzureKaAlertState", false, "parameter NewState: DisplayName=New State, DataType=System.String, Mandatory=True, Options=[Acknowledged, Closed, New]")]
-    [InlineData("Get-AzureKaAlertHistory", false, "output NewValue: DisplayName=NewAlertState, DataType=System.String")]
+    [InlineData("Get-AzureKaAlertHistory", false, "output NewAlertState: DisplayName=NewAlertState, DataType=System.String")]
     [InlineData("Remove-AzureKaVm", true, "parameter RemovePublicIps: DisplayName=Remove Public IPs, DataType=System.Boolean, DefaultValue=False, Mandatory=True")]
     [InlineData("Move-AzureKaResource", true, "parameter NewResourceGroupId: DisplayName=New Resource Group ID, DataType=System.String, Mandatory=True")]
     [InlineData("Set-AzureKaResourceTag", true, "parameter WaitSeconds: DisplayName=Wait (seconds), DataType=System.Int32, DefaultValue=60")]

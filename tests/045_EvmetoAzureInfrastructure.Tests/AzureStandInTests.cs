@@ -108,6 +108,17 @@ public class AzureStandInTests : IClassFixture<AzureStandIn>
         Assert.Contains(history, h => (string)Get(h, "NewAlertState") == "Acknowledged" && (string)Get(h, "OldAlertState") == "New");
     }
 
+    // Get-AzureKaAlertHistory: each output discovery 046 designs is a property the history processor publishes (by label).
+    [Fact]
+    public void AlertHistoryOutputsArePublishedUnderTheirDesignedIds()
+    {
+        var design = PowerShell.Host.Design.DesignerHost.Design(PowerShell.Host.Designer.Gateway(typeof(Evmeto.Azure.Monitor.Discovery.Gateway.DiscoveryGateway).Assembly),
+            "Get-AzureKaAlertHistory", new Dictionary<string, object> { ["SubscriptionId"] = "s1", ["TenantId"] = "t1", ["ClientId"] = "c1", ["ClientSecret"] = "x" });
+        var history = new GetAzureAlertHistoryCmdProcessor().WithServiceConfig(_azure.Config()).WithAlertId(new[] { _azure.Alert2 }).ProcessCmd().First();
+
+        Assert.Empty(design.Items.Where(i => i.Kind == "output").Select(i => i.Id).Except(history.Properties.Select(p => p.Name)));
+    }
+
     [Fact]
     public void WrongSecretIsRefusedAtSignIn()
     {

@@ -144,13 +144,13 @@ namespace Evmeto.HaloItsm.Discovery
 
             // custom fields
             var customFields = jsonNameFieldMap.Values.Where(x => x.IsCustom && x.IsSupported());
-            // Custom field outputs are always strings and are keyed by the field name.
+            // Custom field outputs are always strings and are keyed by the camel-cased label, as the ticket is published.
             foreach (var field in customFields)
             {
                 var displayName = field.Label.ToCamelCase();
                 customProperties.Add(displayName);
 
-                AddOutput(field.Name)
+                AddOutput(displayName)
                     .WithDataType(typeof(string))
                     .WithDisplayName(displayName);
             }

@@ -32,7 +32,7 @@ namespace Evmeto.Azure.Monitor.Discovery.Gateway
         {
             foreach (var field in fields)
             {
-                Context.AddOutput(field.Name)
+                Context.AddOutput(field.Label)
                     .WithDisplayName(field.Label)
                     .WithDataType(field.Type);
 
