@@ -383,13 +383,13 @@ namespace Azure.Stub
         private static bool Matches(JObject item, List<KeyValuePair<string, string>> filter) => filter.All(f =>
         {
             var tags = (JObject)item["tags"];
-            switch (f.Key)
+            switch (f.Key.ToLowerInvariant())
             {
-                case "tagName": return tags.Properties().Any(p => p.Name.Equals(f.Value, StringComparison.OrdinalIgnoreCase));
-                case "tagValue": return tags.Properties().Any(p => ((string)p.Value) == f.Value);
-                case "resourceGroup": return ((string)item["id"]).IndexOf("/resourceGroups/" + f.Value + "/", StringComparison.OrdinalIgnoreCase) >= 0;
-                case "resourceId": return ((string)item["id"]).Equals(f.Value, StringComparison.OrdinalIgnoreCase);
-                default: return string.Equals((string)item[f.Key == "resourceType" ? "type" : f.Key], f.Value, StringComparison.OrdinalIgnoreCase);
+                case "tagname": return tags.Properties().Any(p => p.Name.Equals(f.Value, StringComparison.OrdinalIgnoreCase));
+                case "tagvalue": return tags.Properties().Any(p => ((string)p.Value) == f.Value);
+                case "resourcegroup": return ((string)item["id"]).IndexOf("/resourceGroups/" + f.Value + "/", StringComparison.OrdinalIgnoreCase) >= 0;
+                case "resourceid": return ((string)item["id"]).Equals(f.Value, StringComparison.OrdinalIgnoreCase);
+                default: return string.Equals((string)item.GetValue(f.Key.Equals("resourceType", StringComparison.OrdinalIgnoreCase) ? "type" : f.Key, StringComparison.OrdinalIgnoreCase), f.Value, StringComparison.OrdinalIgnoreCase);
             }
         });
     }

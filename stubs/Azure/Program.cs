@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Newtonsoft.Json.Linq;
 
 namespace Azure.Stub
@@ -22,9 +23,8 @@ namespace Azure.Stub
                     server.AddAlert((string)a["name"], (string)a["severity"], (string)a["state"], (string)a["monitorService"], (string)a["target"], DateTime.UtcNow.AddHours(-(double)a["hoursAgo"]));
             }
             server.Start(args.Length > 0 ? int.Parse(args[0]) : 0);
-            Console.WriteLine($"Serving {server.Url} (tenant {server.TenantId}, client {server.ClientId}/{server.ClientSecret}, subscription {server.SubscriptionId}); Enter stops.");
-            Console.ReadLine();
-            server.Stop();
+            Console.WriteLine($"Serving {server.Url} (tenant {server.TenantId}, client {server.ClientId}/{server.ClientSecret}, subscription {server.SubscriptionId})");
+            Thread.Sleep(Timeout.Infinite);
         }
     }
 }

@@ -35,6 +35,7 @@ namespace Jira.Stub
         private readonly List<JObject> _transitions = new List<JObject>();
         private readonly List<JObject> _fields = new List<JObject>();
         private readonly List<JObject> _issues = new List<JObject>();
+        private readonly Dictionary<string, int> _lastIssueNumbers = new Dictionary<string, int>();
         private readonly Dictionary<string, byte[]> _contents = new Dictionary<string, byte[]>();
         private HttpListener _listener;
         private int _nextId = 10100;
@@ -551,7 +552,7 @@ namespace Jira.Stub
             var project = Find(_projects, (string)(values["project"]?["key"] ?? values["project"]?["id"]));
             if (project == null) return Error(400, null, new JObject { ["project"] = "valid project is required" });
             var id = (_nextId++).ToString(CultureInfo.InvariantCulture);
-            var number = _issues.Count(i => (string)i["fields"]["project"]["key"] == (string)project["key"]) + 1;
+            var number = (_lastIssueNumbers.TryGetValue((string)project["key"], out var last) ? last : 0) + 1;
             var now = Now();
             var issue = new JObject
             {
@@ -569,6 +570,7 @@ namespace Jira.Stub
             var invalid = SetFields(issue, values, true);
             if (invalid != null) return invalid;
             _issues.Add(issue);
+            _lastIssueNumbers[(string)project["key"]] = number;
             return issue;
         }
 

@@ -56,7 +56,7 @@ namespace SystemCenter.Stub
             Register("Get-CMSoftwareUpdate", GetUpdates);
             Register("Import-CMComputerInformation", ImportComputer);
             Register("Get-CMDevice", GetDevices);
-            Register("Remove-CMDevice", p => { foreach (var d in Single(FindDevices(p), "device")) devices.Remove(d); return null; });
+            Register("Remove-CMDevice", RemoveDevice);
             Register("New-CMPackage", NewPackage);
             Register("Get-CMPackage", p => FindPackages(p));
             Register("Set-CMPackage", SetPackage);
@@ -172,6 +172,14 @@ namespace SystemCenter.Stub
                 ids.Add(collections.TryGetValue(name, out var id) ? id : throw new InvalidOperationException($"No collection named '{name}' was found."));
             return devices.Where(p, "Id", "ResourceID").Where(p, "ResourceID", "ResourceID").Where(p, "Name", "Name")
                 .Where(d => ids.Count == 0 || ids.Any(((List<string>)d.Get("Collections")).Contains)).ToList();
+        }
+
+        private IEnumerable<object> RemoveDevice(IDictionary<string, object> p)
+        {
+            if (p.Value("Id") == null && p.Value("ResourceID") == null && p.Value("Name") == null)
+                throw new ParameterBindingException("Parameter set cannot be resolved using the specified named parameters.");
+            foreach (var d in Single(FindDevices(p), "device")) devices.Remove(d);
+            return null;
         }
 
         private IEnumerable<object> GetDevices(IDictionary<string, object> p)

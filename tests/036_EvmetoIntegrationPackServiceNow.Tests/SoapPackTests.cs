@@ -105,6 +105,13 @@ public class SoapPackTests : IDisposable
     }
 
     [Fact]
+    public void InsertRecord_WritesADateInputInTheInstanceFormat()
+    {
+        var (response, _) = Run("Insert Record", Inputs("Table Name=Incident [incident]", "Short description=SOAP dated", "Opened=5/1/2024 10:30:00 AM"));
+        Assert.Equal("2024-05-01 10:30:00", server.Store.Get("incident", (string)response.Items.Single().Single(p => p.Key == "Sys ID").Value)["opened_at"]);
+    }
+
+    [Fact]
     public void QueryRecords_PagesThroughTheEncodedQuery()
     {
         NewIncident("Paged one");

@@ -142,6 +142,14 @@ public class AzureStandInTests : IClassFixture<AzureStandIn>
         Assert.Equal("westeurope", Get(byId.Single(), "Location"));
     }
 
+    [Fact]
+    public void GetResourceByFilters()
+    {
+        var found = new GetAzureResourceCmdProcessor().WithServiceConfig(_azure.Config()).WithFilters(new[] { Filter("ResourceGroup", "web"),
+            Filter("ResourceType", "Microsoft.Compute/virtualMachines"), Filter("Name", "vm1"), Filter("Location", "westeurope") }).ProcessCmd("Default");
+        Assert.Equal(_azure.Vm, Get(found.Single(), "ResourceId"));
+    }
+
     bool Exists(string id) => Record.Exception(() => new GetAzureResourceCmdProcessor().WithServiceConfig(_azure.Config()).WithResourceId(new[] { id }).ProcessCmd("GetById")) == null;
 
     [Fact]
