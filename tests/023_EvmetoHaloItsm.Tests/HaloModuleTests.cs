@@ -110,6 +110,32 @@ public class HaloModuleTests : IDisposable
         Assert.Equal("Evmeto.HaloItsm.Core.Models.Ticket", PSObject.AsPSObject(ticket).TypeNames[0]);
     }
 
+    // New-HaloItsmTicket and Remove-HaloItsmAttachment as ProcessRecord() runs them past the licence check, each mapper in an
+    // AppDomain of its own: the ticket comes back as Windows PowerShell deserializes it, a missing attachment as ResourceNotFoundException.
+    [Fact]
+    public void TicketAndMissingAttachmentCrossTheCmdletsAppDomain()
+    {
+        List<object> RunInItsDomain(string cmdlet, params object[] pairs)
+        {
+            // As CreateAppDomain() makes it, but based on the test's folder: xunit runs a shadow copy of the module, alone in a folder.
+            var domain = AppDomain.CreateDomain(Guid.NewGuid().ToString("D"), null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try
+            {
+                return Run(cmdlet, "Default", domain.CreateInstanceInDomain<DomainMapper>(Info(_server.ClientSecret)), pairs);
+            }
+            finally
+            {
+                domain.Unload();
+            }
+        }
+
+        var ticket = (PSObject)Assert.Single(RunInItsDomain("New-HaloItsmTicket", "TicketType", 1, "Values", new Hashtable { ["Summary"] = "Printer", ["TeamId"] = "30" }));
+
+        Assert.Equal(("Printer", 30, "Incident", "New"), (Get(ticket, "summary"), Get(ticket, "TeamId"), Get(ticket, "TicketType"), Get(ticket, "Status")));
+        Assert.Equal("Deserialized.Evmeto.HaloItsm.Core.Models.Ticket", ticket.TypeNames[0]);
+        Assert.Throws<ResourceNotFoundException>(() => RunInItsDomain("Remove-HaloItsmAttachment", "AttachmentId", new[] { 999 }));
+    }
+
     // Set-HaloItsmTicket: each ticket read for its type, then updated with the same values.
     [Fact]
     public void SetTicketUpdatesEachTicket()

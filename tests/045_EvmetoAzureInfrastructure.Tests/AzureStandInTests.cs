@@ -1,13 +1,17 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Management.Automation;
 using System.Net;
+using System.Reflection;
 using Azure.Stub;
+using Evmeto.Azure.Infrastructure.Command;
 using Evmeto.Azure.Infrastructure.CustomAppDomain;
 using Evmeto.Azure.Infrastructure.Integration.Service;
 using Evmeto.Azure.Monitor.CustomAppDomain;
 using Newtonsoft.Json.Linq;
+using PowerShell.Host;
 using Xunit;
 
 /// <summary>
@@ -140,6 +144,22 @@ public class AzureStandInTests : IClassFixture<AzureStandIn>
         Assert.Equal("vm1", Get(byTag.Single(), "Name"));
         var byId = new GetAzureResourceCmdProcessor().WithServiceConfig(_azure.Config()).WithResourceId(new[] { _azure.Vm }).ProcessCmd("GetById");
         Assert.Equal("westeurope", Get(byId.Single(), "Location"));
+    }
+
+    // Get-AzureKaResource as ProcessRecord() runs it past the licence check: its processor made in an AppDomain of its own, the
+    // resource sent back across it as Windows PowerShell deserializes it, its tags a Hashtable.
+    [Fact]
+    public void GetResourceComesBackAcrossItsAppDomain()
+    {
+        var config = _azure.Config();
+        var command = new GetAzureResourceCmd { ResourceId = new[] { _azure.Vm }, CommandRuntime = new CommandResult(), ParameterSetName = "GetById",
+            Connection = new Hashtable { ["SubscriptionId"] = config.SubscriptionId, ["TenantId"] = config.TenantId, ["ClientId"] = config.ClientId, ["ClientSecret"] = config.ClientSecret } };
+
+        typeof(GetAzureResourceCmd).GetMethod("ProcessCmd", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(command, null);
+
+        var vm = (PSObject)Assert.Single(((CommandResult)command.CommandRuntime).Output);
+        Assert.Equal(("vm1", "westeurope", "Microsoft.Compute/virtualMachines"), (Get(vm, "Name"), Get(vm, "Location"), Get(vm, "ResourceType")));
+        Assert.Equal("prod", ((Hashtable)((PSObject)Get(vm, "Tags")).BaseObject)["env"]);
     }
 
     bool Exists(string id) => Record.Exception(() => new GetAzureResourceCmdProcessor().WithServiceConfig(_azure.Config()).WithResourceId(new[] { id }).ProcessCmd("GetById")) == null;

@@ -75,15 +75,15 @@ namespace Evmeto.HaloItsm.Core.Internal
         }
 
         /// <summary>
-        /// A 404 maps to ResourceNotFoundException with the Flurl exception kept as inner. Any
-        /// other status ends in a HaloRequestException that carries the error body read from the
-        /// response.
+        /// A 404 maps to ResourceNotFoundException, without the Flurl exception (which is not
+        /// serializable, so it could not cross back out of the cmdlet's AppDomain). Any other
+        /// status ends in a HaloRequestException that carries the error body read from the response.
         /// </summary>
         protected async Task<Exception> DeleteResourceException(int id, FlurlHttpException cause)
         {
             if (cause.StatusCode == 404)
             {
-                return new ResourceNotFoundException($"Cound not find a {this.ResourceType.Label} with ID {id}.", cause);
+                return new ResourceNotFoundException($"Cound not find a {this.ResourceType.Label} with ID {id}.");
             }
 
             var errorResponse = await ExceptionFactory.GetErrorResponse(cause).ConfigureAwait(false);
