@@ -356,4 +356,23 @@ public class JiraModuleTests : IDisposable
             m => m.Key == "Connection" ? new Hashtable(Connection) { ["LicenseKey"] = "not-a-licence" } : (object)m.Value.Trim('\''));
         Assert.Throws<LicensingException>(() => CmdletHost.Invoke(CmdletHost.Find(Module, activity), bound));
     }
+
+    // Set-JiraIssueWorklog with "Set new estimate" finalizes the NewEstimate set it designs, with -NewEstimate, and binds.
+    [Fact]
+    public void SetWorklogFinalizesChosenEstimateSet()
+    {
+        var gateway = Designer.Gateway(Module);
+        var properties = Connection.ToDictionary(p => p.Key, p => (object)p.Value);
+        properties["Project"] = "DEMO";
+        properties["Adjust Estimate"] = "NewEstimate";
+        var set = DesignerHost.Design(gateway, "Set-JiraIssueWorklog", properties).Parameters.Where(p => p.Id != "Connection").ToDictionary(p => p.Id,
+            p => (object)(p.Settings.TryGetValue("DataType", out var type) && Equals(type, typeof(DateTime)) ? "2026-01-31" : "v-" + p.Id));
+        var final = DesignerHost.Finalize(gateway, "Set-JiraIssueWorklog", properties, set);
+
+        Assert.Equal("NewEstimate", final.ParameterSet);
+        Assert.Contains(final.Mappings, m => m.Key == "NewEstimate" && m.Value == "'v-NewEstimate'");
+        var bound = final.Mappings.Where(m => m.Key == "Connection" || !m.Value.StartsWith("$")).ToDictionary(m => m.Key,
+            m => m.Key == "Connection" ? new Hashtable(Connection) { ["LicenseKey"] = "not-a-licence" } : (object)m.Value.Trim('\''));
+        Assert.Throws<LicensingException>(() => CmdletHost.Invoke(CmdletHost.Find(Module, "Set-JiraIssueWorklog"), bound));
+    }
 }
