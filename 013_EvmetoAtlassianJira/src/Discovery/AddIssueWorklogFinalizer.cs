@@ -5,7 +5,7 @@ using Evmeto.IntegrationModule.Discovery;
 namespace Evmeto.Atlassian.Jira.Discovery
 {
     /// <summary>
-    /// Finalizer for the <see cref="AddIssueWorklogActivityDesigner"/> activity
+    /// Finalizer for Add- and Set-JiraIssueWorklog: both finalize the set "Adjust Estimate" names
     /// </summary>
     public sealed class AddIssueWorklogFinalizer : ActivityFinalizerBase
     {

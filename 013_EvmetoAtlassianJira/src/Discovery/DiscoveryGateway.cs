@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Evmeto.Atlassian.Jira.Core;
 using Evmeto.Atlassian.Jira.Core.Internal;
 using Evmeto.Atlassian.Jira.Internal;
-using Evmeto.IntegrationModule.Common.Extensions;
 using Evmeto.IntegrationModule.Discovery;
 
 namespace Evmeto.Atlassian.Jira.Discovery
@@ -74,9 +73,8 @@ namespace Evmeto.Atlassian.Jira.Discovery
                 case Names.Commands.TransitionIssue:
                     return new DefaultActivityFinalizer(context) { ParameterSetName = "TransitionId" };
                 case Names.Commands.AddIssueWorklog:
-                    return new AddIssueWorklogFinalizer(context);
                 case Names.Commands.SetIssueWorklog:
-                    return new DefaultActivityFinalizer(context) { ParameterSetName = context.Properties.GetValueOrDefault("Adjust Estimate") ?? "Default" };
+                    return new AddIssueWorklogFinalizer(context);
                 case Names.Commands.RemoveIssueWorklog:
                     return new RemoveIssueWorklogFinalizer(context);
                 default:
