@@ -15,8 +15,8 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.Exchange
             ctx.DesignInput("Name").AsString();
 
             ctx.DesignInput("Alias").AsString().NotRequired();
-            // Every boolean here defaults to true, so these switches are on unless the user clears
-            // them.
+            // Every boolean here except Room List defaults to true, so these switches are on unless
+            // the user clears them.
             ctx.DesignInput("Bypass Nested Moderation").AsBool().WithBoolBrowser().WithDefaultValue(true).NotRequired();
             ctx.DesignInput("Copy Owner To Member").AsBool().WithBoolBrowser().WithDefaultValue(true).NotRequired();
             ctx.DesignInput("Display Name").AsString().NotRequired();
@@ -29,7 +29,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.Exchange
             ctx.DesignInput("Moderation Enabled").AsBool().WithBoolBrowser().WithDefaultValue(true).NotRequired();
             ctx.DesignInput("Organizational Unit").AsString().NotRequired();
             ctx.DesignInput("Primary SMTP Address").AsString().NotRequired();
-            ctx.DesignInput("Room List").AsBool().WithBoolBrowser().WithDefaultValue(true).NotRequired();
+            ctx.DesignInput("Room List").AsBool().WithBoolBrowser().WithDefaultValue(false).NotRequired();
             ctx.DesignInput("Send Moderation Notifications").AsString().WithListBrowser(SendModerationNotificationsOptions.List).WithDefaultValue("Internal").NotRequired();
             ctx.DesignInput("Type").AsString().WithListBrowser(DistributionGroupTypeOptions.List).WithDefaultValue("Security").NotRequired();
 
