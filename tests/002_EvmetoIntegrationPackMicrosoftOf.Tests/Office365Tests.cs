@@ -118,6 +118,17 @@ public class Office365Tests : IDisposable
     }
 
     [Fact]
+    public void Exchange_GetDistributionGroup_DoesNotContainLeavesOutTheGroupsWithTheText()
+    {
+        RunExchange("Task=Add Distribution Group", "Name=Sales");
+        RunExchange("Task=Add Distribution Group", "Name=Support");
+        var filter = new[] { new FilterCriteria("Name", Microsoft.SystemCenter.Orchestrator.Integration.Relation.DoesNotContain, "ale") };
+
+        var got = RunExchange(filter, "Task=Get Distribution Group");
+        Assert.Equal(new object[] { "Support" }, got.Items.Select(i => i.First(p => p.Key == "Name").Value));
+    }
+
+    [Fact]
     public void SharePoint_GetSiteUser_KeepsTheUsersTheFilterMatches()
     {
         RunSharePoint("admin@contoso.example", Admin, "Task=Add Site User", "Site URL=" + Root, "Login Name=ann@contoso.example", "User Email=ann@contoso.example");

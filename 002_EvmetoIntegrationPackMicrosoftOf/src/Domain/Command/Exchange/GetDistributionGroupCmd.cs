@@ -373,8 +373,9 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.Exchange
                     case Filters.NotLike:
                         return "-notLike";
                     case Filters.Exists:
-                    case Filters.DoesNotContain:
                         return "-like";
+                    case Filters.DoesNotContain:
+                        return "-notLike";
                     case Filters.GreaterThan:
                     case Filters.GreaterThanOrEqualTo:
                         return "-gt";
