@@ -161,6 +161,16 @@ public class Office365Tests : IDisposable
     }
 
     [Fact]
+    public void SharePoint_GetSite_NotContainsRegExpKeepsTheSitesThatDoNotMatch()
+    {
+        tenant.NewWeb(tenant.Root, Root + "/de", "DE", "STS#0", 1031);
+        var filter = new[] { new FilterCriteria("Language", Microsoft.SystemCenter.Orchestrator.Integration.Relation.NotContainsRegExp, "^Ger") };
+
+        var got = RunSharePoint("admin@contoso.example", Admin, filter, "Task=Get Site", "Site URL=" + Root, "Include Sub-Sites=true", "Recursive=false");
+        Assert.Equal(new[] { "Root" }, got.Items.Select(i => (string)i.First(p => p.Key == "Title").Value));
+    }
+
+    [Fact]
     public void SharePoint_AddsSiteUser_AndAssignsAndRemovesAPermission()
     {
         RunSharePoint("admin@contoso.example", Admin, "Task=Add Site User", "Site URL=" + Root, "Login Name=ann@contoso.example", "User Email=ann@contoso.example");

@@ -23,8 +23,8 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.SharePoint
             ctx.DesignOutput("Count").AsNumber();
             ctx.DesignCorrelatedOutputs(typeof(Site));
 
-            // The offered relations include NotContainsRegExp, but the filter below has no case
-            // for it, and any relation without a case leaves no sites at all.
+            // The offered relations include NotContainsRegExp, which the filter below handles;
+            // any relation without a case leaves no sites at all.
             ctx.DesignFilter("Language").WithListBrowser(((IDesignContextSp)ctx).SpService.Config.LanguageOptions.GetLanguageNames()).WithRelations(Relation.EqualTo | Relation.NotEqualTo | Relation.StartsWith | Relation.EndsWith | Relation.Contains | Relation.NotContains | Relation.ContainsRegExp | Relation.NotContainsRegExp);
             // Locale filters offer the same relations as Language and are handled the same way.
             ctx.DesignFilter("Locale").WithListBrowser(((IDesignContextSp)ctx).SpService.Config.LocaleOptions.GetLocaleNames()).WithRelations(Relation.EqualTo | Relation.NotEqualTo | Relation.StartsWith | Relation.EndsWith | Relation.Contains | Relation.NotContains | Relation.ContainsRegExp | Relation.NotContainsRegExp);
@@ -144,6 +144,9 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.SharePoint
                 case Relation.ContainsRegExp:
                     newSites.AddRange(_sites.Where(site => Matches(site.Language, filterValue)));
                     break;
+                case Relation.NotContainsRegExp:
+                    newSites.AddRange(_sites.Where(site => !Matches(site.Language, filterValue)));
+                    break;
             }
 
             _sites = newSites;
@@ -180,6 +183,9 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.SharePoint
                     break;
                 case Relation.ContainsRegExp:
                     newSites.AddRange(_sites.Where(site => Matches(site.Locale, filterValue)));
+                    break;
+                case Relation.NotContainsRegExp:
+                    newSites.AddRange(_sites.Where(site => !Matches(site.Locale, filterValue)));
                     break;
             }
 
