@@ -35,10 +35,10 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.SharePoint
             ctx.DesignInput("User Email").AsString()
                 .NotRequired();
 
-            // A default of true means that a user who accepts the form as is will be granted admin
-            // rights.
+            // A default of false means that a user who accepts the form as is will not be granted
+            // admin rights.
             ctx.DesignInput("Is Admin User").AsBool()
-                .WithBoolBrowser().WithDefaultValue(true)
+                .WithBoolBrowser().WithDefaultValue(false)
                 .NotRequired();
         }
 
