@@ -43,6 +43,11 @@ namespace Evmeto.IntegrationLibrary.Autotask.Service
                 return assembly;
             }
 
+            if (TryLoad(requestedAssembly, assemblyDirectory, MicrosoftBclAsyncInterfaces, out assembly))
+            {
+                return assembly;
+            }
+
             if (TryLoad(requestedAssembly, assemblyDirectory, SystemTextJson, out assembly))
             {
                 return assembly;
