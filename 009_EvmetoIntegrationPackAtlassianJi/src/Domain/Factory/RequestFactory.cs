@@ -624,9 +624,8 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Factory
                         fields.Add(new JProperty(fieldKey, null));
                         break;
                     }
-                    // Parsed as a single-precision number with the current culture, so large or
-                    // very precise values lose digits.
-                    fields.Add(new JProperty(fieldKey, Convert.ToSingle(fieldValue)));
+                    // Parsed as a double-precision number with the current culture.
+                    fields.Add(new JProperty(fieldKey, Convert.ToDouble(fieldValue)));
                     break;
 
                 case "version":
