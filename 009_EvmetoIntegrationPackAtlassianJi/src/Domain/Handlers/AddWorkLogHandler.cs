@@ -47,7 +47,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Handlers
 			}
 
 			// DateTime.MinValue means Date Started was never filled in.
-			if (command.DateStarted == System.DateTime.Parse("1/1/0001 12:00:00 AM"))
+			if (command.DateStarted == System.DateTime.MinValue)
 			{
 				throw ExceptionFactory.MissingRequiredPropertyException("Date Started");
 			}
