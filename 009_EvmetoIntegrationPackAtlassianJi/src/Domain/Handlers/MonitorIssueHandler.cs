@@ -94,7 +94,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Handlers
 				{
 					var issues = jIssues["issues"];
 
-					var totalResults = (int)jIssues["total"];
+					var totalResults = issues.Count();
 
 					//JSONPath wasn't working for some reason so doing this instead
 					DateTime.TryParse((string)jIssues["issues"][totalResults - 1]["fields"]["updated"], out _timestamp);
