@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -121,6 +122,26 @@ public class JiraPackTests : IDisposable
         Run("Delete Work Log", "Project=" + Project, "Issue Id=" + key, "Work Log Id=" + id, "Adjust Estimate=Increase by", "Increase By Value=1h");
         Assert.Equal("5h", Remaining());
         Assert.Contains("Set to Value", Assert.ThrowsAny<Exception>(() => Run("Delete Work Log", "Project=" + Project, "Issue Id=" + key, "Work Log Id=1", "Adjust Estimate=Set to")).Message);
+    }
+
+    // Add and Update Work Log on a runbook server with Thai regional settings (Buddhist calendar).
+    [Fact]
+    public void WorkLogUnderThaiCulture()
+    {
+        var key = _server.AddIssue("Build");
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+        try
+        {
+            var id = (string)Published(Run("Add Work Log", "Project=" + Project, "Issue Id=" + key, "Time Spent=2h", "Date Started=2026-12-01 10:00", "Remaining Estimate=Use existing estimate"), "Work Log Id");
+            Run("Update Work Log", "Project=" + Project, "Issue Id=" + key, "Work Log Id=" + id, "Time Spent=3h", "Date Started=2026-12-01 10:00", "Remaining Estimate=Use existing estimate");
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+
+        Assert.Equal("3h", (string)Stored(key, "worklog")["worklogs"].Single()["timeSpent"]);
     }
 
     // Add, Get and Delete Watcher (by user name on a server), and Get User of a project.

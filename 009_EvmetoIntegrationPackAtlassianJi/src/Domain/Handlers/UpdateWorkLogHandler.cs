@@ -42,7 +42,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Handlers
 
             // A DateTime left unset holds DateTime.MinValue, which is the value this compares
             // against, so an empty date input is caught here.
-            if (command.DateStarted == DateTime.Parse("1/1/0001 12:00:00 AM"))
+            if (command.DateStarted == DateTime.MinValue)
             {
                 throw ExceptionFactory.MissingRequiredPropertyException("Date Started");
             }
