@@ -261,18 +261,28 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain
                                 var result = reader.ReadToEnd();
                                 if (!string.IsNullOrEmpty(result))
                                 {
-                                    var jsonResponse = JObject.Parse(result);
-
-                                    // Assumes a JSON body holding "errorMessages"; a body without
-                                    // that key throws here in place of the ApplicationException
-                                    // below.
-                                    var errorMessages = jsonResponse["errorMessages"].Children();
-                                    foreach (var errorMessagesLine in errorMessages)
+                                    JObject jsonResponse = null;
+                                    try
                                     {
-                                        errorMessage.AppendLine(errorMessagesLine.Value<string>());
+                                        jsonResponse = JObject.Parse(result);
+                                    }
+                                    catch (JsonException)
+                                    {
+                                        errorMessage.AppendLine(result);
                                     }
 
-                                    if (jsonResponse["errors"] != null)
+                                    // A body that is not a JSON object is kept as plain text; a
+                                    // missing "errorMessages" key is skipped.
+                                    if (jsonResponse != null && jsonResponse["errorMessages"] != null)
+                                    {
+                                        var errorMessages = jsonResponse["errorMessages"].Children();
+                                        foreach (var errorMessagesLine in errorMessages)
+                                        {
+                                            errorMessage.AppendLine(errorMessagesLine.Value<string>());
+                                        }
+                                    }
+
+                                    if (jsonResponse != null && jsonResponse["errors"] != null)
                                     {
                                         foreach (var error in jsonResponse["errors"].Children())
                                         {
