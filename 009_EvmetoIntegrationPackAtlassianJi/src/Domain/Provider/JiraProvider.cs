@@ -108,7 +108,10 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
 
         public JObject GetCapabilities()
         {
-            var manager = new JiraManager(ServerUri.AbsoluteUri.Replace(ServerUri.AbsolutePath,"/rest"), Username,Password)
+            var basePath = ServerUri.AbsolutePath.TrimEnd('/') + "/";
+            var restIndex = basePath.LastIndexOf("/rest/", StringComparison.Ordinal);
+            var contextPath = restIndex >= 0 ? basePath.Substring(0, restIndex) : basePath.TrimEnd('/');
+            var manager = new JiraManager(ServerUri.GetLeftPart(UriPartial.Authority) + contextPath + "/rest", Username,Password)
             {
                 ProxyUrl = ProxyUri != null ? ProxyUri.ToString() : string.Empty,
                 ProxyUser = ProxyUser,
