@@ -31,7 +31,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Publishers
             if (_jiraType == JiraDeploymentType.Cloud) { response.Publish("Author Account Id", _response["author"]["accountId"].Value<string>()); }
             if (_jiraType == JiraDeploymentType.Server) { response.Publish("Author Name", _response["author"]["name"].Value<string>()); }
             response.Publish("Author Display Name", _response["author"]["displayName"].Value<string>());
-            response.Publish("Author Email Address", _response["author"]["emailAddress"].Value<string>());
+            response.Publish("Author Email Address", (string)_response["author"]["emailAddress"]);
         }
     }
 }
