@@ -107,6 +107,15 @@ namespace Jira.Stub
             _listener = null;
         }
 
+        /// <summary>Hides the signed-in user's email address, as a profile visibility setting does.</summary>
+        public void HideEmailAddress()
+        {
+            lock (_lock)
+            {
+                _users[0].Remove("emailAddress");
+            }
+        }
+
         /// <summary>The stored issue (key or id), as the server keeps it, or null.</summary>
         public JObject Issue(string idOrKey)
         {

@@ -144,6 +144,27 @@ public class JiraPackTests : IDisposable
         Assert.Equal("3h", (string)Stored(key, "worklog")["worklogs"].Single()["timeSpent"]);
     }
 
+    // An author whose email address is hidden: comments, work logs and attachments are still published, without the address.
+    [Fact]
+    public void AuthorWithHiddenEmailAddress()
+    {
+        _server.HideEmailAddress();
+        var key = _server.AddIssue("Printer");
+        var file = Path.GetTempFileName();
+
+        var comment = Run("Add Comment", "Project=" + Project, "Issue Id=" + key, "Comment=First", "Viewable By=All Users");
+        var updated = Run("Update Comment", "Project=" + Project, "Issue Id=" + key, "Comment Id=" + Published(comment, "Comment Id"), "Comment=Edited", "Viewable By=All Users");
+        var log = Run("Add Work Log", "Project=" + Project, "Issue Id=" + key, "Time Spent=2h", "Date Started=2026-12-01 10:00", "Remaining Estimate=Use existing estimate");
+        var logUpdated = Run("Update Work Log", "Project=" + Project, "Issue Id=" + key, "Work Log Id=" + Published(log, "Work Log Id"), "Time Spent=3h", "Date Started=2026-12-01 10:00", "Remaining Estimate=Use existing estimate");
+        var upload = Run("Upload Attachment", "Issue Id=" + key, "Attachments=" + file);
+        File.Delete(file);
+
+        foreach (var response in new[] { comment, updated, log, logUpdated, upload })
+        {
+            Assert.Contains(new KeyValuePair<string, object>("Author Email Address", null), response.Published);
+        }
+    }
+
     // Add, Get and Delete Watcher (by user name on a server), and Get User of a project.
     [Fact]
     public void WatchersAndUsers()

@@ -34,8 +34,8 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Publishers
             if (_jiraType == JiraDeploymentType.Server) { response.Publish("Author Name", _response["author"]["name"].Value<string>()); }
             response.Publish("Author Display Name", _response["author"]["displayName"].Value<string>());
             // The email address can be absent, for example when hidden by privacy settings;
-            // Value<string> then publishes null.
-            response.Publish("Author Email Address", _response["author"]["emailAddress"].Value<string>());
+            // the string conversion then publishes null.
+            response.Publish("Author Email Address", (string)_response["author"]["emailAddress"]);
         }
     }
 }
