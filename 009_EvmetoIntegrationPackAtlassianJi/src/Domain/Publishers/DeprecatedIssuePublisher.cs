@@ -108,7 +108,10 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Publishers
                     {
                         // If we know nothing about this field, return "" rather than null; this
                         // will make it easier to handle unknown types later on
-                        AddOutput(output, fieldValue, "");
+                        var blankName = customId == null || _fieldNames.Count(field1 => (string)((JProperty)field1).Value == fieldValue) == 1
+                            ? fieldValue
+                            : $"{fieldValue} ({fieldKey})";
+                        AddOutput(output, blankName, "");
                     }
                 }
             }
