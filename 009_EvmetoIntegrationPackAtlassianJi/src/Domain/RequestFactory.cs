@@ -106,7 +106,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain
 
             if (!string.IsNullOrEmpty(baseQuery))
             {
-                builder.Append(" AND " + baseQuery);
+                builder.Append(" AND (" + baseQuery + ")");
             }
 
             // Ascending order by creation time, so matches come back oldest first.
@@ -124,7 +124,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain
 
             if (!string.IsNullOrEmpty(baseQuery))
             {
-                builder.Append(" AND " + baseQuery);
+                builder.Append(" AND (" + baseQuery + ")");
             }
 
             builder.Append(" ORDER BY created ASC");
@@ -417,10 +417,9 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain
                     }
                     else
                     {
-                        // The value is parsed as a float with the current culture. Large or very
-                        // precise values lose precision, for example 16777217 is stored as
-                        // 16777216.
-                        fields.Add(new JProperty(fieldKey, Convert.ToSingle(fieldValue)));
+                        // The value is parsed as a double with the current culture. Values with
+                        // more than about fifteen significant digits lose precision.
+                        fields.Add(new JProperty(fieldKey, Convert.ToDouble(fieldValue)));
                     }
                     break;
 
