@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using Evmeto.IntegrationPack.Atlassian.Jira.Data;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Evmeto.IntegrationPack.Atlassian.Jira.Web
@@ -180,15 +181,17 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Web
                                 var data = reader.ReadToEnd();
                                 if (!string.IsNullOrEmpty(data))
                                 {
-                                    // A body that is not JSON, or one that lacks "errorMessages",
-                                    // makes this throw and hides the original WebException.
-                                    var err = JObject.Parse(data);
-                                    var errorMessages = err["errorMessages"].Children();
+                                    // A body that is not JSON is reported as plain text, and one
+                                    // that lacks "errorMessages" adds no messages from that field.
+                                    JObject err;
+                                    try { err = JObject.Parse(data); }
+                                    catch (JsonReaderException) { err = null; failureMessage.AppendLine(data); }
+                                    var errorMessages = err != null && err["errorMessages"] != null ? err["errorMessages"].Children() : Enumerable.Empty<JToken>();
                                     foreach (var message in errorMessages)
                                         failureMessage.AppendLine(message.Value<string>());
                                     // JIRA error responses seem to return null errors, causing JSON to throw an exception. 
                                     // Test it and ignore the error if this happens.
-                                    if (err["errors"] != null)
+                                    if (err != null && err["errors"] != null)
                                     {
                                         foreach (var error in err["errors"].Children())
                                             failureMessage.AppendLine(string.Format("{0} : {1}",
