@@ -24,7 +24,12 @@ namespace Evmeto.Common.PowerShellFramework.Context
             }
 
             // Strings are also IEnumerable, so this check must stay before the IEnumerable branch;
-            // a plain string falls to ToString since it is not IEnumerable<string>.
+            // a plain string is returned as is since it is not IEnumerable<string>.
+            if (value is string)
+            {
+                return (string)value;
+            }
+
             if (value is IEnumerable<string>)
             {
                 var list = value as IEnumerable<string>;
