@@ -122,6 +122,26 @@ public class PowerShellFrameworkTests
         Assert.Single(response.Log, l => l.StartsWith("event warning") && l.Contains("1 group hidden") && !l.Contains("redirected"));
     }
 
+    [Fact]
+    public void Publishers_KeepASingleStringWhole_AndPublishANullPropertyAsJsonNull()
+    {
+        CommandRegistry.Register("Get-EvmetoTestMailbox", p => new object[] { new { Name = "Sales", Aliases = "sales", Manager = (string)null } });
+        var response = new ActivityResponse();
+
+        using (var gateway = PsGatewayFactory.CreateRemoteGateway(PsConnectionInfo.Create("127.0.0.1", 5985, "admin", "secret"), NullActivityLogger.Instance))
+        {
+            var psResponse = gateway.Execute(PsRequest.Create("Get-EvmetoTestMailbox"));
+            new PsObjectPublisher(psResponse, new[] { BindOutput.StringListProperty("Aliases", OutputSerializeType.Csv).To("Aliases") }).Publish(response);
+            new PsResponsePublisher(psResponse, NullActivityLogger.Instance).Publish(response);
+        }
+
+        Assert.Equal("sales", response.Items.Single().Single(o => o.Key == "Aliases").Value);
+        var json = (string)response.Published.Single(p => p.Key == PsResponsePublisher.ResultObject).Value;
+        var result = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<Dictionary<string, object>>(json);
+        Assert.Equal("Sales", result["Name"]);
+        Assert.Null(result["Manager"]);
+    }
+
     [Theory]
     [InlineData("Get-EvmetoMissingGroup", "FullyQualifiedErrorId: CommandNotFoundException")]
     [InlineData("Get-EvmetoFailingGroup", "group store offline")]

@@ -65,8 +65,12 @@ namespace Evmeto.Common.PowerShellFramework.Context
 
         private string BuildJsonResult(IPsObject obj)
         {
-            // The cast throws for any IPsObject that is not PsObject, and a null entry fails here
-            // too.
+            // The cast throws for any IPsObject that is not PsObject; a null entry gives null.
+            if (obj == null)
+            {
+                return null;
+            }
+
             PSObject psObj = ((PsObject)obj).InternalPsObject;
             return BuildJsonResult(psObj);
         }
@@ -108,7 +112,8 @@ namespace Evmeto.Common.PowerShellFramework.Context
                 }
 
                 string serializedPropName = JsonSerialize(psProp.Name);
-                string serializedPropValue = JsonSerialize(GetPropertyValue(psProp));
+                object propValue = GetPropertyValue(psProp);
+                string serializedPropValue = propValue == null ? "null" : JsonSerialize(propValue);
                 strBuilder.AppendFormat(CultureInfo.InvariantCulture, "{0}:{1}", serializedPropName, serializedPropValue);
             }
 
