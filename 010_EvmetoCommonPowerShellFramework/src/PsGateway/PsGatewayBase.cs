@@ -158,6 +158,7 @@ namespace Evmeto.Common.PowerShellFramework.PsGateway
         {
             // Each call builds a new pipeline but runs it in the shared runspace. Definitions such
             // as the filter function therefore outlive the call.
+            lock (_runspaceAccess)
             using (var powerShell = PowerShell.Create())
             {
                 powerShell.AddCommand(request.PsCommandName);
