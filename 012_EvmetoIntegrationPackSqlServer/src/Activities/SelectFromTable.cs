@@ -44,10 +44,10 @@ namespace Evmeto.IntegrationPack.SqlServer.Activities
             context.AddFieldBrowser(Names.OrderBy).NotRequired();
             context.AddInput(Names.AscendingOrder).NotRequired().WithDefaultValue(true).WithBooleanBrowser();
             context.AddInput(Names.Top).NotRequired();
-            // Percent and With Ties default to true, but Validate rejects them unless Top is also
-            // set.
-            context.AddInput(Names.Percent).NotRequired().WithBooleanBrowser().WithDefaultValue(true);
-            context.AddInput(Names.WithTies).NotRequired().WithBooleanBrowser().WithDefaultValue(true);
+            // Percent and With Ties default to false; Validate rejects them when true unless Top is
+            // also set.
+            context.AddInput(Names.Percent).NotRequired().WithBooleanBrowser().WithDefaultValue(false);
+            context.AddInput(Names.WithTies).NotRequired().WithBooleanBrowser().WithDefaultValue(false);
             context.AddInput(Names.Offset).NotRequired();
             context.AddInput(Names.FetchNext).NotRequired();
         }
@@ -72,12 +72,12 @@ namespace Evmeto.IntegrationPack.SqlServer.Activities
             }
             else
             {
-                if (context.IsDefined(Names.WithTies))
+                if (context.IsDefined(Names.WithTies) && context.GetInputValue(Names.WithTies).AsBoolean())
                 {
                     throw ExceptionFactory.CannotUseWithTimesWithoutTop();
                 }
 
-                if (context.IsDefined(Names.Percent))
+                if (context.IsDefined(Names.Percent) && context.GetInputValue(Names.Percent).AsBoolean())
                 {
                     throw ExceptionFactory.CannotUsePercentWithoutTop();
                 }
