@@ -161,6 +161,24 @@ public class SqlServerPackTests
         Assert.Empty(gateway.Commands);
     }
 
+    [Theory]
+    [InlineData(typeof(SelectFromTable), "Table/View Name=dbo.Orders", "SELECT [Id], [Name], [Placed] FROM [dbo].[Orders];")]
+    [InlineData(typeof(SelectJoinActivity), "Table Name=dbo.Orders|Join (1)=dbo.Lines|Join Condition (1)=Orders.Id = Lines.OrderId",
+        "SELECT [dbo].[Orders].[Id] AS 'Id (dbo.Orders)', [Name], [Placed], [dbo].[Lines].[Id] AS 'Id (dbo.Lines)', [OrderId] FROM [dbo].[Orders] INNER JOIN [dbo].[Lines] ON Orders.Id = Lines.OrderId;")]
+    public void Select_RunsWithTheDefaultsItsDesignGives(Type activityType, string choices, string expected)
+    {
+        var inputs = Inputs(new[] { "Database Name=shop" }.Concat(choices.Split('|')).ToArray());
+        var designer = new ActivityDesigner();
+        var activity = (DatabaseActivity)Activator.CreateInstance(activityType);
+        activityType.GetMethod("Redesign", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(activity, new object[] { new DesignContext(designer, new ActivityRequest(inputs), gateway) });
+        foreach (var input in designer.Inputs.Where(i => i.Default != null && !inputs.ContainsKey(i.Name)))
+            inputs[input.Name] = input.Default.ToString();
+
+        Run(activity, inputs);
+
+        Assert.Equal(expected, gateway.Last.CommandText);
+    }
+
     [Fact]
     public void InsertIntoTable_InsertsTheColumnInputsAndPublishesTheNewIdentity()
     {

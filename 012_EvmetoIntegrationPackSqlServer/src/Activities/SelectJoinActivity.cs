@@ -83,10 +83,10 @@ namespace Evmeto.IntegrationPack.SqlServer.Activities
 
             context.AddFieldBrowser(Names.OrderBy).NotRequired();
             context.AddInput(Names.Top).NotRequired();
-            // Percent and With Ties default to true, but Validate rejects them unless Top is also
+            // Percent and With Ties have no default, since Validate rejects them unless Top is also
             // set.
-            context.AddInput(Names.Percent).NotRequired().WithBooleanBrowser().WithDefaultValue(true);
-            context.AddInput(Names.WithTies).NotRequired().WithBooleanBrowser().WithDefaultValue(true);
+            context.AddInput(Names.Percent).NotRequired().WithBooleanBrowser();
+            context.AddInput(Names.WithTies).NotRequired().WithBooleanBrowser();
             context.AddInput(Names.AscendingOrder).NotRequired().WithDefaultValue(true).WithBooleanBrowser();
             context.AddInput(Names.Offset).NotRequired();
             context.AddInput(Names.FetchNext).NotRequired();
