@@ -66,8 +66,8 @@ namespace Evmeto.IntegrationPack.SqlServer.Data
             switch (_value)
             {
                 case DateTimeOffset dateTimeOffset:
-                    // Keeps only the calendar date, so the time of day and the offset are dropped.
-                    return dateTimeOffset.Date;
+                    // Keeps the date and time of day as written, so only the offset is dropped.
+                    return dateTimeOffset.DateTime;
                 case DateTime dateTime:
                     return dateTime;
                 case string valueString:
@@ -162,13 +162,12 @@ namespace Evmeto.IntegrationPack.SqlServer.Data
 
             try
             {
-                // A failed conversion returns the exception object as the result rather than
-                // throwing, so callers must check the type of what comes back.
+                // A failed conversion throws a FormatException that carries the original error.
                 return Convert.ChangeType(_value, conversionType);
             }
             catch (Exception nex)
             {
-                return new FormatException(string.Format("Failed to convert '{0}' to type {1}. {2}", _value, conversionType.Name, nex.Message));
+                throw new FormatException(string.Format("Failed to convert '{0}' to type {1}. {2}", _value, conversionType.Name, nex.Message), nex);
             }
         }
 
