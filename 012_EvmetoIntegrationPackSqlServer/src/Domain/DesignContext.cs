@@ -358,7 +358,7 @@ namespace Evmeto.IntegrationPack.SqlServer.Domain
             // The display name has the leading character removed by
             // Strings.RemoveLeadingAmpersand.
             var input = _designer.AddInput(Strings.RemoveLeadingAmpersand(parameter.Name));
-            input.WithDefaultValue(GetValue(parameter.Name) ?? parameter.DefaultValue);
+            input.WithDefaultValue(GetValue(Strings.RemoveLeadingAmpersand(parameter.Name)) ?? parameter.DefaultValue);
             input.WithTypeBrowser(parameter.ProviderType);
 
             if (parameter.Direction == ParameterDirection.InputOutput)
