@@ -58,8 +58,8 @@ namespace Evmeto.IntegrationPack.SqlServer.Domain
         }
 
         /// <summary>
-        /// Build throws a NullReferenceException if Where was never called, because AddParameters
-        /// reads _filters without a null check.
+        /// Build binds no parameters if Where was never called, because AddParameters
+        /// skips a null _filters.
         /// </summary>
         public System.Data.Common.DbCommand Build(System.Data.SqlClient.SqlConnection dbConnection)
         {
@@ -111,6 +111,11 @@ namespace Evmeto.IntegrationPack.SqlServer.Domain
 
         private void AddParameters(System.Data.SqlClient.SqlCommand command)
         {
+            if (_filters == null)
+            {
+                return;
+            }
+
             int index = 0;
             foreach (var criteria in _filters.Where(x => x.IsParameterRequired()))
             {
