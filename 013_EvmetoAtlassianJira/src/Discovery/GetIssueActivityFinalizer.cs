@@ -62,6 +62,7 @@ namespace Evmeto.Atlassian.Jira.Discovery
 
                 // A key lookup uses its own set and carries no paging or ordering parameters.
                 case "Issue Key":
+                case "IssueKey":
                     context.UseParameterSet("IssueKey")
                         .SetParameter("Connection").ToParameter("Connection")
                         .SetParameter("IssueKey").ToParameter("Issue Key");
