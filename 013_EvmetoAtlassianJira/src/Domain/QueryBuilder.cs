@@ -190,14 +190,14 @@ namespace Evmeto.Atlassian.Jira.Domain
 		{
 			DateTime value = _valueConverter.Convert<DateTime>(criteria.Value);
 			// Date fields take only the day part, with no time or zone.
-			return value.ToString("yyyy-MM-dd");
+			return value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 		}
 
 		private string BuildDateTimeValue(FilterDescriptor criteria)
 		{
 			DateTime value = _valueConverter.Convert<DateTime>(criteria.Value);
 			// Datetime values are converted to local time and cut to minutes before quoting.
-			return string.Format("\"{0:yyyy-MM-dd HH:mm}\"", value.ToLocalTime());
+			return string.Format(CultureInfo.InvariantCulture, "\"{0:yyyy-MM-dd HH:mm}\"", value.ToLocalTime());
 		}
 
 		private string BuildDurationValue(FilterDescriptor criteria)
