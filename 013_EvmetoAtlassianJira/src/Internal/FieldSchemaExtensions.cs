@@ -105,7 +105,7 @@ namespace Evmeto.Atlassian.Jira.Internal
             switch (fieldSchema.FieldType)
             {
                 case "array":
-                    // A string is split on commas and spaces, so "a, b" gives two items; other
+                    // A string is split on commas, so "a, b" gives two items; other
                     // values that are not sequences give an empty array.
                     var arrayValue = ResolveStringArray(value);
                     return arrayValue.Select(x => InternalGetValue(fieldSchema.ItemType, x)).ToArray();
@@ -193,9 +193,10 @@ namespace Evmeto.Atlassian.Jira.Internal
             switch (value)
             {
                 case string strValue:
-                    // Both ',' and ' ' are separators, so an item with an inner space such as "Fix
-                    // Version" is split into two items.
-                    return strValue.Split(", ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                    // Only ',' is a separator and items are trimmed, so an item with an inner space
+                    // such as "Fix Version" stays one item.
+                    return strValue.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+                        .Select(x => x.Trim()).Where(x => x.Length > 0).ToArray();
                 case IEnumerable<object> arrayValue:
                     return arrayValue.Select(ConvertTo<string>).ToArray();
                 default:
