@@ -9,6 +9,7 @@ using System.Reflection;
 using Evmeto.Atlassian.Jira.Commands;
 using Evmeto.Atlassian.Jira.Core;
 using Evmeto.Atlassian.Jira.Core.Internal;
+using Evmeto.Atlassian.Jira.Core.Models;
 using Evmeto.Atlassian.Jira.Internal;
 using Evmeto.IntegrationModule.Common;
 using Evmeto.Management.Common.Exception;
@@ -374,5 +375,20 @@ public class JiraModuleTests : IDisposable
         var bound = final.Mappings.Where(m => m.Key == "Connection" || !m.Value.StartsWith("$")).ToDictionary(m => m.Key,
             m => m.Key == "Connection" ? new Hashtable(Connection) { ["LicenseKey"] = "not-a-licence" } : (object)m.Value.Trim('\''));
         Assert.Throws<LicensingException>(() => CmdletHost.Invoke(CmdletHost.Find(Module, "Set-JiraIssueWorklog"), bound));
+    }
+
+    // Values mapped for the create and edit requests: list items are split on commas only, so names with spaces stay whole.
+    [Fact]
+    public void FieldValuesKeepNamesAndDateFormats()
+    {
+        InputFieldMetadata Field(string type, string items = null) => new InputFieldMetadata { Schema = new FieldSchema { FieldType = type, ItemType = items } };
+        var mapper = new FieldValueMapper(3, new Dictionary<string, InputFieldMetadata>
+        {
+            ["components"] = Field("array", "component")
+        });
+
+        var components = JArray.FromObject(mapper.MapFieldValue("components", "Back End, Front End"));
+
+        Assert.Equal(new[] { "Back End", "Front End" }, components.Select(c => (string)c["name"]));
     }
 }

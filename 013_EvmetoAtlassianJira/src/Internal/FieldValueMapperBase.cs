@@ -344,7 +344,8 @@ namespace Evmeto.Atlassian.Jira.Internal
             switch (value)
             {
                 case string strValue:
-                    return strValue.Split(", ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                    return strValue.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+                        .Select(x => x.Trim()).Where(x => x.Length > 0).ToArray();
                 case IEnumerable<object> arrayValue:
                     return arrayValue.Select(ConvertTo<string>).ToArray();
                 default:
