@@ -77,7 +77,7 @@ namespace Evmeto.Atlassian.Jira.Internal
         {
             // A sorted dictionary orders the output properties by name with the default comparer.
             // IssueId and IssueKey are added first, so a field whose display name equals either of
-            // them makes Add throw.
+            // them gets its id appended to the name.
             var additionalFields = new SortedDictionary<string, object>
             {
                 { "IssueId", source.Id },
@@ -96,9 +96,12 @@ namespace Evmeto.Atlassian.Jira.Internal
                 }
 
                 var fieldName = GetDisplayName(field);
+                if (additionalFields.ContainsKey(fieldName))
+                {
+                    fieldName = fieldName + " (" + field.Id + ")";
+                }
+
                 var outputValue = GetOutputValue(field.Schema, value);
-                // Add throws on a duplicate key. Display names are unique only among the fields
-                // given to the constructor.
                 additionalFields.Add(fieldName, outputValue);
             }
 
