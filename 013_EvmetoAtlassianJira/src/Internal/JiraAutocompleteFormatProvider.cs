@@ -49,7 +49,7 @@ namespace Evmeto.Atlassian.Jira.Internal
                     case bool b:
                         return b ? "$true" : "$false";
                     case DateTime dt:
-                        var str = dt.ToString("yyyy-MM-ddTHH:mm:ss.fffzzz");
+                        var str = dt.ToString("yyyy-MM-ddTHH:mm:ss.fffzzz", CultureInfo.InvariantCulture);
                         // Drops the colon in the offset as ResolveDateTime does, then quotes the
                         // result as a literal.
                         return "'" + str.Remove(str.LastIndexOf(":"), 1) + "'";
