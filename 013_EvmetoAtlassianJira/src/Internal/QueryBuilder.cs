@@ -207,14 +207,14 @@ namespace Evmeto.Atlassian.Jira.Internal
 
         /// <summary>
         /// Splits on '-' and trims each part, so "Parent - Child" becomes
-        /// cascadeOption(Parent,Child). Empty parts are dropped, and option names that contain '-'
+        /// cascadeOption("Parent","Child"). Empty parts are dropped, and option names that contain '-'
         /// are split too.
         /// </summary>
         public string ResolveCascadingOption(object value)
         {
             var split = ConvertTo<string>(value)
                        .Split(new[] { '-' }, StringSplitOptions.RemoveEmptyEntries)
-                       .Select(x => x.Trim());
+                       .Select(x => $@"""{x.Trim().EscapeJqlText()}""");
 
             return $"cascadeOption({string.Join(",", split)})";
         }
