@@ -27,7 +27,7 @@ namespace Evmeto.Atlassian.Jira.Core.Models
         /// <summary>
         /// Key
         /// </summary>
-        [JsonProperty("field_key")]
+        [JsonProperty("key")]
         public string Key { get; set; }
 
         /// <summary>
