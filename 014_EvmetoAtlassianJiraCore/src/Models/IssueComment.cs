@@ -23,7 +23,7 @@ namespace Evmeto.Atlassian.Jira.Core.Models
         /// <summary>
         /// Comment body
         /// </summary>
-        [JsonProperty("comment")]
+        [JsonProperty("body")]
         public object Comment { get; set; }
 
         /// <summary>
