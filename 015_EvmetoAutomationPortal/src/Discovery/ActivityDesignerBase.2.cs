@@ -57,10 +57,15 @@ namespace Evmeto.AutomationPortal.Discovery
             if (TryGetDiscovery(propertyName, out string discovery))
             {
                 // Convert.ChangeType throws for text that cannot be converted (for example "abc"
-                // to int) instead of returning false, and for a null string with a value-type
-                // target.
-                result = (TResult)Convert.ChangeType(discovery, typeof(TResult));
-                return true;
+                // to int), and for a null string with a value-type target; both return false.
+                try
+                {
+                    result = (TResult)Convert.ChangeType(discovery, typeof(TResult));
+                    return true;
+                }
+                catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
+                {
+                }
             }
 
             result = default(TResult);
