@@ -57,6 +57,12 @@ namespace Evmeto.AutomationPortal.Internal
                 return false;
             }
 
+            if (value == null)
+            {
+                result = default;
+                return true;
+            }
+
             var type = typeof(TResult);
             // An exact type match is returned as it is, with no conversion.
             if (value.GetType() == type)
