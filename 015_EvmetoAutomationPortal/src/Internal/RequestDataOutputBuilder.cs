@@ -40,7 +40,7 @@ namespace Evmeto.AutomationPortal.Internal
                 case FieldType.Duration:
                     // Value is in whole seconds, e.g. "90" becomes 00:01:30; anything unparseable
                     // is passed through unchanged.
-                    return !long.TryParse(source.Value.ToString(), out var seconds) ? source.Value : TimeSpan.FromSeconds(seconds);
+                    return !long.TryParse(source.Value?.ToString(), out var seconds) ? source.Value : TimeSpan.FromSeconds(seconds);
                 case FieldType.Date:
                     var date = HandleDateTime(source.Value);
                     // Keeps only the calendar date of the offset; a missing or unparseable value
