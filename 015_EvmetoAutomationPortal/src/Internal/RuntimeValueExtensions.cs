@@ -60,7 +60,12 @@ namespace Evmeto.AutomationPortal.Internal
 
             // The date is stored as seconds from midnight, which is just insane. You can't format time using that, so we'll 
             // work it out manually
-            if (!TimeSpan.TryParse(stringValue, out TimeSpan time))
+            TimeSpan time;
+            if (long.TryParse(stringValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out long seconds))
+            {
+                time = TimeSpan.FromSeconds(seconds);
+            }
+            else if (!TimeSpan.TryParse(stringValue, out time))
             {
                 throw new FormatException($"The value '{stringValue}' is not a valid date value");
             }
