@@ -184,13 +184,29 @@ namespace Evmeto.AutomationPortal.Core.Domain
                 }
                 // Check the cache of access tokens
                 var account = GetCachedUserAccount();
-                // With a cached account, the token is renewed silently from MSAL's cache. Only
-                // when no cached account exists are the username and password sent again.
-                var result = (account == null
-                    ? _identityClient.AcquireTokenByUsernamePassword(_accessScopes, _username, _password).ExecuteAsync()
-                    : _identityClient.AcquireTokenSilent(_accessScopes, account).ExecuteAsync())
-                    .GetAwaiter()
-                    .GetResult();
+                // With a cached account, the token is renewed silently from MSAL's cache. When
+                // no cached account exists, or silent renewal needs a new sign-in, the username
+                // and password are sent again.
+                AuthenticationResult result = null;
+                if (account != null)
+                {
+                    try
+                    {
+                        result = _identityClient.AcquireTokenSilent(_accessScopes, account).ExecuteAsync()
+                            .GetAwaiter()
+                            .GetResult();
+                    }
+                    catch (MsalUiRequiredException)
+                    {
+                        result = null;
+                    }
+                }
+                if (result == null)
+                {
+                    result = _identityClient.AcquireTokenByUsernamePassword(_accessScopes, _username, _password).ExecuteAsync()
+                        .GetAwaiter()
+                        .GetResult();
+                }
                 return result.AccessToken;
             }
             // Catch errors
