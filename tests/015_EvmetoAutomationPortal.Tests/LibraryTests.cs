@@ -73,6 +73,45 @@ public class LibraryTests : IClassFixture<PortalFixture>
     }
 
     [Fact]
+    public void ErrorPagesThatAreNotJson_AreWrappedWithTheHttpMessage()
+    {
+        // A proxy in front of the portal that answers every call with its own HTML error page.
+        var proxy = new System.Net.HttpListener();
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        var url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        proxy.Prefixes.Add(url + "/");
+        proxy.Start();
+        new System.Threading.Thread(() =>
+        {
+            while (proxy.IsListening)
+            {
+                try
+                {
+                    var context = proxy.GetContext();
+                    var page = System.Text.Encoding.UTF8.GetBytes("<html><body>502 Bad Gateway</body></html>");
+                    context.Response.StatusCode = 502;
+                    context.Response.ContentType = "text/html";
+                    context.Response.OutputStream.Write(page, 0, page.Length);
+                    context.Response.Close();
+                }
+                catch (System.Exception) { return; }
+            }
+        }) { IsBackground = true }.Start();
+        try
+        {
+            var domain = new DomainService(new IssuedToken("token"), new AutomationPortalServiceConfig { PortalUrl = url, TenantId = "t" });
+            Assert.Contains("502", Assert.Throws<AutomationPortalRestRequestException>(() => domain.GetRequest(30, false)).Message);
+            Assert.Contains("502", Assert.Throws<AutomationPortalRestRequestException>(() => domain.GetServices()).Message);
+        }
+        finally
+        {
+            proxy.Stop();
+        }
+    }
+
+    [Fact]
     public void ResourceClients_StopAtTheLimitAcrossPages_AndWrongCredentialsAreRefused()
     {
         for (var i = 0; i < 150; i++)

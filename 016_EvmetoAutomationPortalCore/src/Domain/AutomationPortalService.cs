@@ -66,7 +66,7 @@ namespace Evmeto.AutomationPortal.Core.Domain
                 // Prefers the portal's own error messages joined with "; ", e.g. ["Not found",
                 // "Bad id"] gives "Not found; Bad id". Without a parsed error body, the HTTP
                 // exception's message is used.
-                ErrorResource err = rex.GetResponseJsonAsync<ErrorResource>().Result;
+                ErrorResource err = ReadError(rex);
                 if (err != null)
                     throw new AutomationPortalRestRequestException(string.Join("; ", err.errorMessages), rex);
                 else
@@ -118,7 +118,7 @@ namespace Evmeto.AutomationPortal.Core.Domain
             }
             catch (FlurlHttpException rex)
             {
-                ErrorResource err = rex.GetResponseJsonAsync<ErrorResource>().Result;
+                ErrorResource err = ReadError(rex);
                 if (err != null)
                     throw new AutomationPortalRestRequestException(string.Join("; ", err.errorMessages), rex);
                 else
@@ -163,7 +163,7 @@ namespace Evmeto.AutomationPortal.Core.Domain
             }
             catch (FlurlHttpException rex)
             {
-                ErrorResource err = rex.GetResponseJsonAsync<ErrorResource>().Result;
+                ErrorResource err = ReadError(rex);
                 if (err != null)
                     throw new AutomationPortalRestRequestException(string.Join("; ", err.errorMessages), rex);
                 else
@@ -210,7 +210,7 @@ namespace Evmeto.AutomationPortal.Core.Domain
             }
             catch (FlurlHttpException rex)
             {
-                ErrorResource err = rex.GetResponseJsonAsync<ErrorResource>().Result;
+                ErrorResource err = ReadError(rex);
                 if (err != null)
                     throw new AutomationPortalRestRequestException(string.Join("; ", err.errorMessages), rex);
                 else
@@ -255,7 +255,7 @@ namespace Evmeto.AutomationPortal.Core.Domain
             }
             catch (FlurlHttpException rex)
             {
-                ErrorResource err = rex.GetResponseJsonAsync<ErrorResource>().Result;
+                ErrorResource err = ReadError(rex);
                 if (err != null)
                     throw new AutomationPortalRestRequestException(string.Join("; ", err.errorMessages), rex);
                 else
@@ -298,7 +298,7 @@ namespace Evmeto.AutomationPortal.Core.Domain
             }
             catch (FlurlHttpException rex)
             {
-                ErrorResource err = rex.GetResponseJsonAsync<ErrorResource>().Result;
+                ErrorResource err = ReadError(rex);
                 if (err != null)
                     throw new AutomationPortalRestRequestException(string.Join("; ", err.errorMessages), rex);
                 else
@@ -330,7 +330,7 @@ namespace Evmeto.AutomationPortal.Core.Domain
             }
             catch (FlurlHttpException rex)
             {
-                ErrorResource err = rex.GetResponseJsonAsync<ErrorResource>().Result;
+                ErrorResource err = ReadError(rex);
                 if (err != null)
                     throw new AutomationPortalRestRequestException(string.Join("; ", err.errorMessages), rex);
                 else
@@ -396,7 +396,7 @@ namespace Evmeto.AutomationPortal.Core.Domain
             }
             catch (FlurlHttpException rex)
             {
-                ErrorResource err = rex.GetResponseJsonAsync<ErrorResource>().Result;
+                ErrorResource err = ReadError(rex);
                 if (err != null)
                     throw new AutomationPortalRestRequestException(string.Join("; ", err.errorMessages), rex);
                 else
@@ -435,7 +435,7 @@ namespace Evmeto.AutomationPortal.Core.Domain
             }
             catch (FlurlHttpException rex)
             {
-                ErrorResource err = rex.GetResponseJsonAsync<ErrorResource>().Result;
+                ErrorResource err = ReadError(rex);
                 if (err != null)
                     throw new AutomationPortalRestRequestException(string.Join("; ", err.errorMessages), rex);
                 else
@@ -472,7 +472,7 @@ namespace Evmeto.AutomationPortal.Core.Domain
             }
             catch (FlurlHttpException rex)
             {
-                ErrorResource err = rex.GetResponseJsonAsync<ErrorResource>().Result;
+                ErrorResource err = ReadError(rex);
                 if (err != null)
                     throw new AutomationPortalRestRequestException(string.Join("; ", err.errorMessages), rex);
                 else
@@ -485,6 +485,23 @@ namespace Evmeto.AutomationPortal.Core.Domain
             catch (Exception ex)
             {
                 throw new AutomationPortalRestRequestException(ex.Message, ex);
+            }
+        }
+
+        /// <summary>
+        /// The portal's error body, or null when the response has none that parses, so a body that
+        /// is not JSON (a proxy's error page) still gives the wrapped exception with the HTTP
+        /// message.
+        /// </summary>
+        private static ErrorResource ReadError(FlurlHttpException rex)
+        {
+            try
+            {
+                return rex.GetResponseJsonAsync<ErrorResource>().Result;
+            }
+            catch (Exception)
+            {
+                return null;
             }
         }
     }
