@@ -146,4 +146,19 @@ public class AzureFamilyTests
         Assert.Equal(new[] { "count", "size" }, template.Parameters.Select(p => p.Name).OrderBy(n => n));
         Assert.Equal(new[] { "name" }, template.Outputs.Select(o => o.Name));
     }
+
+    [Fact]
+    public void TemplateTakesObjectDefaultsAndMetadataWithoutDescription()
+    {
+        var template = new Evmeto.Azure.Infrastructure.Integration.Data.AzureTemplate(@"{
+            ""$schema"": ""https://schema.management.azure.com/schemas/2019-04-01/deploymentTemplate.json#"",
+            ""contentVersion"": ""1.0.0.0"",
+            ""parameters"": { ""tags"": { ""type"": ""object"", ""defaultValue"": { ""env"": ""prod"" }, ""metadata"": { ""displayName"": ""Tags"" } },
+                              ""size"": { ""type"": ""string"", ""metadata"": { ""description"": ""VM size"" } } },
+            ""resources"": [] }");
+        var tags = template.Parameters.Single(p => p.Name == "tags");
+        Assert.Equal("{\"env\":\"prod\"}", tags.DefaultValue);
+        Assert.Null(tags.Description);
+        Assert.Equal("VM size", template.Parameters.Single(p => p.Name == "size").Description);
+    }
 }

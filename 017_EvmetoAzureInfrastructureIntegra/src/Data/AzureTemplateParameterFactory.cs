@@ -4,6 +4,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
 using Evmeto.Azure.Infrastructure.Integration.Extensions;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Evmeto.Azure.Infrastructure.Integration.Data
@@ -39,7 +40,7 @@ namespace Evmeto.Azure.Infrastructure.Integration.Data
                 Type = p.Value?.Type,
                 DefaultValue = p.Value?.DefaultValue,
                 AllowedValues = AllowedValues(p.Key, p.Value),
-                Description = p.Value?.Metadata?["description"],
+                Description = p.Value?.Metadata != null && p.Value.Metadata.TryGetValue("description", out var description) ? description : null,
                 Datasource = DataSource(p.Key),
                 IsLocation = IsLocation(p.Key)
             };
@@ -68,10 +69,34 @@ namespace Evmeto.Azure.Infrastructure.Integration.Data
         private class Parameter
         {
             public string Type { get; set; }
+            [JsonConverter(typeof(RawStringConverter))]
             public string DefaultValue { get; set; }
             public List<string> AllowedValues { get; set; }
 
             public Dictionary<string, string> Metadata { get; set; }
+        }
+
+        private class RawStringConverter : JsonConverter
+        {
+            public override bool CanConvert(Type objectType) => objectType == typeof(string);
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                var token = JToken.Load(reader);
+                if (token is JValue v)
+                {
+                    return v.Value is IFormattable f
+                        ? f.ToString(null, System.Globalization.CultureInfo.InvariantCulture)
+                        : v.Value?.ToString();
+                }
+
+                return token.ToString(Formatting.None);
+            }
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                writer.WriteValue(value);
+            }
         }
 
         private class Resource
@@ -335,7 +360,7 @@ namespace Evmeto.Azure.Infrastructure.Integration.Data
             /// <returns>True if same enum value, false otherwise.</returns>
             public static bool operator ==(ExpandableStringEnum<T> lhs, T rhs)
             {
-                return lhs?.Equals(rhs) ?? rhs == null;
+                return lhs?.Equals(rhs) ?? ReferenceEquals(rhs, null);
             }
 
             /// <summary>
