@@ -72,6 +72,7 @@ namespace Evmeto.Azure.Infrastructure.Integration.Data
 
             foreach (var locationParam in locationParams)
             {
+                jsonParams.Children<JProperty>().FirstOrDefault(p => p.Name == locationParam.Name)?.Remove();
                 AddParam(jsonParams, locationParam.Name, locationParam.Type, location);
             }
         }
