@@ -116,12 +116,18 @@ namespace Evmeto.Azure.Infrastructure.Integration.Data
         private static string FormatSubstringFilter(string name, object value)
         {
             // The value comes first and the field name second, as in substringof('web', Name).
-            return string.Format(CultureInfo.InvariantCulture, "substringof('{1}', {0})", name, value);
+            return string.Format(CultureInfo.InvariantCulture, "substringof('{1}', {0})", name, EscapeLiteral(value));
+        }
+
+        private static string EscapeLiteral(object value)
+        {
+            var text = Convert.ToString(value, CultureInfo.InvariantCulture) ?? string.Empty;
+            return text.Replace("'", "''");
         }
 
         private static string FormatStringFilter(string name, string op, object value)
         {
-            return string.Format(CultureInfo.InvariantCulture, "{0} {1} '{2}'", name, op, value);
+            return string.Format(CultureInfo.InvariantCulture, "{0} {1} '{2}'", name, op, EscapeLiteral(value));
         }
 
         private static string GetFilterOperator(Filter filter)
