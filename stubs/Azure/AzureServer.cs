@@ -41,6 +41,8 @@ namespace Azure.Stub
         private TcpListener _listener;
 
         public string SubscriptionId { get; set; } = "00000000-0000-0000-0000-000000000001";
+        /// <summary>Other subscriptions the credential may see, listed before this one; they hold nothing.</summary>
+        public List<string> OtherSubscriptionIds { get; } = new List<string>();
         public string TenantId { get; set; } = "00000000-0000-0000-0000-0000000000aa";
         public string ClientId { get; set; } = "stand-in-client";
         public string ClientSecret { get; set; } = "stand-in-secret";
@@ -171,7 +173,8 @@ namespace Azure.Stub
                 }
 
                 if (path.Equals("/subscriptions", StringComparison.OrdinalIgnoreCase))
-                    return new JObject { ["value"] = new JArray(SubscriptionData()) };
+                    return new JObject { ["value"] = new JArray(OtherSubscriptionIds.Select(id => new JObject { ["id"] = "/subscriptions/" + id, ["subscriptionId"] = id,
+                        ["tenantId"] = TenantId, ["displayName"] = "Other subscription", ["state"] = "Enabled", ["tags"] = new JObject() }).Concat(new[] { SubscriptionData() })) };
                 if (!path.StartsWith(Sub, StringComparison.OrdinalIgnoreCase))
                 {
                     status = 404;

@@ -137,6 +137,22 @@ public class AzureStandInTests : IClassFixture<AzureStandIn>
         Assert.Equal(new[] { "Microsoft.Compute/virtualMachines", "Microsoft.Storage/storageAccounts" }, types);
     }
 
+    // The credential also sees a subscription listed before the configured one: the jobs act on the configured one.
+    [Fact]
+    public void JobsActOnTheConfiguredSubscription()
+    {
+        _azure.Server.OtherSubscriptionIds.Add("00000000-0000-0000-0000-0000000000ff");
+        try
+        {
+            var groups = new GetAzureResourceGroupCmdProcessor().WithServiceConfig(_azure.Config()).ProcessCmd("Default");
+            Assert.Equal("test,web", string.Join(",", groups.Select(g => (string)Get(g, "Name")).OrderBy(n => n)));
+        }
+        finally
+        {
+            _azure.Server.OtherSubscriptionIds.Clear();
+        }
+    }
+
     [Theory]
     [InlineData("GetByName", "web", null, null, "web")]
     [InlineData("GetByTagName", null, "env", null, "test,web")]

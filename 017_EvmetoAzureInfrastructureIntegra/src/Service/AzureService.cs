@@ -42,9 +42,11 @@ namespace Evmeto.Azure.Infrastructure.Integration.Service
 
         private void CreateServices(ArmClient armClient)
         {
-            // Uses the credential's default subscription; SubscriptionId in the config is not read
-            // here.
-            var sub = armClient.GetDefaultSubscription();
+            // Uses the SubscriptionId from the config, or the credential's default subscription when
+            // none is set.
+            var sub = string.IsNullOrEmpty(Config.SubscriptionId)
+                ? armClient.GetDefaultSubscription()
+                : armClient.GetSubscriptions().Get(Config.SubscriptionId).Value;
 
             _deploymentService = new DeploymentService(armClient, sub, this);
             _resourceService = new ResourceService(armClient, sub, this);
