@@ -51,8 +51,9 @@ namespace Evmeto.Azure.Monitor.Command
         {
             // All options are passed whatever the set; unbound ones are null or default and
             // ParameterSetName picks which are used.
+            var serviceConfig = AzureServiceConfig;
             var commandProcessor = CommandProcessorFactory.CreateCommandProcessor<GetAzureAlertCmdProcessor>()
-                .WithServiceConfig(AzureServiceConfig)
+                .WithServiceConfig(serviceConfig)
                 .WithAlertId(AlertId)
                 .WithTimeRange(TimeRange)
                 .WithCustomTimeRange(Start, End)
