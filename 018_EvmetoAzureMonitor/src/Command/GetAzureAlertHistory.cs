@@ -20,12 +20,13 @@ namespace Evmeto.Azure.Monitor.Command
         protected override void ProcessCmd()
         {
             // A new isolated domain is created per record.
-            var commandProcessor = CommandProcessorFactory.CreateCommandProcessor<GetAzureAlertHistoryCmdProcessor>()
-                .WithServiceConfig(AzureServiceConfig)
-                .WithAlertId(AlertId);
+            var commandProcessor = CommandProcessorFactory.CreateCommandProcessor<GetAzureAlertHistoryCmdProcessor>();
 
             try
             {
+                commandProcessor
+                    .WithServiceConfig(AzureServiceConfig)
+                    .WithAlertId(AlertId);
                 var result = commandProcessor.ProcessCmd();
                 WriteObject(result, enumerateCollection: true);
             }
