@@ -24,13 +24,15 @@ namespace Evmeto.Azure.Monitor.Command
         protected override void ProcessCmd()
         {
             // Runs in its own domain, unloaded in finally.
-            var commandProcessor = CommandProcessorFactory.CreateCommandProcessor<SetAzureAlertStateCmdProcessor>()
-                .WithServiceConfig(AzureServiceConfig)
-                .WithAlertId(AlertId)
-                .WithNewState(NewState);
+            var commandProcessor = CommandProcessorFactory.CreateCommandProcessor<SetAzureAlertStateCmdProcessor>();
 
             try
             {
+                commandProcessor
+                    .WithServiceConfig(AzureServiceConfig)
+                    .WithAlertId(AlertId)
+                    .WithNewState(NewState);
+
                 var result = commandProcessor.ProcessCmd();
                 WriteObject(result, enumerateCollection: true);
             }
