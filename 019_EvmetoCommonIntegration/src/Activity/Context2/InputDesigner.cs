@@ -336,9 +336,9 @@ namespace Evmeto.Common.Integration.Activity.Context2
         public IInputDesigner WithAllowedValues(IList<string> list)
         {
             _allowedValues = list;
-            // The check uses the value as it is now, so the order of calls matters. A boxed number
-            // never equals a string, so it is always cleared here.
-            if (_value != null && !_allowedValues.Contains(_value))
+            // The check uses the value as it is now, so the order of calls matters. A number is
+            // compared by its text, so 5 stays when the list holds "5".
+            if (_value != null && IsNotAllowedValue(_value))
             {
                 _value = null;
                 _input.WithDefaultValue(_value);
@@ -421,7 +421,8 @@ namespace Evmeto.Common.Integration.Activity.Context2
         private bool IsNotAllowedValue(object value)
         {
             // With no list set, every value is allowed.
-            return _allowedValues != null && !_allowedValues.Contains(value);
+            return _allowedValues != null && !_allowedValues.Contains(value)
+                && !_allowedValues.Contains(Convert.ToString(value));
         }
     }
 }
