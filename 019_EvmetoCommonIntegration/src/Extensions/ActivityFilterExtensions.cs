@@ -69,7 +69,7 @@ namespace Evmeto.Common.Integration.Extensions
                                             Relation.GreaterThanOrEqualTo);
             }
 
-            switch (Type.GetTypeCode(dataType))
+            switch (dataType.IsEnum ? TypeCode.Object : Type.GetTypeCode(dataType))
             {
                 // Char counts as ordered here, so it gets the comparison relations and not the
                 // string relations.
