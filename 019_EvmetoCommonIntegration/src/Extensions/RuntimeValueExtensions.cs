@@ -212,9 +212,9 @@ namespace Evmeto.Common.Integration.Extensions
                 return null;
             }
 
-            // ASCII encoding turns each non-ASCII character into "?" before encoding, so for
-            // example "é" is encoded the same as "?".
-            return Convert.ToBase64String(Encoding.ASCII.GetBytes(source.AsString()));
+            // UTF-8 encoding keeps non-ASCII characters, and ASCII-only text gives the same
+            // bytes as before.
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(source.AsString()));
         }
     }
 }
