@@ -43,7 +43,7 @@ namespace Evmeto.Freshservice.Discovery
             public string Format(string name, object value, IFormatProvider formatProvider)
             {
                 // Only the "Filter" and "ViewId" format names are mapped; any other value is
-                // passed through with ToString, so a null value throws there.
+                // formatted through the PowerShell formatter.
                 switch (name)
                 {
                     case "Filter":
@@ -51,7 +51,7 @@ namespace Evmeto.Freshservice.Discovery
                     case "ViewId":
                         return GetViewId(value);
                     default:
-                        return value.ToString();
+                        return PsFormat(value, formatProvider);
                 }
             }
 
