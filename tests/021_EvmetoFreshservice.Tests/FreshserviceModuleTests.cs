@@ -234,6 +234,33 @@ public class FreshserviceModuleTests : IDisposable
         Assert.Equal(expected.Replace("{hr}", _hr.ToString()), string.Join(" ", final.Mappings.Where(m => m.Key != "Connection" && m.Key != "IncludeAssets").Select(m => m.Key + "=" + m.Value)));
     }
 
+    // The workspace is looked up in the account the activity connects to, not in one designed against before.
+    [Fact]
+    public void WorkspaceIsLookedUpInTheConnectedAccount()
+    {
+        var gateway = Designer.Gateway(Module);
+        DesignerHost.Design(gateway, "Get-FreshserviceTicket", new Dictionary<string, object>(_connection) { ["Search By"] = "All Tickets" });
+
+        var other = new FreshserviceServer();
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        other.Start(port);
+        try
+        {
+            var legal = other.Add("workspaces", new JObject { ["name"] = "Legal" });
+            var properties = new Dictionary<string, object> { ["ServerUrl"] = $"http://127.0.0.1:{port}", ["ApiKey"] = other.ApiKey, ["Search By"] = "All Tickets", ["Workspace"] = "Legal" };
+
+            var final = DesignerHost.Finalize(gateway, "Get-FreshserviceTicket", properties, new Dictionary<string, object>());
+            Assert.Contains(final.Mappings, m => m.Key == "WorkspaceId" && m.Value == legal.ToString());
+        }
+        finally
+        {
+            other.Stop();
+        }
+    }
+
     // The gateway's refusals: an unknown activity, a missing connection value, an unknown Search By option.
     [Fact]
     public void GatewayRefusesWhatItCannotDesign()

@@ -12,6 +12,7 @@ namespace Evmeto.Freshservice.Discovery
         public static WorkspaceProvider Instance => Lazy.Value;
 
         private IList<WorkspaceInfo> _workspaceList = new List<WorkspaceInfo>();
+        private IFreshservice _workspaceService;
 
         private WorkspaceProvider() { }
 
@@ -42,14 +43,15 @@ namespace Evmeto.Freshservice.Discovery
                 throw new ArgumentNullException(nameof(service));
             }
 
-            // The list is fetched once and then reused; an empty result is not cached, so the
-            // service is asked again on the next call.
-            if (_workspaceList.Any())
+            // The list is fetched once per service and then reused for that service; an empty
+            // result is not cached, so the service is asked again on the next call.
+            if (_workspaceList.Any() && ReferenceEquals(_workspaceService, service))
             {
                 return _workspaceList;
             }
 
             _workspaceList = service.GetWorkspaceList();
+            _workspaceService = service;
             return _workspaceList;
         }
     }
