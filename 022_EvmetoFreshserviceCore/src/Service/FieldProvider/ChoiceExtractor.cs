@@ -23,6 +23,8 @@ namespace Evmeto.Freshservice.Core.Service.FieldProvider
             foreach (var childField in targetFields.Where(f => f.IsChildField))
             {
                 var sourceField = GetChoicesField(sourceList, childField);
+                if (sourceField == null)
+                    continue;
                 // The parent is found by the source field's name, so a child's ChoicesField must
                 // match a field in the same list. First throws when nothing matches.
                 var parentChoices = targetFields.First(f => f.Name == sourceField.Name).Choices;
