@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using System.Runtime.Serialization;
 
 namespace Evmeto.HaloItsm.Internal
 {
@@ -25,6 +26,11 @@ namespace Evmeto.HaloItsm.Internal
         /// <summary />
         public InvalidFieldValueException(string message, Exception innerException)
             : base(message, innerException)
+        {
+        }
+
+        private InvalidFieldValueException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
         {
         }
     }
