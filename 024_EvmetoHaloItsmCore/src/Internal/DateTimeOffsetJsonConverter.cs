@@ -26,7 +26,7 @@ namespace Evmeto.HaloItsm.Core.Internal
         {
             // Writes whole-second UTC text, so a null value is written as an empty string, never
             // as JSON null.
-            writer.WriteStringValue(value?.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ") ?? string.Empty);
+            writer.WriteStringValue(value?.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture) ?? string.Empty);
         }
     }
 }
