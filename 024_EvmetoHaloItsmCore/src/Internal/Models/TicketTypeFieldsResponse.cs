@@ -107,7 +107,12 @@ namespace Evmeto.HaloItsm.Core.Internal.Models
             // Group fields take their flags from their own options, not from the parent entry.
             foreach (var item in source.Group.Fields)
             {
-                // A group field without FieldInfo is not skipped here, unlike the top-level entry.
+                // A group field without FieldInfo is skipped, like the top-level entry.
+                if (item.FieldInfo == null)
+                {
+                    continue;
+                }
+
                 TicketField field = item.FieldInfo.Map();
                 field.IsVisibleForNewTicket = item.NewTicketFieldOptions != NewTicketFieldOptions.NotVisible;
                 field.IsReadonly = item.NewTicketFieldOptions == NewTicketFieldOptions.Readonly;
