@@ -118,4 +118,12 @@ public class LibraryTests
         Assert.Equal(TimeSpan.FromHours(25), (TimeSpan)duration);
         Assert.Equal(new DateTime(2024, 1, 1, 10, 30, 0), new DateTime(2024, 1, 1).Add(new GlideTime(new TimeSpan(10, 30, 0))));
     }
+
+    [Fact]
+    public void Values_AnEmptyDateReadsAsTheDefault_AndIsPublishedAsNull()
+    {
+        var record = new DataTransferObject(new Dictionary<string, string> { ["sys_updated_on"] = "", ["due_date"] = "" });
+        Assert.Equal(default(DateTime), record.GetDateTimeValue("sys_updated_on"));
+        Assert.Null(record.GetValue("due_date", typeof(DateTime)));
+    }
 }

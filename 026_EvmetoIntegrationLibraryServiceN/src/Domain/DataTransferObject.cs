@@ -87,12 +87,14 @@ namespace Evmeto.IntegrationLibrary.ServiceNow.Domain
         /// <inheritdoc />
         public T GetValue<T>(string name)
         {
-            return (T)GetValue(name, typeof(T));
+            // A null default, as for DateTime or TimeSpan, reads as the type's default value.
+            var value = GetValue(name, typeof(T));
+            return value == null ? default(T) : (T)value;
         }
 
         /// <summary>
         /// Returns zero or false for primitive types and decimal; for every other type, including
-        /// DateTime and TimeSpan, it returns null, so unboxing that into a value type fails.
+        /// DateTime and TimeSpan, it returns null.
         /// </summary>
         public static object GetDefault(Type sourceType)
         {
