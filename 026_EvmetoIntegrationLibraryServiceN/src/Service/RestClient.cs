@@ -39,15 +39,15 @@ public class RestClient : IRestClient
 
     private void InitRestClient(ServiceNowConfig config)
     {
-        // TLS 1.2 is ORed into the process-wide protocol set, and the certificate callback is
-        // added to the global ServicePointManager, so both affect every connection in the process.
+        // TLS 1.2 is ORed into the process-wide protocol set, so it affects every connection in the
+        // process. The certificate callback is set on this client only.
         if (config.ServiceNowUri.Scheme.ToLower().Contains("https"))
         {
             System.Net.ServicePointManager.SecurityProtocol = System.Net.ServicePointManager.SecurityProtocol | System.Net.SecurityProtocolType.Tls12;
-            System.Net.ServicePointManager.ServerCertificateValidationCallback += delegate (object _, System.Security.Cryptography.X509Certificates.X509Certificate _, System.Security.Cryptography.X509Certificates.X509Chain _, System.Net.Security.SslPolicyErrors errors)
+            _restClient.RemoteCertificateValidationCallback = delegate (object _, System.Security.Cryptography.X509Certificates.X509Certificate _, System.Security.Cryptography.X509Certificates.X509Chain _, System.Net.Security.SslPolicyErrors errors)
             {
-                // Each config adds its own callback, and every registered callback runs for each
-                // connection.
+                // Each client has its own callback, which runs only for that client's
+                // connections.
                 return config.SkipCertificateValidation || errors == System.Net.Security.SslPolicyErrors.None;
             };
         }
