@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Evmeto.IntegrationLibrary.SolarWinds.Exceptions;
 
@@ -90,7 +91,7 @@ namespace Evmeto.IntegrationLibrary.SolarWinds.Data
 					break;
 
 				case IEnumerable<double> _:
-					values = ((IEnumerable<double>)value).Select(item => "" + item);
+					values = ((IEnumerable<double>)value).Select(item => item.ToString(CultureInfo.InvariantCulture));
 					break;
 
 				case IEnumerable<Guid> _:
@@ -192,7 +193,7 @@ namespace Evmeto.IntegrationLibrary.SolarWinds.Data
 
 		private static string FormatNumberValue(object value)
 		{
-			return string.Format("{0}", value);
+			return string.Format(CultureInfo.InvariantCulture, "{0}", value);
 		}
 
 		private static string FormatStringValue(object value)
