@@ -206,7 +206,7 @@ namespace VMware.Vim
     }
     public class VirtualController : VirtualDevice { public int BusNumber { get; set; } public int[] Device { get; set; } }
     public enum VirtualSCSISharing { noSharing, physicalSharing, virtualSharing }
-    public class VirtualSCSIController : VirtualController { public VirtualSCSISharing SharedBus { get; set; } }
+    public class VirtualSCSIController : VirtualController { public VirtualSCSISharing SharedBus { get; set; } public int? ScsiCtlrUnitNumber { get; set; } }
     public class ParaVirtualSCSIController : VirtualSCSIController { }
     public class VirtualBusLogicController : VirtualSCSIController { }
     public class VirtualLsiLogicController : VirtualSCSIController { }

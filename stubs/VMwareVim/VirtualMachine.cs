@@ -141,6 +141,10 @@ namespace VMware.Vim
                         if (existing != null || device.Key < 0) device.Key = devices.Select(d => d.Key).DefaultIfEmpty(0).Max() + 1;
                         if (device.ControllerKey.HasValue && devices.Concat(new[] { device }).All(d => d.Key != device.ControllerKey.Value))
                             throw VimException.Fault("Invalid controller key " + device.ControllerKey);
+                        // A SCSI controller holds a unit of its own bus (7 unless set), which no device may take.
+                        if (device.ControllerKey.HasValue && devices.FirstOrDefault(d => d.Key == device.ControllerKey.Value) is VirtualSCSIController scsi
+                            && device.UnitNumber == (scsi.ScsiCtlrUnitNumber ?? 7))
+                            throw VimException.Fault("Invalid configuration for device '" + device.Key + "'.");
                         devices.Add(device);
                         if (device.ControllerKey.HasValue && devices.FirstOrDefault(d => d.Key == device.ControllerKey.Value) is VirtualController controller)
                             controller.Device = (controller.Device ?? new int[0]).Concat(new[] { device.Key }).ToArray();

@@ -179,6 +179,19 @@ public class ModuleTests
         Assert.Equal(2, Id(s => string.Join(",", s.Datastore.FindFiles("[datastore2] app06", "*.vmdk"))).Split(',').Length);
     }
 
+    // Disks added one by one fill the SCSI controller's free units, passing over unit 7 that the controller holds.
+    [Fact]
+    public void AddedDisksSkipTheControllersUnit()
+    {
+        var id = NewVm("app08");
+
+        for (var i = 0; i < 7; i++)
+            Run<AddVsphereVmDeviceCmd>(c => { c.DeviceType = "Hard Disk"; c.VmId = id; c.DiskSizeMb = 1024; c.DiskProvision = "Thin Provision"; }, "HardDisk");
+
+        var units = Run<GetVsphereVmDeviceCmd>(c => { c.VmId = new[] { id }; c.DeviceType = "Hard Disk"; }, "ById").Select(d => (int)Get(d, "Unit Number"));
+        Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 8 }, units.OrderBy(u => u));
+    }
+
     // Move-VsphereVm puts the VM in another folder and datastore; Remove-VsphereVm deletes it with its files.
     [Fact]
     public void VmIsMovedThenRemoved()

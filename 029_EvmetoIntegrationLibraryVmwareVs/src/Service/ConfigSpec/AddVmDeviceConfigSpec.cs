@@ -199,11 +199,13 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service.ConfigSpec
 
 			var assignedUnitNumbers = GetAssignedUnitNumbers(controller);
 
-			// Returns the lowest free unit from 0 to maxUnitNumber inclusive: 0–15 for SCSI, 0–1
-			// for IDE. It throws when all are taken.
+			// Returns the lowest free unit from 0 to maxUnitNumber inclusive: 0–15 for SCSI, except
+			// the unit the SCSI controller itself holds, and 0–1 for IDE. It throws when all are taken.
+			var scsiController = controller as VirtualSCSIController;
 			for (var unitNumber = MinUnitNumber; unitNumber <= maxUnitNumber; unitNumber++)
 			{
 				if (assignedUnitNumbers.Contains(unitNumber)) continue;
+				if (scsiController != null && (scsiController.ScsiCtlrUnitNumber ?? 7) == unitNumber) continue;
 
 				return unitNumber;
 			}
