@@ -14,7 +14,10 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
 
         public IEnumerable<string> GetCustomSpecs()
         {
-            return CustomSpecManager.Info.Select((info) => info.Name);
+            var infos = CustomSpecManager.Info;
+            if (infos == null)
+                return Enumerable.Empty<string>();
+            return infos.Select((info) => info.Name);
         }
 
         public CustomizationSpec GetCustomSpec(string name)
