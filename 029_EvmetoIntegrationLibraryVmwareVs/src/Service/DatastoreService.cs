@@ -193,7 +193,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
             NameValueCollection filters, 
             ICollectionPublisher<IVsphereDatastore> publisher)
         {
-            // Unlike the list overload, this one publishes every datastore of the config target.
+            // Like the list overload, this one publishes only config-target datastores matching the filters.
             var configTarget = GetConfigTarget(computeResRef);
 
             if ((configTarget.Datastore == null) || (configTarget.Datastore.Length == 0))
@@ -201,7 +201,15 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
                 return;
             }
 
-            var datastoreRefs = configTarget.Datastore.Select(datastoreInfo => datastoreInfo.Datastore.Datastore);
+            var filteredDatastores = GetDatastores(filters).Select(ds => ds.Mor).ToList();
+            var datastoreRefs = configTarget.Datastore.Select(datastoreInfo => datastoreInfo.Datastore.Datastore)
+                .Where(ds => ds != null && filteredDatastores.Contains(ds.ToString()))
+                .ToList();
+
+            if (!datastoreRefs.Any())
+            {
+                return;
+            }
 
             GetDatastores(VimClient.GetViews(datastoreRefs, VsphereDatastore.Properties), publisher);
         }
