@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Evmeto.IntegrationLibrary.Vmware.Vsphere.Publisher;
 using Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface;
 using Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface.VsphereObjects;
@@ -78,7 +79,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
       NameValueCollection filters = new NameValueCollection();
       // The filter matches on the reference's Value alone, without its type, against each host's
       // Parent.
-      filters.Add("Parent", ((ManagedObjectReference)computeResRef).Value);
+      filters.Add("Parent", "^" + Regex.Escape(((ManagedObjectReference)computeResRef).Value) + "$");
 
       IList<EntityViewBase> hostList = VimClient.FindEntityViews(
         typeof(HostSystem), null, filters, VsphereHost.Properties);
