@@ -180,6 +180,17 @@ public class PackTests
         Assert.Equal("esx01.example.local", Value(Get("Host").Single(), "Name"));
     }
 
+    // Listing a compute resource's datastores and networks keeps to the filters, as the full listing does.
+    [Fact]
+    public void ComputeResourceListingsKeepToFilters()
+    {
+        var cluster = Value(Get("Cluster Compute Resource").Single(), "Compute Resource (MOR)");
+
+        Assert.Empty(Get("Datastore", new[] { "Compute Resource (MOR)=" + cluster }, Filter("Accessible", Relation.EqualTo, "False")));
+        Assert.Equal(2, Get("Datastore", new[] { "Compute Resource (MOR)=" + cluster }, Filter("Maintenance Mode", Relation.EqualTo, "normal")).Count);
+        Assert.Empty(Get("Network", new[] { "Compute Resource (MOR)=" + cluster }, Filter("Accessible", Relation.EqualTo, "False")));
+    }
+
     // A relation that 029's filters can't express is refused.
     [Fact]
     public void UnsupportedRelationIsRefused()

@@ -189,8 +189,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
         /// <param name="publisher">The network publisher.</param>
         public void GetNetworks(MoRef computeResRef, NameValueCollection filters, ICollectionPublisher<IVsphereNetwork> publisher)
         {
-            // The filters parameter is never used on this path: every network in the config target
-            // is published.
+            // Only networks in the config target that also match the filters are published.
             ConfigTarget configTarget = this.GetConfigTarget(computeResRef);
 
             if (configTarget.Network == null || configTarget.Network.Length == 0)
@@ -200,8 +199,9 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
 
             IEnumerable<ManagedObjectReference> networks = configTarget.Network.Select(networkInfo => networkInfo.Network.Network);
 
-            // The views are fetched in one batch call rather than one call per reference.
-            GetNetworks(this.VimClient.GetViews(networks, VsphereNetwork.Properties), publisher);
+            // The filtered views are fetched in one call and matched against the host's references.
+            List<EntityViewBase> entityViews = this.VimClient.FindEntityViews(typeof(Network), null, filters, VsphereNetwork.Properties);
+            GetNetworks(entityViews == null ? null : entityViews.Where(view => networks.Any(nRef => nRef.ToString() == view.MoRef.ToString())), publisher);
         }
 
         /// <summary>
