@@ -113,7 +113,8 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
 
             // The filter matches on the owner's raw reference value only, not on its type. A null
             // ownerRef makes the cast or the Value access fail.
-            NameValueCollection filters = new NameValueCollection { { "Owner", ((ManagedObjectReference)ownerRef).Value } };
+            string filterProperty = ownerRef.Type == "ResourcePool" || ownerRef.Type == "VirtualApp" ? "Parent" : "Owner";
+            NameValueCollection filters = new NameValueCollection { { filterProperty, ((ManagedObjectReference)ownerRef).Value } };
 
             // This search has no root entity, so it covers the whole inventory.
             List<EntityViewBase> entityViews = this.VimClient.FindEntityViews(typeof(ResourcePool), null, filters, VsphereResPool.Properties);
