@@ -183,7 +183,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
                 throw new ArgumentNullException(nameof(vmSnapshotRef));
             }
 
-            VirtualMachineSnapshot vmSnapshot = GetVmSnapshot(vmSnapshotRef, Properties(new[] { "VM" }));
+            VirtualMachineSnapshot vmSnapshot = GetVmSnapshot(vmSnapshotRef, Properties(new[] { "Vm" }));
 
             // A snapshot view without a VM cannot be placed in any tree, so it is reported as an
             // error rather than returned empty.
