@@ -80,10 +80,10 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface
 
             if (other is MoRef moRefOther)
             {
-                return _ref.Equals(moRefOther._ref);
+                return Equals(_ref, moRefOther._ref);
             }
 
-            return other is VMware.Vim.ManagedObjectReference && _ref.Equals(other);
+            return other is VMware.Vim.ManagedObjectReference && Equals(_ref, other);
         }
 
         /// <summary>
