@@ -53,6 +53,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface.VsphereObjec
             ,"Summary.MultipleHostAccess"
             ,"Summary.Type"
             ,"Summary.Uncommitted"
+            ,"Vm"
         };
     }
 }
