@@ -60,14 +60,14 @@ namespace Evmeto.IntegrationModule.Common
                     case Decimal @decimal:
                         // The D suffix makes PowerShell read the literal as decimal, so 1.5m is
                         // written as 1.5D.
-                        return $"{@decimal:G}D";
+                        return @decimal.ToString("G", CultureInfo.InvariantCulture) + "D";
 
                     case Double @double:
                         // "R" round-trips, so parsing the text gives back the same double.
-                        return $"{@double:R}";
+                        return @double.ToString("R", CultureInfo.InvariantCulture);
 
                     case Single single:
-                        return $"{single:R}";
+                        return single.ToString("R", CultureInfo.InvariantCulture);
 
                     case Byte @byte:
                         return $"{@byte:G}";
@@ -103,7 +103,7 @@ namespace Evmeto.IntegrationModule.Common
                     case Char character:
                         // A char is written as a one-character single-quoted string, so it reads
                         // back as a string.
-                        return $"'{character}'";
+                        return character.ToString().ToSingleQuotedString() ?? "";
 
                     case String str:
                         return str.ToSingleQuotedString() ?? "";

@@ -138,4 +138,19 @@ public class CommonTests
             "{0} {1} {2} {3}", 1.5m, new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc),
             new DateTimeOffset(2020, 1, 2, 3, 4, 5, TimeSpan.FromHours(2)), new TimeSpan(1, 2, 0, 0)));
     }
+
+    [Fact]
+    public void PowerShellFormat_WritesNumbersInvariantlyAndEscapesQuotedChars()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+        try
+        {
+            Assert.Equal("1.5D 0.25 0.5 ''''", string.Format(new PowerShellFormatProvider(), "{0} {1} {2} {3}", 1.5m, 0.25, 0.5f, '\''));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
 }
