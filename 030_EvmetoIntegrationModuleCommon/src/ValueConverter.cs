@@ -44,9 +44,8 @@ namespace Evmeto.IntegrationModule.Common
 
 			if (nullableType != null)
 			{
-				// This recursion and the PSObject one below go through the two-argument overload,
-				// so cultureInfo is replaced by the invariant culture.
-				return Convert(value, nullableType);
+				// This recursion and the PSObject one below pass cultureInfo on.
+				return Convert(value, nullableType, cultureInfo);
 			}
 
 			if (value.GetType() == conversionType)
@@ -67,9 +66,10 @@ namespace Evmeto.IntegrationModule.Common
 			}
 
 			// A PSObject with no base object falls through to the typed handlers.
-			if (value is PSObject psObject && psObject.BaseObject != null)
+			if (value is PSObject psObject && psObject.BaseObject != null
+				&& !(conversionType == typeof(DateTimeOffset) && psObject.BaseObject is PSCustomObject))
 			{
-				return Convert(psObject.BaseObject, conversionType);
+				return Convert(psObject.BaseObject, conversionType, cultureInfo);
 			}
 
 			if (conversionType == typeof(DateTimeOffset))
@@ -102,11 +102,11 @@ namespace Evmeto.IntegrationModule.Common
                 return ConvertToSecureString(value);
             }
 
-			// ChangeType without a provider uses the current thread culture. It can throw
+			// ChangeType uses the given culture. It can throw
 			// InvalidCastException, FormatException or OverflowException.
 			if (value is IConvertible convertibleValue)
 			{
-				return System.Convert.ChangeType(convertibleValue, conversionType);
+				return System.Convert.ChangeType(convertibleValue, conversionType, cultureInfo);
 			}
 
 			throw new InvalidCastException("Cannot convert " + value.GetType().FullName + " to an instance of " + conversionType.FullName + ".");

@@ -117,6 +117,18 @@ public class CommonTests
         Assert.Equal(Activator.CreateInstance(type), result);
     }
 
+    [Fact]
+    public void Convert_ReadsADeserializedDateTimeOffsetAndTheGivenCulture()
+    {
+        var converter = new ValueConverter();
+        var deserialized = Filter("Ticks", new DateTime(2020, 1, 2, 3, 4, 5).Ticks, "Offset", TimeSpan.FromHours(2));
+        var german = CultureInfo.GetCultureInfo("de-DE");
+
+        Assert.Equal(new DateTimeOffset(2020, 1, 2, 3, 4, 5, TimeSpan.FromHours(2)), converter.Convert(deserialized, typeof(DateTimeOffset)));
+        Assert.Equal(1.5, converter.Convert<double>("1,5", german));
+        Assert.Equal(1.5, converter.Convert<double?>(new PSObject("1,5"), german));
+    }
+
     [Theory]
     [InlineData(true, "$true")]
     [InlineData(null, "$null")]
