@@ -12,8 +12,8 @@ namespace Evmeto.IntegrationPack.Azure.DevOps.Activities
     {
         protected override void Design(IDesignContext designContext)
         {
-            // The custom file is used only during design, and ToString fails when no file is set.
-            var command = new UpdateWorkItemCustomCommand { CustomConfigFile = this.Configuration.CustomConfigFile.ToString() };
+            // The custom file is used only during design, and may be unset.
+            var command = new UpdateWorkItemCustomCommand { CustomConfigFile = this.Configuration.CustomConfigFile?.ToString() };
             command.Design(designContext);
         }
 
