@@ -316,6 +316,10 @@ namespace Evmeto.IntegrationPack.Azure.DevOps.Domain
                     {
                         _executeContext.ReportWarningEvent("Monitor Work Item", $"A TFS connection error has occurred.  The monitor will try to reconnect and will resume monitoring once connection is regained. Exception: {exception.Message}");
                     }
+                    else
+                    {
+                        throw;
+                    }
                 }
             }
 
