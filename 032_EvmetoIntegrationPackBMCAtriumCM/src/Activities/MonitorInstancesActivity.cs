@@ -62,11 +62,11 @@ namespace Evmeto.IntegrationPack.BMC.AtriumCMDB.Activities
         }
 
         /// <summary>
-        /// The count returned by the context is discarded here, so InstanceCount keeps its default.
+        /// The count returned by the context is published through InstanceCount.
         /// </summary>
         protected override void Execute(IExecuteContext context)
         {
-            context.Execute(this);
+            InstanceCount = context.Execute(this);
         }
     }
 }
