@@ -147,7 +147,7 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Data
 				return type.GetMethod("Parse", new[] { typeof(string) }).Invoke(null, new[] { _value });
 			}
 
-			return new ArgumentException(string.Format("Unable to parse value '{0}' with type {1}", _value, type));
+			throw new ArgumentException(string.Format("Unable to parse value '{0}' with type {1}", _value, type));
 		}
 
 		public T As<T>()
