@@ -139,6 +139,15 @@ public class RemedyJobTests : IClassFixture<ArFixture>
     }
 
     [Fact]
+    public void UpdateRequest_DiaryNoteWithACommaOrALineBreak_IsQuotedAsOneCsvField()
+    {
+        var id = ar.Create("Quote my note");
+        ar.Run("Update Request", ArFixture.Inputs("Request ID=" + id, "Work Log=rebooted, then\nfixed"));
+        var item = ar.Get(ArFixture.Filter("Request ID", Relation.EqualTo, id)).Single();
+        Assert.StartsWith("\"rebooted, then\nfixed\",Demo,", (string)item["Work Log"]);
+    }
+
+    [Fact]
     public void DeleteRequest_RemovesIt_AndASecondDeleteFails()
     {
         var id = ar.Create("Delete me");

@@ -53,9 +53,9 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Extensions
         {
             foreach (var value in source.ToStringSequence())
             {
-                // Only values containing a double quote are wrapped; values containing commas or
-                // line breaks are written unquoted.
-                if (value.Contains("\""))
+                // Values containing a double quote, a comma or a line break are wrapped; other
+                // values are written unquoted.
+                if (value.Contains("\"") || value.Contains(",") || value.Contains("\r") || value.Contains("\n"))
                 {
                     // Embedded quotes are doubled, so a"b becomes "a""b".
                     yield return "\"{0}\"".FormatWith(value.Replace("\"", "\"\""));
