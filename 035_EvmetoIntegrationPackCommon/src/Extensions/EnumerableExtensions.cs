@@ -69,11 +69,11 @@ namespace Evmeto.IntegrationPack.Common.Extensions
                 if (options == CsvOptions.RemoveEmptyEntries && value.IsNullOrEmpty())
                     continue;
 
-                // quote if containing a quote.
-                if (value.Contains("\""))
+                // quote if containing a quote or a comma.
+                if (value.Contains("\"") || value.Contains(","))
                 {
                     // Embedded quotes are doubled and the whole value is wrapped. For example, say
-                    // "hi" becomes "say ""hi""". A value holding only a comma is not quoted.
+                    // "hi" becomes "say ""hi""". A value holding a comma is quoted too.
                     yield return "\"{0}\"".FormatWith(value.Replace("\"", "\"\""));
                     continue;
                 }
