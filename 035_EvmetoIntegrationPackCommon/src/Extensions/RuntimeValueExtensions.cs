@@ -98,8 +98,8 @@ namespace Evmeto.IntegrationPack.Common.Extensions
             if (IsNullOrEmpty(source))
                 return null;
 
-            // ASCII encoding turns every non-ASCII character into '?' before encoding.
-            var bytes = Encoding.ASCII.GetBytes(source.AsString());
+            // UTF-8 encoding keeps non-ASCII characters intact before encoding.
+            var bytes = Encoding.UTF8.GetBytes(source.AsString());
             return Convert.ToBase64String(bytes);
         }
     }
