@@ -47,9 +47,9 @@ namespace Evmeto.IntegrationPack.Common.Extensions
             // Empty fields are dropped and quoted commas are not honoured. For example, "a,,b"
             // gives a and b, and "\"x,y\"" gives x and y.
             var values = source.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-            // Only quote characters are trimmed, not whitespace, and doubled inner quotes stay as
-            // written.
-            return values.Select(x => x.Trim("\"".ToCharArray()));
+            // Surrounding whitespace and quote characters are trimmed, and doubled inner quotes stay
+            // as written.
+            return values.Select(x => x.Trim().Trim("\"".ToCharArray()));
         }
 
         /// <summary>
