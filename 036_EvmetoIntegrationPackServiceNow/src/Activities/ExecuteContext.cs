@@ -130,8 +130,9 @@ namespace Evmeto.IntegrationPack.ServiceNow.Activities
             }
             else
             {
-                // File.Move throws if targetFile already exists. The compressed path instead
-                // overwrites it through FileMode.Create.
+                // File.Move throws if targetFile already exists, so an existing file is removed
+                // first. The compressed path overwrites it through FileMode.Create.
+                File.Delete(targetFile);
                 File.Move(tmpFile, targetFile);
             }
         }
