@@ -153,6 +153,17 @@ public class SoapPackTests : IDisposable
     }
 
     [Fact]
+    public void UploadAttachment_SendsTheContentTypeGiven()
+    {
+        var sysId = NewIncident("SOAP typed attachment");
+        var file = Path.Combine(Path.GetTempPath(), "sn-" + Guid.NewGuid().ToString("N") + ".bin");
+        File.WriteAllText(file, "{}");
+        Run("Upload Attachment", Inputs("Attachment=" + file, "Target table=Incident [incident]", "Target=" + sysId, "Content type=application/json"));
+        File.Delete(file);
+        Assert.Equal("application/json", server.Store.Query("sys_attachment", "table_sys_id=" + sysId).Single()["content_type"]);
+    }
+
+    [Fact]
     public async System.Threading.Tasks.Task MonitorRecords_ReturnsRecordsCreatedAfterItStarts()
     {
         NewIncident("Before the monitor");

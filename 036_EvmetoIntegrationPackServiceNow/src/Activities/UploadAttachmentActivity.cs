@@ -28,7 +28,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Activities
         [Microsoft.SystemCenter.Orchestrator.Integration.ActivityInput("Attachment"), Microsoft.SystemCenter.Orchestrator.Integration.ActivityOutput("Attachment", Description = "The path of the file that was uploaded.")]
         public string Attachment { get; set; }
 
-        [Microsoft.SystemCenter.Orchestrator.Integration.ActivityOutput("Content type", Description = "The MIME type of the attachment.")]
+        [Microsoft.SystemCenter.Orchestrator.Integration.ActivityInput("Content type"), Microsoft.SystemCenter.Orchestrator.Integration.ActivityOutput("Content type", Description = "The MIME type of the attachment.")]
         public string ContentType { get; set; }
 
         protected override void Design(DesignContext context)
