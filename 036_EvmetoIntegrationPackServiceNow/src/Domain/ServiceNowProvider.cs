@@ -373,14 +373,12 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
                 if (tableParentMap.TryGetValue(name, out parentId))
                 {
                     string parentName;
-                    // A table whose parent id matches no known table is skipped entirely rather
-                    // than returned without a parent.
-                    if (!tableIdMap.TryGetValue(parentId, out parentName))
+                    // A table whose parent id matches no known table is returned without a parent
+                    // rather than skipped.
+                    if (tableIdMap.TryGetValue(parentId, out parentName))
                     {
-                        continue;
+                        table.Parent = parentName;
                     }
-
-                    table.Parent = parentName;
                 }
 
                 yield return table;
