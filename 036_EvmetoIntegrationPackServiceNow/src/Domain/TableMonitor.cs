@@ -10,17 +10,18 @@ using Microsoft.SystemCenter.Orchestrator.Integration;
 namespace Evmeto.IntegrationPack.ServiceNow.Domain
 {
     /// <summary>
-    /// Polls a table until it finds new or changed records. The cache and the timestamp are static,
-    /// so every monitor in the process shares them.
+    /// Polls a table until it finds new or changed records. The cache and the window start are
+    /// static and kept per table, so a monitor of another table does not move them.
     /// </summary>
     public class TableMonitor
     {
-        private static readonly List<ServiceNowRecord> ResultCache = new List<ServiceNowRecord>();
+        private static readonly Dictionary<string, List<ServiceNowRecord>> ResultCache = new Dictionary<string, List<ServiceNowRecord>>();
         /// <summary>
         /// The first poll looks back to when this type was first used, not to when a monitor
         /// starts.
         /// </summary>
         private static DateTime _timestamp = DateTime.Now;
+        private static readonly Dictionary<string, DateTime> TableTimestamps = new Dictionary<string, DateTime>();
 
         private readonly IServiceNowProvider _provider;
         private readonly IFilterCollection _filters;
@@ -28,6 +29,8 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
 
         private MonitorRecordsCommand _command;
         private ITableOrViewClient _client;
+        private string _tableName;
+        private List<ServiceNowRecord> _lastRecords;
 
         public TableMonitor(IServiceNowProvider provider, IFilterCollection filters, IActivityLogger logger)
         {
@@ -47,9 +50,8 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
                 try
                 {
                     DoExecute(command);
-                    // Returns the shared cache itself, so the next batch from any monitor replaces
-                    // what the caller holds.
-                    return ResultCache;
+                    // Returns this monitor's own batch, which later polls do not change.
+                    return _lastRecords;
                 }
                 catch (WebException ex)
                 {
@@ -63,6 +65,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
         {
             var systemTableName = ServiceNowUtils.GetSystemNameFromDisplayName(command.TargetName);
             _client = _provider.GetTableOrViewClient(systemTableName);
+            _tableName = systemTableName;
 
             var builder = new QueryBuilder(_client.GetFieldsForPublishing())
             {
@@ -81,7 +84,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
                 builder.ClearFilters();
                 // The window is [last timestamp, now), so a record stamped exactly at "now" falls
                 // into the next poll.
-                builder.AddFilters(GetFilters(command, _timestamp, end));
+                builder.AddFilters(GetFilters(command, GetTimeStamp(), end));
 
                 var query = builder.BuildQuery();
 
@@ -91,8 +94,9 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
                 if (records.Any())
                 {
                     _logger.LogInfo("Monitor {0} table retrieved {1} records.".FormatWith(systemTableName, records.Count));
-                    ResultCache.Clear();
-                    ResultCache.AddRange(records);
+                    lock (ResultCache)
+                        ResultCache[_tableName] = records;
+                    _lastRecords = records;
 
                     UpdateTimeStamp(records);
                     return;
@@ -110,7 +114,11 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
                 
             // Records from the last batch are matched by sys_id, which stops a record at the
             // window's lower bound from firing twice.
-            var cache = ResultCache.ToDictionary(x => x.SysId, x => x);
+            Dictionary<string, ServiceNowRecord> cache;
+            lock (ResultCache)
+                cache = ResultCache.TryGetValue(_tableName, out var last)
+                    ? last.ToDictionary(x => x.SysId, x => x)
+                    : new Dictionary<string, ServiceNowRecord>();
 
             foreach (var result in response)
             {
@@ -151,10 +159,19 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
         /// </summary>
         public void UpdateTimeStamp(ICollection<ServiceNowRecord> records)
         {
+            DateTime newest;
             if (_command.MonitorNewRecords && !_command.MonitorUpdatedRecords) 
-                _timestamp = records.Select(x => x.Created).OrderBy(x => x).Last();
+                newest = records.Select(x => x.Created).OrderBy(x => x).Last();
             else 
-                _timestamp = records.Select(x => x.Updated).OrderBy(x => x).Last();
+                newest = records.Select(x => x.Updated).OrderBy(x => x).Last();
+            lock (TableTimestamps)
+                TableTimestamps[_tableName] = newest;
+        }
+
+        private DateTime GetTimeStamp()
+        {
+            lock (TableTimestamps)
+                return TableTimestamps.TryGetValue(_tableName, out var start) ? start : _timestamp;
         }
     }
 }
