@@ -125,9 +125,9 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Domain
                 {
                     return As(Nullable.GetUnderlyingType(type));
                 }
-                // A nullable target with null or empty text returns an empty string instead of
+                // A nullable target with null or empty text returns null instead of
                 // parsing, since parsing empty text would throw.
-                return string.Empty;
+                return null;
             }
 
             if (type.IsEnum)
