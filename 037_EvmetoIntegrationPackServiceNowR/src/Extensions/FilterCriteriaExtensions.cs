@@ -18,10 +18,10 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Extensions
                 case Relation.LessThan: return "<";
                 case Relation.EqualsTo: return "=";
                 case Relation.NotEqualTo: return "!=";
-                case Relation.After: return "<";
-                case Relation.Before: return "<=";
-                case Relation.Since: return ">";
-                case Relation.Until: return ">=";
+                case Relation.After: return ">";
+                case Relation.Before: return "<";
+                case Relation.Since: return ">=";
+                case Relation.Until: return "<=";
                 case Relation.StartsWith: return "STARTSWITH";
                 case Relation.EndsWith: return "ENDSWITH";
                 case Relation.Contains: return "LIKE";
