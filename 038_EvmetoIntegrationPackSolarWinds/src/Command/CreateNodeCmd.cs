@@ -45,14 +45,14 @@ namespace Evmeto.IntegrationPack.SolarWinds.Command
         }
 
         /// <summary>
-        /// Checks every Required "Node" field, including ones without CanCreate, by their display
+        /// Checks every Required "Node" field marked CanCreate, by their display
         /// name.
         /// </summary>
         protected override void Validate(IExecuteContext ctx)
         {
             foreach (var f in ctx.GetFields("Node"))
             {
-                if (f.Required)
+                if (f.Required && f.CanCreate)
                 {
                     ValidateRequiredInput(f.DisplayName, ctx);
                 }
