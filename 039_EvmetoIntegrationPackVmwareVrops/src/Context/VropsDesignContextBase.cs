@@ -18,7 +18,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vrops.Context
         public new IFilterDesigner DesignFilter(string name) => new VropsFilterDesigner(_designer.AddFilter(name));
     }
 
-    public class VropsFilterDesigner(IActivityFilter filter) : FilterDesigner(filter)
+    public class VropsFilterDesigner(IActivityFilter filter) : FilterDesigner(filter), IFilterDesigner
     {
         private readonly IActivityFilter _filter = filter;
 
