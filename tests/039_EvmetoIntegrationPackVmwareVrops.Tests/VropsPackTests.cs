@@ -166,6 +166,14 @@ namespace Evmeto.IntegrationPack.Vmware.Vrops.Tests
             Assert.Contains("User u-9 not found", error.Message);
         }
 
+        [Fact]
+        public void ReleaseAlertOwnership_SkipsABlankEntryInTheList()
+        {
+            Run("Assign Alert", new[] { "Alert ID=a-4", "User ID=u-3" });
+            Run("Release Alert Ownership", new[] { "Alert ID=a-1, ,a-4" });
+            Assert.Equal((null, null, "OPEN"), Owner("a-4"));
+        }
+
         private (string, string, string) Owner(string id)
         {
             var alert = _server.Alert(id);
