@@ -73,9 +73,9 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Command
             if (ctx.ContainsInput("Disk Provisioning"))
             {
                 var diskProvisioning = ctx["Disk Provisioning"].AsString();
-                // Read without a ContainsInput check, unlike the other optional inputs; the key is
+                // Read only when present, like the other optional inputs; the key is
                 // passed together with the provisioning choice.
-                var diskDriveKey = ctx["Disk Drive Key"].AsString();
+                var diskDriveKey = ctx.ContainsInput("Disk Drive Key") ? ctx["Disk Drive Key"].AsString() : null;
 
                 AddDiskProvisioning(operationInfo.DiskDriveInfo, diskProvisioning, diskDriveKey);
             }
