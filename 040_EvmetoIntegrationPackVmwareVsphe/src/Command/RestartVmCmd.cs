@@ -49,9 +49,8 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Command
             var vmMor = ctx["VM (MOR)"].AsString();
             var rebootGuestOs = ctx["Reboot Guest OS"].AsBoolean();
             var waitFor = ctx["Wait For"].AsString();
-            // Read without a ContainsInput check, unlike StartVmCmd and StopVmCmd, which fall back
-            // to zero when the timeout is absent.
-            var waitTimeout = ctx["Wait Timeout (seconds)"].AsInt32();
+            // Like StartVmCmd and StopVmCmd, fall back to zero when the timeout is absent.
+            var waitTimeout = ctx.ContainsInput("Wait Timeout (seconds)") ? ctx["Wait Timeout (seconds)"].AsInt32() : 0;
 
             ctx.VmDomain.RestartVm(vmMor, rebootGuestOs, waitFor, waitTimeout);
 
