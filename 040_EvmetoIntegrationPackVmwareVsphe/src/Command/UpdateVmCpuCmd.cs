@@ -28,10 +28,15 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Command
         protected override IPublisher DoExecute(IExecuteContext ctx)
         {
             var vmInfo = new UpdateVmInfo(ctx["VM (MOR)"].AsString());
-            // Read without ContainsInput checks, so an unset count reaches UpdateVmCpu as whatever
-            // the context yields.
-            vmInfo.TotalNumberOfCores      = ctx["Total Number of Cores"].AsInt32();
-            vmInfo.NumberOfCoresPerSocket  = ctx["Number of Cores Per Socket"].AsInt32();
+            // Each count is read only when supplied, so an unset count keeps its default in vmInfo.
+            if (ctx.ContainsInput("Total Number of Cores"))
+            {
+                vmInfo.TotalNumberOfCores      = ctx["Total Number of Cores"].AsInt32();
+            }
+            if (ctx.ContainsInput("Number of Cores Per Socket"))
+            {
+                vmInfo.NumberOfCoresPerSocket  = ctx["Number of Cores Per Socket"].AsInt32();
+            }
 
             ctx.VmDomain.UpdateVmCpu(vmInfo);
 
