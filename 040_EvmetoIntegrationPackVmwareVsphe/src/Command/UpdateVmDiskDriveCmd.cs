@@ -28,8 +28,11 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Command
         protected override IPublisher DoExecute(IExecuteContext ctx)
         {
             var vmInfo = new UpdateVmInfo(ctx["VM (MOR)"].AsString());
-            // Read without a ContainsInput check even though the size is designed as optional.
-            vmInfo.DiskDriveInfo.DiskSizeMb = ctx["Disk Size (MB)"].AsInt64();
+            // The size is designed as optional, so it is only read when supplied.
+            if (ctx.ContainsInput("Disk Size (MB)"))
+            {
+                vmInfo.DiskDriveInfo.DiskSizeMb = ctx["Disk Size (MB)"].AsInt64();
+            }
 
             if (ctx.ContainsInput("Disk Drive Key"))
             {
