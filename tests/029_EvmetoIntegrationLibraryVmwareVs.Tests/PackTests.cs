@@ -132,6 +132,19 @@ public class PackTests
         Assert.Contains("Owner", refused.Message);
     }
 
+    // A global attribute has no object type, so an Object Type filter does not keep it.
+    [Fact]
+    public void ObjectTypeFilterLeavesGlobalAttributeOut()
+    {
+        var id = NewVm("db06");
+        Run("Set Custom Attribute", null, "VM or Host (MOR)=" + id, "Attribute Name=Owner", "Attribute Value=ada", "Don't Create Attribute=false", "Is Global Attribute=false");
+        Run("Set Custom Attribute", null, "VM or Host (MOR)=" + id, "Attribute Name=Tier", "Attribute Value=gold", "Don't Create Attribute=false", "Is Global Attribute=true");
+
+        var vmAttributes = Run("Get Custom Attribute", null, new[] { "VM or Host (MOR)=" + id }, new IFilterCriteria[] { Filter("Object Type", Relation.EqualTo, "VirtualMachine") }).Items;
+
+        Assert.Equal("Owner", Value(vmAttributes.Single(), "Attribute Name"));
+    }
+
     // Update VM (CPU, Memory) and Add VM Device (Disk Drive) reconfigure the VM.
     [Fact]
     public void UpdateAndAddDevice()

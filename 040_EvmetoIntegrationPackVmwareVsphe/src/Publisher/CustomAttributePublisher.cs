@@ -72,15 +72,16 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Publisher
 
         private static bool FilterMatches(IFilterCriteria filter, object value)
         {
-            // For equality and exclude relations a null property doesn't go to Matches; the record
-            // is kept whenever the filter has a value.
+            // For equality and exclude relations a null property doesn't go to Matches; an equality
+            // filter keeps the record only when the filter has no value, and an exclude filter keeps
+            // it whenever the filter has a value.
             if (value == null && 
                 (filter.Relation == Relation.EqualTo
                 || filter.Relation == Relation.Exclude
                 || filter.Relation == Relation.StringEquals
                 )
                 )
-                return (filter.Value != null);
+                return filter.Relation == Relation.Exclude ? (filter.Value != null) : (filter.Value == null);
 
             return filter.Matches(value);
         }  
