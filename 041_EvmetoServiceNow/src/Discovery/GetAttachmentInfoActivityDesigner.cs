@@ -41,7 +41,7 @@ namespace Evmeto.ServiceNow.Discovery
             // Output names must match the keys the command returns, since they are matched by name
             // rather than label.
             context.AddOutput("Compressed")
-                .WithDataType(typeof(int));
+                .WithDataType(typeof(bool));
 
             context.AddOutput("CompressedSize")
                 .WithDataType(typeof(int));
