@@ -101,9 +101,11 @@ namespace Evmeto.ServiceNow.Domain
 
         private static string ToTimeSpanString(TimeSpan value)
         {
-            // Trimming leading spaces, zeros and dots drops a zero day part: 0 days 01:02:03 gives
-            // "01:02:03", and 2 days gives "2 01:02:03". A zero TimeSpan trims down to ":00:00".
-            return value.ToString(@"d\ hh\:mm\:ss").TrimStart(" 0.".ToCharArray());
+            // A zero day part is dropped: 0 days 01:02:03 gives
+            // "01:02:03", and 2 days gives "2 01:02:03". A zero TimeSpan gives "00:00:00".
+            return value.Days == 0
+                ? value.ToString(@"hh\:mm\:ss", CultureInfo.InvariantCulture)
+                : value.ToString(@"d\ hh\:mm\:ss", CultureInfo.InvariantCulture);
         }
 
         public string BuildEncodedQuery(IEnumerable<PSObject> filters)
