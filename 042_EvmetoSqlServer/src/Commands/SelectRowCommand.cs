@@ -87,9 +87,11 @@ namespace Evmeto.SqlServer.Commands
         /// <inheritdoc/>
         protected override void ProcessCmd()
         {
+            var databaseSettings = this.CreateDatabaseSettings(this.EnableEncryption);
+            var filters = this.ParseFilters(this.Filters);
             var processor = CommandProcessorFactory.CreateCommandProcessor<SelectRowCmdProcessor>()
-                .WithDatabaseSettings(this.CreateDatabaseSettings(this.EnableEncryption), this.CommandTimeout)
-                .WithFilters(this.ParseFilters(this.Filters))
+                .WithDatabaseSettings(databaseSettings, this.CommandTimeout)
+                .WithFilters(filters)
                 .WithDescending(this.Descending)
                 .WithFetchNext(this.FetchNext)
                 .WithOffset(this.Offset)
