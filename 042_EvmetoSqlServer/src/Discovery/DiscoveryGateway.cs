@@ -73,6 +73,7 @@ namespace Evmeto.SqlServer.Discovery
             switch (context.ActivityName)
             {
                 case "Delete-SqlRow":
+                case "Delete-SqlRows":
                     return new DeleteRowsActivityFinalizer();
 
                 case "Insert-SqlRow":
@@ -85,9 +86,11 @@ namespace Evmeto.SqlServer.Discovery
                     return new InvokeCommandActivityFinalizer();
 
                 case "Select-SqlRow":
+                case "Select-SqlRows":
                     return new SelectRowsActivityFinalizer();
 
                 case "Update-SqlRow":
+                case "Update-SqlRows":
                     return new UpdateRowsActivityFinalizer();
             }
 
