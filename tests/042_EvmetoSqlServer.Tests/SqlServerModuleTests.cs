@@ -188,6 +188,15 @@ public class SqlServerModuleTests
         Assert.Equal("SELECT COUNT (*) AS [RowCount] FROM [dbo].[Orders] GROUP BY [Note];", database.Text);
     }
 
+    [Fact]
+    public void GetSqlRowCount_FiltersBeforeGrouping()
+    {
+        Processor<GetRowCountCmdProcessor>().WithTableName("dbo.Orders").WithColumnName("*").WithGroupBy("Note")
+            .WithFilters(Filters(("Id", "GreaterThan", 2))).ProcessGroupedRowCountCmd();
+
+        Assert.Equal("SELECT COUNT (*) AS [RowCount] FROM [dbo].[Orders] WHERE [Id] > @P0 GROUP BY [Note];", database.Text);
+    }
+
     [Theory]
     [InlineData("ExecuteNonQuery", 7)]
     [InlineData("ExecuteScaler", 1)]

@@ -68,21 +68,19 @@ internal class GetRowCountCommandBuilder : CommandBuilderBase, IGetRowCountComma
 
         commandText.Append(" FROM ").Append(TableName);
 
-        // Group By is appended before the WHERE text.
+        // With no filters no WHERE text is added; the caller adds the semicolon.
+        if (Filters.Any())
+        {
+            var selectExpression = GenerateWhereExpression();
+
+            commandText.Append(" WHERE ");
+            commandText.Append(selectExpression);
+        }
+
+        // Group By is appended after the WHERE text.
         if (GroupBy.IsNotNullOrEmpty())
         {
             commandText.Append(" GROUP BY ").Append(Strings.EncloseInBrackets(GroupBy));
         }
-
-        // With no filters the statement ends here and the caller adds the semicolon.
-        if (!Filters.Any())
-        {
-            return;
-        }
-
-        var selectExpression = GenerateWhereExpression();
-
-        commandText.Append(" WHERE ");
-        commandText.Append(selectExpression);
     }
 }
