@@ -66,14 +66,14 @@ namespace Evmeto.SqlServer.Discovery
         }
 
         /// <summary>
-        /// Only the singular names are listed here, so a plural name such as "Delete-SqlRows" that
-        /// designs fine is rejected at finalize.
+        /// Picks the finalizer from the activity name; singular and plural names share one finalizer.
         /// </summary>
         private static SqlActivityFinalizer CreateActivityFinalizer(IFinalizeContext context)
         {
             switch (context.ActivityName)
             {
                 case "Delete-SqlRow":
+                case "Delete-SqlRows":
                     return new DeleteRowsActivityFinalizer();
                 case "Insert-SqlRow":
                     return new InsertRowActivityFinalizer();
@@ -82,8 +82,10 @@ namespace Evmeto.SqlServer.Discovery
                 case "Invoke-SqlCommand":
                     return new InvokeCommandActivityFinalizer();
                 case "Select-SqlRow":
+                case "Select-SqlRows":
                     return new SelectRowsActivityFinalizer();
                 case "Update-SqlRow":
+                case "Update-SqlRows":
                     return new UpdateRowsActivityFinalizer();
                 case "Get-SqlRowCount":
                     return new GetRowCountFinalizer();
