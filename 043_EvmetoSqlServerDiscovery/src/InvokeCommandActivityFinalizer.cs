@@ -18,7 +18,7 @@ namespace Evmeto.SqlServer.Discovery
             context.Properties.TryGetValue("Execute Mode", out var executeMode);
             if (string.IsNullOrWhiteSpace(executeMode))
             {
-                ExceptionFactory.MissingRequiredPropertyException("Execute Mode");
+                throw ExceptionFactory.MissingRequiredPropertyException("Execute Mode");
             }
 
             var commandBuilder = context.UseParameterSet(executeMode)

@@ -282,6 +282,18 @@ public class SqlServerModuleTests
     }
 
     [Fact]
+    public void Discovery_FinalizesAPluralNameAndNeedsAModeForInvokeSqlCommand()
+    {
+        var context = new FinalizeContext("Select-SqlRows", new Dictionary<string, string> { ["Database Name"] = "shop", ["Table Name"] = "dbo.Orders" }, null, null, Enumerable.Empty<string>());
+
+        new Gateway().FinalizeActivity(context);
+
+        Assert.Contains(context.Lines(), l => l.StartsWith("-TableName 'dbo.Orders'"));
+        Assert.Throws<ActivityInputException>(() => new Gateway().FinalizeActivity(
+            new FinalizeContext("Invoke-SqlCommand", new Dictionary<string, string> { ["Database Name"] = "shop" }, null, null, Enumerable.Empty<string>())));
+    }
+
+    [Fact]
     public void Discovery_RefusesAnUnknownActivity()
     {
         var context = new FinalizeContext("Remove-SqlTable", new Dictionary<string, string>(), null, null, Enumerable.Empty<string>());
