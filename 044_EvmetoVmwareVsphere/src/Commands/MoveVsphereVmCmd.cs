@@ -169,10 +169,10 @@ namespace Evmeto.Vmware.Vsphere.Commands
             for (var i = 0; i < diskDriveKeys.Length; i++)
             {
                 var key = diskDriveKeys[i];
-                // Values pair up by index only when both lists have the same length. Otherwise
-                // every key gets the first value. For example keys "2000,2001" with "thin,thick"
-                // give thin/thick, but with "thin,thick,flat" both keys get "thin".
-                var provision = diskProvisions.Length == diskDriveKeys.Length ? diskProvisions[i] : diskProvisions.First();
+                // Values pair up by index. Keys beyond the last value reuse the last value, and
+                // extra values are ignored. For example keys "2000,2001,2002" with "thin,thick"
+                // give thin/thick/thick, and with "thin,thick,flat" keys "2000,2001" get thin/thick.
+                var provision = diskProvisions[Math.Min(i, diskProvisions.Length - 1)];
 
                 diskDriveInfo.Add(new DiskDriveInfo
                 {
