@@ -37,10 +37,9 @@ namespace Evmeto.Vmware.Vsphere.Commands
         protected override void ProcessCmd()
         {
             using var service = new VsphereService(ServiceConfig, false);
-            // A switch that was not passed on the command line is not IsPresent even though the
-            // property defaults to true. In that case null is sent, leaving the flag unset rather
-            // than false. "-Consolidate:$false" sends false.
-            bool? allowSchemaChange = Consolidate.IsPresent ? (bool)Consolidate : (bool?)null;
+            // A switch that was not passed on the command line keeps the property default of true,
+            // so true is sent. "-Consolidate:$false" sends false.
+            bool? allowSchemaChange = Consolidate.IsPresent;
 
             // An empty SnapshotId array (allowed by AllowEmptyCollection) deletes nothing.
             // Snapshots are deleted in order, and a failure stops the rest.
