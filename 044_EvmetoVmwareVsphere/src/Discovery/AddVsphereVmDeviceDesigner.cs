@@ -108,7 +108,7 @@ namespace Evmeto.Vmware.Vsphere.Discovery
             Context.AddParameter("VmId").WithDisplayName("VM ID").WithDataType(typeof(string)).IsMandatory();
             Context.AddParameter("DiskSizeMb").WithDisplayName("Disk Size (MB)").WithDataType(typeof(long)).IsMandatory();
             // The allowed choices come from DiskProvisionOptions.
-            Context.AddParameter("DiskProvision").WithDisplayName("Disk Provision").WithDataType(typeof(long)).WithOptions(DiskProvisions).IsMandatory();
+            Context.AddParameter("DiskProvision").WithDisplayName("Disk Provision").WithDataType(typeof(string)).WithOptions(DiskProvisions).IsMandatory();
         }
 
         private void DesignNetworkAdapterParameters()
