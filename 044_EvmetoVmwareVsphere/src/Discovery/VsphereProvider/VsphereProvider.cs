@@ -689,10 +689,10 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
 
         public string UniqueFolderName(UniqueName datacenter, string folderName, string folderPath)
         {
-            // Finds the first "/name" occurrence, not the last; if a parent folder has the same
-            // name the parent path is cut short. If the name is absent, IndexOf returns -1 and
+            // Finds the last "/name" occurrence, which is the folder's own segment at the end of
+            // its path. If the name is absent, LastIndexOf returns -1 and
             // Substring throws ArgumentOutOfRangeException.
-            var index = folderPath.IndexOf("/" + folderName, StringComparison.InvariantCulture);
+            var index = folderPath.LastIndexOf("/" + folderName, StringComparison.InvariantCulture);
             var parentPath = folderPath.Substring(0, index);
             return (string)UniqueName(datacenter, parentPath, folderName);
         }
