@@ -13,7 +13,7 @@ namespace Evmeto.Vmware.Vsphere.Extensions
         /// <param name="end">Ending character</param>
         public static string ExtractBetween(this string str, char start, char end)
         {
-            if (!str.Contains(start.ToString()) && !str.Contains(end.ToString()))
+            if (!str.Contains(start.ToString()) || !str.Contains(end.ToString()))
             {
                 throw ExceptionFactory.CannotExtractFromException(str);
             }
