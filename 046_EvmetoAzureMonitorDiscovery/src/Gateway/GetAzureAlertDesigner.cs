@@ -186,13 +186,14 @@ namespace Evmeto.Azure.Monitor.Discovery.Gateway
         }
 
         /// <summary>
-        /// Throws if no field has the given name. Values already present are kept; the list's
-        /// filter objects are shared, so an assignment persists across calls.
+        /// Throws if no field has the given name. Values already present are kept only when they
+        /// match the given ones; the list's filter objects are shared, so an assignment persists
+        /// across calls.
         /// </summary>
         private static void AddFilterValues(IEnumerable<FieldInfo> fields, string name, IEnumerable<string> filterValues)
         {
             var filter = fields.First(f => f.Name == name).Filter;
-            if (filter.Values != null)
+            if (filter.Values != null && filter.Values.SequenceEqual(filterValues))
             {
                 return;
             }
