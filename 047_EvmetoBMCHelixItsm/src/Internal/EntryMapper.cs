@@ -96,15 +96,15 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
         }
 
         /// <summary>
-        /// options is not passed on; the string overload always removes with
-        /// RemoveEntryOptions.None.
+        /// options is passed on to the form resource when the entry is removed.
         /// </summary>
         public string RemoveEntry(PSObject entry, RemoveEntryOptions options = RemoveEntryOptions.None)
         {
             Ensure.Any.IsNotNull(entry, nameof(entry));
 
             var entryId = GetEntryId(entry);
-            RemoveEntry(entryId);
+            Ensure.String.IsNotNullOrEmpty(entryId, nameof(entryId));
+            _formResource.RemoveEntry(entryId, options);
 
             return entryId;
         }
