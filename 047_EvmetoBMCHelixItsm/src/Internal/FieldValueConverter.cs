@@ -35,8 +35,7 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
 
             if (underlyingType != null)
             {
-               // This two-argument call drops cultureInfo.
-               return Convert(value, underlyingType);
+               return Convert(value, underlyingType, cultureInfo);
             }
 
             if (value.GetType() == conversionType)
@@ -59,7 +58,7 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
             // type checks below see the real value.
             if (value is PSObject psObject && psObject.BaseObject != null)
             {
-                return Convert(psObject.BaseObject, conversionType);
+                return Convert(psObject.BaseObject, conversionType, cultureInfo);
             }
 
             // Parses the text form, so any value whose ToString Money accepts will work.
@@ -103,10 +102,10 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
                 return ConvertToSecureString(value);
             }
 
-            // Fallback for primitives; ChangeType uses the current culture, not cultureInfo.
+            // Fallback for primitives; ChangeType uses cultureInfo.
             if (value is IConvertible convertibleValue)
             {
-                return System.Convert.ChangeType(convertibleValue, conversionType);
+                return System.Convert.ChangeType(convertibleValue, conversionType, cultureInfo);
             }
 
             throw new InvalidCastException("Cannot convert " + value.GetType().FullName + " to an instance of " + conversionType.FullName + ".");
