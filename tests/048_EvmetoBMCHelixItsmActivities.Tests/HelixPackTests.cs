@@ -190,4 +190,14 @@ public class HelixPackTests : IDisposable
         var login = Assert.Throws<AuthenticationException>(() => Run("Get Requests", Inputs()));
         Assert.Contains("Failed to login", login.Message);
     }
+
+    // A redesign with field labels keeps the value entered under the label.
+    [Fact]
+    public void RedesignWithLabelsKeepsEnteredValues()
+    {
+        var inputs = ActivityHost.Design(ActivityHost.Find(Pack, "Create Request"), _settings,
+            Inputs("Helix ITSM Form=Sample:Incident", "Use Field Labels=true", "Summary=Disk full")).Inputs;
+
+        Assert.Equal("Disk full", inputs.Single(i => i.Name == "Summary").Default);
+    }
 }

@@ -166,14 +166,14 @@ namespace Evmeto.BMC.Helix.Itsm.Activities.Internal
             // the server gives it no default value.
             var isRequired = AssertRequired && field.FieldType == FieldType.Required && field.DefaultValue == null;
 
-            // The inputs are named by label or name. The current value below is always looked up
-            // by field.Name, so with labels turned on a saved value may not be found.
+            // The inputs are named by label or name. The current value below is looked up
+            // by the same name as the input.
             var input = _designer.AddInput(UseFieldLabels ? field.Label : field.Name).Required(isRequired);
 
             // The value the user already entered wins over the form's default display value. When
             // both are null, a null default is passed on.
             var defaultValue = field.GetDefaultDisplayValue();
-            var currentValue = _inputs.GetValueOrDefault<string>(field.Name);
+            var currentValue = _inputs.GetValueOrDefault<string>(UseFieldLabels ? field.Label : field.Name);
             input.WithDefaultValue(currentValue ?? defaultValue);
 
             return input;
