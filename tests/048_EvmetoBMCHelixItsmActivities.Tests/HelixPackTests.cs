@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -37,7 +38,7 @@ public class HelixPackTests : IDisposable
 
     (ActivityResponse Response, HelixActivityBase Activity) Run(string name, Dictionary<string, string> inputs, params IFilterCriteria[] filters)
     {
-        inputs["Helix ITSM Form"] = "Sample:Incident";
+        if (!inputs.ContainsKey("Helix ITSM Form")) inputs["Helix ITSM Form"] = "Sample:Incident";
         var activity = (HelixActivityBase)ActivityHost.Create(ActivityHost.Find(Pack, name), _settings);
         ActivityHost.Fill(activity, inputs);
         var request = new ActivityRequest(inputs, filters);
@@ -189,6 +190,28 @@ public class HelixPackTests : IDisposable
         _settings["Username"] = "Ana";
         var login = Assert.Throws<AuthenticationException>(() => Run("Get Requests", Inputs()));
         Assert.Contains("Failed to login", login.Message);
+    }
+
+    // Under a culture that writes decimal commas, a real-number filter still reaches the server as 1.5.
+    [Fact]
+    public void NumericFilterIsWrittenInvariant()
+    {
+        _server.Load(@"{ ""forms"": [ { ""name"": ""Sample:Costs"", ""fields"": [
+            { ""id"": 1, ""name"": ""Request ID"", ""type"": 4, ""option"": 3 }, { ""id"": 8, ""name"": ""Short Description"", ""type"": 4, ""option"": 1 },
+            { ""id"": 536870920, ""name"": ""Cost"", ""type"": 3, ""option"": 2 } ],
+            ""entries"": [ { ""8"": ""Toner"", ""536870920"": 1.25 }, { ""8"": ""Cable"", ""536870920"": 2.5 } ] } ] }");
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var (response, _) = Run("Get Requests", Inputs("Helix ITSM Form=Sample:Costs"), Filter("Cost", Relation.GreaterThan, "1.5"));
+
+            Assert.Equal(new object[] { "Cable" }, Values(response, "Short Description"));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     // A redesign with field labels keeps the value entered under the label.

@@ -85,8 +85,9 @@ namespace Evmeto.BMC.Helix.Itsm.Activities.Internal
 
         private static string BuildCurrencyQuery(HelixField field, Relation relation, IRuntimeValue value)
         {
-            if (decimal.TryParse(value.AsString(), out decimal queryValue))
+            if (decimal.TryParse(value.AsString(), out decimal amount))
             {
+                string queryValue = amount.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 // In Dev Studio, these are "Value Only" fields.
 
                 switch (relation)
@@ -109,6 +110,7 @@ namespace Evmeto.BMC.Helix.Itsm.Activities.Internal
             }
 
             var query = Money.Parse(value.AsString());
+            string queryAmount = query.Amount.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
             // In Dev Studio, these are "Multi-Currency" fields.
             // Use the currency code to specify which currency to query in the query.
@@ -116,17 +118,17 @@ namespace Evmeto.BMC.Helix.Itsm.Activities.Internal
             switch (relation)
             {
                 case Relation.IsEqualTo:
-                    return $"'{field.Id}.{query.Currency}' = {query.Amount}";
+                    return $"'{field.Id}.{query.Currency}' = {queryAmount}";
                 case Relation.IsNotEqualTo:
-                    return $"'{field.Id}.{query.Currency}' != {query.Amount}";
+                    return $"'{field.Id}.{query.Currency}' != {queryAmount}";
                 case Relation.IsLessThan:
-                    return $"'{field.Id}.{query.Currency}' < {query.Amount}";
+                    return $"'{field.Id}.{query.Currency}' < {queryAmount}";
                 case Relation.IsLessThanOrEqualTo:
-                    return $"'{field.Id}.{query.Currency}' <= {query.Amount}";
+                    return $"'{field.Id}.{query.Currency}' <= {queryAmount}";
                 case Relation.IsGreaterThan:
-                    return $"'{field.Id}.{query.Currency}' > {query.Amount}";
+                    return $"'{field.Id}.{query.Currency}' > {queryAmount}";
                 case Relation.IsGreaterThanOrEqualTo:
-                    return $"'{field.Id}.{query.Currency}' >= {query.Amount}";
+                    return $"'{field.Id}.{query.Currency}' >= {queryAmount}";
                 default:
                     throw new ArgumentException($"The {relation} operator is not valid for currency comparisons.");
             }
@@ -147,7 +149,7 @@ namespace Evmeto.BMC.Helix.Itsm.Activities.Internal
 
         private string BuildNumericQuery(HelixField field, Relation relation, IRuntimeValue value)
         {
-            object queryValue = GetFilterValue(field, value);
+            string queryValue = Convert.ToString(GetFilterValue(field, value), System.Globalization.CultureInfo.InvariantCulture);
 
             switch (relation)
             {
@@ -235,7 +237,7 @@ namespace Evmeto.BMC.Helix.Itsm.Activities.Internal
                         return value.AsUInt32();
                     case DateField _:
                         DateTime dateVal = value.AsDate();
-                        return dateVal.ToString("yyyy-MM-dd");
+                        return dateVal.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
                     case TimeField _:
                         DateTime datetimeVal = value.AsDateTime().TrimMilliseconds();
                         datetimeVal = datetimeVal.ToUniversalTime();
