@@ -23,7 +23,7 @@ namespace Evmeto.BMC.Helix.Itsm.Core.Shared
         /// The text.
         /// </param>
         [JsonConstructor]
-        public DiaryEntry(string userName, DateTimeOffset timeStamp, string text)
+        public DiaryEntry([JsonProperty("user")] string userName, DateTimeOffset timeStamp, string text)
         {
             // A null user or text is replaced with an empty string, so ToString and consumers
             // never see null for these.
