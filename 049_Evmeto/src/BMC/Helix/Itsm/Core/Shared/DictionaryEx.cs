@@ -100,12 +100,12 @@ namespace Evmeto.BMC.Helix.Itsm.Core.Shared
             Ensure.Any.IsNotNull(source, nameof(source));
 
             // This overload keeps the first value in source order for each key. For example,
-            // [(a,1),(A,2)] with an OrdinalIgnoreCase comparer gives {a:1}. The comparer is used
-            // for grouping only; the returned dictionary uses the default comparer for its key
-            // type.
+            // [(a,1),(A,2)] with an OrdinalIgnoreCase comparer gives {a:1}. The returned dictionary
+            // uses the same comparer, so lookups match the grouping.
             return source.GroupBy(keySelector, elementSelector, comparer).ToDictionary(
                 g => g.Key,
-                g => g.First());
+                g => g.First(),
+                comparer);
         }
 
         /// <summary>
@@ -153,11 +153,12 @@ namespace Evmeto.BMC.Helix.Itsm.Core.Shared
             Ensure.Any.IsNotNull(source, nameof(source));
 
             // This is the same as the first overload, except that keys are grouped with the
-            // comparer. The returned dictionary uses the default comparer, so lookups differ from
-            // the grouping when the comparer is not the default one.
+            // comparer. The returned dictionary uses the same comparer, so lookups match the
+            // grouping.
             return source.GroupBy(keySelector, elementSelector, comparer).ToDictionary(
                 g => g.Key,
-                g => duplicateSelector(g));
+                g => duplicateSelector(g),
+                comparer);
         }
 
         #endregion
