@@ -350,7 +350,15 @@ namespace Evmeto.BMC.Helix.Itsm.Core.Shared
         {
             // We want to retrieve the error response so we can include the specific BMC Helix error messages.
             var exceptionMessage = e.Message.EnsureEndsWith(". ");
-            var errorResponse = await e.GetResponseJsonAsync<ErrorMessage[]>().ConfigureAwait(false) ?? System.Array.Empty<ErrorMessage>();
+            ErrorMessage[] errorResponse;
+            try
+            {
+                errorResponse = await e.GetResponseJsonAsync<ErrorMessage[]>().ConfigureAwait(false) ?? System.Array.Empty<ErrorMessage>();
+            }
+            catch (Exception parseException) when (parseException is FlurlHttpException || parseException is JsonException)
+            {
+                errorResponse = System.Array.Empty<ErrorMessage>();
+            }
 
             return new HelixClientException(errorResponse.Any() ? exceptionMessage + " " + errorResponse.FormatErrorMessages() : exceptionMessage);
         }
