@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using EnsureThat;
 
 namespace Evmeto.Bmc.Helix.Itsm.Core.Shared
@@ -18,11 +19,11 @@ namespace Evmeto.Bmc.Helix.Itsm.Core.Shared
 
             // Field metadata is fetched once, on first lookup by id, name or label, and the name
             // and label maps are built from the id map.
-            _fieldsById = new Lazy<IDictionary<int, HelixField>>(InitFields);
+            _fieldsById = new Lazy<IDictionary<int, HelixField>>(InitFields, LazyThreadSafetyMode.PublicationOnly);
             // ToDictionary is case sensitive here although InitFields deduplicates
             // case-insensitively, so lookups by name or label must match case exactly.
-            _fieldsByName = new Lazy<IDictionary<string, HelixField>>(() => FieldsById.Values.ToDictionary(x => x.Name, x => x));
-            _fieldsByLabel = new Lazy<IDictionary<string, HelixField>>(() => FieldsById.Values.ToDictionary(x => x.Label, x => x));
+            _fieldsByName = new Lazy<IDictionary<string, HelixField>>(() => FieldsById.Values.ToDictionary(x => x.Name, x => x), LazyThreadSafetyMode.PublicationOnly);
+            _fieldsByLabel = new Lazy<IDictionary<string, HelixField>>(() => FieldsById.Values.ToDictionary(x => x.Label, x => x), LazyThreadSafetyMode.PublicationOnly);
         }
 
         private IDictionary<int, HelixField> FieldsById => _fieldsById.Value;
