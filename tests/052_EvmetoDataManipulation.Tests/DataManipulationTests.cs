@@ -86,6 +86,18 @@ public class DataManipulationTests
         Assert.Equal(triggers, filter.ShouldTrigger());
     }
 
+    // An XPath that gives a string, such as string() or concat(), publishes it as one value.
+    [Fact]
+    public void ParseTextPublishesAStringXPathAsOneValue()
+    {
+        var specification = new SpecificationSerializer().DeserializeParseTextSpecification(
+            "<ParseText xmlns='http://www.evmeto.com'><Output name='Site' filtered='no'>string(/servers/@site)</Output></ParseText>");
+
+        var set = new DataSetBuilder(specification.Outputs, Servers).BuildSet();
+
+        Assert.Equal("Site=[north]", Show(new DataSetPublisher(set).PublishSet()));
+    }
+
     // indent="yes" on an XML TextTemplate indents what Compose-Text writes.
     [Fact]
     public void ComposeTextIndentsXmlTemplate()

@@ -28,7 +28,7 @@ namespace Evmeto.DataManipulation.Domain.Parsers
 
                 // Node sets yield one value each; scalar results such as counts or booleans yield
                 // their single string form.
-                if (xObject is IEnumerable)
+                if (xObject is IEnumerable && !(xObject is string))
                 {
                     foreach (var element in xObject as IEnumerable)
                     {
