@@ -105,7 +105,7 @@ namespace Evmeto.DataManipulation.Domain.Publish
                 {
                     // Strings compare ordinally and case-sensitively; a null filter value becomes
                     // empty, so Contains matches everything.
-                    var x = _valueConverter.Convert<string>(value);
+                    var x = _valueConverter.Convert<string>(value) ?? string.Empty;
                     var y = _valueConverter.Convert<string>(filter.Value) ?? string.Empty;
 
                     switch (filter.Operator)
