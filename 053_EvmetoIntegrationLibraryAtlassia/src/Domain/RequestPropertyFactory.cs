@@ -75,6 +75,12 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Domain
                         return BuildNullArrayProperty(id);
                     }
 
+                    // Cloud identifies users inside arrays by accountId as well.
+                    if (deploymentType == DeploymentType.Cloud && fieldMeta.Schema.Items == "user")
+                    {
+                        return new JProperty(id, new JArray(ConvertToStringArray(value).Select(x => new JObject(new JProperty("accountId", x))).ToArray()));
+                    }
+
                     return BuildArrayProperty(id, value, fieldMeta);
 
                 case "group":
@@ -245,6 +251,11 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Domain
         {
             var actualValue = (DateTime)ChangeType(value, typeof(DateTime));
 
+            if (actualValue.Kind == DateTimeKind.Unspecified)
+            {
+                actualValue = DateTime.SpecifyKind(actualValue, DateTimeKind.Local);
+            }
+
             // ToLocalTime treats an Unspecified kind as UTC. The zzz specifier writes the offset
             // with a colon, e.g. +02:00.
             var formattedValue = actualValue.ToLocalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffzzz");
@@ -360,7 +371,7 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Domain
                 case "user":
                 case "group":
 
-                    // Users and groups inside arrays are sent by name.
+                    // Groups, and users outside Cloud, inside arrays are sent by name.
                     foreach (var stringValue in stringArray)
                     {
                         jsonArray.Add(new JObject(new JProperty("name", stringValue)));
