@@ -56,7 +56,9 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Extensions
                         }
                         else
                         {
-                            issuePsObject.Properties.Add(new PSNoteProperty(fieldName, null));
+                            int fieldNameCount = customId == null ? 1 : ((IEnumerable<JToken>)searchResponse.Names).Count(field1 => (string)((JProperty)field1).Value == fieldName);
+
+                            issuePsObject.Properties.Add(new PSNoteProperty(fieldNameCount == 1 ? fieldName : fieldName + " (" + fieldId + ")", null));
                         }
                     }
                 }
