@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -57,6 +58,29 @@ public class JiraClientTests : IDisposable
         Assert.Single(psObjects);
         _client.DeleteIssue(key, false);
         Assert.Null(_server.Issue(key));
+    }
+
+    // A due date and a work log start sent from a machine with Thai regional settings (Buddhist calendar).
+    [Fact]
+    public void DatesUnderThaiCulture()
+    {
+        var key = _server.AddIssue("Build");
+        var fields = _client.GetCreateFieldMeta("DEMO", "Task").ToDictionary(f => f.Id);
+        var start = new DateTime(2026, 12, 1, 10, 0, 0, DateTimeKind.Local);
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+        try
+        {
+            _client.UpdateIssue(key, RequestFactory.BuildCreateOrEditIssueRequest(new Dictionary<string, object> { ["duedate"] = "2026-12-24" }, fields, DeploymentType.Server));
+            _client.AddWorkLog(key, "leave", null, RequestFactory.BuildWorkLogRequest(start, TimeSpan.FromHours(2), "Coding", null));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+
+        Assert.Equal("2026-12-24", (string)_server.Issue(key)["fields"]["duedate"]);
+        Assert.Equal(start.ToUniversalTime(), ((DateTime)_server.Issue(key)["fields"]["worklog"]["worklogs"].Single()["started"]).ToUniversalTime());
     }
 
     // Comments, work logs with the estimate moved as asked, watchers by user name (server), transitions.
