@@ -149,6 +149,15 @@ public class IvantiTests : IDisposable
     }
 
     [Fact]
+    public void GetBusinessObject_FiltersOnTextWithAQuote()
+    {
+        Run("Create Business Object", new[] { "Business Object Type=Incident", "Subject=Dave's printer", "Priority=2", "Status=Active" });
+        var response = Run("Get Business Object", new[] { "Business Object Type=Incident", "Limit=10" },
+            new IFilterCriteria[] { Filter("Subject", Relation.EqualTo, "Dave's printer") });
+        Assert.Equal("Dave's printer", Item(response.Items.Single(), "Subject"));
+    }
+
+    [Fact]
     public void DeleteBusinessObject_RemovesTheRecord_AndCiTypesThroughTheirBaseCollection()
     {
         Run("Delete Business Object", new[] { "Business Object Type=Incident", "RecId=" + Mail });

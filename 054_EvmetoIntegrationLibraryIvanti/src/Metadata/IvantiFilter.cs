@@ -89,7 +89,7 @@ namespace Evmeto.IntegrationLibrary.Ivanti.Metadata
                         return Value;
                     default:
                         // A null Value renders as ''.
-                        return $"'{Value}'";
+                        return $"'{Value?.ToString()?.Replace("'", "''")}'";
                 }
             }
         }
