@@ -114,14 +114,13 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service.Data
 			}
 			if (attr.DateTimeBehavior == DateTimeBehaviorInfo.DateOnly)
 			{
-				// Keeps the calendar date of the parsed value, which has already been converted to
-				// local time when the input has a zone.
-				return dateAndTime.Date;
+				// Keeps the calendar date as written, with no conversion to local time.
+				return DateTimeOffset.ParseExact(value, "yyyy-MM-ddTHH:mm:ssK", CultureInfo.InvariantCulture).Date;
 			}
 			if (attr.DateTimeBehavior == DateTimeBehaviorInfo.TimeZoneIndependent)
 			{
 				// The parsed value is stored as it is, with no conversion to UTC.
-				return dateAndTime;
+				return DateTimeOffset.ParseExact(value, "yyyy-MM-ddTHH:mm:ssK", CultureInfo.InvariantCulture).DateTime;
 			}
 			// UserLocal and any other behavior are sent as UTC, the same as when no behavior is
 			// set.
