@@ -19,6 +19,10 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service.Metadata
         private IDictionary<ConfigKey, IDictionary<string, IEntityInfo>> _entityDetailsMaps =
             new Dictionary<ConfigKey, IDictionary<string, IEntityInfo>>();
 
+        private readonly object _entityListsLock = new object();
+
+        private readonly object _entityDetailsMapsLock = new object();
+
         protected EntityCache()
         {}
 
@@ -30,7 +34,7 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service.Metadata
         {
             var key = Key(service.Config);
 
-            lock (_entityLists)
+            lock (_entityListsLock)
             {
                 if (_entityLists.TryGetValue(key, out var list))
                     return list;
@@ -48,7 +52,7 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service.Metadata
         {
             var key = Key(service.Config);
 
-            lock (_entityDetailsMaps)
+            lock (_entityDetailsMapsLock)
             {
                 if (!_entityDetailsMaps.TryGetValue(key, out var detailsMap))
                 {
@@ -71,12 +75,12 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service.Metadata
         /// </summary>
         public void Clear()
         {
-            lock (_entityLists)
+            lock (_entityListsLock)
             {
                 _entityLists = new Dictionary<ConfigKey, IEnumerable<IEntityInfo>>();
             }
 
-            lock (_entityDetailsMaps)
+            lock (_entityDetailsMapsLock)
             {
                 _entityDetailsMaps = new Dictionary<ConfigKey, IDictionary<string, IEntityInfo>>();
             }
