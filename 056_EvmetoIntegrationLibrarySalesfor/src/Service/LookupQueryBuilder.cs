@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Evmeto.IntegrationLibrary.Salesforce.Extensions;
 using static Evmeto.IntegrationLibrary.Salesforce.Service.Data.ReferencePicklist;
@@ -240,12 +241,12 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Service
                 case FieldType.Boolean: return filter.Value.Equals("true", StringComparison.InvariantCultureIgnoreCase);
 
                 // byte.Parse throws on values outside 0 to 255.
-                case FieldType.Byte: return byte.Parse(filter.Value);
-                case FieldType.Int: return int.Parse(filter.Value);
+                case FieldType.Byte: return byte.Parse(filter.Value, CultureInfo.InvariantCulture);
+                case FieldType.Int: return int.Parse(filter.Value, CultureInfo.InvariantCulture);
 
                 case FieldType.Currency:
                 case FieldType.Percent:
-                case FieldType.Double: return double.Parse(filter.Value);
+                case FieldType.Double: return double.Parse(filter.Value, CultureInfo.InvariantCulture);
             }
 
             return filter.Value;
