@@ -169,6 +169,16 @@ public class Ec2JobTests : IClassFixture<Ec2Fixture>
     }
 
     [Fact]
+    public void RunAction_DeleteRouteTable_DesignsTheTableCommand()
+    {
+        var settings = new Dictionary<string, string> { ["Access Key ID"] = "AKIDSTANDIN", ["Secret Access Key"] = "secret", ["Region"] = "US East (N. Virginia)" };
+        var inputs = ActivityHost.Design(ActivityHost.Find(typeof(ActivityBase).Assembly, "Run EC2 Action"), settings,
+            new Dictionary<string, string> { ["Category"] = "Route Tables", ["Action"] = "Delete Route Table" }).Inputs.Select(i => i.Name).ToList();
+        Assert.Contains("Route Table ID", inputs);
+        Assert.DoesNotContain("Destination", inputs);
+    }
+
+    [Fact]
     public void GetPasswordData_DecryptsWithThePemKeyFile()
     {
         using (var rsa = new RSACryptoServiceProvider(1024))

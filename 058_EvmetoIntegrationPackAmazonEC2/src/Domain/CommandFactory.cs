@@ -111,7 +111,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain
             new CommandInfo("Create Route","Route Tables",typeof(CreateRouteCommand)),
             new CommandInfo("Create Route Table","Route Tables",typeof(CreateRouteTableCommand)),
             new CommandInfo("Delete Route","Route Tables",typeof(DeleteRouteCommand)),
-            new CommandInfo("Delete Route Table","Route Tables",typeof(DeleteRouteCommand)),
+            new CommandInfo("Delete Route Table","Route Tables",typeof(DeleteRouteTableCommand)),
             new CommandInfo("Describe Route Tables","Route Tables",typeof(DescribeRouteTablesCommand)),
             new CommandInfo("Describe Routes","Route Tables",typeof(DescribeRoutesCommand)),
             new CommandInfo("Disassociate Route Table","Route Tables",typeof(DisassociateRouteTableCommand)),
