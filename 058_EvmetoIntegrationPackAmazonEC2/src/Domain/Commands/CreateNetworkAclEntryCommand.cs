@@ -14,6 +14,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
     {
         protected override void DoDesign(IDesignContext context)
         {
+            context.WithInput("CIDR Block");
             context.WithInput("Network ACL ID");
             context.WithInput("Rule Number");
             // A protocol of -1 is the default.
@@ -26,8 +27,8 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
             context.WithInput("First Port in Range").Optional();
             context.WithInput("Last Port in Range").Optional();
 
-            context.WithInput("Network ACL ID");
-            context.WithInput("Rule Number");
+            context.WithOutput("Network ACL ID");
+            context.WithOutput("Rule Number");
         }
 
         protected override ResponseMetadata DoExecute(IExecuteContext context)
