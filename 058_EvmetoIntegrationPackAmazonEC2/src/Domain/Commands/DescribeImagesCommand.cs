@@ -38,6 +38,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
             context.WithOutput("RAM Disk ID");
             context.WithOutput("Platform");
             context.WithOutput("State Reason Code");
+            context.WithOutput("State Reason Message");
             context.WithOutput("Owner Alias");
             context.WithOutput("AMI Name");
             context.WithOutput("Description");
@@ -85,6 +86,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
                 { "Architecture", image.Architecture },
                 { "Image Type", image.ImageType },
                 { "Kernel ID", image.KernelId },
+                { "RAM Disk ID", image.RamdiskId },
                 { "Platform", image.Platform },
                 { "State Reason Code", image.StateReason != null ? image.StateReason.Code : string.Empty },
                 { "State Reason Message", image.StateReason != null ? image.StateReason.Message : string.Empty },
