@@ -179,6 +179,19 @@ public class Ec2JobTests : IClassFixture<Ec2Fixture>
     }
 
     [Fact]
+    public void GetObjects_NetworkInterfacesFilteredByAttachTime()
+    {
+        var created = ec2.Run("Run EC2 Action", "Category=Network Interfaces", "Action=Create Network Interface", "Subnet ID=subnet-1");
+        var eni = Ec2Fixture.Items(created, "Network Interface ID").Single();
+        ec2.Run("Attach Network Interface", $"Network Interface ID={eni}", $"Instance ID={ec2.Launch()}", "Device Index=1");
+        var stored = ec2.Server.Records("networkInterface").Single(n => n.Attribute("id").Value == eni).Descendants().Single(e => e.Name.LocalName == "attachTime").Value;
+        var local = DateTime.Parse(stored, System.Globalization.CultureInfo.InvariantCulture).ToString("yyyy-MM-dd HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture);
+
+        var found = ec2.Run("Get Objects", new[] { "Object Type=Network Interfaces" }, new IFilterCriteria[] { new FilterCriteria("Attach Time", Relation.EqualTo, local) });
+        Assert.Equal(new[] { eni }, Ec2Fixture.Items(found, "Network Interface ID"));
+    }
+
+    [Fact]
     public void GetPasswordData_DecryptsWithThePemKeyFile()
     {
         using (var rsa = new RSACryptoServiceProvider(1024))

@@ -30,7 +30,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
                     new FilterMap("Instance ID", "attachment.instance-id"),
                     new FilterMap("Device Index", "attachment.device-index"),
                     new FilterMap("Attachment Status", "attachment.status").WithValues(Options.AttachmentStates),
-                    new FilterMap("Attach Time", "attachment.attach.time").WithBoolean(),
+                    new FilterMap("Attach Time", "attachment.attach-time").WithDatetime(),
                     new FilterMap("Delete On Termination", "attachment.delete-on-termination").WithBoolean(),
                     new FilterMap("Zone", "availability-zone"),
                     new FilterMap("Description", "description"),
