@@ -88,6 +88,8 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
                 { "Route Table ID", source.RouteTableId },
                 { "VPC ID", source.VpcId },
                 { "Tags", source.Tags.GetDisplayValue() },
+                { "Virtual Private Gateways", source.PropagatingVgws.Select(x => x.GatewayId).ToCsv() },
+                { "Association ID", source.Associations.Select(x => x.RouteTableAssociationId).ToCsv(CsvOptions.IncludeEmpty) },
                 { "Subnet ID", source.Associations.Select(x => x.SubnetId).ToCsv(CsvOptions.IncludeEmpty) },
                 { "Main", source.Associations.Select(x => x.Main.ToString()).ToCsv(CsvOptions.IncludeEmpty) },
                 { "Destination", source.Routes.Select(x => x.DestinationCidrBlock).ToCsv(CsvOptions.IncludeEmpty) },
