@@ -29,6 +29,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
 
             context.WithOutput("Route Count").AsNumber();
             context.WithOutput("Route Table ID");
+            context.WithOutput("Destination");
             context.WithOutput("Gateway ID");
             context.WithOutput("Instance ID");
             context.WithOutput("State");
@@ -51,7 +52,10 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
             // three routes each publish six items.
             var routeTables = from routeTable in response.RouteTables
                               from route in routeTable.Routes
-                              select ToDictionary(route);
+                              select new Dictionary<string, object>(ToDictionary(route))
+                              {
+                                  { "Route Table ID", routeTable.RouteTableId },
+                              };
 
             context.Publish("Route Count", context.PublishRange(routeTables));
 
