@@ -22,8 +22,10 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
         {
             var securityGroups = GetSecurityGroups(context);
 
-            // List.Remove drops only the first match and silently does nothing when there is none.
-            securityGroups.Remove(context["Security Group Name"].AsString());
+            // List.RemoveAll drops every match and silently does nothing when there is none.
+            var groupName = context["Security Group Name"].AsString();
+            var groupId = GetSecurityGroupId(context, groupName) ?? groupName;
+            securityGroups.RemoveAll(id => id == groupId);
 
             var request = new ModifyInstanceAttributeRequest()
             {
@@ -48,6 +50,22 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
             var securityGroups = response.Reservations.SelectMany(reservation => reservation.Groups.Select(group => group.GroupId));
 
             return securityGroups.ToList();
+        }
+
+        /// <summary>
+        /// Returns the ID of the instance's group with the given name, or null when none has it.
+        /// </summary>
+        private string GetSecurityGroupId(IExecuteContext context, string groupName)
+        {
+            var request = new DescribeInstancesRequest();
+            request.InstanceIds.Add(context["Instance ID"].AsString());
+
+            var response = context.DescribeInstances(request);
+            return response.Reservations
+                .SelectMany(reservation => reservation.Groups)
+                .Where(group => group.GroupName == groupName)
+                .Select(group => group.GroupId)
+                .FirstOrDefault();
         }
     }
 }
