@@ -169,6 +169,16 @@ public class BemJobTests : IClassFixture<ImFixture>
     }
 
     [Fact]
+    public void HttpsConnection_ThatValidatesCertificates_AfterOneThatSkipped_NoLongerAcceptsAny()
+    {
+        WebServiceConfig Https(bool skip) => new WebServiceConfig { Host = "127.0.0.1", Port = "9443", Protocol = "HTTPS", TimeoutMinutes = 1, SkipCertificateValidation = skip };
+        using (new ImpactManagerWrapper(Https(true), new ActivityLogger(new ActivityResponse())))
+            Assert.NotNull(System.Net.ServicePointManager.ServerCertificateValidationCallback);
+        using (new ImpactManagerWrapper(Https(false), new ActivityLogger(new ActivityResponse())))
+            Assert.Null(System.Net.ServicePointManager.ServerCertificateValidationCallback);
+    }
+
+    [Fact]
     public void Criteria_RefuseRelationsTheSlotTypeCannotTake_AndListsNeedBrackets()
     {
         Assert.Throws<DomainException>(() => Criteria.GreaterThan("mc_tags", "StringList", "[a]"));

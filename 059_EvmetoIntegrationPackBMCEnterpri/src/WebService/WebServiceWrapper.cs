@@ -83,13 +83,19 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.WebService
 
             if (config.SkipCertificateValidation == true)
             {
-                ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback
-                    (delegate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
-                    {
-                        return true;
-                    });
+                ServicePointManager.ServerCertificateValidationCallback = AcceptAnyCertificate;
+            }
+            else if (ServicePointManager.ServerCertificateValidationCallback == AcceptAnyCertificate)
+            {
+                ServicePointManager.ServerCertificateValidationCallback = null;
             }
         }
+
+        private static readonly RemoteCertificateValidationCallback AcceptAnyCertificate = new RemoteCertificateValidationCallback
+            (delegate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
+            {
+                return true;
+            });
 
         private TChannel CreateChannel(BasicHttpBinding binding, EndpointAddress endpointAddress)
         {
