@@ -68,10 +68,14 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
                     Configuration.Port,
                     args);
 
+                var errorBuilder = new StringBuilder();
+                process.ErrorDataReceived += (sender, e) => { if (e.Data != null) errorBuilder.AppendLine(e.Data); };
                 process.Start();
+                process.BeginErrorReadLine();
 
                 var output = process.StandardOutput.ReadToEnd();
-                var error = process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                var error = errorBuilder.ToString();
 
                 if (!string.IsNullOrEmpty(error) || string.IsNullOrEmpty(output))
                     throw new ApplicationException(string.Format("Create event failed with error: {0}", error));
