@@ -3,7 +3,7 @@ using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
 {
-    [Activity("Get Alarm", ShowFilters = false)]
+    [Activity("Get Alarm By Id", ShowFilters = false)]
     public class GetAlarmByIdActivity : SpectrumActivityBase
     {
         [ActivityInput("Alarm Id")]
