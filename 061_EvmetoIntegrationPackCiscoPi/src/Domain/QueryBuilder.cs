@@ -109,7 +109,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Domain
             if (IsLocalDateTime(filterCriteria.Name))
                 dt = dt.ToUniversalTime();
 
-            return dt.ToString(DateTimeFormatApiUtc);
+            return dt.ToString(DateTimeFormatApiUtc, CultureInfo.InvariantCulture);
         }
 
         private static string GetOperatorFunction(IFilterCriteria filterCriteria)
