@@ -443,6 +443,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Service
                     }
 
                     ReportError(ex, string.Format("Service Unavailable error on retry {0}", retryAttempt));
+                    ex.Response.Close();
                 }
             }
 
