@@ -150,7 +150,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.Core
                         {
                             // Contains on strings becomes -like "*value*", which matches the
                             // operator that GetOperator picks for string types.
-                            value = "*" + value + "*";
+                            value = (type == typeof(string)) ? "*" + value + "*" : value;
                         }
                         break;
                 }
