@@ -56,7 +56,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.Core
         /// </summary>
         protected string GetScriptResult(PSObject obj)
         {
-            var sb = new StringBuilder();
+            var sb = new StringBuilder("{");
             bool swFirst = true;
             
             foreach (var prop in obj.Properties)
@@ -69,7 +69,6 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.Core
                 if (swFirst)
                 {
                     swFirst = false;
-                    sb.Append("{");
                     sb.AppendLine();
                 }
                 else
