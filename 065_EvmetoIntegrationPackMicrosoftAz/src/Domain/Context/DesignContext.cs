@@ -162,9 +162,9 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context
                     _value = RtvAsInt32;
                 }
 
-                // Ints fall back to 0 rather than null when not allowed. Contains compares a boxed
-                // int with strings, so any stored int fails the check once allowed values are set.
-                if (_value != null && _allowedValues != null && !_allowedValues.Contains(_value))
+                // Ints fall back to 0 rather than null when not allowed. The allowed values are
+                // strings, so the int is compared through its invariant text form.
+                if (_value != null && _allowedValues != null && !_allowedValues.Contains(System.Convert.ToString(_value, System.Globalization.CultureInfo.InvariantCulture)))
                 {
                     _value = 0;
                 }
@@ -231,7 +231,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context
                 _allowedValues = list;
                 // A value set earlier that is not in the new list is cleared at once and the
                 // designer default reset, because the As* call may never come.
-                if (_value != null && !_allowedValues.Contains(_value))
+                if (_value != null && !_allowedValues.Contains(System.Convert.ToString(_value, System.Globalization.CultureInfo.InvariantCulture)))
                 {
                     _value = null;
                     _input.WithDefaultValue(_value); // reset the default value to not be the invalid value
