@@ -6,7 +6,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context
 {
     /// <summary>
     /// Wraps the orchestrator inputs. Missing names give null, default(T) or the null runtime value
-    /// instead of throwing, except in TryGetInputValue.
+    /// instead of throwing; TryGetInputValue returns false for them.
     /// </summary>
     public class InputContext : IInputContext
     {
@@ -46,8 +46,12 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context
 
         public bool TryGetInputValue<T>(string name, out T result)
         {
-            // The name is not checked first, so a missing input leads to whatever the collection
-            // indexer does instead of a false result.
+            // A missing input gives default(T) and a false result.
+            if (!ContainsInput(name))
+            {
+                result = default(T);
+                return false;
+            }
             return _activityInputs[name].TryGetValue<T>(out result);
         }
 
