@@ -206,9 +206,9 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph.Model
 
         private static string FormatStringValue(object value)
         {
-            // The value is URL-encoded inside single quotes, so a space becomes + and a quote
-            // becomes %27.
-            return $"'{WebUtility.UrlEncode(value.ToString())}'";
+            // Single quotes are doubled, then the value is URL-encoded inside single quotes, so a
+            // space becomes + and a quote becomes %27%27.
+            return $"'{WebUtility.UrlEncode(value.ToString().Replace("'", "''"))}'";
         }
 
         /// <summary>
