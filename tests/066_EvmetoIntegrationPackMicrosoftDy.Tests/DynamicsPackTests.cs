@@ -203,6 +203,17 @@ public class DynamicsPackTests : IDisposable
     }
 
     [Fact]
+    public void GetAttachmentWithoutTheOptionKeepsAnExistingFile()
+    {
+        var existing = Path.Combine(_folder, "leak.txt");
+        File.WriteAllText(existing, "mine");
+
+        var saved = Run("Get Attachment", "Note=" + Note, "Download Folder=" + _folder);
+        Assert.Equal(Path.Combine(_folder, "leak (1).txt"), Value(saved.Published, "Attachment Path"));
+        Assert.Equal("mine", File.ReadAllText(existing));
+    }
+
+    [Fact]
     public void ResolveThenReactivateACase()
     {
         Request("Resolve", "Case=" + Case1, "Resolution Status=Problem Solved", "Resolution=Seal replaced", "Billable Time (minutes)=45");

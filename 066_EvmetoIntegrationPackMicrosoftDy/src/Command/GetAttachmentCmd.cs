@@ -26,9 +26,9 @@ namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Command
         {
             var id = ctx["Note"].AsString();
             var downloadFolder = ctx["Download Folder"].AsString();
-            // If the input is absent the option falls back to "Overwrite", although the designed
-            // default is "Rename".
-            var saveOption = ctx.ContainsInput("If Attachment Exists") ? ctx["If Attachment Exists"].AsString() : "Overwrite";
+            // If the input is absent the option falls back to "Rename", matching the designed
+            // default.
+            var saveOption = ctx.ContainsInput("If Attachment Exists") ? ctx["If Attachment Exists"].AsString() : "Rename";
 
             var entity = ctx.EntityDetails("annotation");
             // Only the fields needed to check and save the attachment are fetched, so large notes
