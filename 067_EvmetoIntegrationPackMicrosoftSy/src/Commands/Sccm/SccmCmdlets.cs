@@ -150,6 +150,14 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Commands.Sccm
                                        .To( "Date Last Modified" );
                 yield return BindOutput.DateTimeProperty( "EffectiveDate" )
                                        .To( "Effective Date" );
+                yield return BindOutput.UnsignedIntegerProperty( "EULAAccepted" )
+                                       .To( "EULA Accepted" );
+                yield return BindOutput.BoolProperty( "EULAExists" )
+                                       .To( "EULA Exists" );
+                yield return BindOutput.DateTimeProperty( "EULASignoffDate" )
+                                       .To( "EULA SignoffDate" );
+                yield return BindOutput.StringProperty( "EULASignoffUser" )
+                                       .To( "EULA SignoffUser" );
                 yield return BindOutput.UnsignedIntegerProperty( "ExecutionContext" )
                                        .To( "Execution Context" );
                 yield return BindOutput.BoolProperty( "IsBundle" )
