@@ -43,7 +43,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Publishers
             // Display name and email are read for both deployments and throw if "author" is absent
             // from the response.
             response.Publish("Author Display Name", _response["author"]["displayName"].Value<string>());
-            response.Publish("Author Email Address", _response["author"]["emailAddress"].Value<string>());
+            response.Publish("Author Email Address", (string)_response["author"]["emailAddress"]);
 
             // Same cloud/server split as for the author, applied to the last user who updated the
             // entry.
@@ -58,7 +58,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Publishers
             }
 
             response.Publish("Update Author Display Name", _response["updateAuthor"]["displayName"].Value<string>());
-            response.Publish("Update Author Email Address", _response["updateAuthor"]["emailAddress"].Value<string>());
+            response.Publish("Update Author Email Address", (string)_response["updateAuthor"]["emailAddress"]);
         }
     }
 }
