@@ -50,7 +50,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Publishers
                 if (_jiraType == JiraDeploymentType.Server)
                 { parsedOutput[@"Author Name"].Add(result[@"author"][@"name"].Value<string>()); }
                 parsedOutput[@"Author Display Name"].Add(result[@"author"][@"displayName"].Value<string>());
-                parsedOutput[@"Author Email Address"].Add(result[@"author"][@"emailAddress"].Value<string>());
+                parsedOutput[@"Author Email Address"].Add((string)result[@"author"][@"emailAddress"]);
                 parsedOutput[@"Created Date"].Add(result[@"created"].Value<string>());
             }
 
