@@ -48,9 +48,10 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Domain
         {
             var configuration = _restClient.Configuration;
             var uri = new Uri(configuration.WebServiceUrl);
+            var restIndex = uri.AbsolutePath.LastIndexOf("/rest/", StringComparison.Ordinal);
             var capabilities = new RestClient(new JiraConfiguration
             {
-                WebServiceUrl = uri.GetLeftPart(UriPartial.Authority) + "/rest", UserName = configuration.UserName, Password = configuration.Password,
+                WebServiceUrl = uri.GetLeftPart(UriPartial.Authority) + (restIndex > 0 ? uri.AbsolutePath.Substring(0, restIndex) : "") + "/rest", UserName = configuration.UserName, Password = configuration.Password,
                 ProxyUrl = configuration.ProxyUrl, ProxyDomain = configuration.ProxyDomain, ProxyUserName = configuration.ProxyUserName, ProxyPassword = configuration.ProxyPassword
             }).Get("capabilities", "");
             return ((JObject)ToObject(capabilities)["capabilities"]).Properties().Select(p => p.Name).ToList();
