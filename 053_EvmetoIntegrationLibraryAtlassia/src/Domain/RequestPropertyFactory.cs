@@ -236,7 +236,7 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Domain
             // InvalidCastException follows. Only the date part is sent.
             var actualValue = (DateTime) ChangeType(value, typeof(DateTime));
 
-            return new JProperty(id, actualValue.ToString("yyyy-MM-dd"));
+            return new JProperty(id, actualValue.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
         }
 
         public static JProperty BuildNumberProperty(string id, object value, FieldMeta fieldMeta)
@@ -258,7 +258,7 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Domain
 
             // ToLocalTime treats an Unspecified kind as UTC. The zzz specifier writes the offset
             // with a colon, e.g. +02:00.
-            var formattedValue = actualValue.ToLocalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffzzz");
+            var formattedValue = actualValue.ToLocalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffzzz", CultureInfo.InvariantCulture);
 
             // Drops the offset's colon: "...12:30:00.000+02:00" becomes "...12:30:00.000+0200".
             // The offset's colon is always the last one, so the time's colons are untouched.
