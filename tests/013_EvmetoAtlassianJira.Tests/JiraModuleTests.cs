@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Management.Automation;
 using System.Net;
@@ -377,18 +378,31 @@ public class JiraModuleTests : IDisposable
         Assert.Throws<LicensingException>(() => CmdletHost.Invoke(CmdletHost.Find(Module, "Set-JiraIssueWorklog"), bound));
     }
 
-    // Values mapped for the create and edit requests: list items are split on commas only, so names with spaces stay whole.
+    // Values mapped for the create and edit requests: list items are split on commas only, so names with spaces stay whole,
+    // and dates are written with the Gregorian year and ':' whatever the thread's culture.
     [Fact]
     public void FieldValuesKeepNamesAndDateFormats()
     {
         InputFieldMetadata Field(string type, string items = null) => new InputFieldMetadata { Schema = new FieldSchema { FieldType = type, ItemType = items } };
         var mapper = new FieldValueMapper(3, new Dictionary<string, InputFieldMetadata>
         {
-            ["components"] = Field("array", "component")
+            ["components"] = Field("array", "component"), ["duedate"] = Field("date"), ["customfield_10030"] = Field("datetime")
         });
+        var culture = CultureInfo.CurrentCulture;
+        try
+        {
+            var components = JArray.FromObject(mapper.MapFieldValue("components", "Back End, Front End"));
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            var date = mapper.MapFieldValue("duedate", new DateTime(2026, 1, 31));
+            CultureInfo.CurrentCulture = new CultureInfo("fi-FI");
+            var time = mapper.MapFieldValue("customfield_10030", new DateTimeOffset(2026, 1, 31, 14, 5, 0, TimeSpan.Zero));
 
-        var components = JArray.FromObject(mapper.MapFieldValue("components", "Back End, Front End"));
-
-        Assert.Equal(new[] { "Back End", "Front End" }, components.Select(c => (string)c["name"]));
+            Assert.Equal(new[] { "Back End", "Front End" }, components.Select(c => (string)c["name"]));
+            Assert.Equal(("2026-01-31", "2026-01-31T14:05:00.000+0000"), ((string)date, (string)time));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }

@@ -66,7 +66,7 @@ namespace Evmeto.Atlassian.Jira.Domain
 
 				if (valueType == typeof(DateTime))
 				{
-					string isoValue = ((DateTime)arg).ToString(@"yyyy-MM-ddTHH:mm:ss.fffzzz");
+					string isoValue = ((DateTime)arg).ToString(@"yyyy-MM-ddTHH:mm:ss.fffzzz", CultureInfo.InvariantCulture);
 					// Dropping the last colon turns the offset "+02:00" into "+0200", e.g.
 					// '2024-01-05T10:00:00.000+0200'.
 					return @"'" + isoValue.Remove(isoValue.LastIndexOf(":"), 1) + @"'";

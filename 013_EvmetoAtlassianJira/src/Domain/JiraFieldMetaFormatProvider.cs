@@ -83,7 +83,7 @@ namespace Evmeto.Atlassian.Jira.Domain
 
 				if (valueType == typeof(DateTime))
 				{
-					string isoValue = ((DateTime)arg).ToString(@"yyyy-MM-ddTHH:mm:ss.fffzzz");
+					string isoValue = ((DateTime)arg).ToString(@"yyyy-MM-ddTHH:mm:ss.fffzzz", CultureInfo.InvariantCulture);
 					return @"'" + isoValue.Remove(isoValue.LastIndexOf(":"), 1) + @"'";
 				}
 

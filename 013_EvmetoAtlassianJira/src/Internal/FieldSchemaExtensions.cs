@@ -247,7 +247,7 @@ namespace Evmeto.Atlassian.Jira.Internal
         private static string FormatDate(object value)
         {
             var formatted = ConvertTo<DateTimeOffset>(value);
-            return formatted.ToString("yyyy-MM-dd");
+            return formatted.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -257,7 +257,7 @@ namespace Evmeto.Atlassian.Jira.Internal
         private static string FormatDateTime(object value)
         {
             var formatted = ConvertTo<DateTimeOffset>(value);
-            var text = formatted.ToString("yyyy-MM-ddTHH:mm:ss.fffzzz");
+            var text = formatted.ToString("yyyy-MM-ddTHH:mm:ss.fffzzz", CultureInfo.InvariantCulture);
 
             // Jira wants +1000, but .NET gives +10:00
             return text.Remove(text.LastIndexOf(':'), 1);

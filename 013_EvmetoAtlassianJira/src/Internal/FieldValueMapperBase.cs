@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Management.Automation;
 using Evmeto.Atlassian.Jira.Core.Internal;
@@ -74,7 +75,7 @@ namespace Evmeto.Atlassian.Jira.Internal
         protected virtual object GetDateTimeValue(object value)
         {
             var rawValue = ConvertTo<DateTimeOffset>(value).ToUniversalTime();
-            var text = rawValue.ToString("yyyy-MM-ddTHH:mm:ss.fffzzz");
+            var text = rawValue.ToString("yyyy-MM-ddTHH:mm:ss.fffzzz", CultureInfo.InvariantCulture);
 
             // Jira wants +1000, but .NET gives +10:00
             return text.Remove(text.LastIndexOf(':'), 1);
@@ -86,7 +87,7 @@ namespace Evmeto.Atlassian.Jira.Internal
         protected virtual object GetDateValue(object value) 
         { 
             var rawValue = ConvertTo<DateTimeOffset>(value);
-            return rawValue.ToString("yyyy-MM-dd"); 
+            return rawValue.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture); 
         }
 
         /// <summary>

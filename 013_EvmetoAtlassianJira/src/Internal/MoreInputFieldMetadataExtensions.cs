@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Management.Automation;
 using Evmeto.Atlassian.Jira.Core.Internal;
@@ -57,7 +58,7 @@ namespace Evmeto.Atlassian.Jira.Internal
         {
             // The zzz offset renders as "+02:00"; removing its last colon gives "+0200", e.g.
             // "2024-01-05T10:30:00.000+0200".
-            var convertedValue = ConvertTo<DateTimeOffset>(value).ToString("yyyy-MM-ddTHH:mm:ss.fffzzz");
+            var convertedValue = ConvertTo<DateTimeOffset>(value).ToString("yyyy-MM-ddTHH:mm:ss.fffzzz", CultureInfo.InvariantCulture);
             return convertedValue.Remove(convertedValue.LastIndexOf(':'), 1);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 
 namespace Evmeto.Atlassian.Jira.Core.Internal
@@ -37,7 +38,7 @@ namespace Evmeto.Atlassian.Jira.Core.Internal
         /// </summary>
         public static string ToJiraDateTimeString(this DateTime value)
         {
-            var str = (value.Kind == DateTimeKind.Utc ? value.ToLocalTime() : value).ToString("yyyy-MM-ddTHH:mm:ss.fffzzz");
+            var str = (value.Kind == DateTimeKind.Utc ? value.ToLocalTime() : value).ToString("yyyy-MM-ddTHH:mm:ss.fffzzz", CultureInfo.InvariantCulture);
             // The last colon is the one inside the zzz offset, because the offset always comes
             // last.
             int startIndex = str.LastIndexOf(":", StringComparison.InvariantCulture);
