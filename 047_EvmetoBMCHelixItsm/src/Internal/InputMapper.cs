@@ -332,7 +332,7 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
                 try
                 {
                     var dateValue = ConvertTo<DateTime?>(value);
-                    var formatted = dateValue?.TrimMilliseconds().ToString("yyyy-MM-dd");
+                    var formatted = dateValue?.TrimMilliseconds().ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
                     Outputs.Add(field.Name, formatted);
                 }

@@ -41,7 +41,9 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
                 return BuildNullQuery(@field.Id, @operator);
 
             // For convenience, allow the currency code to be omitted and compare on the value alone
-            if (decimal.TryParse(value.ToString(), out var amount))
+            if (decimal.TryParse(value.ToString(), out var parsedAmount))
+            {
+                var amount = parsedAmount.ToString(CultureInfo.InvariantCulture);
                 switch (@operator)
                 {
                     case FilterOperator.EqualTo:
@@ -61,26 +63,28 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
                     default:
                         throw new ArgumentException($"The {@operator} operator is not valid for currency comparisons.");
                 }
+            }
 
             // Reached only when the value is not a plain decimal, so it must parse as Money or
             // Money.Parse throws here.
             var parsedValue = Money.Parse(value.ToString());
+            var parsedAmountText = parsedValue.Amount.ToString(CultureInfo.InvariantCulture);
             switch (@operator)
             {
                 case FilterOperator.EqualTo:
                     // Example: a parsed amount of 100 in currency USD on field 7 gives '7.USD' =
                     // 100.
-                    return $"'{@field.Id}.{parsedValue.Currency}' = {parsedValue.Amount}";
+                    return $"'{@field.Id}.{parsedValue.Currency}' = {parsedAmountText}";
                 case FilterOperator.NotEqualTo:
-                    return $"'{@field.Id}.{parsedValue.Currency}' != {parsedValue.Amount}";
+                    return $"'{@field.Id}.{parsedValue.Currency}' != {parsedAmountText}";
                 case FilterOperator.LessThan:
-                    return $"'{@field.Id}.{parsedValue.Currency}' < {parsedValue.Amount}";
+                    return $"'{@field.Id}.{parsedValue.Currency}' < {parsedAmountText}";
                 case FilterOperator.LessThanOrEqualTo:
-                    return $"'{@field.Id}.{parsedValue.Currency}' <= {parsedValue.Amount}";
+                    return $"'{@field.Id}.{parsedValue.Currency}' <= {parsedAmountText}";
                 case FilterOperator.GreaterThan:
-                    return $"'{@field.Id}.{parsedValue.Currency}' > {parsedValue.Amount}";
+                    return $"'{@field.Id}.{parsedValue.Currency}' > {parsedAmountText}";
                 case FilterOperator.GreaterThanOrEqualTo:
-                    return $"'{@field.Id}.{parsedValue.Currency}' >= {parsedValue.Amount}";
+                    return $"'{@field.Id}.{parsedValue.Currency}' >= {parsedAmountText}";
                 default:
                     throw new ArgumentException($"The {@operator} operator is not valid for currency comparisons.");
             }
@@ -94,7 +98,7 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
         {
             // Conversion failures surface as ValidationException from GetFilterValue before any
             // operator is checked.
-            var convertedValue = GetFilterValue(@field, value);
+            var convertedValue = (GetFilterValue(@field, value) as IFormattable)?.ToString(null, CultureInfo.InvariantCulture);
             if (convertedValue == null)
                 return BuildNullQuery(@field.Id, @operator);
 
@@ -282,7 +286,7 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
                         break;
                     case DateField _:
                         // Date fields compare on the day only, as yyyy-MM-dd.
-                        convertedValue = ConvertTo<DateTime>(value).TrimMilliseconds().ToString("yyyy-MM-dd");
+                        convertedValue = ConvertTo<DateTime>(value).TrimMilliseconds().ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                         break;
                     case TimeField _:
                         // DateTime values should always be in UTC format

@@ -269,7 +269,7 @@ namespace Evmeto.BMC.Helix.Itsm.Activities.Internal
                     {
                         // Only the date part is sent, as yyyy-MM-dd; a format failure becomes a
                         // validation error naming the field.
-                        Outputs[field.Name] = result.AsDate().ToString("yyyy-MM-dd");
+                        Outputs[field.Name] = result.AsDate().ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
                     }
                     catch (FormatException)
                     {
