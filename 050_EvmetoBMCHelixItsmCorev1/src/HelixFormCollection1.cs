@@ -19,7 +19,7 @@ namespace Evmeto.BMC.Helix.Itsm.Core.v1
             _client = new LegacyHelixClient(clientSettings);
             // Lazy defers the server call until the names are first requested; later calls reuse
             // the same filtered list.
-            _forms = new System.Lazy<IList<string>>(InitFormNames);
+            _forms = new System.Lazy<IList<string>>(InitFormNames, System.Threading.LazyThreadSafetyMode.PublicationOnly);
         }
 
         protected override IList<string> GetFormNamesCore()

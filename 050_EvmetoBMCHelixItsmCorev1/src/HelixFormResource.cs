@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using EnsureThat;
 using Evmeto.BMC.Helix.Itsm.Core.Shared;
 
@@ -24,8 +25,8 @@ namespace Evmeto.BMC.Helix.Itsm.Core.v1
 
             // Character field settings and enum values are each fetched once, on first use, and
             // then reused by every field built from this form.
-            _charFields = new Lazy<IDictionary<int, CharFieldMetadata>>(InitCharFields);
-            _enumValues = new Lazy<IDictionary<int, List<EnumValue>>>(InitEnumValues);
+            _charFields = new Lazy<IDictionary<int, CharFieldMetadata>>(InitCharFields, LazyThreadSafetyMode.PublicationOnly);
+            _enumValues = new Lazy<IDictionary<int, List<EnumValue>>>(InitEnumValues, LazyThreadSafetyMode.PublicationOnly);
             DefaultViewName = metadata.DefaultViewName;
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Evmeto.BMC.Helix.Itsm.Core;
 using EnsureThat;
 
@@ -24,18 +25,18 @@ namespace Evmeto.BMC.Helix.Itsm.Core.Shared
 
             // All three maps are lazy and built from the ID map, so the field metadata request
             // runs only on the first field lookup, not in the constructor.
-            _fieldsById = new Lazy<IDictionary<int, HelixField>>(InitFields);
+            _fieldsById = new Lazy<IDictionary<int, HelixField>>(InitFields, LazyThreadSafetyMode.PublicationOnly);
             // Names are matched case-insensitively. When several fields share a name, the one with
             // the lowest FieldType wins (Required 1 before Optional 2, System 3, DisplayOnly 4).
             _fieldsByName = new Lazy<IDictionary<string, HelixField>>(() => _fieldsById.Value.Values
                 .GroupBy(f => f.Name, StringComparer.OrdinalIgnoreCase)
-                .ToDictionary(g => g.Key, g => g.OrderBy(f => f.FieldType).First()));
+                .ToDictionary(g => g.Key, g => g.OrderBy(f => f.FieldType).First()), LazyThreadSafetyMode.PublicationOnly);
             // Labels follow the same rule as names: case-insensitive, and the lowest FieldType
             // wins among duplicates.
             _fieldsByLabel = new Lazy<IDictionary<string, HelixField>>(
                 () => _fieldsById.Value.Values
                     .GroupBy(f => f.Label, StringComparer.OrdinalIgnoreCase)
-                    .ToDictionary(g => g.Key, g => g.OrderBy(f => f.FieldType).First()));
+                    .ToDictionary(g => g.Key, g => g.OrderBy(f => f.FieldType).First()), LazyThreadSafetyMode.PublicationOnly);
         }
 
         private IDictionary<int, HelixField> FieldsById => _fieldsById.Value;
