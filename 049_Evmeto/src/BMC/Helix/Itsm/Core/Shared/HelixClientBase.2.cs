@@ -335,9 +335,17 @@ namespace Evmeto.Bmc.Helix.Itsm.Core.Shared
 
         protected static async Task<Exception> HandleHttpException(FlurlHttpException e)
         {
-            // Reads the error body as an array of messages; when there is no body, the Flurl
-            // message is used instead.
-            var error = await e.GetResponseJsonAsync<ErrorMessage[]>();
+            // Reads the error body as an array of messages; when there is no body, or it is not
+            // such an array, the Flurl message is used instead.
+            ErrorMessage[] error;
+            try
+            {
+                error = await e.GetResponseJsonAsync<ErrorMessage[]>();
+            }
+            catch (Exception parseException) when (parseException is FlurlHttpException || parseException is JsonException)
+            {
+                error = null;
+            }
 
             if (error == null)
                 return new HelixClientException(e.Message);
