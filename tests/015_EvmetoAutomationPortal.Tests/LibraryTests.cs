@@ -104,6 +104,10 @@ public class LibraryTests : IClassFixture<PortalFixture>
             var domain = new DomainService(new IssuedToken("token"), new AutomationPortalServiceConfig { PortalUrl = url, TenantId = "t" });
             Assert.Contains("502", Assert.Throws<AutomationPortalRestRequestException>(() => domain.GetRequest(30, false)).Message);
             Assert.Contains("502", Assert.Throws<AutomationPortalRestRequestException>(() => domain.GetServices()).Message);
+            using (var service = new Evmeto.AutomationPortal.Core.AutomationPortalService(new AutomationPortalSettings { PortalUrl = url, Username = "portal\\runbook", Password = "x" }, new WindowsAuthenticator()))
+            {
+                Assert.Contains("502", Assert.Throws<AutomationPortalCoreException>(() => service.Services.List()).Message);
+            }
         }
         finally
         {

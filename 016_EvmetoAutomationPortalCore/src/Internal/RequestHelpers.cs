@@ -21,7 +21,17 @@ namespace Evmeto.AutomationPortal.Core.Internal
 
         public static async Task<string> GetErrorMessage(this FlurlHttpException source)
         {
-            var content = await source.GetResponseJsonAsync<ErrorResponse>().ConfigureAwait(false);
+            ErrorResponse content;
+            try
+            {
+                content = await source.GetResponseJsonAsync<ErrorResponse>().ConfigureAwait(false);
+            }
+            catch (Exception)
+            {
+                // A body that is not JSON (a proxy's error page) falls back to the exception message.
+                content = null;
+            }
+
             // With an empty errorMessages list this returns an empty string, not the exception
             // message.
             return content == null ? source.Message : string.Join(Environment.NewLine, content.ErrorMessages);
