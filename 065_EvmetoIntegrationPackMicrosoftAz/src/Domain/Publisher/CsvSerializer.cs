@@ -24,6 +24,12 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Publisher
                 return string.Join(",", arrayList.ToArray());
             }
 
+            // A string is also IEnumerable, of its characters, so it is returned as it is.
+            if (value is string)
+            {
+                return (string)value;
+            }
+
             if (value is IEnumerable<string>)
             {
                 var strList = (value as IEnumerable<string>);
