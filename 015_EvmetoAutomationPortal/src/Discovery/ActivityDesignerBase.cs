@@ -84,15 +84,21 @@ namespace Evmeto.AutomationPortal.Discovery
 
         /// <summary>
         /// The stored value is a string converted with Convert.ChangeType, so "5" becomes 5 for
-        /// int, while text that cannot be parsed throws instead of returning false. Only a missing
-        /// key returns false with default(TResult).
+        /// int. A missing key, or text that cannot be converted, returns false with
+        /// default(TResult).
         /// </summary>
         protected bool TryGetDiscovery<TResult>(string propertyName, out TResult result)
         {
             if (TryGetDiscovery(propertyName, out string value))
             {
-                result = (TResult)Convert.ChangeType(value, typeof(TResult));
-                return true;
+                try
+                {
+                    result = (TResult)Convert.ChangeType(value, typeof(TResult));
+                    return true;
+                }
+                catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
+                {
+                }
             }
 
             result = default(TResult);
