@@ -183,8 +183,8 @@ namespace Evmeto.Azure.Monitor.Discovery
             // First throws if no field has this name.
             var filter = fields.First(f => f.Name == name).Filter;
 
-            // Skip if values are already specified
-            if (filter.Values != null)
+            // Skip if the same values are already specified
+            if (filter.Values != null && filter.Values.SequenceEqual(filterValues))
             {
                 return;
             }
