@@ -54,10 +54,12 @@ namespace Evmeto.SqlServer.Commands
         /// <inheritdoc/>
         protected override void ProcessCmd()
         {
+            var databaseSettings = this.CreateDatabaseSettings(this.EnableEncryption);
+            var filters = this.ParseFilters(this.Filters);
             // Each call creates its processor in a new app domain that is unloaded afterwards.
             var processor = CommandProcessorFactory.CreateCommandProcessor<DeleteRowCmdProcessor>()
-                .WithDatabaseSettings(this.CreateDatabaseSettings(this.EnableEncryption), this.CommandTimeout)
-                .WithFilters(this.ParseFilters(this.Filters))
+                .WithDatabaseSettings(databaseSettings, this.CommandTimeout)
+                .WithFilters(filters)
                 .WithTableName(this.TableName)
                 .WithTop(this.Top)
                 .WithPercent(this.Percent);
