@@ -65,9 +65,11 @@ namespace Evmeto.SqlServer.Commands
         /// </summary>
         protected override void ProcessCmd()
         {
+            var databaseSettings = this.CreateDatabaseSettings(this.EnableEncryption);
+            var filters = this.ParseFilters(this.Filters);
             var processor = CommandProcessorFactory.CreateCommandProcessor<GetRowCountCmdProcessor>()
-                .WithDatabaseSettings(this.CreateDatabaseSettings(this.EnableEncryption), this.CommandTimeout)
-                .WithFilters(this.ParseFilters(this.Filters))
+                .WithDatabaseSettings(databaseSettings, this.CommandTimeout)
+                .WithFilters(filters)
                 .WithTableName(this.TableName)
                 .WithDistinct(this.Distinct)
                 .WithColumnName(this.ColumnName)
