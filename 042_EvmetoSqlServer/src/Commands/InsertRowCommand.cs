@@ -38,8 +38,9 @@ namespace Evmeto.SqlServer.Commands
         /// <inheritdoc/>
         protected override void ProcessCmd()
         {
+            var databaseSettings = this.CreateDatabaseSettings(this.EnableEncryption);
             var processor = CommandProcessorFactory.CreateCommandProcessor<InsertRowCmdProcessor>()
-                .WithDatabaseSettings(this.CreateDatabaseSettings(this.EnableEncryption), this.CommandTimeout)
+                .WithDatabaseSettings(databaseSettings, this.CommandTimeout)
                 .WithTableName(this.TableName)
                 .WithValues(this.Values);
 
