@@ -42,8 +42,9 @@ namespace Evmeto.SqlServer.Commands
         /// <inheritdoc/>
         protected override void ProcessCmd()
         {
+            var databaseSettings = this.CreateDatabaseSettings(false);
             var processor = CommandProcessorFactory.CreateCommandProcessor<InvokeCommandCmdProcessor>()
-                .WithDatabaseSettings(this.CreateDatabaseSettings(false), this.CommandTimeout)
+                .WithDatabaseSettings(databaseSettings, this.CommandTimeout)
                 .WithCommand(this.Command);
 
             try
