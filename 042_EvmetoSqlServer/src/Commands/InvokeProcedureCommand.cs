@@ -57,8 +57,9 @@ namespace Evmeto.SqlServer.Commands
         /// <inheritdoc/>
         protected override void ProcessCmd()
         {
+            var databaseSettings = this.CreateDatabaseSettings(this.EnableEncryption);
             var processor = CommandProcessorFactory.CreateCommandProcessor<InvokeProcedureCmdProcessor>()
-                .WithDatabaseSettings(this.CreateDatabaseSettings(this.EnableEncryption), this.CommandTimeout)
+                .WithDatabaseSettings(databaseSettings, this.CommandTimeout)
                 .WithProcedureName(this.ProcedureName)
                 .WithValues(this.Values);
 
