@@ -109,23 +109,23 @@ namespace Evmeto.SqlServer.Commands
         /// <see cref="SqlServerCommandBase.ProcessCmd" />
         protected override void ProcessCmd()
         {
+            var databaseSettings = CreateDatabaseSettings(EnableEncryption);
+            var filters = ParseFilters(Filters);
             // All parameters are passed regardless of the active parameter set; Offset and Top
             // read 0 when unbound, so the processor must pick which ones apply by
             // ParameterSetName.
             var commandProcessor = CommandProcessorFactory
                 .CreateCommandProcessor<SelectRowCmdProcessor>()
-                .WithDatabaseSettings(CreateDatabaseSettings(EnableEncryption), CommandTimeout)
+                .WithDatabaseSettings(databaseSettings, CommandTimeout)
                 .WithDescending(Descending)
                 .WithFetchNext(FetchNext)
-                .WithFilters(ParseFilters(Filters))
+                .WithFilters(filters)
                 .WithOffset(Offset)
                 .WithOrderBy(OrderBy)
                 .WithPercent(Percent)
                 .WithTableName(TableName)
                 .WithTop(Top)
                 .WithTies(WithTies);
-            // The try starts only after the processor is built; if building it throws, the finally
-            // below does not run.
             try
             {
                 // The parameter set name tells the processor which SELECT shape to build: Default,
