@@ -76,16 +76,16 @@ namespace Evmeto.SqlServer.Commands
         protected override void ProcessCmd()
         {
             // Top is nullable here, so an unbound value stays null rather than reading as 0.
+            var databaseSettings = CreateDatabaseSettings(EnableEncryption);
+            var filters = ParseFilters(Filters);
             var commandProcessor = CommandProcessorFactory
                 .CreateCommandProcessor<UpdateRowCmdProcessor>()
-                .WithDatabaseSettings(CreateDatabaseSettings(EnableEncryption), CommandTimeout)
-                .WithFilters(ParseFilters(Filters))
+                .WithDatabaseSettings(databaseSettings, CommandTimeout)
+                .WithFilters(filters)
                 .WithTableName(TableName)
                 .WithValues(Values)
                 .WithTop(Top)
                 .WithPercent(Percent);
-            // The try starts after the processor is built; a failure while building it skips the
-            // unload.
             try
             {
                 var rowsAffected = commandProcessor.ProcessCmd();
