@@ -58,9 +58,11 @@ namespace Evmeto.SqlServer.Commands
         /// <inheritdoc/>
         protected override void ProcessCmd()
         {
+            var databaseSettings = this.CreateDatabaseSettings(this.EnableEncryption);
+            var filters = this.ParseFilters(this.Filters);
             var processor = CommandProcessorFactory.CreateCommandProcessor<UpdateRowCmdProcessor>()
-                .WithDatabaseSettings(this.CreateDatabaseSettings(this.EnableEncryption), this.CommandTimeout)
-                .WithFilters(this.ParseFilters(this.Filters))
+                .WithDatabaseSettings(databaseSettings, this.CommandTimeout)
+                .WithFilters(filters)
                 .WithTableName(this.TableName)
                 .WithTop(this.Top)
                 .WithPercent(this.Percent)
