@@ -30,7 +30,7 @@ namespace Evmeto.SqlServer.Discovery
 
             if(string.IsNullOrWhiteSpace(executionMode))
             {
-                ExceptionFactory.MissingRequiredPropertyException(Names.Design.ExecuteMode);
+                throw ExceptionFactory.MissingRequiredPropertyException(Names.Design.ExecuteMode);
             }
 
             var command = context.UseParameterSet(executionMode)
