@@ -32,7 +32,7 @@ namespace Evmeto.SqlServer.Discovery
 
             if (string.IsNullOrWhiteSpace(executeMode))
             {
-                ExceptionFactory.MissingRequiredParameterException("Execute Mode");
+                throw ExceptionFactory.MissingRequiredParameterException("Execute Mode");
             }
 
             var ps = context.UseParameterSet(executeMode)
