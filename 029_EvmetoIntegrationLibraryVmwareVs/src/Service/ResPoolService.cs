@@ -5,6 +5,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
     using System.Collections.Specialized;
     using System.Globalization;
     using System.Linq;
+    using System.Text.RegularExpressions;
 
     using Evmeto.IntegrationLibrary.Vmware.Vsphere.Publisher;
     using Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface;
@@ -114,7 +115,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
             // The filter matches on the owner's raw reference value only, not on its type. A null
             // ownerRef makes the cast or the Value access fail.
             string filterProperty = ownerRef.Type == "ResourcePool" || ownerRef.Type == "VirtualApp" ? "Parent" : "Owner";
-            NameValueCollection filters = new NameValueCollection { { filterProperty, ((ManagedObjectReference)ownerRef).Value } };
+            NameValueCollection filters = new NameValueCollection { { filterProperty, "^" + Regex.Escape(((ManagedObjectReference)ownerRef).Value) + "$" } };
 
             // This search has no root entity, so it covers the whole inventory.
             List<EntityViewBase> entityViews = this.VimClient.FindEntityViews(typeof(ResourcePool), null, filters, VsphereResPool.Properties);
