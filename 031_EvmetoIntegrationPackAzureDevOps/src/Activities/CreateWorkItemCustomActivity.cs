@@ -12,8 +12,8 @@ namespace Evmeto.IntegrationPack.Azure.DevOps.Activities
     {
         protected override void Design(IDesignContext designContext)
         {
-            // Only design passes the custom file path. ToString throws if no file is configured.
-            var command = new CreateWorkItemCustomCommand { CustomConfigFile = this.Configuration.CustomConfigFile.ToString() };
+            // Only design passes the custom file path, which may be unset.
+            var command = new CreateWorkItemCustomCommand { CustomConfigFile = this.Configuration.CustomConfigFile?.ToString() };
             command.Design(designContext);
         }
 
