@@ -71,14 +71,14 @@ namespace Evmeto.IntegrationPack.SolarWinds.Command
         }
 
         /// <summary>
-        /// Checks every Required "Poller" field, including ones without CanCreate that DoDesign
-        /// never shows as inputs.
+        /// Checks every Required "Poller" field marked CanCreate, the ones DoDesign shows as
+        /// inputs.
         /// </summary>
         protected override void Validate(IExecuteContext ctx)
         {
             foreach (var f in ctx.GetFields("Poller"))
             {
-                if (f.Required)
+                if (f.Required && f.CanCreate)
                 {
                     ValidateRequiredInput(f.DisplayName, ctx);
                 }
