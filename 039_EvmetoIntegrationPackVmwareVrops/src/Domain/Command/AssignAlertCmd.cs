@@ -21,7 +21,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vrops.Domain.Command
         {
             var alertId = ctx.GetInputValue("Alert ID").AsString()
                 .Split(new [] { ',' }, System.StringSplitOptions.RemoveEmptyEntries)
-                .Select(s => s.Trim()).ToList();
+                .Select(s => s.Trim()).Where(s => s.Length > 0).ToList();
 
             if (ctx.ContainsInput("User ID"))
             {

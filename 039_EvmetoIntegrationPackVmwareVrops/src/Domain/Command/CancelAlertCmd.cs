@@ -18,7 +18,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vrops.Domain.Command
         {
             // Entries are split on commas, empty entries dropped and spaces trimmed, so "a, b,,"
             // yields "a" and "b".
-            var alertIds = ctx.GetInputValue("Alert ID").AsString().Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim()).ToList();
+            var alertIds = ctx.GetInputValue("Alert ID").AsString().Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim()).Where(s => s.Length > 0).ToList();
             ctx.Service.CancelAlerts(alertIds);
             return NullPublisher;
         }

@@ -20,7 +20,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vrops.Domain.Command
         {
             var alertId = ctx.GetInputValue("Alert ID").AsString()
                 .Split(new [] { ',' }, System.StringSplitOptions.RemoveEmptyEntries)
-                .Select(s => s.Trim()).ToList();
+                .Select(s => s.Trim()).Where(s => s.Length > 0).ToList();
             var timeoutMinutes = ctx.GetInputValue("Minutes").AsInt32();
             ctx.Service.SuspendAlert(alertId, timeoutMinutes);
             return NullPublisher;

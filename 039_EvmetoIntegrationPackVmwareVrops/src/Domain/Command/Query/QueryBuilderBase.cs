@@ -181,6 +181,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vrops.Domain.Command.Query
                     // Example: "a, b,,c" gives a, b and c.
                     var stringValues = value.Split([','], StringSplitOptions.RemoveEmptyEntries)
                         .Select(s => s.Trim())
+                        .Where(s => s.Length > 0)
                         .ToList();
                     // A value made only of commas adds nothing and does not create the list.
                     if (stringValues.Count == 0)
