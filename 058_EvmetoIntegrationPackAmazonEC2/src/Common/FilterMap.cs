@@ -84,7 +84,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Common
             {
                 var dateTime = value.AsDateTime();
                 dateTime = dateTime.ToUniversalTime();
-                return dateTime.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+                return dateTime.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture);
             }
 
             if (FilterType == typeof(bool))
