@@ -171,6 +171,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
                 { "Root Device", source.RootDeviceName },
                 { "Root Device Type", source.RootDeviceType },
                 { "Tags", source.Tags.GetDisplayValue() },
+                { "Spot Instance Request ID", source.SpotInstanceRequestId },
                 { "Client Token", source.ClientToken },
                 { "Network Interface ID", source.NetworkInterfaces.Select(x => x.NetworkInterfaceId).ToCsv() },
                 { "VPC ID", source.VpcId },

@@ -182,6 +182,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
                 {"Architecture", source.Architecture},
                 {"Root Device", source.RootDeviceName},
                 {"Root Device Type", source.RootDeviceType},
+                {"Spot Instance Request ID", source.SpotInstanceRequestId},
                 {"Tags", source.Tags.GetDisplayValue()},
                 {"Client Token", source.ClientToken},
                 {"Network Interface ID", source.NetworkInterfaces.Select(x => x.NetworkInterfaceId).ToCsv()},
