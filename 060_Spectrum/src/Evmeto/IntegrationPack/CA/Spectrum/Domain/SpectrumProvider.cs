@@ -18,6 +18,9 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain
         private ISpectrumService _service;
         private bool _initialized = false;
 
+        private static readonly RemoteCertificateValidationCallback AcceptAnyCertificate =
+            (sender, certification, chain, sslPolicyErrors) => true;
+
         public SpectrumProvider(Uri serverUri, string username, string password, 
             Uri proxyUri, string proxyUser, string proxyPassword, 
             string proxyDomain, bool skipCertificateValidation)
@@ -62,8 +65,11 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain
             {
                 if (SkipCertificateValidation)
                 {
-                    ServicePointManager.ServerCertificateValidationCallback =
-                    (sender, certification, chain, sslPolicyErrors) => true;
+                    ServicePointManager.ServerCertificateValidationCallback = AcceptAnyCertificate;
+                }
+                else if (ServicePointManager.ServerCertificateValidationCallback == AcceptAnyCertificate)
+                {
+                    ServicePointManager.ServerCertificateValidationCallback = null;
                 }
 
                 ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
@@ -190,8 +196,11 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain
 
                 if (SkipCertificateValidation)
                 {
-                    ServicePointManager.ServerCertificateValidationCallback =
-                    (sender, certification, chain, sslPolicyErrors) => true;
+                    ServicePointManager.ServerCertificateValidationCallback = AcceptAnyCertificate;
+                }
+                else if (ServicePointManager.ServerCertificateValidationCallback == AcceptAnyCertificate)
+                {
+                    ServicePointManager.ServerCertificateValidationCallback = null;
                 }
             }
 
