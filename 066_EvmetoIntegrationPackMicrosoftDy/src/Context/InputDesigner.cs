@@ -302,9 +302,8 @@ namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Context
         {
             _allowedValues = list;
 
-            // Contains compares the boxed value with each string, so only a string default can
-            // match; a number default is always cleared.
-            if (_value != null && !_allowedValues.Contains(_value))
+            // A number default is compared by its text, so 5 stays when the list holds "5".
+            if (_value != null && IsNotAllowedValue(_value))
             {
                 _value = null;
                 _input.WithDefaultValue(_value);
@@ -401,7 +400,8 @@ namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Context
         /// </summary>
         private bool IsNotAllowedValue(object value)
         {
-            return _allowedValues != null && !_allowedValues.Contains(value);
+            return _allowedValues != null && !_allowedValues.Contains(value)
+                && !_allowedValues.Contains(Convert.ToString(value));
         }
     }
 }
