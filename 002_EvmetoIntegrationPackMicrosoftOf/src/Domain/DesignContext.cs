@@ -262,7 +262,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain
                 _allowedValues = list;
                 if (_value != null)
                 {
-                    if (!_allowedValues.Contains(_value))
+                    if (IsNotAllowedValue(_value))
                     {
                         _value = null;
                         _input.WithDefaultValue(_value); // Must update this here as following withXXX methods may choke when default value can't be cast to required return type!
@@ -336,7 +336,8 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain
             /// <summary>
             /// If the AllowedValues have been set, ensure the value is one of them or return true.
             /// </summary>
-            private bool IsNotAllowedValue(object value) => _allowedValues != null && !_allowedValues.Contains(value);
+            private bool IsNotAllowedValue(object value) => _allowedValues != null && !_allowedValues.Contains(value)
+                && !_allowedValues.Contains(Convert.ToString(value));
         }
     }
 
