@@ -54,9 +54,9 @@ namespace Evmeto.IntegrationPack.Common.Extensions
                                             | Relation.LessThan);
             }
 
-            // A null dataType gives TypeCode.Empty and falls to the default equality-only
-            // relations.
-            switch (Type.GetTypeCode(dataType))
+            // A null dataType gives TypeCode.Empty and an enum is taken as Object, so both fall to
+            // the default equality-only relations.
+            switch (dataType != null && dataType.IsEnum ? TypeCode.Object : Type.GetTypeCode(dataType))
             {
                 case TypeCode.String:
                     return source.WithRelations(Relation.EqualTo
