@@ -17,8 +17,8 @@ namespace Evmeto.IntegrationPack.ServiceNow.Extensions
       }
 
       /// <summary>
-      /// Empty or null-string values return null rather than an empty Base64 string; non-ASCII
-      /// characters become '?' under ASCII encoding.
+      /// Empty or null-string values return null rather than an empty Base64 string; the text is
+      /// encoded as UTF-8, so non-ASCII characters are kept.
       /// </summary>
       public static string AsBase64String(this IRuntimeValue source)
       {
@@ -32,7 +32,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Extensions
             return null;
          }
 
-         return Convert.ToBase64String(Encoding.ASCII.GetBytes(source.AsString()));
+         return Convert.ToBase64String(Encoding.UTF8.GetBytes(source.AsString()));
       }
    }
 }
