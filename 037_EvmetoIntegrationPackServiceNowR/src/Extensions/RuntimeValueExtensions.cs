@@ -20,8 +20,8 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Extensions
         }
 
         /// <summary>
-        /// Null or empty values give null, not an empty Base64 string. ASCII encoding turns every
-        /// non-ASCII character into '?', so for example "é" encodes as "Pw==".
+        /// Null or empty values give null, not an empty Base64 string. UTF-8 encoding keeps every
+        /// non-ASCII character, so for example "é" encodes as "w6k=".
         /// </summary>
         public static string AsBase64String(this IRuntimeValue source)
         {
@@ -35,7 +35,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Extensions
                 return null;
             }
 
-            return Convert.ToBase64String(Encoding.ASCII.GetBytes(source.AsString()));
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(source.AsString()));
         }
     }
 }
