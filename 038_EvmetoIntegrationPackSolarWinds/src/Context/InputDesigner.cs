@@ -273,14 +273,14 @@ namespace Evmeto.IntegrationPack.SolarWinds.Context
         }
 
         /// <summary>
-        /// Membership uses default object equality against strings. A value already set is cleared
-        /// both here and on the platform input.
+        /// A number is compared by its text, so 5 stays when the list holds "5". A value already set
+        /// that is not in the list is cleared both here and on the platform input.
         /// </summary>
         public IInputDesigner WithAllowedValues(IList<string> list)
         {
             _allowedValues = list;
 
-            if (_value != null && !_allowedValues.Contains(_value))
+            if (_value != null && IsNotAllowedValue(_value))
             {
                 _value = null;
                 _input.WithDefaultValue(_value);
@@ -369,7 +369,8 @@ namespace Evmeto.IntegrationPack.SolarWinds.Context
         /// </summary>
         private bool IsNotAllowedValue(object value)
         {
-            return _allowedValues != null && !_allowedValues.Contains(value);
+            return _allowedValues != null && !_allowedValues.Contains(value)
+                && !_allowedValues.Contains(Convert.ToString(value));
         }
     }
 }
