@@ -358,7 +358,7 @@ namespace Evmeto.IntegrationPack.Ivanti.Context
         public IInputDesigner WithAllowedValues(IList<string> list)
         {
             _allowedValues = list;
-            if (_value != null && !_allowedValues.Contains(_value))
+            if (_value != null && IsNotAllowedValue(_value))
             {
                 _value = null;
                 _input.WithDefaultValue(_value);
@@ -441,7 +441,8 @@ namespace Evmeto.IntegrationPack.Ivanti.Context
         /// </summary>
         private bool IsNotAllowedValue(object value)
         {
-            return _allowedValues != null && !_allowedValues.Contains(value);
+            return _allowedValues != null && !_allowedValues.Contains(value)
+                && !_allowedValues.Contains(System.Convert.ToString(value));
         }
     }
 }
