@@ -143,6 +143,7 @@ public class DataManipulationTests
     [InlineData(ParserOptions.Xpath, "/r/i", "<r><i>x</i><i>y<b>z</b></i></r>", "x|yz")]
     [InlineData(ParserOptions.Xpath, "/r/i/@k", "<r><i k='1'/></r>", "1")]
     [InlineData(ParserOptions.Xpath, "count(/r/i)", "<r><i/><i/></r>", "2")]
+    [InlineData(ParserOptions.Xpath, "string(/r/@k)", "<r k='ab'/>", "ab")]
     [InlineData(ParserOptions.Xpath, "/p:r/p:i", "<p:r xmlns:p='urn:p'><p:i>v</p:i></p:r>", "v")]
     [InlineData(ParserOptions.Xpath, "/*/*", "<r xmlns='urn:d'><i>v</i></r>", "v")]
     [InlineData(ParserOptions.Xpath, "/r", "", "")]

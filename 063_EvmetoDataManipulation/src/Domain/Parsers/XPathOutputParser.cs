@@ -25,7 +25,7 @@ namespace Evmeto.DataManipulation.Domain.Parsers
 
                 // Node-set results are enumerated; scalar results such as a count or a boolean
                 // yield one string.
-                if (evaluation is IEnumerable)
+                if (evaluation is IEnumerable && !(evaluation is string))
                 {
                     foreach (var result in evaluation as IEnumerable)
                     {
