@@ -15,7 +15,7 @@ namespace Evmeto.BMC.Helix.Itsm.Core.v10
             _client = new HelixClient(clientSettings);
             // Form names are fetched once, on first use, and cached for the lifetime of this
             // collection.
-            _forms = new Lazy<IList<string>>(InitFormNames);
+            _forms = new Lazy<IList<string>>(InitFormNames, System.Threading.LazyThreadSafetyMode.PublicationOnly);
         }
 
         protected override IList<string> GetFormNamesCore()
