@@ -26,7 +26,7 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Extensions
         /// <returns>Jira formatted string: 2017-02-20T09:12:53.000-0600</returns>
         public static string ToJiraDateTimeString(this DateTime value)
         {
-            string returnValue = value.ToString("yyyy-MM-ddTHH:mm:ss.fffzzz", CultureInfo.InvariantCulture);
+            string returnValue = (value.Kind == DateTimeKind.Utc ? value.ToLocalTime() : value).ToString("yyyy-MM-ddTHH:mm:ss.fffzzz", CultureInfo.InvariantCulture);
             // Removes the colon in the offset, so "-06:00" becomes "-0600". The last colon in the
             // string is always the one inside the offset.
             int colonIndex = returnValue.LastIndexOf(":", StringComparison.InvariantCulture);
