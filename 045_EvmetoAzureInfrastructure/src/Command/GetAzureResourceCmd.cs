@@ -46,8 +46,9 @@ namespace Evmeto.Azure.Infrastructure.Command
 
         protected override void ProcessCmd()
         {
+            var serviceConfig = ServiceConfig;
             var commandProcessor = CommandProcessorFactory.CreateCommandProcessor<GetAzureResourceCmdProcessor>()
-                .WithServiceConfig(ServiceConfig)
+                .WithServiceConfig(serviceConfig)
                 .WithResourceId(ResourceId)
                 .WithTagName(TagName)
                 .WithTagValue(TagValue)

@@ -33,8 +33,9 @@ namespace Evmeto.Azure.Infrastructure.Command
 
         protected override void ProcessCmd()
         {
+            var serviceConfig = ServiceConfig;
             var commandProcessor = CommandProcessorFactory.CreateCommandProcessor<GetAzureResourceGroupCmdProcessor>()
-                .WithServiceConfig(ServiceConfig)
+                .WithServiceConfig(serviceConfig)
                 .WithName(Name)
                 .WithTagName(TagName)
                 .WithTagValue(TagValue);

@@ -30,8 +30,9 @@ namespace Evmeto.Azure.Infrastructure.Command
         {
             // With pipeline input, ProcessRecord runs once per record, so each batch of ids gets
             // its own licence check and its own AppDomain.
+            var serviceConfig = ServiceConfig;
             var commandProcessor = CommandProcessorFactory.CreateCommandProcessor<MoveAzureResourceCmdProcessor>()
-               .WithServiceConfig(ServiceConfig)
+               .WithServiceConfig(serviceConfig)
                .WithResourceId(ResourceId)
                .WithNewResourceGroupId(NewResourceGroupId);
             try

@@ -41,8 +41,9 @@ namespace Evmeto.Azure.Infrastructure.Command
         {
             // The processor lives in its own AppDomain. Configuration is set before ProcessCmd,
             // and the domain is unloaded in finally even when deployment fails.
+            var serviceConfig = ServiceConfig;
             var commandProcessor = CommandProcessorFactory.CreateCommandProcessor<NewAzureResourceDeploymentCmdProcessor>()
-                .WithServiceConfig(ServiceConfig)
+                .WithServiceConfig(serviceConfig)
                 .WithDeploymentName(DeploymentName)
                 .WithLocation(Location)
                 .WithResourceGroup(ResourceGroup)

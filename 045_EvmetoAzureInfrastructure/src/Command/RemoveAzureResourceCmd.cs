@@ -25,8 +25,9 @@ namespace Evmeto.Azure.Infrastructure.Command
         protected override void ProcessCmd()
         {
             // A null ApiVersion is passed on as is when the parameter is not given.
+            var serviceConfig = ServiceConfig;
             var commandProcessor = CommandProcessorFactory.CreateCommandProcessor<RemoveAzureResourceCmdProcessor>()
-                .WithServiceConfig(ServiceConfig)
+                .WithServiceConfig(serviceConfig)
                 .WithResourceId(ResourceId)
                 .WithApiVersion(ApiVersion);
             try

@@ -34,8 +34,9 @@ namespace Evmeto.Azure.Infrastructure.Command
         {
             // The same AppDomain lifetime applies here: it is created per record and unloaded in
             // finally.
+            var serviceConfig = ServiceConfig;
             var commandProcessor = CommandProcessorFactory.CreateCommandProcessor<RemoveAzureResourceTagCmdProcessor>()
-                .WithServiceConfig(ServiceConfig)
+                .WithServiceConfig(serviceConfig)
                 .WithResourceId(ResourceId)
                 .WithTagName(TagName)
                 .WithWait(WaitSeconds);

@@ -37,8 +37,9 @@ namespace Evmeto.Azure.Infrastructure.Command
         {
             // Switches are handed to the processor, which runs in a separate AppDomain and is
             // unloaded afterwards.
+            var serviceConfig = ServiceConfig;
             var commandProcessor = CommandProcessorFactory.CreateCommandProcessor<RemoveAzureVmCmdProcessor>()
-                .WithServiceConfig(ServiceConfig)
+                .WithServiceConfig(serviceConfig)
                 .WithVmId(VmId)
                 .WithRemoveDisks(RemoveDisks)
                 .WithRemoveNics(RemoveNics)

@@ -43,8 +43,9 @@ namespace Evmeto.Azure.Infrastructure.Command
 
         protected override void ProcessCmd()
         {
+            var serviceConfig = ServiceConfig;
             var commandProcessor = CommandProcessorFactory.CreateCommandProcessor<SetAzureResourceTagCmdProcessor>()
-                .WithServiceConfig(ServiceConfig)
+                .WithServiceConfig(serviceConfig)
                 .WithResourceId(ResourceId)
                 .WithTagName(TagName)
                 .WithTagValue(TagValue)
