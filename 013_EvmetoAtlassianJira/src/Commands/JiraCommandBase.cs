@@ -54,27 +54,28 @@ namespace Evmeto.Atlassian.Jira.Commands
           // A new, uniquely named domain is created for every pipeline record and unloaded in the
           // finally block below.
           var appDomain = AppDomain.CreateDomain(Guid.NewGuid().ToString("D"), null, appDomainSetup);
-          // DomainMapper is created inside the child domain, and calls on it cross the domain
-          // boundary. The configuration is passed as its constructor argument.
-          var domainMapper = (DomainMapper)appDomain.CreateInstanceAndUnwrap(
-            Assembly.GetExecutingAssembly().FullName, // Full name (with namespace) so that it can be loaded in another appdomain
-                typeof(DomainMapper).FullName,  // Gets the full name (with namespace) for type in another appdomain
-                false,
-                BindingFlags.Default,
-                null,
-                new object[] { configuration }, // Constructor arguments
-                null,
-                null);
+          DomainMapper domainMapper = null;
 
           try
           {
+                // DomainMapper is created inside the child domain, and calls on it cross the domain
+                // boundary. The configuration is passed as its constructor argument.
+                domainMapper = (DomainMapper)appDomain.CreateInstanceAndUnwrap(
+                    Assembly.GetExecutingAssembly().FullName, // Full name (with namespace) so that it can be loaded in another appdomain
+                    typeof(DomainMapper).FullName,  // Gets the full name (with namespace) for type in another appdomain
+                    false,
+                    BindingFlags.Default,
+                    null,
+                    new object[] { configuration }, // Constructor arguments
+                    null,
+                    null);
                 DoProcessRecord(domainMapper);
           }
           finally
           {
                 // The mapper is disposed before its domain is unloaded, because it cannot be
                 // reached once the domain is gone.
-                domainMapper.Dispose();
+                domainMapper?.Dispose();
                 try
                 {
                     AppDomain.Unload(appDomain);
