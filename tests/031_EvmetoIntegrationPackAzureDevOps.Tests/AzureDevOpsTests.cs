@@ -170,4 +170,14 @@ public class AzureDevOpsJobTests
         Assert.Equal("Evmeto;Evmeto\\Web;Evmeto\\Api;Evmeto\\Api\\Gateway", project["Areas"]);
         Assert.Equal("Bug;Task;User Story", project["Work Item Types"]);
     }
+
+    [Fact]
+    public void Connection_ThatValidatesCertificates_AfterOneThatSkipped_NoLongerAcceptsAny()
+    {
+        TfsClient Connect(bool skip) => new TfsClient(new Uri("https://localhost/tfs-" + Guid.NewGuid()), "ada", "pw", null, skip, "Windows Authentication", null, false);
+        Connect(true);
+        Assert.NotNull(System.Net.ServicePointManager.ServerCertificateValidationCallback);
+        Connect(false);
+        Assert.Null(System.Net.ServicePointManager.ServerCertificateValidationCallback);
+    }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using Microsoft.TeamFoundation.Client;
 using Microsoft.TeamFoundation.WorkItemTracking.Client;
 using Microsoft.TeamFoundation.WorkItemTracking.Proxy;
@@ -17,13 +18,20 @@ namespace Evmeto.IntegrationPack.Azure.DevOps.Common
     {
         private readonly TfsConfigurationServer _server;
 
+        private static readonly RemoteCertificateValidationCallback AcceptAnyCertificate =
+            (sender, certificate, chain, errors) => true;
+
         public TfsClient(Uri serverUri, string userName, string password, string personalAccessToken,
             bool skipCertificateValidation, string authenticationType, string managedIdentityClientId,
             bool useAzureInteractive)
         {
             if (skipCertificateValidation)
             {
-                ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => true;
+                ServicePointManager.ServerCertificateValidationCallback = AcceptAnyCertificate;
+            }
+            else if (ServicePointManager.ServerCertificateValidationCallback == AcceptAnyCertificate)
+            {
+                ServicePointManager.ServerCertificateValidationCallback = null;
             }
 
             _server = new TfsConfigurationServer(serverUri,
