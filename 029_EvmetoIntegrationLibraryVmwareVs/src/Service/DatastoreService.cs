@@ -193,25 +193,11 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
             NameValueCollection filters, 
             ICollectionPublisher<IVsphereDatastore> publisher)
         {
-            // Like the list overload, this one publishes only config-target datastores matching the filters.
-            var configTarget = GetConfigTarget(computeResRef);
-
-            if ((configTarget.Datastore == null) || (configTarget.Datastore.Length == 0))
+            // Publishes what the list overload returns: the config-target datastores matching the filters.
+            foreach (var datastore in GetDatastores(computeResRef, filters))
             {
-                return;
+                publisher.AddItem(datastore);
             }
-
-            var filteredDatastores = GetDatastores(filters).Select(ds => ds.Mor).ToList();
-            var datastoreRefs = configTarget.Datastore.Select(datastoreInfo => datastoreInfo.Datastore.Datastore)
-                .Where(ds => ds != null && filteredDatastores.Contains(ds.ToString()))
-                .ToList();
-
-            if (!datastoreRefs.Any())
-            {
-                return;
-            }
-
-            GetDatastores(VimClient.GetViews(datastoreRefs, VsphereDatastore.Properties), publisher);
         }
 
         private static void GetDatastores(IEnumerable<ViewBase> views, ICollectionPublisher<IVsphereDatastore> publisher)
