@@ -88,11 +88,11 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
             return GetOutputObject(entryValues, outputOptions);
         }
 
-        public void RemoveEntry(string entryId)
+        public void RemoveEntry(string entryId, RemoveEntryOptions options = RemoveEntryOptions.None)
         {
             Ensure.String.IsNotNullOrEmpty(entryId, nameof(entryId));
 
-            _formResource.RemoveEntry(entryId, RemoveEntryOptions.None);
+            _formResource.RemoveEntry(entryId, options);
         }
 
         /// <summary>
@@ -103,8 +103,7 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
             Ensure.Any.IsNotNull(entry, nameof(entry));
 
             var entryId = GetEntryId(entry);
-            Ensure.String.IsNotNullOrEmpty(entryId, nameof(entryId));
-            _formResource.RemoveEntry(entryId, options);
+            RemoveEntry(entryId, options);
 
             return entryId;
         }
