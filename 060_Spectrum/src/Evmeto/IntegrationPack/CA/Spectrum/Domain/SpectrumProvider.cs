@@ -21,6 +21,22 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain
         private static readonly RemoteCertificateValidationCallback AcceptAnyCertificate =
             (sender, certification, chain, sslPolicyErrors) => true;
 
+        /// <summary>
+        /// Skipping validation installs the accept-all callback; validating takes it out again if it
+        /// is still ours, so a later connection that validates is not left accepting any certificate.
+        /// </summary>
+        private void ApplyCertificateValidation()
+        {
+            if (SkipCertificateValidation)
+            {
+                ServicePointManager.ServerCertificateValidationCallback = AcceptAnyCertificate;
+            }
+            else if (ServicePointManager.ServerCertificateValidationCallback == AcceptAnyCertificate)
+            {
+                ServicePointManager.ServerCertificateValidationCallback = null;
+            }
+        }
+
         public SpectrumProvider(Uri serverUri, string username, string password, 
             Uri proxyUri, string proxyUser, string proxyPassword, 
             string proxyDomain, bool skipCertificateValidation)
@@ -63,14 +79,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain
             }
             else if (ServerUri.Scheme == Uri.UriSchemeHttps)
             {
-                if (SkipCertificateValidation)
-                {
-                    ServicePointManager.ServerCertificateValidationCallback = AcceptAnyCertificate;
-                }
-                else if (ServicePointManager.ServerCertificateValidationCallback == AcceptAnyCertificate)
-                {
-                    ServicePointManager.ServerCertificateValidationCallback = null;
-                }
+                ApplyCertificateValidation();
 
                 ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
@@ -194,14 +203,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain
             {
                 ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
-                if (SkipCertificateValidation)
-                {
-                    ServicePointManager.ServerCertificateValidationCallback = AcceptAnyCertificate;
-                }
-                else if (ServicePointManager.ServerCertificateValidationCallback == AcceptAnyCertificate)
-                {
-                    ServicePointManager.ServerCertificateValidationCallback = null;
-                }
+                ApplyCertificateValidation();
             }
 
             var request = (HttpWebRequest)HttpWebRequest.Create(uri);
