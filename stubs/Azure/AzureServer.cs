@@ -173,8 +173,7 @@ namespace Azure.Stub
                 }
 
                 if (path.Equals("/subscriptions", StringComparison.OrdinalIgnoreCase))
-                    return new JObject { ["value"] = new JArray(OtherSubscriptionIds.Select(id => new JObject { ["id"] = "/subscriptions/" + id, ["subscriptionId"] = id,
-                        ["tenantId"] = TenantId, ["displayName"] = "Other subscription", ["state"] = "Enabled", ["tags"] = new JObject() }).Concat(new[] { SubscriptionData() })) };
+                    return new JObject { ["value"] = new JArray(OtherSubscriptionIds.Select(id => SubscriptionData(id, "Other subscription")).Concat(new[] { SubscriptionData() })) };
                 if (!path.StartsWith(Sub, StringComparison.OrdinalIgnoreCase))
                 {
                     status = 404;
@@ -359,8 +358,10 @@ namespace Azure.Stub
         private static readonly HashSet<string> FilterKeys = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
             { "alertState", "severity", "monitorService", "monitorCondition", "targetResource", "targetResourceGroup", "targetResourceType", "alertRule", "smartGroupId" };
 
-        private JObject SubscriptionData() => new JObject { ["id"] = Sub, ["subscriptionId"] = SubscriptionId, ["tenantId"] = TenantId,
-            ["displayName"] = "Stand-in subscription", ["state"] = "Enabled", ["tags"] = new JObject() };
+        private JObject SubscriptionData() => SubscriptionData(SubscriptionId, "Stand-in subscription");
+
+        private JObject SubscriptionData(string id, string displayName) => new JObject { ["id"] = "/subscriptions/" + id, ["subscriptionId"] = id,
+            ["tenantId"] = TenantId, ["displayName"] = displayName, ["state"] = "Enabled", ["tags"] = new JObject() };
 
         private IEnumerable<string> Locations() => _groups.Concat(_resources).Select(r => (string)r["location"]).Distinct(StringComparer.OrdinalIgnoreCase).OrderBy(l => l);
 
