@@ -169,13 +169,13 @@ public class SlackModuleTests : IDisposable
     [Fact]
     public void ScheduledMessageIsPostedWhenItsTimeComes()
     {
-        var id = (string)Run("Send-SlackScheduledMessage", "Channel", _server.GeneralId, "Text", "later", "TimeSpan", TimeSpan.FromSeconds(1)).Single();
+        var id = (string)Run("Send-SlackScheduledMessage", "Channel", _server.GeneralId, "Text", "later", "TimeSpan", TimeSpan.FromSeconds(2)).Single();
         var e = Assert.Throws<RequestFailedException>(() => Run("Send-SlackScheduledMessage", "Channel", _server.GeneralId, "Text", "late", "DateTime", DateTimeOffset.UtcNow.AddHours(-1)));
 
         Assert.StartsWith("Q", id);
         Assert.Equal("Value passed for post_time was in the past.", e.Message);
         Assert.Empty(Run("Get-SlackChannelHistory", "ChannelId", _server.GeneralId));
-        System.Threading.Thread.Sleep(2100);
+        System.Threading.Thread.Sleep(3100);
         Assert.Equal(new[] { "later" }, Run("Get-SlackChannelHistory", "ChannelId", _server.GeneralId).Cast<Message>().Select(m => m.Text));
     }
 
