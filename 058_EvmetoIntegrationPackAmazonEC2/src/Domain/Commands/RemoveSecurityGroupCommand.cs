@@ -20,11 +20,13 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
 
         protected override ResponseMetadata DoExecute(IExecuteContext context)
         {
-            var securityGroups = GetSecurityGroups(context);
+            var instanceGroups = GetSecurityGroups(context);
+            var securityGroups = instanceGroups.Select(group => group.GroupId).ToList();
 
             // List.RemoveAll drops every match and silently does nothing when there is none.
             var groupName = context["Security Group Name"].AsString();
-            var groupId = GetSecurityGroupId(context, groupName) ?? groupName;
+            var groupId = instanceGroups.Where(group => group.GroupName == groupName)
+                .Select(group => group.GroupId).FirstOrDefault() ?? groupName;
             securityGroups.RemoveAll(id => id == groupId);
 
             var request = new ModifyInstanceAttributeRequest()
@@ -38,34 +40,18 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
         }
 
         /// <summary>
-        /// Returns the group IDs of the reservations that contain the instance, which may repeat
+        /// Returns the groups of the reservations that contain the instance, which may repeat
         /// across reservations.
         /// </summary>
-        private List<string> GetSecurityGroups(IExecuteContext context)
+        private List<GroupIdentifier> GetSecurityGroups(IExecuteContext context)
         {
             var request = new DescribeInstancesRequest();
             request.InstanceIds.Add(context["Instance ID"].AsString());
 
             var response = context.DescribeInstances(request);
-            var securityGroups = response.Reservations.SelectMany(reservation => reservation.Groups.Select(group => group.GroupId));
+            var securityGroups = response.Reservations.SelectMany(reservation => reservation.Groups);
 
             return securityGroups.ToList();
-        }
-
-        /// <summary>
-        /// Returns the ID of the instance's group with the given name, or null when none has it.
-        /// </summary>
-        private string GetSecurityGroupId(IExecuteContext context, string groupName)
-        {
-            var request = new DescribeInstancesRequest();
-            request.InstanceIds.Add(context["Instance ID"].AsString());
-
-            var response = context.DescribeInstances(request);
-            return response.Reservations
-                .SelectMany(reservation => reservation.Groups)
-                .Where(group => group.GroupName == groupName)
-                .Select(group => group.GroupId)
-                .FirstOrDefault();
         }
     }
 }
