@@ -77,13 +77,15 @@ public class SystemCenterTests
         return response;
     }
 
-    static ActivityResponse RunScom(params string[] pairs)
+    static ActivityResponse RunScom(params string[] pairs) => RunScom(null, pairs);
+
+    static ActivityResponse RunScom(FilterCriteria[] filters, params string[] pairs)
     {
         var response = new ActivityResponse();
         var logger = new ActivityLogger("Evmeto.SystemCenter.IP", response);
         var activity = new Scom { Configuration = new ScomConfiguration { Server = "scom01", User = "ops", Password = "pw" } };
         using (var gateway = activity.Gateway(logger))
-            activity.Run(new ExecuteContext(gateway, new ActivityRequest(Inputs(pairs)), response, logger));
+            activity.Run(new ExecuteContext(gateway, new ActivityRequest(Inputs(pairs), filters), response, logger));
         return response;
     }
 
@@ -259,6 +261,17 @@ public class SystemCenterTests
         Assert.Equal(2, Published(response, "Class Count"));
         Assert.Equal(new object[] { "Windows Computer", "Windows Server" }, Items(response, "Display Name"));
         Assert.Equal("MG1", Items(response, "Management Group").First());
+    }
+
+    [Fact]
+    public void Scom_GetClassInstance_FiltersLastModifiedByAsTheUserName()
+    {
+        group.Add("ClassInstance", "Name", "web01", "LastModifiedBy", "CONTOSO\\ann", "LastModified", new DateTime(2024, 5, 1));
+        group.Add("ClassInstance", "Name", "web02", "LastModifiedBy", "CONTOSO\\bob", "LastModified", new DateTime(2024, 5, 2));
+
+        var response = RunScom(new[] { new FilterCriteria("Last Modified By", Relation.EqualTo, "CONTOSO\\ann") }, "Task=Get Class Instance");
+
+        Assert.Equal(new object[] { "web01" }, Items(response, "Name"));
     }
 
     [Fact]

@@ -52,9 +52,9 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Commands.Scom
             ctx.DesignOutput("Management Pack Class Ids").AsString();
             ctx.DesignOutput("Least Derived Non Abstract Management Pack Class Id").AsString().WithFilter(Relation.EqualTo | Relation.NotEqualTo | Relation.Contains | Relation.DoesNotContain | Relation.StartsWith | Relation.EndsWith | Relation.Matches | Relation.DoesNotMatch);
             ctx.DesignOutput("Time Added").AsDateTime().WithDateTimeFilter();
-            // Declared and bound as a date time, so it carries a date time filter like the other
-            // timestamps.
-            ctx.DesignOutput("Last Modified By").AsDateTime().WithDateTimeFilter();
+            // Declared and bound as a string, since it holds a user name, so it carries a string
+            // filter.
+            ctx.DesignOutput("Last Modified By").AsString().WithFilter(Relation.EqualTo | Relation.NotEqualTo | Relation.Contains | Relation.DoesNotContain | Relation.StartsWith | Relation.EndsWith | Relation.Matches | Relation.DoesNotMatch);
             ctx.DesignOutput("Last Modified").AsDateTime().WithDateTimeFilter();
             ctx.DesignOutput("Is New").AsString().WithFilter(Relation.EqualTo | Relation.NotEqualTo).WithBooleanBrowser();
             ctx.DesignOutput("Has Changes").AsString().WithFilter(Relation.EqualTo | Relation.NotEqualTo).WithBooleanBrowser();
@@ -109,7 +109,7 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Commands.Scom
                 yield return BindOutput.StringListProperty("ManagementPackClassIds").To("Management Pack Class Ids");
                 yield return BindOutput.StringProperty("LeastDerivedNonAbstractManagementPackClassId").To("Least Derived Non Abstract Management Pack Class Id");
                 yield return BindOutput.DateTimeProperty("TimeAdded").To("Time Added");
-                yield return BindOutput.DateTimeProperty("LastModifiedBy").To("Last Modified By");
+                yield return BindOutput.StringProperty("LastModifiedBy").To("Last Modified By");
                 yield return BindOutput.DateTimeProperty("LastModified").To("Last Modified");
                 yield return BindOutput.BoolProperty("IsNew").To("Is New");
                 yield return BindOutput.BoolProperty("HasChanges").To("Has Changes");
