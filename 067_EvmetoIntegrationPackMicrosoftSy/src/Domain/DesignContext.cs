@@ -108,7 +108,7 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain
                 }
 
                 // But if the current value has been specified and is not valid, reject it. 
-                if ((_value != null) && (_allowedValues != null) && (!_allowedValues.Contains(_value)))
+                if ((_value != null) && (_allowedValues != null) && (!_allowedValues.Contains(_value.ToString())))
                 {
                     // An int value outside the allowed list falls back to 0 rather than null.
                     _value = 0;
@@ -188,7 +188,7 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain
                 _allowedValues = list;
 
                 // Invalidate existing value if it's no longer in the allowed list.
-                if ((_value != null) && (!_allowedValues.Contains(_value)))
+                if ((_value != null) && (!_allowedValues.Contains(_value.ToString())))
                 {
                     _value = null;
                     _input.WithDefaultValue(_value);
@@ -247,7 +247,7 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain
                 }
 
                 // But if the current string value has been specified and is not valid, use the default instead. 
-                if ((_value != null) && (_allowedValues != null) && (!_allowedValues.Contains(_value)))
+                if ((_value != null) && (_allowedValues != null) && (!_allowedValues.Contains(_value.ToString())))
                 {
                     _value = defaultValue;
                 }
