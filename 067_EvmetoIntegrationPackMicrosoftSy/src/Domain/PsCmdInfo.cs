@@ -73,8 +73,8 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain
                 throw new CommandFailureException("Failed to retrieve Parameter Sets.");
             }
 
-            // The leading dash keeps the search on parameter names; as a substring match, "-Name"
-            // also matches inside "-NameX", and the first parameter set containing it wins.
+            // The leading dash keeps the search on parameter names; the match must end where the
+            // name ends, so "-Name" does not match "-NameX", and the first parameter set containing it wins.
             string srcParam = "-" + paramName;
 
             // Parse the string: 
@@ -85,9 +85,9 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain
             foreach (var parameterSet in parameterSets)
             {
                 var paramSet = parameterSet as string;
-                if ((!String.IsNullOrEmpty(paramSet)) && (paramSet.Contains(srcParam)))
+                if ((!String.IsNullOrEmpty(paramSet)) && (IndexOfParam(paramSet, srcParam) != -1))
                 {
-                    int idxStartOfParamStart = paramSet.IndexOf(srcParam, StringComparison.InvariantCulture);
+                    int idxStartOfParamStart = IndexOfParam(paramSet, srcParam);
                     int idxStartOfCommonParms = paramSet.IndexOf(Commonparameters, StringComparison.InvariantCulture);
                     // The search starts one past the dash, so the name's own dash is skipped; a
                     // hyphen inside a type name would be taken as the next parameter.
@@ -143,6 +143,23 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain
             }
 
             return true;
+        }
+
+        private static int IndexOfParam(string paramSet, string srcParam)
+        {
+            int idx = paramSet.IndexOf(srcParam, StringComparison.InvariantCulture);
+            while (idx != -1)
+            {
+                int end = idx + srcParam.Length;
+                if ((end >= paramSet.Length) || !(Char.IsLetterOrDigit(paramSet[end]) || (paramSet[end] == '_')))
+                {
+                    return idx;
+                }
+
+                idx = paramSet.IndexOf(srcParam, idx + 1, StringComparison.InvariantCulture);
+            }
+
+            return -1;
         }
     }
 }
