@@ -105,10 +105,9 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain
             {
                 if (_allowedValues != null)
                 {
-                    if (!((IEnumerable<object>)_allowedValues).Contains(_value))
+                    if (!_allowedValues.Contains(_value.ToString()))
                     {
-                        // An integer never equals a string, so with allowed values set this always
-                        // resets the value to 0.
+                        // A value whose text is not in the allowed list resets the value to 0.
                         _value = 0;
                     }
                 }
@@ -163,7 +162,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain
             _allowedValues = list;
             if (_value != null)
             {
-                if (!((IEnumerable<object>)_allowedValues).Contains(_value))
+                if (!_allowedValues.Contains(_value.ToString()))
                 {
                     _value = null;
                     _input.WithDefaultValue(_value);
@@ -228,7 +227,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain
             {
                 if (_allowedValues != null)
                 {
-                    if (!((IEnumerable<object>)_allowedValues).Contains(_value))
+                    if (!_allowedValues.Contains(_value.ToString()))
                     {
                         _value = defaultValue;
                     }
