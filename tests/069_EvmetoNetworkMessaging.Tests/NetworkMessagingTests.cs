@@ -109,6 +109,19 @@ public class NetworkMessagingTests
         Assert.Contains("Evmeto.Management.LicenseValidator", error.StackTrace);
     }
 
+    [Theory]
+    [InlineData("Monitor Request", "Monitor Configuration")]
+    public void Redesign_BeforeAnyChoiceOffersOnlyTheSelectors(string activity, params string[] inputs)
+    {
+        var file = Path.GetTempFileName();
+        File.WriteAllText(file, Xml);
+        var designer = new ActivityDesigner();
+        ((IActivityWithRedesign)ActivityHost.Create(ActivityHost.Find(Pack, activity), Inputs("Configuration File=" + file))).Redesign(designer, new ActivityRequest(Inputs()));
+        File.Delete(file);
+        Assert.Equal(inputs, designer.Inputs.Select(i => i.Name));
+        Assert.DoesNotContain(designer.Outputs, o => o.Name != "Local Address");
+    }
+
     [Fact]
     public void SendRequest_PostsTemplatedBodyAndPublishesParsedResponse()
     {

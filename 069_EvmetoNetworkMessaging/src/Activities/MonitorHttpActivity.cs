@@ -74,7 +74,7 @@ namespace Evmeto.NetworkMessaging.Activities
             CustomRequests customRequests = LoadConfiguration();
 
             var types = customRequests.Monitors.Select(c => c.Name);
-            var monitorName = request.RedesignInputs["Monitor Configuration"].AsString();
+            var monitorName = request.RedesignInputs.Contains("Monitor Configuration") ? request.RedesignInputs["Monitor Configuration"].AsString() : null;
 
             var inputOutputBuilder = new InputOutputBuilder(designer);
             // The previous choice is kept as the default so redesign does not reset it.
