@@ -77,8 +77,16 @@ namespace Evmeto.NetworkMessaging.Monitor
                     _listener.BeginGetContext(ProcessRequests, null);
                     // The request is snapshotted, body included, before the reply closes the
                     // context.
-                    EnqueueRequest(context.Request);
-                    SendResponse(context.Response);
+                    try
+                    {
+                        EnqueueRequest(context.Request);
+                        SendResponse(context.Response);
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Instance.LogInfo("Request could not be processed: " + ex.Message);
+                        context.Response.Abort();
+                    }
                 }
             }
         }
