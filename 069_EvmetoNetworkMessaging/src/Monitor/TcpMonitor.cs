@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -58,7 +59,16 @@ namespace Evmeto.NetworkMessaging.Monitor
 
         private void AcceptTcpClientCallback(IAsyncResult result)
         {
-            TcpClient tcpClient = _listener.EndAcceptTcpClient(result);
+            TcpClient tcpClient;
+            try
+            {
+                tcpClient = _listener.EndAcceptTcpClient(result);
+            }
+            catch (ObjectDisposedException)
+            {
+                // The listener was stopped while the accept was outstanding.
+                return;
+            }
             // One buffer per client sized to the socket receive buffer; a message larger than this
             // arrives over several reads and is enqueued as several Data items.
             var bytes = new byte[tcpClient.ReceiveBufferSize];
@@ -82,7 +92,24 @@ namespace Evmeto.NetworkMessaging.Monitor
                 return;
 
             var networkStream = client.NetworkStream;
-            var bytesRead = networkStream.EndRead(result);
+            int bytesRead;
+            try
+            {
+                bytesRead = networkStream.EndRead(result);
+            }
+            catch (Exception ex)
+            {
+                if (!(ex is IOException) && !(ex is ObjectDisposedException))
+                    throw;
+
+                // The connection was reset or closed locally; the client is dropped.
+                lock (_clients)
+                {
+                    _clients.Remove(client);
+                }
+
+                return;
+            }
 
             // A zero-byte read means the peer closed the connection; the client is dropped and no
             // further read is posted.
@@ -103,17 +130,31 @@ namespace Evmeto.NetworkMessaging.Monitor
             string endpoint = client.TcpClient.Client.RemoteEndPoint.ToString();
             EnqueueData(new Data(readText, endpoint));
 
-            // The fixed reply is sent once per received chunk, synchronously on the callback
-            // thread, in the same encoding used to decode.
-            if (!string.IsNullOrEmpty(_tcpMonitorContent.ResponseData))
+            try
             {
-                var encodedBytes = GetEncodeBytes(_tcpMonitorContent.ResponseData, _tcpMonitorContent.TextEncoding);
-                networkStream.Write(encodedBytes, 0, encodedBytes.Length);
-            }
+                // The fixed reply is sent once per received chunk, synchronously on the callback
+                // thread, in the same encoding used to decode.
+                if (!string.IsNullOrEmpty(_tcpMonitorContent.ResponseData))
+                {
+                    var encodedBytes = GetEncodeBytes(_tcpMonitorContent.ResponseData, _tcpMonitorContent.TextEncoding);
+                    networkStream.Write(encodedBytes, 0, encodedBytes.Length);
+                }
 
-            // Re-posting the read keeps the connection alive; the same buffer is reused because
-            // its previous contents have already been decoded.
-            networkStream.BeginRead(client.Buffer, 0, client.Buffer.Length, ReadCallback, client);
+                // Re-posting the read keeps the connection alive; the same buffer is reused because
+                // its previous contents have already been decoded.
+                networkStream.BeginRead(client.Buffer, 0, client.Buffer.Length, ReadCallback, client);
+            }
+            catch (Exception ex)
+            {
+                if (!(ex is IOException) && !(ex is ObjectDisposedException))
+                    throw;
+
+                // The connection was reset or closed locally while replying; the client is dropped.
+                lock (_clients)
+                {
+                    _clients.Remove(client);
+                }
+            }
         }
 
         /// <summary>
