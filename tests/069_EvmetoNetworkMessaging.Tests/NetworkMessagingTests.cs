@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using Evmeto.NetworkMessaging.Activities;
 using Evmeto.NetworkMessaging.Configuration;
 using Evmeto.NetworkMessaging.Monitor;
+using Evmeto.NetworkMessaging.Publish;
 using Evmeto.NetworkMessaging.Send;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using Orchestrator.Host;
@@ -148,6 +149,12 @@ public class NetworkMessagingTests
         Assert.Contains($"Request URI: http://127.0.0.1:{port}/api", error.Message);
         Assert.Equal(logged != null, response.Log.Contains(logged));
         Within(() => peer.Result);
+    }
+
+    [Fact]
+    public void XPathOutput_StringResultIsOneValue()
+    {
+        Assert.Equal(new[] { "7-x" }, OutputParser.GetParser(new CustomOutput { Select = "concat(/item/@id, '-x')" }).Parse("<item id='7'/>"));
     }
 
     [Theory]

@@ -27,7 +27,7 @@ namespace Evmeto.NetworkMessaging.Publish
                 // Node-set results are enumerable, while number, boolean and string results come
                 // out as a single value.
                 var selectedValues = xpathSelection as System.Collections.IEnumerable;
-                if (selectedValues != null)
+                if (selectedValues != null && !(xpathSelection is string))
                 {
                     foreach (var value in selectedValues)
                     {
