@@ -34,6 +34,7 @@ public class NetworkMessagingTests
   </SendRequest>
   <SendRequest name='Find' method='get'><Input id='q'/><Input id='page' mandatory='no'/></SendRequest>
   <SendRequest name='Get' method='get'><Input id='id'/><PathTemplate><Text>items/</Text><ValueOf select='$id'/></PathTemplate></SendRequest>
+  <SendRequest name='Versioned' method='get'><Input id='id'/><Variable name='v'>v2</Variable><PathTemplate><ValueOf select='$v'/><Text>/items/</Text><ValueOf select='$id'/></PathTemplate></SendRequest>
   <MonitorRequest name='Orders'>
     <Output name='Order'>/order/@no</Output>
     <Output name='Customer' parser='none'></Output>
@@ -160,6 +161,7 @@ public class NetworkMessagingTests
     [Theory]
     [InlineData("Find", "http://h/api?q=a+b%26c&page=")]
     [InlineData("Get", "http://h/api/items/a%20b")]
+    [InlineData("Versioned", "http://h/api/v2/items/a%20b")]
     [InlineData("Create", "http://h/api")]
     public void UriBuilder_PathTemplateThenQueryForGetOnly(string name, string expected)
     {

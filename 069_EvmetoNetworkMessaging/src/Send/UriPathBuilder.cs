@@ -86,7 +86,7 @@ namespace Evmeto.NetworkMessaging.Send
 
             var builder = new StyleSheetBuilder();
             var stylesheet = builder
-                .WithParams(_config.Inputs.Select(input => input.Id))
+                .WithParams(_config.Inputs.Select(input => input.Id).Concat(_config.Variables.Select(variable => variable.Name)).Distinct())
                 .WithTemplate(template.Nodes())
                 .WithXmlDeclaration(true)
                 .Build();
