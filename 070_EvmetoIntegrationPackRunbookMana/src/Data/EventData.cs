@@ -11,7 +11,8 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Data
     {
         public EventData(Event @event)
         {
-            CreationTimeUtc = @event.CreationTime;
+            // The legacy service gives UTC clock times with no zone, so they are labelled UTC.
+            CreationTimeUtc = DateTime.SpecifyKind(@event.CreationTime, DateTimeKind.Utc);
             Description = @event.Description;
             EventId = @event.Id.ToString("D");
             SourceId = @event.SourceId.ToString("D");
@@ -31,7 +32,7 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Data
         [ActivityOutput("Created", "The date and time that the event was created")]
         [ActivityFilter("Created", Relations = DateTimeFilterRelations)]
         [ApiFilter("CreationTime", Filter.Type.DateTime)]
-        public DateTime CreationTimeLocal => CreationTimeUtc.DateTime.ToLocalTime();
+        public DateTime CreationTimeLocal => CreationTimeUtc.LocalDateTime;
 
         /// <summary>
         /// Maps the service's CreationTime JSON field, keeping the offset so local conversion is
