@@ -23,8 +23,9 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Data
             RunbookId = runbook.Id.ToString("D");
             FolderId = runbook.FolderId.ToString("D");
             Name = runbook.Name;
-            CreationTimeUtc = runbook.CreationTime;
-            LastModifiedTimeUtc = runbook.LastModifiedTime;
+            // The legacy service gives UTC clock times with no zone, so they are labelled UTC.
+            CreationTimeUtc = System.DateTime.SpecifyKind(runbook.CreationTime, System.DateTimeKind.Utc);
+            LastModifiedTimeUtc = System.DateTime.SpecifyKind(runbook.LastModifiedTime, System.DateTimeKind.Utc);
             Path = runbook.Path;
             IsMonitor = runbook.IsMonitor;
         }
@@ -61,13 +62,13 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Data
         public string Name { get; set; }
 
         /// <summary>
-        /// Read-only and derived from CreationTimeUtc. DateTimeOffset.DateTime drops the offset
-        /// before ToLocalTime runs.
+        /// Read-only and derived from CreationTimeUtc. DateTimeOffset.LocalDateTime applies the offset
+        /// when converting to local time.
         /// </summary>
         [ActivityOutput("Created", "The date/time that the runbook was created")]
         [ActivityFilter("Created", Relations = Relation.DateTime)]
         [ApiFilter("CreationTime", Service.Filter.Type.DateTime)]
-        public System.DateTime CreationTimeLocal { get { return this.CreationTimeUtc.DateTime.ToLocalTime(); } }
+        public System.DateTime CreationTimeLocal { get { return this.CreationTimeUtc.LocalDateTime; } }
 
         /// <summary>
         /// Carries the JSON "CreationTime" value. The local-time output property is computed from
@@ -79,7 +80,7 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Data
         [ActivityOutput("Last Modified Time", "The date/time that the runbook was last modified")]
         [ActivityFilter("Last Modified Time", Relations = Relation.DateTime)]
         [ApiFilter("LastModifiedTime", Service.Filter.Type.DateTime)]        
-        public System.DateTime LastModifiedTimeLocal { get { return this.LastModifiedTimeUtc.DateTime.ToLocalTime(); } }
+        public System.DateTime LastModifiedTimeLocal { get { return this.LastModifiedTimeUtc.LocalDateTime; } }
 
         [JsonProperty("LastModifiedTime")]
         public System.DateTimeOffset LastModifiedTimeUtc { get; set; }
