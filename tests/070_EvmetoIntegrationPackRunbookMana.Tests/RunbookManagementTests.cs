@@ -212,10 +212,10 @@ public class FilterTests
     [Fact]
     public void Filter_WritesODataOperatorsFunctionsAndLiterals()
     {
-        Assert.Equal("Name Eq 'O''Brien'", new Filter("Name", Filter.Operator.Eq, Filter.Type.String, "O'Brien").ToString());
+        Assert.Equal("Name eq 'O''Brien'", new Filter("Name", Filter.Operator.Eq, Filter.Type.String, "O'Brien").ToString());
         Assert.Equal("not Contains(Summary,'disk')", new Filter("Summary", Filter.Operator.DoesNotContain, Filter.Type.String, "disk").ToString());
-        Assert.Equal("Id Ne 3f1c2b8e-7d4a-4e5f-9a6b-1c2d3e4f5a60", new Filter("Id", Filter.Operator.Ne, Filter.Type.Guid, "{3F1C2B8E-7D4A-4E5F-9A6B-1C2D3E4F5A60}").ToString());
-        Assert.StartsWith("CreationTime Lt 2026-12-01T", new Filter("CreationTime", Filter.Operator.Before, Filter.Type.DateTime, new DateTime(2026, 12, 1, 12, 0, 0, DateTimeKind.Utc)).ToString());
+        Assert.Equal("Id ne 3f1c2b8e-7d4a-4e5f-9a6b-1c2d3e4f5a60", new Filter("Id", Filter.Operator.Ne, Filter.Type.Guid, "{3F1C2B8E-7D4A-4E5F-9A6B-1C2D3E4F5A60}").ToString());
+        Assert.Equal("CreationTime lt 2026-12-01T12:00:00.000Z", new Filter("CreationTime", Filter.Operator.Before, Filter.Type.DateTime, new DateTime(2026, 12, 1, 12, 0, 0, DateTimeKind.Utc)).ToString());
         Assert.Throws<OrchestratorServiceException>(() => new Filter("Name", Filter.Operator.MatchesPattern, Filter.Type.String, "x").ToString());
         Assert.Throws<OrchestratorServiceException>(() => new Filter("Id", Filter.Operator.Eq, Filter.Type.Guid, "not-a-guid").ToString());
     }

@@ -214,7 +214,7 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Service
         private string FormatBinaryFilter()
         {
             // Produces "Name op value", e.g. "JobId eq 1b4e28ba-2fa1-11d2-883f-0016d3cca427".
-            // Op.ToString() yields "Eq", so the operator text is the enum name as written.
+            // The operator text is the lowercased enum name, e.g. "eq".
             return Name + " " + FormatBinaryOperator() + " " + FormatValue();
         }
 
@@ -225,14 +225,15 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Service
                 // Before and After have no operator of their own in the query text and are sent as
                 // Lt and Gt, so a date filter "before X" excludes X itself.
                 case Operator.Before:
-                    return Operator.Lt.ToString();
+                    return Operator.Lt.ToString().ToLowerInvariant();
                 case Operator.After:
-                    return Operator.Gt.ToString();
+                    return Operator.Gt.ToString().ToLowerInvariant();
+                case Operator.Default:
+                    return Operator.Eq.ToString().ToLowerInvariant();
             }
 
-            // Default falls through here and is emitted as the literal enum name, so a filter
-            // built with Default produces operator text "Default".
-            return Op.ToString();
+            // Default is sent as "eq"; the other operators are emitted as the lowercased enum name.
+            return Op.ToString().ToLowerInvariant();
         }
 
         private string FormatFunctionFilter()
@@ -431,10 +432,9 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Service
                     throw new OrchestratorServiceException($"Invalid double value {Value}.");
             }
 
-            // The time is first shifted to UTC, then relabelled Local, so "K" writes the machine's
-            // local offset next to UTC clock digits. For example, 10:00 local at +02:00 is sent as
-            // "…T08:00:00.000+02:00".
-            dateTimeValue = DateTime.SpecifyKind(dateTimeValue.ToUniversalTime(), DateTimeKind.Local);
+            // The time is first shifted to UTC and labelled Utc, so "K" writes "Z" next to UTC
+            // clock digits. For example, 10:00 local at +02:00 is sent as "…T08:00:00.000Z".
+            dateTimeValue = DateTime.SpecifyKind(dateTimeValue.ToUniversalTime(), DateTimeKind.Utc);
             return dateTimeValue.ToString("yyyy-MM-ddTHH:mm:ss.fffK");
         }
     }
