@@ -288,17 +288,30 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Service
         /// <returns>The records.</returns>
         private IList<T> GetRecordsByPage<T>(string resource, RequestInfo requestInfo, Filter paginationBreak)
         {
-            // This adds to the caller's RequestInfo.Filters list, so the break filter stays on it
-            // after the call.
+            // This adds to the caller's RequestInfo.Filters list only while the parameters are
+            // built; the break filter is removed again afterwards.
             if (paginationBreak != null)
             {
                 requestInfo.Filters.Add(paginationBreak);
             }
 
             // The filter and order parts are built once, so every page shares the same cutoff time
-            // and ordering. With a Limit of 50 or less, these parameters already hold their own
-            // $top and $skip, and the page values below are appended after them.
-            var fullParameters = BuildRequestParameters(requestInfo);
+            // and ordering. Any $top and $skip from a Limit of 50 or less are dropped, and the page
+            // values below are appended instead.
+            List<string> fullParameters;
+            try
+            {
+                fullParameters = BuildRequestParameters(requestInfo)
+                    .Where(p => !p.StartsWith("$top=") && !p.StartsWith("$skip="))
+                    .ToList();
+            }
+            finally
+            {
+                if (paginationBreak != null)
+                {
+                    requestInfo.Filters.RemoveAt(requestInfo.Filters.Count - 1);
+                }
+            }
 
             var results = new List<T>();
 
