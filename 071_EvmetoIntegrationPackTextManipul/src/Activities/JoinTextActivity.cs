@@ -100,11 +100,9 @@ namespace Evmeto.IntegrationPack.TextManipulation.Activities
 
             var inputs = GetInputs(request.Inputs, inputCount, skipEmptyInputs).ToArray();
 
-            // A null separator joins with nothing between items. TrimEnd then strips every
-            // trailing comma whatever the separator is, so a last input that ends in commas loses
-            // them too.
-            OutputText = string.Join(separator ?? string.Empty, inputs)
-               .TrimEnd(",".ToCharArray());
+            // A null separator joins with nothing between items. The joined text is kept as is,
+            // so a last input that ends in commas keeps them.
+            OutputText = string.Join(separator ?? string.Empty, inputs);
         }
 
         /// <summary>
