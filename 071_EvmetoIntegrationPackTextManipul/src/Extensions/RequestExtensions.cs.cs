@@ -14,14 +14,14 @@ namespace Evmeto.IntegrationPack.TextManipulation.Extensions
         }
 
         /// <summary>
-        /// The result of the nested call is discarded; the conversion always uses the type as
+        /// A nullable type is converted through its underlying type; any other type is used as
         /// passed.
         /// </summary>
         public static object GetValue(this IActivityRequest @this, string name, Type type)
         {
             if (type.IsNullable())
             {
-                @this.GetValue(name, Nullable.GetUnderlyingType(type));
+                return @this.GetValue(name, Nullable.GetUnderlyingType(type));
             }
             
             return @this.Inputs[name].As(type);
