@@ -12,9 +12,8 @@ namespace Evmeto.IntegrationPack.TextManipulation.Extensions
         {
             if (type.IsNullable())
             {
-                // The result of this call is discarded; the conversion below uses the type as
-                // passed.
-                @this.GetValue(Nullable.GetUnderlyingType(type));
+                // Nullable types are converted through their underlying type.
+                return @this.GetValue(Nullable.GetUnderlyingType(type));
             }
 
             return @this.As(type);
