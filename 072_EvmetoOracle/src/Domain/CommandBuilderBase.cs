@@ -31,7 +31,7 @@ namespace Evmeto.Oracle.Domain
         private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
 
         /// <summary>
-        /// Never reset, so each added parameter gets a new name until this builder is discarded.
+        /// Reset at each Build, so each added parameter gets a new name within one command.
         /// </summary>
         private int _parameterIndex = 0;
 
@@ -108,8 +108,8 @@ namespace Evmeto.Oracle.Domain
         /// </value>
         public string CommandText
         {
-            // Builds the text again on each read; in subclasses that add parameters while
-            // building, each read adds new parameters too.
+            // Builds the text again on each read; the parameters a read adds are cleared again
+            // at Build, which builds the text once more.
             get { return BuildCommandText(); }
         }
 
@@ -135,6 +135,8 @@ namespace Evmeto.Oracle.Domain
             command.CommandTimeout = this.CommandTimeout;
             // The text must be built before the parameters are added, because building the filter
             // expressions is what fills the parameter list.
+            _parameters.Clear();
+            _parameterIndex = 0;
             command.CommandText = BuildCommandText();
             AddParametersTo(command);
 
