@@ -51,8 +51,8 @@ namespace Oracle.ManagedDataAccess.Types
     /// <summary>INTERVAL DAY TO SECOND.</summary>
     public struct OracleIntervalDS : INullable
     {
-        /// <summary>An interval of this many seconds.</summary>
-        public OracleIntervalDS(double seconds) => Value = TimeSpan.FromSeconds(seconds);
+        /// <summary>An interval of this many days, as the provider's double constructor takes.</summary>
+        public OracleIntervalDS(double totalDays) => Value = TimeSpan.FromDays(totalDays);
 
         public OracleIntervalDS(TimeSpan value) => Value = value;
 

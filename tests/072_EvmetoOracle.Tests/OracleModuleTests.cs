@@ -81,6 +81,20 @@ public class OracleModuleTests : IDisposable
         Assert.Equal((DBNull.Value, 15), (result, timeout));
     }
 
+    // Insert-OracleRow: a plain number for an INTERVAL DAY TO SECOND column is taken as seconds.
+    [Fact]
+    public void InsertRowTakesIntervalNumberAsSeconds()
+    {
+        _db.Table("JOB", ("RUNTIME", typeof(TimeSpan), null, true));
+        var gateway = _cmdlet.Gateway();
+        var values = _cmdlet.Values(gateway.GetSchemaTable("JOB"), new Hashtable { ["RUNTIME"] = "90" });
+
+        gateway.InsertInto("JOB").Values(values).Execute();
+
+        var bound = (Oracle.ManagedDataAccess.Types.OracleIntervalDS)Assert.Single(_db.Data).Parameters["P0"];
+        Assert.Equal(TimeSpan.FromSeconds(90), bound.Value);
+    }
+
     // Update-OracleRow: SET then WHERE, parameters numbered across both; the rows affected are written.
     [Fact]
     public void UpdateRowSetsWhereFilters()

@@ -76,8 +76,9 @@ namespace Evmeto.Oracle.Domain
         private static OracleTimeStampTZ ToOracleTimeStampWithTimeZone(object value)
         {
             var dateTimeOffset = ToDateTimeOffset(value);
-            // The offset is passed as text, e.g. an offset of 2 hours becomes "02:00:00".
-            return new OracleTimeStampTZ(dateTimeOffset.DateTime, dateTimeOffset.Offset.ToString());
+            // The offset is passed as text, e.g. an offset of 2 hours becomes "+02:00".
+            return new OracleTimeStampTZ(dateTimeOffset.DateTime,
+                (dateTimeOffset.Offset < TimeSpan.Zero ? "-" : "+") + dateTimeOffset.Offset.ToString("hh\\:mm", CultureInfo.InvariantCulture));
         }
 
         private static OracleTimeStampLTZ ToOracleTimeStampWithLocalTimeZone(object value)
@@ -94,7 +95,7 @@ namespace Evmeto.Oracle.Domain
             // A number is taken as seconds first, so "90" gives 90 seconds, not a parsed interval
             // string.
             if (TryConvert(value, out sec))
-                return new OracleIntervalDS(sec);
+                return new OracleIntervalDS(TimeSpan.FromSeconds(sec));
 
             TimeSpan tsValue;
             if (TryConvert(value, out tsValue))
