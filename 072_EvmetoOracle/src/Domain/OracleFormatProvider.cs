@@ -59,10 +59,10 @@ namespace Evmeto.Oracle.Domain
                 // Decimals get a "D" suffix, e.g. 1.5 becomes "1.5D"; existing suffixes are not
                 // doubled.
                 if (type == typeof(decimal))
-                    return value.EnsureEndsWith("D");
+                    return Convert.ToString(arg, CultureInfo.InvariantCulture).EnsureEndsWith("D");
 
                 if (type.IsNumeric())
-                    return value;
+                    return Convert.ToString(arg, CultureInfo.InvariantCulture);
 
                 // Everything else that is not numeric is written as a single-quoted string.
                 return value.ToSingleQuotedString();
