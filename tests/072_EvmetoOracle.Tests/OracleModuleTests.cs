@@ -274,6 +274,18 @@ public class OracleModuleTests : IDisposable
         Assert.Throws<ProcedureInfoException>(() => _cmdlet.Gateway().GetProcedureInfo("P"));
     }
 
+    // Procedure arguments of the binary and interval types load with their types.
+    [Fact]
+    public void ProcedureBinaryAndIntervalArgumentsLoad()
+    {
+        _db.Answer = c => Database.Rows(new[] { "ARGUMENT_NAME", "DATA_TYPE", "IN_OUT" },
+            new object[] { "P_FILE", "BFILE", "IN" }, new object[] { "P_DATA", "BLOB", "IN" }, new object[] { "P_SPAN", "INTERVAL DAY TO SECOND", "OUT" });
+
+        var procedure = _cmdlet.Gateway().GetProcedureInfo("P");
+
+        Assert.Equal("Byte[] BFile, Byte[] Blob, TimeSpan IntervalDS", string.Join(", ", procedure.Parameters.Select(p => $"{p.DataType.Name} {p.ProviderType}")));
+    }
+
     // Designer: Select-OracleRow lists tables, then offers the table's parameters, filters with their operators and outputs.
     [Fact]
     public void DesignSelectOffersTableColumns()

@@ -21,17 +21,17 @@ namespace Evmeto.Oracle.Domain
         private static readonly Dictionary<string, Type> DataTypeDictionary =
             new Dictionary<string, Type>(StringComparer.InvariantCultureIgnoreCase)
             {
-                {"BILE", typeof (byte[])},
+                {"BFILE", typeof (byte[])},
                 {"BINARY_DOUBLE", typeof (decimal)},
                 {"BINARY_FLOAT", typeof (decimal)},
                 {"BINARY_INTEGER", typeof (decimal)},
-                {"BLOB", typeof (byte)},
+                {"BLOB", typeof (byte[])},
                 {"BOOLEAN", typeof (bool)},
                 {"CHAR", typeof (string)},
                 {"CLOB", typeof (byte[])},
                 {"DATE", typeof (DateTime)},
                 {"FLOAT", typeof (decimal)},
-                {"INTERVAL DAY TO SECOND", typeof (DateTime)},
+                {"INTERVAL DAY TO SECOND", typeof (TimeSpan)},
                 {"INTERVAL YEAR TO MONTH", typeof (long)},
                 {"LONG", typeof (string)},
                 {"LONG RAW", typeof (byte[])},
@@ -58,7 +58,7 @@ namespace Evmeto.Oracle.Domain
         private static readonly Dictionary<string, OracleDbType> ProviderTypeDictionary =
             new Dictionary<string, OracleDbType>(StringComparer.InvariantCultureIgnoreCase)
             {
-                {"BILE", OracleDbType.BFile},
+                {"BFILE", OracleDbType.BFile},
                 {"BINARY_DOUBLE", OracleDbType.BinaryDouble},
                 {"BINARY_FLOAT", OracleDbType.BinaryFloat},
                 {"BINARY_INTEGER", OracleDbType.Int64},
