@@ -141,6 +141,22 @@ public class OracleModuleTests : IDisposable
         Assert.Equal("SELECT B, A FROM T", Assert.Single(_db.Log).Text);
     }
 
+    // Select-OracleRow and Invoke-OracleCommand: columns whose names differ only in case, as PowerShell sees names, are
+    // both written, the later one under its field index.
+    [Fact]
+    public void RepeatedColumnNamesAreAllWritten()
+    {
+        _db.Table("T", ("Id", typeof(decimal), null, false), ("ID", typeof(decimal), null, false));
+        _db.Answer = c => Database.Rows(new[] { "Id", "ID" }, new object[] { 1m, 2m });
+        var command = new InvokeCommandCommand { Connection = _cmdlet.Connection, Command = "SELECT \"Id\", ID FROM T", CommandRuntime = new CommandResult() };
+
+        var selected = Assert.Single(_cmdlet.Gateway().SelectFrom("T").Execute());
+        typeof(InvokeCommandCommand).GetMethod("DoExecuteQuery", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(command, null);
+
+        var invoked = Assert.Single(((CommandResult)command.CommandRuntime).Output);
+        Assert.Equal((1m, 2m, 1m, 2m), (Get(selected, "Id"), Get(selected, "ID_1"), Get(invoked, "Id"), Get(invoked, "ID_1")));
+    }
+
     // Invoke-OracleProcedure: the arguments read by the procedure query, inputs converted, outputs and the return value written.
     [Fact]
     public void InvokeProcedureBindsInputsAndWritesOutputs()

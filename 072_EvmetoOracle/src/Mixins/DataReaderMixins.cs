@@ -22,8 +22,16 @@ namespace Evmeto.Oracle.Mixins
         {
             // This is an iterator, so the fields are read only when it is enumerated, and the
             // record must still be positioned on the row at that point.
+            var names = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             for (var i = 0; i < dataRecord.FieldCount; i++)
-                yield return new PSNoteProperty(dataRecord.GetName(i), dataRecord.GetValue(i));
+            {
+                // A repeated column name, as in a join, gets its field index appended, as in
+                // ReadObjects.
+                var name = dataRecord.GetName(i);
+                if (!names.Add(name))
+                    names.Add(name = $"{name}_{i}");
+                yield return new PSNoteProperty(name, dataRecord.GetValue(i));
+            }
         }
 
         /// <summary>
@@ -37,7 +45,6 @@ namespace Evmeto.Oracle.Mixins
 
             var properties = ListProperties(dataRecord);
             // Properties are sorted by name, so the column order of the query is not kept.
-            // Duplicate column names would both be added.
             foreach (var property in properties.OrderBy(x => x.Name))
                 psObject.Properties.Add(property);
 
@@ -123,7 +130,10 @@ namespace Evmeto.Oracle.Mixins
                             value = null;
                     }
 
-                    var psProperty = new PSNoteProperty(names[fieldIndex], value);
+                    var name = names[fieldIndex];
+                    if (pso.Properties[name] != null)
+                        name = $"{name}_{fieldIndex}";
+                    var psProperty = new PSNoteProperty(name, value);
                     pso.Properties.Add(psProperty);
                 }
 
