@@ -44,9 +44,9 @@ namespace Evmeto.Oracle.Mixins
                     if (stringValue.Contains("\""))
                         stringValue = stringValue.Replace("\"", "\"\"");
 
-                    // Only fields that contain a comma, a quote or Environment.NewLine are quoted.
-                    // A lone newline character alone does not trigger quoting on Windows.
-                    if (stringValue.Contains(",") || stringValue.Contains("\"") || stringValue.Contains(Environment.NewLine))
+                    // Only fields that contain a comma, a quote, a carriage return or a line feed are quoted.
+                    // A lone newline character also triggers quoting on Windows.
+                    if (stringValue.Contains(",") || stringValue.Contains("\"") || stringValue.Contains("\r") || stringValue.Contains("\n"))
                         stringValue = stringValue.EncloseWith('\"');
 
                     yield return stringValue;
