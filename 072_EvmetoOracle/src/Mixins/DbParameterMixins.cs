@@ -17,7 +17,7 @@ namespace Evmeto.Oracle.Mixins
             var value = parameter.Value;
             // Provider null types report IsNull, so they are returned as null instead of being
             // unwrapped.
-            if (value is INullable parameterAsNullable && parameterAsNullable.IsNull)
+            if (value == null || (value is INullable parameterAsNullable && parameterAsNullable.IsNull))
                 return null;
 
             var type = value.GetType();
