@@ -115,8 +115,7 @@ namespace Evmeto.Oracle.Mixins
         /// <returns>A .NET type</returns>
         public static T As<T>(this object value)
         {
-            // The cast throws InvalidCastException when As returns DBNull or an ArgumentException
-            // instead of a T.
+            // The cast throws InvalidCastException when As returns DBNull instead of a T.
             return (T)As(value, typeof(T));
         }
 
@@ -152,9 +151,8 @@ namespace Evmeto.Oracle.Mixins
                     return convertedValue;
                 }
 
-                // The exception is returned, not thrown, so callers receive it as the converted
-                // value.
-                return new ArgumentException(
+                // An ArgumentException is thrown when the wrapped value cannot be converted.
+                throw new ArgumentException(
                     string.Format("Unable to convert value '{0}' with type {1} to type {2}",
                         value, value.GetType(), type));
             }
@@ -188,7 +186,7 @@ namespace Evmeto.Oracle.Mixins
                 return Convert.ChangeType(value, type);
             }
 
-            return new ArgumentException(
+            throw new ArgumentException(
                 string.Format("Unable to parse value '{0}' with type {1}",
                     value, value.GetType()));
         }
