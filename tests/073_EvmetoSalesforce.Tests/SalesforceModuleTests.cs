@@ -108,6 +108,22 @@ public class SalesforceModuleTests : IDisposable
         Assert.Equal(id, Get(record, "Account ID"));
     }
 
+    // Two fields sharing a label: Get-SalesforceRecord publishes both, each under an output name the designer shows.
+    [Fact]
+    public void GetRecordPublishesFieldsSharingALabel()
+    {
+        _server.AddObject(Newtonsoft.Json.Linq.JObject.Parse("{name: 'Lead', label: 'Lead', fields: [{name: 'Status', label: 'Status', type: 'string'}, {name: 'Status__c', label: 'Status', type: 'string'}]}"));
+        _server.Insert("Lead", new Newtonsoft.Json.Linq.JObject { ["Status"] = "Open", ["Status__c"] = "Hot" });
+        var properties = _connection.Cast<DictionaryEntry>().ToDictionary(e => (string)e.Key, e => e.Value);
+        properties["Object Type"] = "Lead [Lead]";
+
+        var record = (PSObject)GetRecords(new GetSalesforceRecord { ParameterSetName = "Default", ObjectType = "Lead", RecordLimit = 10, PublishAllFields = true }).Single();
+        var outputs = DesignerHost.Design(Designer.Gateway(Module), "Get-SalesforceRecord", properties).Items.Where(i => i.Kind == "output");
+
+        Assert.Equal(("Open", "Hot"), (Get(record, "Status"), Get(record, "Status__c")));
+        Assert.Equal(outputs.Select(o => o.Settings["DisplayName"]), record.Properties.Select(p => p.Name));
+    }
+
     // New-SalesforceRecord: the Values hashtable, unwrapped, becomes the new record.
     [Fact]
     public void NewRecordCreatesFromValues()

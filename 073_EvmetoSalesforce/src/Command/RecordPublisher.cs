@@ -34,14 +34,15 @@ namespace Evmeto.Salesforce.Command
         {
             foreach (IDictionary<string, object> record in records)
             {
-                var dic = new Dictionary<string, object>();
+                var dic = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
                 foreach (FieldInfo field in _fields)
                 {
                     object value = GetFieldValue(record, field);
-                    // Add throws on a duplicate key, so two published fields sharing a label make
-                    // publishing fail.
-                    dic.Add(field.Label, value);
+                    // When two published fields share a label (PowerShell property names ignore
+                    // case), the later one is keyed by its field name so both values are kept.
+                    string key = dic.ContainsKey(field.Label) ? field.Name : field.Label;
+                    dic[key] = value;
                 }
 
                 var psObj = new PSObject();

@@ -75,6 +75,7 @@ namespace Evmeto.Salesforce.Discovery
         private readonly IDesignContext _context;
         private readonly bool _publishAllFields;
         private readonly bool _designFilters;
+        private readonly ISet<string> _outputNames = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase);
 
         public GetRecordOutputDesigner(IDesignContext context, bool publishAllFields, bool designFilters)
         {
@@ -111,9 +112,15 @@ namespace Evmeto.Salesforce.Discovery
             }
         }
 
+        /// <summary>
+        /// A label that an earlier output already shows is replaced by the field name, the key
+        /// RecordPublisher publishes that field under.
+        /// </summary>
         private void DesignOutput(FieldInfo field)
         {
-            DesignOutput(field.Name, field.Label, field.Type);
+            string label = _outputNames.Contains(field.Label) ? field.Name : field.Label;
+            _outputNames.Add(label);
+            DesignOutput(field.Name, label, field.Type);
         }
 
         /// <summary>

@@ -74,7 +74,8 @@ namespace Evmeto.Salesforce.Discovery
 
         /// <summary>
         /// Every field is passed on; publishAllFields and designFilters decide inside the output
-        /// designer what is published or filterable.
+        /// designer what is published or filterable. One output designer serves all fields, so it
+        /// sees the labels that earlier outputs took.
         /// </summary>
         protected void DesignDynamicOutputs(ObjectInfo obj, bool publishAllFields, bool designFilters)
         {
@@ -83,9 +84,9 @@ namespace Evmeto.Salesforce.Discovery
                 return;
             }
 
+            var getRecordOutput = new GetRecordOutputDesigner(Context, publishAllFields, designFilters);
             foreach (var field in obj.Fields)
             {
-                var getRecordOutput = new GetRecordOutputDesigner(Context, publishAllFields, designFilters);
                 getRecordOutput.DesignOutputAndFilter(field);
             }
 
