@@ -83,15 +83,14 @@ namespace Evmeto.Salesforce.Common
         }
 
         /// <summary>
-        /// With a cache the list is stored per server URL only, not per condition: the first filter
-        /// asked for on a server is returned for every later filter, e.g. creatable types would
-        /// come back for a deletable query.
+        /// With a cache the list is stored per server URL and per condition, keyed by the
+        /// condition's method name, so each filter keeps its own list.
         /// </summary>
         private IEnumerable<string> ObjectTypes(Func<ObjectInfo, bool> condition)
         {
             if (_cache != null)
             {
-                return _cache.GetObjects(_service.Config.ServerUrl, () => GetObjects(condition));
+                return _cache.GetObjects(_service.Config.ServerUrl + "|" + condition.Method.Name, () => GetObjects(condition));
             }
 
             return GetObjects(condition);
