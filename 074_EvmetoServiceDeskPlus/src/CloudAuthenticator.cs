@@ -1,6 +1,7 @@
 namespace Evmeto.ServiceDeskPlus
 {
     using System;
+    using System.Collections.Generic;
     using System.Threading.Tasks;
 
     using Newtonsoft.Json;
@@ -20,16 +21,19 @@ namespace Evmeto.ServiceDeskPlus
         private readonly ServiceDeskPlusCloudOptions _connectionInfo;
 
         /// <summary>
-        /// Lock, expiry and token are static, so every instance in the process shares one cached
-        /// token, whatever options each was built with.
+        /// Lock and cache are static, so instances built per record share tokens; each token is
+        /// kept under the options it was issued for, so other options never get it.
         /// </summary>
         private static readonly System.Threading.ReaderWriterLockSlim Lock = new System.Threading.ReaderWriterLockSlim();
-        private static DateTimeOffset? _expiration;
-        private static string _accessToken;
+        private static readonly Dictionary<string, (DateTimeOffset Expiration, string AccessToken)> Tokens =
+            new Dictionary<string, (DateTimeOffset Expiration, string AccessToken)>();
+        private readonly string _cacheKey;
 
         public CloudAuthenticator(ServiceDeskPlusCloudOptions connectionInfo)
         {
             _connectionInfo = Ensure.Any.IsNotNull(connectionInfo, nameof(connectionInfo));
+            _cacheKey = string.Join("\n", connectionInfo.AuthorizationUrl, connectionInfo.ClientId,
+                connectionInfo.ClientSecret, connectionInfo.RefreshToken, connectionInfo.Scope, connectionInfo.RedirectUri);
         }
 
         public IFlurlRequest Authenticate(IFlurlRequest request)
@@ -47,12 +51,12 @@ namespace Evmeto.ServiceDeskPlus
             try
             {
                 // Refresh the access token if the current token has not been generated or has expired
-                if (!_expiration.HasValue || DateTimeOffset.UtcNow >= _expiration)
+                if (!Tokens.TryGetValue(_cacheKey, out var cached) || DateTimeOffset.UtcNow >= cached.Expiration)
                 {
                     Lock.EnterWriteLock();
                     try
                     {
-                        RefreshAccessToken();
+                        Tokens[_cacheKey] = cached = RefreshAccessToken();
                     }
                     finally
                     {
@@ -62,7 +66,7 @@ namespace Evmeto.ServiceDeskPlus
 
                 // Read while still holding the lock so a concurrent refresh cannot swap the token
                 // mid-read.
-                return _accessToken;
+                return cached.AccessToken;
             }
             finally
             {
@@ -70,14 +74,14 @@ namespace Evmeto.ServiceDeskPlus
             }
         }
 
-        private void RefreshAccessToken()
+        private (DateTimeOffset, string) RefreshAccessToken()
         {
             // Runs the async refresh on the thread pool and blocks on it, because Authenticate is
             // synchronous and is called under a lock.
-            Task.Run(async () => await RefreshAccessTokenAsync()).GetAwaiter().GetResult();
+            return Task.Run(async () => await RefreshAccessTokenAsync()).GetAwaiter().GetResult();
         }
 
-        private async Task RefreshAccessTokenAsync()
+        private async Task<(DateTimeOffset, string)> RefreshAccessTokenAsync()
         {
             try
             {
@@ -101,13 +105,13 @@ namespace Evmeto.ServiceDeskPlus
 
                 // Expiry is taken from local time when the response arrives, so it falls slightly
                 // after the server's; expires_in of 3600 gives one hour from now.
-                _expiration = DateTimeOffset.Now.AddSeconds(expiresInSeconds);
+                var expiration = DateTimeOffset.Now.AddSeconds(expiresInSeconds);
 
                 string accessToken = response.access_token;
 
                 // The service expects this scheme prefix before the token in the Authorization
                 // header.
-                _accessToken = "Zoho-oauthtoken " + accessToken;
+                return (expiration, "Zoho-oauthtoken " + accessToken);
             }
             catch (FlurlHttpException ex)
             {

@@ -27,13 +27,15 @@ public class ServiceDeskPlusModuleTests
     static readonly string CachePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
         "Evmeto\\ServiceDeskPlus\\Configuration.json");
 
-    static ServiceDeskPlusServer StartServer()
+    static ServiceDeskPlusServer StartServer() => StartServer("stand-in-client");
+
+    static ServiceDeskPlusServer StartServer(string clientId)
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         var port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
-        var server = new ServiceDeskPlusServer("stand-in-client", "stand-in-secret", "stand-in-refresh");
+        var server = new ServiceDeskPlusServer(clientId, "stand-in-secret", "stand-in-refresh");
         server.Load(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json")));
         server.Start(port);
         return server;
@@ -165,6 +167,19 @@ public class ServiceDeskPlusModuleTests
 
         Assert.Contains("fitted and tested", listed.Select(w => Get(w, "Description")));
         Assert.Equal(new[] { "341" }, Server.Records("requests/301/tasks/321/worklogs").Select(w => (string)w["id"]));
+    }
+
+    // Two desks with their own OAuth clients in one process: each connection signs in with its own token.
+    [Fact]
+    public void EachDeskGetsItsOwnAccessToken()
+    {
+        using (var other = StartServer("other-client"))
+        {
+            Run("Get-ServiceDeskPlusUser", "UserId", "UserId", new[] { "201" });
+            var connection = new Hashtable(Connection()) { ["DomainUrl"] = other.Url, ["AccountServerUrl"] = other.Url, ["ClientId"] = "other-client" };
+
+            Assert.Equal("Ada Lovelace", Get(Assert.Single(Run("Get-ServiceDeskPlusUser", "UserId", "Connection", connection, "UserId", new[] { "201" })), "Name"));
+        }
     }
 
     // Get-ServiceDeskPlusUser and Get-ServiceDeskPlusTechnician: by id and by filter.
