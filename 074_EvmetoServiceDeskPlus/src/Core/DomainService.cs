@@ -217,8 +217,8 @@ namespace Evmeto.ServiceDeskPlus.Core
 
             // The value is cast straight to bool. A missing property, a null value or a non-bool
             // value throws here, during enumeration, instead of being skipped. Only users whose
-            // value is true are kept.
-            return requests.Where(x => (bool) x.Properties[isTechnicanField.DisplayName].Value);
+            // value is false are kept.
+            return requests.Where(x => !(bool) x.Properties[isTechnicanField.DisplayName].Value);
         }
 
         /// <summary>
