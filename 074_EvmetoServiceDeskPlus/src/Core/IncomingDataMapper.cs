@@ -68,11 +68,10 @@ namespace Evmeto.ServiceDeskPlus.Core
                 return null;
             }
 
-            // For a reference field, the whole input object is passed on rather than just the
-            // field's value.
+            // For a reference field, the field's value is passed on to build the reference.
             if ( fieldInfo.ReferenceInfo is { } referenceInfo )
             {
-                return FromReferredField(referenceInfo, inputObject);
+                return FromReferredField(referenceInfo, value);
             }
 
             return value;
