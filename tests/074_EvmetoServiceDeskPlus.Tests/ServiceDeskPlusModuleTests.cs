@@ -169,6 +169,18 @@ public class ServiceDeskPlusModuleTests
         Assert.Equal(new[] { "341" }, Server.Records("requests/301/tasks/321/worklogs").Select(w => (string)w["id"]));
     }
 
+    // A worklog's time spent of a day or more is sent with the whole days counted into its hours.
+    [Fact]
+    public void WorklogTimeSpentOfMoreThanADay()
+    {
+        var request = NewRequest("Server rebuild");
+        var id = (string)Get(Assert.Single(Run("New-ServiceDeskPlusRequestWorklog", "RequestId", "RequestId", new[] { request },
+            "Values", new Hashtable { ["Description"] = "rebuilt", ["Owner"] = "Alan Turing", ["TimeSpent"] = "1.02:30:00" })), "Id");
+
+        var spent = Stored($"requests/{request}/worklogs", id)["time_spent"];
+        Assert.Equal((26, 30), ((int)spent["hours"], (int)spent["minutes"]));
+    }
+
     // Two desks with their own OAuth clients in one process: each connection signs in with its own token.
     [Fact]
     public void EachDeskGetsItsOwnAccessToken()

@@ -302,9 +302,9 @@ namespace Evmeto.ServiceDeskPlus.Core
         {
             var timeSpan = value.ConvertToTimeSpan();
             dynamic result = new ExpandoObject();
-            // Only the hours, minutes and seconds components are sent. For example, 1:30:15 gives
+            // Only hours, minutes and seconds are sent; whole days are counted into the hours. For example, 1:30:15 gives
             // hours 1, minutes 30 and seconds 15.
-            result.hours = timeSpan.Hours;
+            result.hours = (int)timeSpan.TotalHours;
             result.minutes = timeSpan.Minutes;
             result.seconds = timeSpan.Seconds;
             return result;
