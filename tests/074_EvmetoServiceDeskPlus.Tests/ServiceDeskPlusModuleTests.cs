@@ -294,6 +294,18 @@ public class ServiceDeskPlusModuleTests
         File.Delete(CachePath);
     }
 
+    // A configuration file left empty (an interrupted save) is built again from the desk.
+    [Fact]
+    public void DesignerRebuildsAnEmptyConfigurationFile()
+    {
+        File.WriteAllText(CachePath, string.Empty);
+
+        var design = DesignerHost.Design(Designer.Gateway(Module), "Get-ServiceDeskPlusRequest", Connection());
+
+        Assert.NotEmpty(design.Parameters);
+        Assert.NotEqual(0, new FileInfo(CachePath).Length);
+    }
+
     // A request written by Get-ServiceDeskPlusRequest, piped as InputObject: its notes and tasks read through its id.
     [Fact]
     public void RequestObjectAsInputObject()

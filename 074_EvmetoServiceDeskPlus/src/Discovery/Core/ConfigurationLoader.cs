@@ -32,8 +32,8 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
 
         public ServiceDeskInfo Load()
         {
-            // An existing file always wins. The builder only runs when no file is found, so a
-            // rebuild needs the file removed first.
+            // An existing non-empty file always wins. The builder only runs when no usable file
+            // is found, so a rebuild needs the file removed first.
             if (TryLoadFromFile(out var loaded))
             {
                 return loaded;
@@ -110,7 +110,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
 
                     var text = _fileService.ReadAllText(FilePath);
                     result = JsonConvert.DeserializeObject<ServiceDeskInfo>(text, settings);
-                    return true;
+                    return result != null;
                 }
                 result = null;
                 return false;
