@@ -157,7 +157,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Designers
                 if (fieldInfo.FieldValues.Any())
                 {
                     attributeFilterbuilder.WithOptions(fieldInfo.FieldValues);
-                    return;
+                    continue;
                 }
 
                 if (attribute.ReferenceInfo != null)
