@@ -274,11 +274,11 @@ namespace Evmeto.ServiceDeskPlus.Helpers
 				return ConvertToSecureString(value);
 			}
 
-			// Anything not handled above must implement IConvertible; ChangeType uses the current
-			// culture because no provider is passed.
+			// Anything not handled above must implement IConvertible; ChangeType uses the given
+			// provider.
 			if(value is IConvertible ic)
 			{
-				return System.Convert.ChangeType(ic, conversionType);
+				return System.Convert.ChangeType(ic, conversionType, cultureInfo);
 			}
 
 			throw InvalidConversionException(value, conversionType);
