@@ -30,11 +30,12 @@ namespace Evmeto.ServiceDeskPlus.Model
         /// </summary>
         public ReferenceInfo(ReferenceInfo other)
         {
-            // MustUsePrimaryKey is not copied, so the copy always starts with it false.
+            // MustUsePrimaryKey is copied along with the type and output mode.
             Ensure.That(other).IsNotNull();
 
             ResourceType = other.ResourceType;
             OutputMode = other.OutputMode;
+            MustUsePrimaryKey = other.MustUsePrimaryKey;
         }
 
         [JsonIgnore]
