@@ -7,6 +7,7 @@ using System.Management.Automation;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Evmeto.IntegrationModule.Discovery;
 using Evmeto.ServiceDeskPlus.Commands;
 using Newtonsoft.Json.Linq;
@@ -304,6 +305,22 @@ public class ServiceDeskPlusModuleTests
 
         Assert.NotEmpty(design.Parameters);
         Assert.NotEqual(0, new FileInfo(CachePath).Length);
+    }
+
+    // Departments named by type: a request field added through AdditionalFields that refers to "Department", and a
+    // configuration file saved under the type's earlier name "Deparment".
+    [Fact]
+    public void DepartmentTypeByName()
+    {
+        var properties = Connection();
+        properties["AdditionalFields"] = "{\"request\": [{\"name\": \"udf_division\", \"fieldType\": \"Reference\", \"isSearchable\": true, \"referenceInfo\": {\"resourceType\": \"Department\"}}]}";
+
+        var design = DesignerHost.Design(Designer.Gateway(Module), "Get-ServiceDeskPlusRequest", properties);
+        File.WriteAllText(CachePath, Regex.Replace(File.ReadAllText(CachePath), "(\"(name|resourceType)\": )\"Department\"", "$1\"Deparment\""));
+        var again = DesignerHost.Design(Designer.Gateway(Module), "Get-ServiceDeskPlusRequest", Connection());
+
+        Assert.Equal(2, design.Items.Single(i => i.Kind == "filter" && i.Id == "udf_division").Options.Count);
+        Assert.NotEmpty(again.Parameters);
     }
 
     // A request written by Get-ServiceDeskPlusRequest, piped as InputObject: its notes and tasks read through its id.

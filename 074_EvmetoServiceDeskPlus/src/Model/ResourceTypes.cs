@@ -59,8 +59,10 @@ namespace Evmeto.ServiceDeskPlus.Model
             AppovalStatus = Define("ApprovalStatus", "approval_status", "approval_statuses");
             Attachment = Define("Attachment", "attachment", "attachments");
             ClosureCode = Define("ClosureCode", "closure_code", "closure_codes");
-            // The lookup key is the literal "Deparment", so Lookup("Department") throws.
-            Department = Define("Deparment", "department", "departments");
+            // The lookup key is the literal "Department"; configuration files saved before hold
+            // the old name "Deparment", which still finds it.
+            Department = Define("Department", "department", "departments");
+            ByTypeName["Deparment"] = Department;
             // The field TechnicianGroup is registered under the type name "Group".
             TechnicianGroup = Define("Group", "group", "groups");
             Impact = Define("Impact", "impact", "impacts");
