@@ -113,9 +113,8 @@ namespace Evmeto.ServiceDeskPlus.Model
         /// <param name="resourceType">Type of the resource.</param>
         public IEnumerable<ResourceFieldInfo> GetImmediateFields(ResourceType resourceType)
         {
-            // Selects fields whose IsImmediate flag is false, which is the inverse of the flag
-            // value.
-            return ResourceTypes[resourceType].Fields.Where(x => x.IsImmediate == false);
+            // Selects fields whose IsImmediate flag is true.
+            return ResourceTypes[resourceType].Fields.Where(x => x.IsImmediate == true);
         }
 
         /// <summary>
