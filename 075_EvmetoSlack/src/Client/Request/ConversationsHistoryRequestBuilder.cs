@@ -35,9 +35,9 @@ namespace Evmeto.Slack.Client.Request
         }
 
         /// <summary>
-        /// Calling this with no argument sets inclusive to false.
+        /// Calling this with no argument sets inclusive to true.
         /// </summary>
-        public IConversationsHistoryRequestBuilder Inclusive(bool value = false)
+        public IConversationsHistoryRequestBuilder Inclusive(bool value = true)
         {
             _request.Inclusive = value;
             return this;
