@@ -25,7 +25,7 @@ namespace Evmeto.Slack.Client.Request
         /// <summary>
         /// Include messages with latest or oldest timestamp in results.
         /// </summary>
-        IConversationsHistoryRequestBuilder Inclusive(bool value = false);
+        IConversationsHistoryRequestBuilder Inclusive(bool value = true);
 
         /// <summary>
         /// End of time range of messages to include in results.
