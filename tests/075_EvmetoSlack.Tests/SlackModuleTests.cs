@@ -208,6 +208,27 @@ public class SlackModuleTests : IDisposable
     }
 
     [Fact]
+    public void GetChannelKeepsTypeAndArchiveFiltersOnLaterPages()
+    {
+        var open = new List<string> { _server.GeneralId };
+        var secret = new List<string>();
+        for (var i = 0; i < 105; i++)
+        {
+            open.Add(_server.AddChannel("c" + i, false, _server.UserId));
+            secret.Add(_server.AddChannel("p" + i, true, _server.UserId));
+        }
+        var archived = open.Last();
+        open.Remove(archived);
+        Run("Close-SlackChannel", "ChannelId", new[] { archived });
+
+        var privates = Run("Get-SlackChannel", "MessageTypes", new[] { "private_channel" }, "Limit", 1000).Cast<Channel>();
+        var active = Run("Get-SlackChannel", "ExcludeArchived", true, "Limit", 1000).Cast<Channel>();
+
+        Assert.Equal(secret, privates.Select(c => c.ChannelId));
+        Assert.Equal(open, active.Select(c => c.ChannelId));
+    }
+
+    [Fact]
     public void CloseChannelArchivesByIdOrByObject()
     {
         var ops = (Channel)Run("New-SlackChannel", "Name", "ops").Single();

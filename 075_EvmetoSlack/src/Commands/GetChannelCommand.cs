@@ -59,9 +59,15 @@ namespace Evmeto.Slack.Commands
                 var nextLimit = System.Math.Min(100, Limit - total);
                 var cursor = response.ResponseMetadata.NextCursor;
 
-                // Loop requests send only limit and cursor, so the team, type and archive filters
-                // are assumed to travel with the cursor.
-                void LoopRequestBuilder(IConversationsListRequestBuilder request) => request.Limit(nextLimit).Cursor(cursor);
+                // Loop requests repeat the team, type and archive filters alongside limit and cursor.
+                void LoopRequestBuilder(IConversationsListRequestBuilder request)
+                {
+                    request.ExcludeArchived(ExcludeArchived)
+                        .Team(TeamId)
+                        .Limit(nextLimit)
+                        .Types(MessageTypes);
+                    request.Cursor(cursor);
+                }
                 response = client.Conversations.List(LoopRequestBuilder).ValidOrThrow();
 
                 total += response.Channels.Count;
