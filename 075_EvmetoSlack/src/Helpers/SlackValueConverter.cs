@@ -271,7 +271,7 @@ namespace Evmeto.Slack.Helpers
             // InvalidCastException or OverflowException, not FormatException.
             if (value is IConvertible convertable)
             {
-                return System.Convert.ChangeType(convertable, conversionType);
+                return System.Convert.ChangeType(convertable, conversionType, cultureInfo);
             }
 
             throw InvalidConversionException(value, conversionType);
