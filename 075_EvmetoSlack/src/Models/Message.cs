@@ -18,7 +18,7 @@ namespace Evmeto.Slack.Models
         /// <summary>
         ///     Gets the unique ID of the bot.
         /// </summary>
-        [JsonProperty("attachments")]
+        [JsonProperty("bot_id")]
         public string BotId { get; set; }
 
         /// <summary>
