@@ -57,6 +57,7 @@ namespace Evmeto.Slack.Models
         public RateLimitException(string message)
             : base(message)
         {
+            Message = message;
         }
 
         /// <summary>
@@ -68,6 +69,7 @@ namespace Evmeto.Slack.Models
         public RateLimitException(string message, Exception innerException)
             : base(message, innerException)
         {
+            Message = message;
         }
 
         #endregion Constructors
