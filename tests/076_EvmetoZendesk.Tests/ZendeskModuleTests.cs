@@ -179,6 +179,26 @@ public class ZendeskModuleTests : IDisposable
             ZendeskPropertyInfo.GetFilters(typeof(Ticket))));
     }
 
+    // Dates in query terms keep the Gregorian year and ':' under any thread culture.
+    [Theory]
+    [InlineData("th-TH", "EqualTo", "2024-03-05T10:00:00", "created:2024-03-05")]
+    [InlineData("fi-FI", "GreaterThan", "2024-03-05T10:00:00Z", "created>2024-03-05T10:00:00+00:00")]
+    public void QueryDatesIgnoreThreadCulture(string culture, string op, string value, string expected)
+    {
+        var thread = System.Threading.Thread.CurrentThread;
+        var before = thread.CurrentCulture;
+        thread.CurrentCulture = new System.Globalization.CultureInfo(culture);
+        try
+        {
+            Assert.Equal(expected, ZendeskQueryBuilder.BuildQuery(new[] { new PSObject(new { id = "created", op, value }) },
+                ZendeskPropertyInfo.GetFilters(typeof(Ticket))));
+        }
+        finally
+        {
+            thread.CurrentCulture = before;
+        }
+    }
+
     [Theory]
     [InlineData(null, "The specified filter does not support the null value. Use ! operator to invert the filter.")]
     [InlineData("", "The specified filter does not support the empty string. Use ! operator to invert the filter.")]

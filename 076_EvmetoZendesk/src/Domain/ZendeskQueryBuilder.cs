@@ -191,7 +191,7 @@ namespace Evmeto.Zendesk.Domain
             var dateTime = (DateTime)converter.Convert(value,
                 typeof(DateTime)); // YYYY-MM-DD See https://developer.zendesk.com/rest_api/docs/core/ticket_export#query-string-syntax
 
-            return dateTime.ToString("yyyy-MM-dd");
+            return dateTime.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
         }
         public static string ConvertToIso8601DateTimeString(object value)
         {
@@ -202,7 +202,7 @@ namespace Evmeto.Zendesk.Domain
 
             // Yields, for example, 2015-01-07T14:12:00Z when the offset is zero, and a form like
             // +02:00 for any other offset.
-            return dateTimeOffset.ToString("yyyy-MM-ddTHH:mm:ssK");
+            return dateTimeOffset.ToString("yyyy-MM-ddTHH:mm:ssK", System.Globalization.CultureInfo.InvariantCulture);
         }
         public static string ConvertToBoolString(object value)
         {
