@@ -120,6 +120,19 @@ public class ZendeskModuleTests : IDisposable
         Assert.Equal(expected, string.Join(" ", expected.Split(' ').Select(e => e.Split('=')[0]).Select(n => n + "=" + Get(record, n))));
     }
 
+    // A ticket with no entry for one custom field definition: Get-ZendeskRecord writes that field as null.
+    [Fact]
+    public void TicketWithoutAFieldValueWritesNull()
+    {
+        var id = _client.NewTicket(Values("subject", "Printer", "comment", "x", $"custom_field_{_fieldId}", "5")).Id.Value;
+        _server.Add("ticket_fields", new JObject { ["type"] = "text", ["title"] = "Room", ["active"] = true });
+
+        var record = _client.GetTicket(id).ToPsObject(_client.GetTicketCustomFields());
+
+        Assert.Equal(5L, Get(record, "Seats"));
+        Assert.Null(Get(record, "Room"));
+    }
+
     // The cmdlets stop at the licence check: an empty key before validation, a bad key in it.
     [Theory]
     [InlineData("", typeof(ConnectionException))]

@@ -42,8 +42,8 @@ namespace Evmeto.Zendesk.Extensions
             var valueConverter = new ZendeskValueConverter();
             foreach (TicketField customFieldInfo in customFieldsInfo)
             {
-                // Can yield null when the ticket has no value for this definition, and
-                // CustomFieldValue dereferences it without a check.
+                // Can yield null when the ticket has no value for this definition, which
+                // CustomFieldValue maps to a null value.
                 CustomField customField = ticket.CustomFields.FirstOrDefault(cf => cf.Id == customFieldInfo.Id);
                 string customFieldTitle = customFieldInfo.Title;
                 object customFieldValue = CustomFieldValue(customFieldInfo, customField,
@@ -63,7 +63,7 @@ namespace Evmeto.Zendesk.Extensions
             CustomField customField,
             ZendeskValueConverter valueConverter)
         {
-            if (customField.Value == null)
+            if (customField == null || customField.Value == null)
             {
                 return null;
             }
