@@ -149,6 +149,25 @@ namespace Evmeto.Zendesk.Library.Tests
         }
 
         [Fact]
+        public void TimedOutRequest_ThrowsZendeskException()
+        {
+            // A server that takes the connection and never answers.
+            var silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            try
+            {
+                var client = new ZendeskClient(new ConnectionProperties { SubDomain = $"127.0.0.1:{((IPEndPoint)silent.LocalEndpoint).Port}/test", Username = _server.Email, Token = _server.Token });
+                ((RestSharp.RestClient)typeof(ZendeskClient).GetField("_restClient", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(client)).Timeout = 500;
+
+                Assert.StartsWith("RestSharp error:", Assert.Throws<ZendeskException>(() => client.GetTicket(1)).Message);
+            }
+            finally
+            {
+                silent.Stop();
+            }
+        }
+
+        [Fact]
         public void PropertyInfo_FillsIdsAndTypes()
         {
             var filters = ZendeskPropertyInfo.GetFilters<Ticket>();

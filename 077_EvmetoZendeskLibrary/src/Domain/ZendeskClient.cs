@@ -697,9 +697,11 @@ namespace Evmeto.Zendesk.Library.Domain
 
                     break;
                 default:
-                    // ResponseStatus.Error means the request failed at the transport level. The
+                    // Error, TimedOut or Aborted means the request failed at the transport level. The
                     // body, if any, follows the error/title/message shape read into ErrorResponse.
-                    if (response.ResponseStatus == ResponseStatus.Error)
+                    if (response.ResponseStatus == ResponseStatus.Error ||
+                        response.ResponseStatus == ResponseStatus.TimedOut ||
+                        response.ResponseStatus == ResponseStatus.Aborted)
                     {
                         var errorResponse = Deserialize<ErrorResponse>(response.Content);
                         errorMessage = FormatError(response, errorResponse);
