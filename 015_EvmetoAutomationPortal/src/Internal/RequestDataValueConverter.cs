@@ -21,9 +21,9 @@ namespace Evmeto.AutomationPortal.Internal
 
             var result = value as PSObject;
 
-            // A PSObject is unwrapped and converted again, so the type checks below see the
-            // wrapped value; the call passes no culture, so the base overload decides it.
-            if (result != null && result.BaseObject != null) return Convert(result.BaseObject, conversionType);
+            // A PSObject is unwrapped and converted again with the same culture, so the type checks
+            // below see the wrapped value.
+            if (result != null && result.BaseObject != null) return Convert(result.BaseObject, conversionType, cultureInfo);
 
             if (conversionType == typeof(DateTimeOffset))
             {
@@ -40,9 +40,9 @@ namespace Evmeto.AutomationPortal.Internal
 
             var convertible = value as IConvertible;
 
-            // Any other target relies on IConvertible; ChangeType throws if the value cannot
-            // become that type.
-            if (convertible != null) return System.Convert.ChangeType(convertible, conversionType);
+            // Any other target relies on IConvertible; ChangeType uses the given culture and throws
+            // if the value cannot become that type.
+            if (convertible != null) return System.Convert.ChangeType(convertible, conversionType, cultureInfo);
 
             throw new InvalidCastException($"Cannot convert {value.GetType().FullName} to an instance of {conversionType.FullName}.");
         }
