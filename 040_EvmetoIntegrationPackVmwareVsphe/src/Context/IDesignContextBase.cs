@@ -465,9 +465,8 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Context
             {
                 _allowedValues = list;
 
-                // Contains compares the stored object against strings, so a numeric value chosen
-                // earlier is never found and is therefore cleared.
-                if (_value != null && !_allowedValues.Contains(_value))
+                // A numeric value chosen earlier is compared with the list by its text.
+                if (_value != null && IsNotAllowedValue(_value))
                 {
                     _value = null;
                     _input.WithDefaultValue(_value);
@@ -549,7 +548,8 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Context
             private bool IsNotAllowedValue(object value)
             {
                 // With no allowed list every value is accepted.
-                return _allowedValues != null && !_allowedValues.Contains(value);
+                return _allowedValues != null && !_allowedValues.Contains(value)
+                    && !_allowedValues.Contains(System.Convert.ToString(value));
             }
         }
     }
