@@ -199,7 +199,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Domain
 
                 if (_value != null)
                 {
-                    if (!_allowedValues.Contains(_value))
+                    if (IsNotAllowedValue(_value))
                     {
                         _value = null;
                         _input.WithDefaultValue(_value);
@@ -282,7 +282,8 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Domain
 
             private bool IsNotAllowedValue(object value)
             {
-                return _allowedValues != null && !_allowedValues.Contains(value);
+                return _allowedValues != null && !_allowedValues.Contains(value)
+                    && !_allowedValues.Contains(System.Convert.ToString(value));
             }
         }
 
