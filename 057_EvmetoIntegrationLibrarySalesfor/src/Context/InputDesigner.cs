@@ -229,9 +229,8 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Context
         public IInputDesigner WithAllowedValues(IList<string> list)
         {
             _allowedValues = list;
-            // Allowed values are compared as objects, so a non-string current value never matches
-            // and is cleared.
-            if (_value != null && !_allowedValues.Contains(_value))
+            // A non-string current value is compared with the list by its text.
+            if (_value != null && IsNotAllowedValue(_value))
             {
                 _value = null;
                 _input.WithDefaultValue(_value);
@@ -314,7 +313,8 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Context
 
         private bool IsNotAllowedValue(object value)
         {
-            return _allowedValues != null && !_allowedValues.Contains(value);
+            return _allowedValues != null && !_allowedValues.Contains(value)
+                && !_allowedValues.Contains(System.Convert.ToString(value));
         }
     }
 }
