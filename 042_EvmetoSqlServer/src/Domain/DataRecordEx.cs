@@ -15,10 +15,17 @@ public static class DataRecordEx
     public static IEnumerable<PSNoteProperty> ListProperties(this IDataRecord dataRecord)
     {
         var Result = new List<PSNoteProperty>();
+        var Names = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         for (var i = 0; i < dataRecord.FieldCount; i++)
         {
             var Name = dataRecord.GetName(i);
+
+            // A repeated column name, as in a join, gets its field index appended.
+            if (!Names.Add(Name))
+            {
+                Names.Add(Name = $"{Name}_{i}");
+            }
 
             try
             {
@@ -50,8 +57,7 @@ public static class DataRecordEx
     {
         var Result = new PSObject();
 
-        // Properties are sorted by column name, not by column order; duplicate names will make the
-        // add fail.
+        // Properties are sorted by column name, not by column order.
         var SortedProperties = ListProperties(dataRecord).OrderBy(x => x.Name);
 
         foreach (var item in SortedProperties)
