@@ -283,7 +283,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context
                 {
                     _value = defaultValue;
                 }
-                if (_value != null && _allowedValues != null && !_allowedValues.Contains(_value))
+                if (_value != null && _allowedValues != null && !_allowedValues.Contains(System.Convert.ToString(_value, System.Globalization.CultureInfo.InvariantCulture)))
                 {
                     _value = defaultValue;
                 }
