@@ -169,6 +169,25 @@ public class RunbookManagementTests : IClassFixture<ScoFixture>
         Assert.Equal(new[] { "RBS01|Runbook Restart Service failed" }, ScoFixture.Items(response, "Source Name", "Summary"));
     }
 
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void Queries_PublishServiceTimesWithAnOffsetInLocalTime(bool legacy)
+    {
+        var id = Guid.NewGuid().ToString("D");
+        const string created = "2026-12-03T10:00:00+02:00";
+        var local = new DateTimeOffset(2026, 12, 3, 8, 0, 0, TimeSpan.Zero).LocalDateTime;
+        sco.Server["Events"].Add(new JObject { ["Id"] = id, ["Type"] = "Information", ["SourceName"] = "RBS01", ["SourceId"] = "5e6f7a8b-9c0d-4e1f-a2b3-c4d5e6f7a8b9", ["CreationTime"] = created, ["Summary"] = "s", ["Description"] = "d" });
+        sco.Server["Runbooks"].Add(new JObject { ["Id"] = id, ["FolderId"] = "0b7a6f43-1c51-4a39-9b2a-2a1f7c0f2a10", ["Name"] = "Offset " + id, ["Description"] = "", ["Path"] = "\\Operations\\Offset " + id, ["IsMonitor"] = false, ["CreationTime"] = created, ["LastModifiedTime"] = created });
+        sco.Server["Jobs"].Add(new JObject { ["Id"] = id, ["RunbookId"] = id, ["RunbookServerId"] = null, ["Status"] = "Completed", ["Parameters"] = "", ["CreationTime"] = created, ["LastModifiedTime"] = created });
+        var (_, events) = sco.Run<GetEventsActivity>(legacy, new string[0], ScoFixture.Filter("Event ID", Relation.EqualTo, id));
+        var (_, runbooks) = sco.Run<GetRunbooksActivity>(legacy, new string[0], ScoFixture.Filter("Runbook ID", Relation.EqualTo, id));
+        var (_, jobs) = sco.Run<GetJobsActivity>(legacy, new string[0], ScoFixture.Filter("Job ID", Relation.EqualTo, id));
+        Assert.Equal(local, events.Items.Single().First(p => p.Key == "Created").Value);
+        Assert.Equal(new object[] { local, local }, runbooks.Items.Single().Where(p => p.Key == "Created" || p.Key == "Last Modified Time").Select(p => p.Value));
+        Assert.Equal(new object[] { local, local }, jobs.Items.Single().Where(p => p.Key == "Start Time" || p.Key == "Last Modified Time").Select(p => p.Value));
+    }
+
     [Fact]
     public void RestFilters_SendTheDesignersRelationsAsODataOperators()
     {

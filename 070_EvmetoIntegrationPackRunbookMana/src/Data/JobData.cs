@@ -23,8 +23,9 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Data
             // A job with no runbook server yet gets an empty string rather than null, the same as
             // the property initialiser.
             this.RunbookServerId = (job.RunbookServerId.HasValue) ? job.RunbookServerId.Value.ToString("D") : string.Empty;
-            CreationTimeUtc = job.CreationTime;
-            LastModifiedTimeUtc = job.LastModifiedTime;
+            // The legacy service gives UTC clock times with no zone, so they are labelled UTC.
+            CreationTimeUtc = System.DateTime.SpecifyKind(job.CreationTime, System.DateTimeKind.Utc);
+            LastModifiedTimeUtc = System.DateTime.SpecifyKind(job.LastModifiedTime, System.DateTimeKind.Utc);
             // Status is copied as the service gives it. The filter options on this property list
             // the values that can be picked.
             Status = job.Status;
@@ -84,7 +85,7 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Data
         [ActivityOutput("Start Time", "The date/time that the job was created")]
         [ActivityFilter("Start Time", Relations = Relation.DateTime)]
         [ApiFilter("CreationTime", Service.Filter.Type.DateTime)]
-        public System.DateTime CreationTimeLocal { get { return this.CreationTimeUtc.DateTime.ToLocalTime(); } }
+        public System.DateTime CreationTimeLocal { get { return this.CreationTimeUtc.LocalDateTime; } }
 
         /// <summary>
         /// The JSON "CreationTime" maps here. The local-time output is derived from it.
@@ -95,7 +96,7 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Data
         [ActivityOutput("Last Modified Time", "The date/time that the job was last modified")]
         [ActivityFilter("Last Modified Time", Relations = Relation.DateTime)]
         [ApiFilter("LastModifiedTime", Service.Filter.Type.DateTime)]
-        public System.DateTime LastModifiedTimeLocal { get { return this.LastModifiedTimeUtc.DateTime.ToLocalTime(); } }
+        public System.DateTime LastModifiedTimeLocal { get { return this.LastModifiedTimeUtc.LocalDateTime; } }
 
         [JsonProperty("LastModifiedTime")]
         public System.DateTimeOffset LastModifiedTimeUtc { get; set; }

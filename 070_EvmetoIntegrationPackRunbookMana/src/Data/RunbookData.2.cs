@@ -34,7 +34,8 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Data
         /// </summary>
         public RunbookInstanceData(SCOService.RunbookInstance instance)
         {
-            CreationTimeUtc = instance.CreationTime;
+            // The legacy service gives UTC clock times with no zone, so they are labelled UTC.
+            CreationTimeUtc = DateTime.SpecifyKind(instance.CreationTime, DateTimeKind.Utc);
             RunbookInstanceId = instance.Id.ToString("D");
             RunbookId = instance.RunbookId.ToString("D");
             JobId = instance.JobId.ToString("D");
@@ -42,7 +43,7 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Data
             Status = instance.Status;
         }
 
-        public System.DateTime CreationTimeLocal { get { return this.CreationTimeUtc.DateTime.ToLocalTime(); } }
+        public System.DateTime CreationTimeLocal { get { return this.CreationTimeUtc.LocalDateTime; } }
 
         [Newtonsoft.Json.JsonProperty("CreationTime")]
         public System.DateTimeOffset CreationTimeUtc { get; set; }
