@@ -120,6 +120,17 @@ public class SlackModuleTests : IDisposable
     }
 
     [Fact]
+    public void ChannelHistoryKeepsItsBoundsOnLaterPages()
+    {
+        var ts = Enumerable.Range(0, 130).Select(i => Post("m" + i)).ToList();
+
+        var since = Run("Get-SlackChannelHistory", "ChannelId", _server.GeneralId, "Oldest", ts[9], "Inclusive", true, "Limit", 500).Cast<Message>().ToList();
+
+        Assert.Equal(121, since.Count);
+        Assert.Equal(("m129", "m9"), (since.First().Text, since.Last().Text));
+    }
+
+    [Fact]
     public void ChannelHistoryByTimestampsAndByDates()
     {
         var a = Post("a");

@@ -42,25 +42,19 @@ namespace Evmeto.Slack.Commands
         public int Limit { get; set; } = 100;
 
         /// <summary>
-        /// The first page carries all filters, whichever parameter set was used; later pages send
-        /// only channel, cursor and limit.
+        /// Every page carries all filters, whichever parameter set was used; later pages add the
+        /// cursor.
         /// </summary>
-        private ConversationsHistoryResponse GetConversationHistory(Client.ISlackClient client, int limit)
+        private ConversationsHistoryResponse GetConversationHistory(Client.ISlackClient client, int limit, string? cursor = null)
         {
             if (ParameterSetName == "Timestamp")
             {
-                return client.Conversations.History(request => request.Channel(ChannelId!).Inclusive(Inclusive).Oldest(Oldest).Latest(Latest).Limit(limit)).ValidOrThrow();
+                return client.Conversations.History(request => request.Channel(ChannelId!).Inclusive(Inclusive).Oldest(Oldest).Latest(Latest).Limit(limit).Cursor(cursor)).ValidOrThrow();
             }
 
             // In the date set Inclusive is forced to false, so a message exactly at Before or
             // After is left out.
-            return client.Conversations.History(request => request.Channel(ChannelId!).Before(Before).After(After).Inclusive(false).Limit(limit)).ValidOrThrow();
-        }
-
-        private ConversationsHistoryResponse GetConversationHistory(Client.ISlackClient client, int limit, string cursor)
-        {
-            void RequestBuilder(IConversationsHistoryRequestBuilder request) => request.Channel(ChannelId!).Cursor(cursor).Limit(limit);
-            return client.Conversations.History(RequestBuilder).ValidOrThrow();
+            return client.Conversations.History(request => request.Channel(ChannelId!).Before(Before).After(After).Inclusive(false).Limit(limit).Cursor(cursor)).ValidOrThrow();
         }
 
         private void WriteMessages(IEnumerable<MessageDto> messages)
