@@ -39,8 +39,8 @@ namespace Evmeto.Slack.Commands
                 var nextLimit = System.Math.Min(100, Limit - total);
                 var cursor = response.ResponseMetadata.NextCursor;
 
-                // Later pages send only limit and cursor; team and locale are left to the cursor.
-                void LoopRequestBuilder(IUsersListRequestBuilder request) => request.Limit(nextLimit).Cursor(cursor);
+                // Later pages repeat team and locale alongside limit and cursor.
+                void LoopRequestBuilder(IUsersListRequestBuilder request) => request.Limit(nextLimit).Team(TeamId).IncludeLocale(true).Cursor(cursor);
                 response = client.Users.List(LoopRequestBuilder).ValidOrThrow();
 
                 total += response.Members.Count;
