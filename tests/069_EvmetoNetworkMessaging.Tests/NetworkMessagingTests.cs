@@ -113,6 +113,8 @@ public class NetworkMessagingTests
 
     [Theory]
     [InlineData("Monitor Request", "Monitor Configuration")]
+    [InlineData("Send Request", "Send Configuration")]
+    [InlineData("Monitor TCP", "Text Encoding", "Control Character Handling", "Local Address")]
     public void Redesign_BeforeAnyChoiceOffersOnlyTheSelectors(string activity, params string[] inputs)
     {
         var file = Path.GetTempFileName();

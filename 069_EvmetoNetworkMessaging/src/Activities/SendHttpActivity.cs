@@ -61,7 +61,7 @@ namespace Evmeto.NetworkMessaging.Activities
 
             var configurationList = from c in configurations.Requests select c.Name;
 
-            var configurationName = request.RedesignInputs["Send Configuration"].AsString();
+            var configurationName = request.RedesignInputs.Contains("Send Configuration") ? request.RedesignInputs["Send Configuration"].AsString() : null;
 
             var builder = new InputOutputBuilder(designer);
             builder.AddConfigurationWithDefaultValue("Send Configuration", configurationList, configurationName);
