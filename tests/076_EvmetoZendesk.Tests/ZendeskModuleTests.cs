@@ -133,6 +133,21 @@ public class ZendeskModuleTests : IDisposable
         Assert.Null(Get(record, "Room"));
     }
 
+    // Two custom fields of one title: Get-ZendeskRecord writes both, each under an output name the designer shows.
+    [Fact]
+    public void TicketFieldsSharingATitleAreBothWritten()
+    {
+        var second = _server.Add("ticket_fields", new JObject { ["type"] = "integer", ["title"] = "Seats", ["active"] = true });
+        var id = _client.NewTicket(Values("subject", "Printer", "comment", "x", $"custom_field_{_fieldId}", "5", $"custom_field_{second}", "6")).Id.Value;
+        var properties = new Dictionary<string, object>(_connection) { ["Record Type"] = "Ticket", ["Search By"] = "Filters" };
+
+        var record = _client.GetTicket(id).ToPsObject(_client.GetTicketCustomFields());
+        var outputs = DesignerHost.Design(Designer.Gateway(Module), "Get-ZendeskRecord", properties).Items.Where(i => i.Kind == "output");
+
+        Assert.Equal(6L, Get(record, $"custom_field_{second}"));
+        Assert.Equal(outputs.Select(o => o.Settings["DisplayName"]), record.Properties.Select(p => p.Name));
+    }
+
     // The cmdlets stop at the licence check: an empty key before validation, a bad key in it.
     [Theory]
     [InlineData("", typeof(ConnectionException))]

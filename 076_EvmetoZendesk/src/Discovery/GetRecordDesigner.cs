@@ -117,10 +117,14 @@ namespace Evmeto.Zendesk.Discovery
                 return;
             }
 
+            // A title that an earlier output already shows gives way to the output id, the name
+            // the ticket's value is published under.
+            var names = new HashSet<string>(ZendeskPropertyInfo.GetOutputs(recordType).Select(o => o.Name),
+                StringComparer.OrdinalIgnoreCase);
             foreach (var customField in GetTicketCustomFields())
             {
                 context.AddOutput(FormatCustomFieldId(customField.Id))
-                    .WithDisplayName(customField.Title)
+                    .WithDisplayName(names.Add(customField.Title) ? customField.Title : FormatCustomFieldId(customField.Id))
                     .WithDataType(GetCustomFieldType(customField.Type));
             }
         }

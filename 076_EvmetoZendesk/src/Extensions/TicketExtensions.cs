@@ -45,12 +45,14 @@ namespace Evmeto.Zendesk.Extensions
                 // Can yield null when the ticket has no value for this definition, which
                 // CustomFieldValue maps to a null value.
                 CustomField customField = ticket.CustomFields.FirstOrDefault(cf => cf.Id == customFieldInfo.Id);
-                string customFieldTitle = customFieldInfo.Title;
+                // A title that an earlier property already has gives way to the field's output id,
+                // custom_field_{id}, as GetRecordDesigner names it, so both values are kept.
+                string customFieldTitle = psObj.Properties[customFieldInfo.Title] == null
+                    ? customFieldInfo.Title
+                    : $"custom_field_{customFieldInfo.Id}";
                 object customFieldValue = CustomFieldValue(customFieldInfo, customField,
                     valueConverter);
 
-                // Two definitions with the same title would add a duplicate property name to the
-                // same PSObject.
                 psObj.Properties.Add(new PSNoteProperty(customFieldTitle, customFieldValue));
             }
         }
