@@ -124,6 +124,27 @@ public class SalesforceModuleTests : IDisposable
         Assert.Equal(outputs.Select(o => o.Settings["DisplayName"]), record.Properties.Select(p => p.Name));
     }
 
+    // Dates are read the same under any thread culture (here the Buddhist calendar's).
+    [Fact]
+    public void GetRecordReadsDatesWhateverTheCulture()
+    {
+        _server.AddObject(Newtonsoft.Json.Linq.JObject.Parse("{name: 'Visit', label: 'Visit', fields: [{name: 'Day__c', label: 'Day', type: 'date', unique: true}]}"));
+        _server.Insert("Visit", new Newtonsoft.Json.Linq.JObject { ["Day__c"] = "2024-03-05" });
+        var thread = System.Threading.Thread.CurrentThread;
+        var before = thread.CurrentCulture;
+        thread.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+        try
+        {
+            var record = GetRecords(new GetSalesforceRecord { ParameterSetName = "Default", ObjectType = "Visit", RecordLimit = 10 }).Single();
+
+            Assert.Equal(new DateTime(2024, 3, 5), Get(record, "Day"));
+        }
+        finally
+        {
+            thread.CurrentCulture = before;
+        }
+    }
+
     // New-SalesforceRecord: the Values hashtable, unwrapped, becomes the new record.
     [Fact]
     public void NewRecordCreatesFromValues()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Management.Automation;
 
 using Evmeto.IntegrationLibrary.Salesforce.Service.Schema.SObject;
@@ -66,6 +67,8 @@ namespace Evmeto.Salesforce.Command
             // ToString("yyyy-MM-ddTHH:mm:ss")
             // Ignore the trailing Z
             // The timezone is in UTC.
+            // The text is read with the invariant culture, so the thread culture's calendar does not
+            // change the year.
 
             object value = record[field.Name];
 
@@ -76,7 +79,7 @@ namespace Evmeto.Salesforce.Command
             // zone becomes 14:53.
             if (field.Type == "datetime")
             {
-                var dt = DateTime.Parse(value.ToString());
+                var dt = DateTime.Parse(value.ToString(), CultureInfo.InvariantCulture);
                 return dt.ToLocalTime();
             }
 
@@ -84,14 +87,14 @@ namespace Evmeto.Salesforce.Command
             // the local zone does not shift the shown time.
             if (field.Type == "time")
             {
-                var time = DateTime.Parse(value.ToString());
+                var time = DateTime.Parse(value.ToString(), CultureInfo.InvariantCulture);
                 var utc = time.ToUniversalTime();
                 return utc.TimeOfDay;
             }
 
             if (field.Type == "date")
             {
-                var dt = DateTime.Parse(value.ToString());
+                var dt = DateTime.Parse(value.ToString(), CultureInfo.InvariantCulture);
                 return dt.Date;
             }
 
