@@ -435,7 +435,7 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Service
             // The time is first shifted to UTC and labelled Utc, so "K" writes "Z" next to UTC
             // clock digits. For example, 10:00 local at +02:00 is sent as "…T08:00:00.000Z".
             dateTimeValue = DateTime.SpecifyKind(dateTimeValue.ToUniversalTime(), DateTimeKind.Utc);
-            return dateTimeValue.ToString("yyyy-MM-ddTHH:mm:ss.fffK");
+            return dateTimeValue.ToString("yyyy-MM-ddTHH:mm:ss.fffK", CultureInfo.InvariantCulture);
         }
     }
 }

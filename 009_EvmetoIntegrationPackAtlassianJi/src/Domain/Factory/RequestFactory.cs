@@ -147,7 +147,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Factory
             // Both bounds are written to the minute, and the upper bound is exclusive, so
             // consecutive polls with end of one equal to start of the next never return an issue
             // twice for the same update time.
-            jql.Append(string.Format("updated >= \"{0}\" AND updated < \"{1}\"", start.ToString("yyyy-MM-dd HH:mm"), end.ToString("yyyy-MM-dd HH:mm")));
+            jql.Append(string.Format("updated >= \"{0}\" AND updated < \"{1}\"", start.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture), end.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture)));
             foreach (var filter in filters)
             {
                 jql.Append(" AND ");

@@ -218,10 +218,10 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph.Model
         private static string FormatDateTimeValue(object value)
         {
             if (value is DateTime asDateTime)
-                return asDateTime.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssK");
+                return asDateTime.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssK", System.Globalization.CultureInfo.InvariantCulture);
 
             if (value is string asString && DateTime.TryParse(asString, out var valueAsDate))
-                return valueAsDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssK");
+                return valueAsDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssK", System.Globalization.CultureInfo.InvariantCulture);
 
             throw new AdServiceException($"Value '{value}' is not a valid DateTime value.");
         }

@@ -76,7 +76,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
             var filter = new GetServiceStatusCmd.GetServiceStatusFilterBuilder(ctx.ActivityFilters);
             // Server-side lower bound on last_state_change; post filters that the server cannot
             // apply run afterwards in DoPostFiltering.
-            filter.AddFilter("last_state_change", "gte:", startTime.ToString("yyyy-MM-dd+HH.mm.ss"), typeof(DateTime));
+            filter.AddFilter("last_state_change", "gte:", startTime.ToString("yyyy-MM-dd+HH.mm.ss", System.Globalization.CultureInfo.InvariantCulture), typeof(DateTime));
             try
             {
                 var result = ctx.Service.GetServiceStatus(filter);
