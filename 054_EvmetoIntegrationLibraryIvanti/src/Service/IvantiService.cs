@@ -352,12 +352,14 @@ namespace Evmeto.IntegrationLibrary.Ivanti.Service
         }
 
         /// <summary>
-        /// A transport failure and a completed request with a non-success HTTP status both throw.
-        /// Successful responses return normally.
+        /// A transport failure (an error, a time-out or an abort) and a completed request with a
+        /// non-success HTTP status both throw. Successful responses return normally.
         /// </summary>
         private static void CheckForError(IRestResponse response)
         {
-            if (response.ResponseStatus == ResponseStatus.Error)
+            if (response.ResponseStatus == ResponseStatus.Error ||
+                response.ResponseStatus == ResponseStatus.TimedOut ||
+                response.ResponseStatus == ResponseStatus.Aborted)
             {
                 // A status of OK here means no HTTP failure code exists to report, so the client's
                 // error text is used instead.
