@@ -97,17 +97,10 @@ namespace Evmeto.NetworkMessaging.Monitor
             {
                 bytesRead = networkStream.EndRead(result);
             }
-            catch (Exception ex)
+            catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)
             {
-                if (!(ex is IOException) && !(ex is ObjectDisposedException))
-                    throw;
-
                 // The connection was reset or closed locally; the client is dropped.
-                lock (_clients)
-                {
-                    _clients.Remove(client);
-                }
-
+                DropClient(client);
                 return;
             }
 
@@ -116,11 +109,7 @@ namespace Evmeto.NetworkMessaging.Monitor
             if (bytesRead == 0)
             {
                 // The connection has been closed 
-                lock (_clients)
-                {
-                    _clients.Remove(client);
-                }
-
+                DropClient(client);
                 return;
             }
 
@@ -144,16 +133,18 @@ namespace Evmeto.NetworkMessaging.Monitor
                 // its previous contents have already been decoded.
                 networkStream.BeginRead(client.Buffer, 0, client.Buffer.Length, ReadCallback, client);
             }
-            catch (Exception ex)
+            catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)
             {
-                if (!(ex is IOException) && !(ex is ObjectDisposedException))
-                    throw;
-
                 // The connection was reset or closed locally while replying; the client is dropped.
-                lock (_clients)
-                {
-                    _clients.Remove(client);
-                }
+                DropClient(client);
+            }
+        }
+
+        private void DropClient(Client client)
+        {
+            lock (_clients)
+            {
+                _clients.Remove(client);
             }
         }
 
