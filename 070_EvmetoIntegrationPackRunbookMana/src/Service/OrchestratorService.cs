@@ -288,30 +288,10 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Service
         /// <returns>The records.</returns>
         private IList<T> GetRecordsByPage<T>(string resource, RequestInfo requestInfo, Filter paginationBreak)
         {
-            // This adds to the caller's RequestInfo.Filters list only while the parameters are
-            // built; the break filter is removed again afterwards.
-            if (paginationBreak != null)
-            {
-                requestInfo.Filters.Add(paginationBreak);
-            }
-
-            // The filter and order parts are built once, so every page shares the same cutoff time
-            // and ordering. Any $top and $skip from a Limit of 50 or less are dropped, and the page
-            // values below are appended instead.
-            List<string> fullParameters;
-            try
-            {
-                fullParameters = BuildRequestParameters(requestInfo)
-                    .Where(p => !p.StartsWith("$top=") && !p.StartsWith("$skip="))
-                    .ToList();
-            }
-            finally
-            {
-                if (paginationBreak != null)
-                {
-                    requestInfo.Filters.RemoveAt(requestInfo.Filters.Count - 1);
-                }
-            }
+            // The filter and order parts are built once, with the break filter after the caller's
+            // filters, so every page shares the same cutoff time and ordering. They carry no $top
+            // or $skip of their own; the page values below are appended instead.
+            var fullParameters = BuildRequestParameters(requestInfo, paginationBreak, false);
 
             var results = new List<T>();
 
@@ -448,13 +428,18 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Service
 
         #region Helper Methods
 
-        private static List<string> BuildRequestParameters(RequestInfo requestInfo)
+        /// <summary>
+        /// An extra filter is ANDed after the request's own filters without being added to them;
+        /// withLimit false leaves out the $top and $skip of a one-page limit.
+        /// </summary>
+        private static List<string> BuildRequestParameters(RequestInfo requestInfo, Filter extraFilter = null, bool withLimit = true)
         {
             var requestParameters = new List<string>();
+            var filters = extraFilter == null ? requestInfo.Filters : requestInfo.Filters.Concat(new[] { extraFilter }).ToList();
 
-            if (requestInfo.Filters.Any())
+            if (filters.Any())
             {
-                string filterString = FilterExpression(requestInfo.Filters);
+                string filterString = FilterExpression(filters);
                 // All filters are ANDed into one $filter expression.
                 requestParameters.Add("$filter=" + filterString);
             }
@@ -469,7 +454,7 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Service
 
             // Limits within one page are sent as $top with $skip=0. A limit of 0 or less sends no
             // $top, so the server's default page applies.
-            if (requestInfo.Limit > 0 && requestInfo.Limit <= MaxPageSize)
+            if (withLimit && requestInfo.Limit > 0 && requestInfo.Limit <= MaxPageSize)
             {
                 requestParameters.Add(string.Format("$top={0}", requestInfo.Limit));
                 requestParameters.Add("$skip=0");
