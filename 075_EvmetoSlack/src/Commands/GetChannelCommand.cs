@@ -40,13 +40,17 @@ namespace Evmeto.Slack.Commands
         {
             // Page size is capped at 100. For example, Limit 150 takes pages of 100 and then 50.
             var limit = System.Math.Min(100, Limit);
+            string? cursor = null;
 
+            // Every page carries the team, type and archive filters; later pages add the cursor.
             void RequestBuilder(IConversationsListRequestBuilder request)
             {
                 request.ExcludeArchived(ExcludeArchived)
                     .Team(TeamId)
                     .Limit(limit)
                     .Types(MessageTypes);
+                if (cursor != null)
+                    request.Cursor(cursor);
             }
 
             var response = client.Conversations.List(RequestBuilder).ValidOrThrow();
@@ -56,19 +60,9 @@ namespace Evmeto.Slack.Commands
 
             while (response.HasMore && total < Limit)
             {
-                var nextLimit = System.Math.Min(100, Limit - total);
-                var cursor = response.ResponseMetadata.NextCursor;
-
-                // Loop requests repeat the team, type and archive filters alongside limit and cursor.
-                void LoopRequestBuilder(IConversationsListRequestBuilder request)
-                {
-                    request.ExcludeArchived(ExcludeArchived)
-                        .Team(TeamId)
-                        .Limit(nextLimit)
-                        .Types(MessageTypes);
-                    request.Cursor(cursor);
-                }
-                response = client.Conversations.List(LoopRequestBuilder).ValidOrThrow();
+                limit = System.Math.Min(100, Limit - total);
+                cursor = response.ResponseMetadata.NextCursor;
+                response = client.Conversations.List(RequestBuilder).ValidOrThrow();
 
                 total += response.Channels.Count;
                 WriteSlackObjects(response.Channels);
