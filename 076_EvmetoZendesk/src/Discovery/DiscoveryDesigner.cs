@@ -65,7 +65,7 @@ namespace Evmeto.Zendesk.Discovery
             }
         }
 
-        protected static string FormatCustomFieldId(long id)
+        protected internal static string FormatCustomFieldId(long id)
         {
             return $"custom_field_{id}";
         }

@@ -46,10 +46,10 @@ namespace Evmeto.Zendesk.Extensions
                 // CustomFieldValue maps to a null value.
                 CustomField customField = ticket.CustomFields.FirstOrDefault(cf => cf.Id == customFieldInfo.Id);
                 // A title that an earlier property already has gives way to the field's output id,
-                // custom_field_{id}, as GetRecordDesigner names it, so both values are kept.
+                // as GetRecordDesigner names it, so both values are kept.
                 string customFieldTitle = psObj.Properties[customFieldInfo.Title] == null
                     ? customFieldInfo.Title
-                    : $"custom_field_{customFieldInfo.Id}";
+                    : Discovery.DiscoveryDesigner.FormatCustomFieldId(customFieldInfo.Id);
                 object customFieldValue = CustomFieldValue(customFieldInfo, customField,
                     valueConverter);
 
