@@ -85,9 +85,9 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain
             foreach (var parameterSet in parameterSets)
             {
                 var paramSet = parameterSet as string;
-                if ((!String.IsNullOrEmpty(paramSet)) && (IndexOfParam(paramSet, srcParam) != -1))
+                int idxStartOfParamStart = String.IsNullOrEmpty(paramSet) ? -1 : IndexOfParam(paramSet, srcParam);
+                if (idxStartOfParamStart != -1)
                 {
-                    int idxStartOfParamStart = IndexOfParam(paramSet, srcParam);
                     int idxStartOfCommonParms = paramSet.IndexOf(Commonparameters, StringComparison.InvariantCulture);
                     // The search starts one past the dash, so the name's own dash is skipped; a
                     // hyphen inside a type name would be taken as the next parameter.
