@@ -112,7 +112,7 @@ namespace Evmeto.IntegrationPack.Salesforce.Activities
             }
         }
 
-        [ActivityInput("Session Timeout (Minutes)", Default = 15)]
+        [ActivityInput("Session Timeout (Minutes)", Default = DefaultSessionTimeoutMinutes)]
         public int SessionTimeoutMinutes
         {
             get
