@@ -34,7 +34,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
             {
                 // A new project can have different issue types, so the old choice is cleared
                 // rather than kept as a stale value.
-                if (context.HasProperyChanged("Project"))
+                if (context.HasPropertyChanged("Project"))
                 {
                     context.Reset("Issue Type");
                 }

@@ -100,7 +100,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
         /// <summary>
         /// Reads the redesign request, so it needs the constructor that takes one.
         /// </summary>
-        public bool HasProperyChanged(string propertyName)
+        public bool HasPropertyChanged(string propertyName)
         {
             return _redesignRequest.ChangedPropertyName == propertyName;
         }

@@ -41,7 +41,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
             context.AddProjectBrowswer(true);
             if (context.HasInputValue("Project"))
             {
-                if (context.HasProperyChanged("Project"))
+                if (context.HasPropertyChanged("Project"))
                 {
                     context.Reset("Issue Type");
                 }
