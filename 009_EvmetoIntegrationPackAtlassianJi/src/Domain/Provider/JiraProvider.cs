@@ -26,7 +26,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
             ProxyPassword = proxyPassword;
             ProxyDomain = proxyDomain;
 
-            IntializeService();
+            InitializeService();
         }
 
         /// <summary>
@@ -39,10 +39,10 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
             Username = username;
             Password = password;
 
-            IntializeService();
+            InitializeService();
         }
 
-        private void IntializeService()
+        private void InitializeService()
         {
             // Property values must all be assigned before this call, because the manager copies
             // them at construction and later property changes never reach it.
