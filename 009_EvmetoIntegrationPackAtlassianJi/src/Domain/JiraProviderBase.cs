@@ -34,7 +34,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain
             return JArray.Parse(response);
         }
 
-        protected JObject ParseStringToJOBject(string response)
+        protected JObject ParseStringToJObject(string response)
         {
             if (string.IsNullOrEmpty(response))
             {

@@ -68,7 +68,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
 
         }
 
-        private JObject ParseStringToJOBject(string response)
+        private JObject ParseStringToJObject(string response)
         {
             // A null or empty body, as many delete and update calls return, becomes null rather
             // than a parse error, so callers must check for null before indexing.
@@ -93,7 +93,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
             var serverInfo = _manager.Get("serverInfo", "");
             // Throws before the try block if the response is empty or lacks deploymentType, so
             // only a value that fails to match an enum name reaches the catch below.
-            var deploymentType = ParseStringToJOBject(serverInfo)["deploymentType"].Value<string>();
+            var deploymentType = ParseStringToJObject(serverInfo)["deploymentType"].Value<string>();
             try
             {
                 // Enum.Parse is case-sensitive here, so the server string must match a
@@ -121,7 +121,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
 
             var response = manager.Get("capabilities", "");
 
-            return (JObject)ParseStringToJOBject(response)["capabilities"];
+            return (JObject)ParseStringToJObject(response)["capabilities"];
         }
 
         public IEnumerable<IssueType> GetIssueTypes(string projectKey)
@@ -141,7 +141,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
                     // server reports, so a server that caps the page size is still walked without
                     // gaps.
                     var createMeta = _manager.Get(string.Format("issue/createmeta/{0}/issuetypes?maxResults=50&startAt={1}", projectKey, startAt), "");
-                    var pageInfo = ParseStringToJOBject(createMeta);
+                    var pageInfo = ParseStringToJObject(createMeta);
                     // The loop ends only when the server reports isLast; a response without isLast
                     // or maxResults throws instead of looping.
                     isLast = pageInfo["isLast"].ToObject<bool>();
@@ -167,7 +167,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
 
             // SingleOrDefault throws if the project key appears more than once, and yields null
             // (handled below) if it is absent.
-            var project = ParseStringToJOBject(createMeta)["projects"].Where(p => (string)p["key"] == projectKey).SingleOrDefault();
+            var project = ParseStringToJObject(createMeta)["projects"].Where(p => (string)p["key"] == projectKey).SingleOrDefault();
             if (project == null)
             {
                 throw new ApplicationException("Unable to locate the project key: " + projectKey + ". The project may not exist or you may not have the appropriate permissions.");
@@ -216,7 +216,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
                     // Field pages ask for 10 per page; as above, the offset advances by the
                     // server's reported maxResults.
                     var createMeta = _manager.Get(string.Format("issue/createmeta/{0}/issuetypes/{1}?maxResults=10&startAt={2}", projectKey, issueTypeId, startAt), "");
-                    var pageInfo = ParseStringToJOBject(createMeta);
+                    var pageInfo = ParseStringToJObject(createMeta);
                     isLast = pageInfo["isLast"].ToObject<bool>();
                     var maxResults = pageInfo["maxResults"].ToObject<int>();
                     startAt += maxResults;
@@ -239,7 +239,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
             // with spaces or '&' alter the request.
             var createMeta = _manager.Get("issue/createmeta?projectKeys=" + projectKey + "&issuetypeNames=" + issueTypeName + "&expand=projects.issuetypes.fields", "");
 
-            var project = ParseStringToJOBject(createMeta)["projects"].Where(p => (string)p["key"] == projectKey).SingleOrDefault();
+            var project = ParseStringToJObject(createMeta)["projects"].Where(p => (string)p["key"] == projectKey).SingleOrDefault();
             if (project == null)
             {
                 throw new ApplicationException("Unable to locate the project key: " + projectKey + ". The project may not exist or you may not have the appropriate permissions.");
@@ -341,39 +341,39 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
         public JObject GetEditMeta(string issueId)
         {
             var editMeta = _manager.Get(string.Format("issue/{0}/editmeta", issueId), "");
-            return ParseStringToJOBject(editMeta);
+            return ParseStringToJObject(editMeta);
         }
 
         public JObject CreateIssue(string requestBody)
         {
             var result = _manager.Post("issue", requestBody);
-            return ParseStringToJOBject(result);
+            return ParseStringToJObject(result);
         }
 
         public JObject UpdateIssue(string issueId, string requestBody)
         {
             var result = _manager.Put(string.Format("issue/{0}", issueId), requestBody);
-            return ParseStringToJOBject(result);
+            return ParseStringToJObject(result);
         }
         
         public JObject GetIssue(string issueId)
         {
             var issue = _manager.Get(string.Format("issue/{0}", issueId), "");
-            return ParseStringToJOBject(issue);
+            return ParseStringToJObject(issue);
         }
 
         public JObject GetIssues(string requestBody)
         {
             var issues = _manager.Post("search", requestBody);
 
-            return ParseStringToJOBject(issues);
+            return ParseStringToJObject(issues);
         }
 
         public JObject DeleteIssue(string issueId, bool deleteSubTasks)
         {
             // The bool formats as "True" or "False" in the query string.
             var delete = _manager.Delete(string.Format("issue/{0}?deleteSubtasks={1}", issueId, deleteSubTasks), "");
-            return ParseStringToJOBject(delete);
+            return ParseStringToJObject(delete);
         }
 
         public JObject AddWatcher(string issueId, string watcher)
@@ -381,7 +381,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
             // The body is the watcher wrapped in quotes to form a JSON string; quotes or
             // backslashes in the value are not escaped.
             var result = _manager.Post(string.Format("issue/{0}/watchers", issueId), string.Format("\"{0}\"", watcher));
-            return ParseStringToJOBject(result);
+            return ParseStringToJObject(result);
         }
 
         public JObject DeleteWatcher(string issueId, string watcher)
@@ -391,49 +391,49 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
             if (GetJiraDeploymentType() == JiraDeploymentType.Cloud)
             {
                 var delete = _manager.Delete(string.Format("issue/{0}/watchers?accountId={1}", issueId, watcher), "");
-                return ParseStringToJOBject(delete);   
+                return ParseStringToJObject(delete);   
             }
             else
             {
                 var delete = _manager.Delete(string.Format("issue/{0}/watchers?username={1}", issueId, watcher), "");
-                return ParseStringToJOBject(delete);
+                return ParseStringToJObject(delete);
             }
         }
 
         public JObject GetWatchers(string issueId)
         {
             var watchers = _manager.Get(string.Format("issue/{0}/watchers", issueId), "");
-            return ParseStringToJOBject(watchers);
+            return ParseStringToJObject(watchers);
         }
 
         public JObject AddComment(string issueId, string requestBody)
         {
             var result = _manager.Post(string.Format("issue/{0}/comment", issueId), requestBody);
-            return ParseStringToJOBject(result);
+            return ParseStringToJObject(result);
         }
 
         public JObject UpdateComment(string issueId, string commentId, string requestBody)
         {
             var result = _manager.Put(string.Format("issue/{0}/comment/{1}", issueId, commentId), requestBody);
-            return ParseStringToJOBject(result);
+            return ParseStringToJObject(result);
         }
 
         public JObject DeleteComment(string issueId, string commentId)
         {
             var delete = _manager.Delete(string.Format("issue/{0}/comment/{1}", issueId, commentId), "");
-            return ParseStringToJOBject(delete);
+            return ParseStringToJObject(delete);
         }
 
         public JObject GetComments(string issueId)
         {
             var comments = _manager.Get(string.Format("issue/{0}/comment?expand", issueId), "");
-            return ParseStringToJOBject(comments);
+            return ParseStringToJObject(comments);
         }
 
         public JObject GetProjectRoles(string projectKey)
         {
             var result = _manager.Get(string.Format("project/{0}/role", projectKey), "");
-            return ParseStringToJOBject(result);
+            return ParseStringToJObject(result);
         }
 
         public JObject AddWorkLog(string issueId, string adjustEstimate, string adjustEstimateValue, string requestBody)
@@ -451,7 +451,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
             }
 
             var result = _manager.Post(string.Format("issue/{0}/worklog?adjustEstimate={1}{2}", issueId, adjustEstimate, adjustEstimateValueString), requestBody);
-            return ParseStringToJOBject(result);
+            return ParseStringToJObject(result);
         }
 
         public JObject UpdateWorkLog(string issueId, string workLogId, string adjustEstimate, string adjustEstimateValue, string requestBody)
@@ -464,7 +464,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
                 adjustEstimateValueString = string.Format("&newEstimate={0}", adjustEstimateValue);
             }
             var result = _manager.Put(string.Format("issue/{0}/worklog/{1}?adjustEstimate={2}{3}", issueId, workLogId, adjustEstimate, adjustEstimateValueString), requestBody);
-            return ParseStringToJOBject(result);
+            return ParseStringToJObject(result);
         }
 
         public JObject DeleteWorkLog(string issueId, string workLogId, string adjustEstimate, string adjustEstimateValue)
@@ -481,13 +481,13 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
                 adjustEstimateValueString = string.Format("&increaseBy={0}", adjustEstimateValue);
             }
             var delete = _manager.Delete(string.Format("issue/{0}/worklog/{1}?adjustEstimate={2}{3}", issueId, workLogId, adjustEstimate, adjustEstimateValueString), "");
-            return ParseStringToJOBject(delete);
+            return ParseStringToJObject(delete);
         }
 
         public JObject GetWorkLogs(string issueId)
         {
             var workLogs = _manager.Get(string.Format("issue/{0}/worklog", issueId), "");
-            return ParseStringToJOBject(workLogs);
+            return ParseStringToJObject(workLogs);
         }
         
         public JArray GetFields()
@@ -499,7 +499,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
         public JObject AutoCompleteData()
         {
             var result = _manager.Get("jql/autocompletedata", "");
-            return ParseStringToJOBject(result);
+            return ParseStringToJObject(result);
         }
 
         public JArray UploadAttachments(string issueId, IEnumerable<string> filePaths)
@@ -540,19 +540,19 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
         public JObject DeleteAttachment(string attachmentId)
         {
             var result = _manager.Delete(string.Format("attachment/{0}", attachmentId), "");
-            return ParseStringToJOBject(result);
+            return ParseStringToJObject(result);
         }
 
         public JObject GetAttachmentMeta(string attachmentId)
         {
             var result = _manager.Get(string.Format("attachment/{0}", attachmentId), "");
-            return ParseStringToJOBject(result);
+            return ParseStringToJObject(result);
         }
 
         public JObject GetAttachmentMeta()
         {
             var result = _manager.Get(string.Format("attachment/meta", ""), "");
-            return ParseStringToJOBject(result);
+            return ParseStringToJObject(result);
         }
 
         public JArray GetProjects()
@@ -629,13 +629,13 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Provider
         public JObject TransitionIssue(string issueId, string requestBody)
         {
             var result = _manager.Post(string.Format("issue/{0}/transitions", issueId), requestBody);
-            return ParseStringToJOBject(result);
+            return ParseStringToJObject(result);
         }
 
         public JObject GetTransitions(string issueId)
         {
             var transitions = _manager.Get(String.Format("issue/{0}/transitions?expand=transitions.fields", issueId), "");
-            return ParseStringToJOBject(transitions);
+            return ParseStringToJObject(transitions);
         }
     }
 }
