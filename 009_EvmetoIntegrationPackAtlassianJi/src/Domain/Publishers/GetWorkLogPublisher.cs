@@ -44,7 +44,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Publishers
                 Comment = (string)workLog["comment"],
                 CreatedDate = JiraDateTimeHelpers.DateFromJiraDateString((string)workLog["created"]),
                 UpdatedDate = JiraDateTimeHelpers.DateFromJiraDateString((string)workLog["updated"]),
-                RestrictedTo = GetRetrictedTo(workLog["visibility"]),
+                RestrictedTo = GetRestrictedTo(workLog["visibility"]),
                 StartedDate = JiraDateTimeHelpers.DateFromJiraDateString((string)workLog["started"]),
                 TimeSpent = (string)workLog["timeSpent"]
             });
@@ -58,7 +58,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Publishers
         /// With no "visibility", the work log is published as restricted to "All Users"; otherwise
         /// the restriction's "value" is used.
         /// </summary>
-        private static string GetRetrictedTo(JToken visiblity)
+        private static string GetRestrictedTo(JToken visiblity)
         {
             return visiblity != null
                 ? (string)visiblity["value"]
