@@ -57,10 +57,10 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Publishers
         /// A missing "visibility" token is reported as "All Users"; otherwise the restriction's
         /// "value" is published as it stands.
         /// </summary>
-        private string GetViewableBy(JToken visiblity)
+        private string GetViewableBy(JToken visibility)
         {
-            return visiblity != null
-                ? (string)visiblity["value"]
+            return visibility != null
+                ? (string)visibility["value"]
                 : "All Users";
         }
     }

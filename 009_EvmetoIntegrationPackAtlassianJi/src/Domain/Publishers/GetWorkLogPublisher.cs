@@ -58,10 +58,10 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Domain.Publishers
         /// With no "visibility", the work log is published as restricted to "All Users"; otherwise
         /// the restriction's "value" is used.
         /// </summary>
-        private static string GetRestrictedTo(JToken visiblity)
+        private static string GetRestrictedTo(JToken visibility)
         {
-            return visiblity != null
-                ? (string)visiblity["value"]
+            return visibility != null
+                ? (string)visibility["value"]
                 : "All Users";
         }
     }
