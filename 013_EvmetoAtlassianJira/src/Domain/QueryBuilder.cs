@@ -37,7 +37,7 @@ namespace Evmeto.Atlassian.Jira.Domain
 			List<string> queryCommands = new List<string>();
 			foreach (var item in source)
 			{
-				FilterDescriptor filterDescriptor = (FilterDescriptor)descriptorParser.ParseFilter(item);
+				FilterDescriptor filterDescriptor = descriptorParser.ParseFilter(item);
 				// Filter names must match an autocomplete key, which is stored without surrounding
 				// quotes.
 				if (!_mapper.TryGetAutocomplete(filterDescriptor.Name, out AutocompleteMeta autocompleteMeta))
