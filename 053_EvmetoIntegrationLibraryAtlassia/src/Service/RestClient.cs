@@ -51,7 +51,7 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Service
         public string UploadFiles(string relativeUri, IEnumerable<string> filePaths, int uploadLimit)
         {
             Uri restUrl = GetRestUrl(relativeUri);
-            ConfigureServicePointManger(restUrl);
+            ConfigureServicePointManager(restUrl);
 
             IEnumerable<FileInfo> fileInfoList = GetFileInfoList(filePaths, uploadLimit);
             // The random boundary string must not occur inside the file bytes, otherwise the
@@ -84,7 +84,7 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Service
         public string UploadFiles(string relativeUri, byte[] data, string fileName, int uploadLimit)
         {
             Uri restUrl = GetRestUrl(relativeUri);
-            ConfigureServicePointManger(restUrl);
+            ConfigureServicePointManager(restUrl);
 
             string boundary = $"----------{Guid.NewGuid():N}";
             MemoryStream encodedContent = GetUploadContent(data, fileName, boundary);
@@ -115,7 +115,7 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Service
             // remoteFileName must be an absolute URL, because it is not combined with
             // WebServiceUrl.
             var responseUrl = new Uri(remoteFileName);
-            ConfigureServicePointManger(responseUrl);
+            ConfigureServicePointManager(responseUrl);
             var webRequest = (HttpWebRequest)WebRequest.Create(responseUrl);
             ConfigureHeaders(webRequest);
             ConfigureCredentials(responseUrl, webRequest);
@@ -159,7 +159,7 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Service
         public byte[] DownloadFile(string remoteFileName)
         {
             var responseUrl = new Uri(remoteFileName);
-            ConfigureServicePointManger(responseUrl);
+            ConfigureServicePointManager(responseUrl);
             var webRequest = (HttpWebRequest)WebRequest.Create(responseUrl);
             ConfigureHeaders(webRequest);
             ConfigureCredentials(responseUrl, webRequest);
@@ -199,7 +199,7 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Service
         private string RunOperation(string method, string relativeUri, string body)
         {
             Uri restUrl = GetRestUrl(relativeUri);
-            ConfigureServicePointManger(restUrl);
+            ConfigureServicePointManager(restUrl);
 
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(restUrl);
             webRequest.Method = method;
@@ -218,7 +218,7 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Service
             return GetResponse(webRequest);
         }
 
-        private void ConfigureServicePointManger(Uri url)
+        private void ConfigureServicePointManager(Uri url)
         {
             // This makes sure that TLS 1.2 is enabled for https connections.
             // If not .NET 4.5.2 or .NET 4.0 KB3154520 is not installed TLS 1.2 will not be part of the enum
