@@ -49,14 +49,14 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Extensions
                                 // Counts how many entries in Names share this display name. The
                                 // field id is added to the name only when the name is ambiguous,
                                 // because duplicate property names would make Add throw.
-                                int fieldNameCount = ((IEnumerable<JToken>)searchResponse.Names).Count(field1 => (string)((JProperty)field1).Value == fieldName);
+                                int fieldNameCount = searchResponse.Names.Count(field1 => (string)((JProperty)field1).Value == fieldName);
 
                                 issuePsObject.Properties.Add(new PSNoteProperty(fieldNameCount == 1 ? fieldName : fieldName + " (" + fieldId + ")", fieldValue));
                             }
                         }
                         else
                         {
-                            int fieldNameCount = customId == null ? 1 : ((IEnumerable<JToken>)searchResponse.Names).Count(field1 => (string)((JProperty)field1).Value == fieldName);
+                            int fieldNameCount = customId == null ? 1 : searchResponse.Names.Count(field1 => (string)((JProperty)field1).Value == fieldName);
 
                             issuePsObject.Properties.Add(new PSNoteProperty(fieldNameCount == 1 ? fieldName : fieldName + " (" + fieldId + ")", null));
                         }
