@@ -67,7 +67,7 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Service
                 // BuildWithoutFilters gives the unfiltered query.
                 if (!_canBuild) return null;
 
-                var queryBuilder = CreateQueryBilder(_targetObj);
+                var queryBuilder = CreateQueryBuilder(_targetObj);
 
                 // The structure numbers refer to filter items by their 1-based position, so
                 // AddFilters must add exactly one filter per item in the same order.
@@ -95,14 +95,14 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Service
         {
             // Uses the same fields and ordering as Build, with no WHERE clause; this works even
             // when _canBuild is false.
-            var queryBuilder = CreateQueryBilder(_targetObj);
+            var queryBuilder = CreateQueryBuilder(_targetObj);
 
             return queryBuilder.Build();
         }
 
         #region Private methods
 
-        private QueryBuilder CreateQueryBilder(ObjectInfo targetObj)
+        private QueryBuilder CreateQueryBuilder(ObjectInfo targetObj)
         {
             var queryBuilder = new QueryBuilder(targetObj.Name);
 
