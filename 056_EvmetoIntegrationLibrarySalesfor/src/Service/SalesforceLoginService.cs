@@ -49,11 +49,11 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Service
                 return existingToken;
             }
             var loginResponse = ExecuteLoginRequest();
-            var newaccessToken = new AccessToken(loginResponse.AccessToken, loginResponse.IssuedAt);
+            var newAccessToken = new AccessToken(loginResponse.AccessToken, loginResponse.IssuedAt);
             // Caches the new token so later calls with the same config reuse it.
-            sessionManager.SetAccessToken(Config, newaccessToken);
+            sessionManager.SetAccessToken(Config, newAccessToken);
             
-            return newaccessToken;
+            return newAccessToken;
         }
 
         #region Implementation
