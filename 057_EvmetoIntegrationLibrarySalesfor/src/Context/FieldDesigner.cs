@@ -77,10 +77,10 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Context
         {
             // CreatedDate and LastModifiedDate are left out as filters unless asked for, since a
             // monitor filters on them itself by time window.
-            return field.Filterable && fieldSupport.IsSupportedForFilter(field) && (includeRecordTimestampFilters || !IsRecordTimestapmFiled(field));
+            return field.Filterable && fieldSupport.IsSupportedForFilter(field) && (includeRecordTimestampFilters || !IsRecordTimestampField(field));
         }
 
-        private static bool IsRecordTimestapmFiled(FieldInfo field)
+        private static bool IsRecordTimestampField(FieldInfo field)
         {
             return field.Name == "CreatedDate" || field.Name == "LastModifiedDate";
         }
