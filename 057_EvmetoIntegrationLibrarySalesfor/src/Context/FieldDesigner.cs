@@ -103,14 +103,14 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Context
             // instead of one.
             if (field.IsSupportedRefField())
             {
-                DesingRefFieldOutpus(field, obj);
+                DesignRefFieldOutputs(field, obj);
                 return;
             }
 
             DesignOutput(field.Label, field.Type);
         }
 
-        private void DesingRefFieldOutpus(FieldInfo field, ObjectInfo obj)
+        private void DesignRefFieldOutputs(FieldInfo field, ObjectInfo obj)
         {
             // refObj may be null; RefOutputName then falls back to the plain field label.
             var targetObj = field.GetTargetObj();
