@@ -164,7 +164,7 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Context
                 return field.Label;
             }
 
-            string refFieldLable;
+            string refFieldLabel;
             if (idField)
             {
                 var refField = refObj.GetIdField();
@@ -175,7 +175,7 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Context
                     return null;
                 }
 
-                refFieldLable = refField.Label;
+                refFieldLabel = refField.Label;
             }
             else
             {
@@ -185,12 +185,12 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Ip.Common.Context
                     return null;
                 }
 
-                refFieldLable = refField.Label;
+                refFieldLabel = refField.Label;
             }
 
             // E.g. label "Account" and name field label "Account Name" give "Account (Account
             // Name)".
-            return String.Format("{0} ({1})", field.Label, refFieldLable);
+            return String.Format("{0} ({1})", field.Label, refFieldLabel);
         }
 
         private void DesignOutput(string name, string fieldType)
