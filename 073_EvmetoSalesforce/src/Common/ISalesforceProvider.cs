@@ -21,7 +21,7 @@ namespace Evmeto.Salesforce.Common
         /// <summary>
         /// Takes an object type label; the cmdlets pass their ObjectType parameter here.
         /// </summary>
-        ObjectInfo GetObjectInfo(string objetTypeLabel);
+        ObjectInfo GetObjectInfo(string objectTypeLabel);
         #endregion
     }
     #endregion

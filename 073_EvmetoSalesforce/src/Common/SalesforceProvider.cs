@@ -106,9 +106,9 @@ namespace Evmeto.Salesforce.Common
         /// <summary>
         /// Accepts either the formatted label or a bare API name.
         /// </summary>
-        public ObjectInfo GetObjectInfo(string objetTypeLabel)
+        public ObjectInfo GetObjectInfo(string objectTypeLabel)
         {
-            var objType = GetObjectType(objetTypeLabel);
+            var objType = GetObjectType(objectTypeLabel);
             if (_cache != null)
             {
                 return _cache.GetObjectDetails(_service.Config.ServerUrl, objType, GetObjectDetails);
