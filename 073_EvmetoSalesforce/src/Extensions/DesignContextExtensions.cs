@@ -8,7 +8,7 @@ namespace Evmeto.Salesforce.Extensions
     /// <summary>
     /// Helpers for reading the form's current selections during design.
     /// </summary>
-    public static class DesignContextExtentsions
+    public static class DesignContextExtensions
     {
         public static string GetSelection(this IDesignContext context, string name)
         {
