@@ -21,7 +21,7 @@ namespace Evmeto.Salesforce.Extensions
                 ? new List<string> { dependency }
                 : null;
 
-            return GetSelection(context, name, (IList<string>)dependencies);
+            return GetSelection(context, name, dependencies);
         }
 
         /// <summary>
