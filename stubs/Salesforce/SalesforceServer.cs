@@ -152,7 +152,7 @@ namespace Salesforce.Stub
             }
             catch (ApiError e)
             {
-                (status, body) = (e.Status, e.Code == null ? (JToken)e.Body : new JArray(new JObject { ["message"] = e.Message, ["errorCode"] = e.Code }));
+                (status, body) = (e.Status, e.Code == null ? e.Body : new JArray(new JObject { ["message"] = e.Message, ["errorCode"] = e.Code }));
             }
             catch (Exception e) when (e is FormatException || e is JsonException || e is InvalidCastException || e is ArgumentException)
             {
