@@ -68,9 +68,8 @@ namespace Evmeto.IntegrationPack.Salesforce.Command
             var newId = ctx.Service.CreateRecord(objectDetails.Name,
                                                  publishFields);
 
-            var publisher = new NameValuePublisher(objectDetails.GetIdField().Label,
-                                                   newId);
-            return publisher;
+            return new NameValuePublisher(objectDetails.GetIdField().Label,
+                                          newId);
         }
 
         /// <summary>

@@ -78,11 +78,10 @@ namespace Evmeto.IntegrationPack.Salesforce.Command
             string queryString = QueryBuilder(ctx, objectDetails, outputFields, filters)
                 .Build();
 
-            var publisher = new RecordPublisher(ctx.Service.QueryRecords(queryString),
-                                                objectDetails,
-                                                outputFields,
-                                                ctx);
-            return publisher;
+            return new RecordPublisher(ctx.Service.QueryRecords(queryString),
+                                       objectDetails,
+                                       outputFields,
+                                       ctx);
         }
 
         protected override void Validate(IExecuteContext ctx)
