@@ -301,8 +301,7 @@ namespace Evmeto.Atlassian.Jira.Internal
         private static string ResolveTimeSpan(object value)
         {
             var timespan = ConvertTo<TimeSpan>(value);
-            var result = timespan.TotalSeconds.ToString(CultureInfo.InvariantCulture);
-            return result;
+            return timespan.TotalSeconds.ToString(CultureInfo.InvariantCulture);
         }
 
         private static object FormatTimeEstimate(object value)
