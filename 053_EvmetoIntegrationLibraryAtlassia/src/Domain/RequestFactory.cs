@@ -103,9 +103,7 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Domain
             transitionIssueRequest.fields = BuildFieldsObject(values, fields, deploymentType);
 
             //Serialize to JSON string
-            var jsonStr = transitionIssueRequest.ToString(Newtonsoft.Json.Formatting.None);
-
-            return jsonStr;
+            return transitionIssueRequest.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         public static string BuildAddCommentRequest(string comment, string viewableBy)
@@ -123,9 +121,7 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Domain
                 commentRequest.visibility.value = viewableBy;
             }
 
-            var jsonStr = commentRequest.ToString(Newtonsoft.Json.Formatting.None);
-
-            return jsonStr;
+            return commentRequest.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         public static string BuildWorkLogRequest(DateTime? dateStarted, TimeSpan timeSpent, string workDescription, string viewableBy)
@@ -152,9 +148,7 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Domain
             workLogRequest.timeSpent = timeSpent.ToJiraTimeValueString();
             workLogRequest.comment = workDescription;
 
-            var jsonStr = workLogRequest.ToString(Newtonsoft.Json.Formatting.None);
-
-            return jsonStr;
+            return workLogRequest.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         public static string BuildGetIssueRequest(string query, int startAt, int maxResults)
@@ -183,9 +177,7 @@ namespace Evmeto.IntegrationLibrary.Atlassian.Jira.Domain
                 "schema"
             };
 
-            var jsonStr = issueRequest.ToString(Newtonsoft.Json.Formatting.None);
-
-            return jsonStr;
+            return issueRequest.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         private static Newtonsoft.Json.Linq.JObject BuildFieldsObject(IDictionary<string, object> values,
