@@ -77,9 +77,7 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Service
 
                 if (!_canBuild) return null;
 
-                var query = queryBuilder.Build();
-
-                return query;
+                return queryBuilder.Build();
             }
             catch (Exception)
             {
@@ -165,9 +163,7 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Service
 
             var value = GetFilterValue(filterItem, field);
 
-            var filter = new Filter(field, @operator.Value, value);
-
-            return filter;
+            return new Filter(field, @operator.Value, value);
         }
 
         /// <summary>

@@ -153,9 +153,7 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Service
                 components[i] = parenthesesComponent;
             }
 
-            var formattedFilterStructure = string.Join(" ", components);
-
-            return formattedFilterStructure;
+            return string.Join(" ", components);
         }
 
         private string OrderBy
@@ -265,8 +263,7 @@ namespace Evmeto.IntegrationLibrary.Salesforce.Service
         {
             // Ascending is the SOQL default, so only DESC is written.
             var sortOrder = _desc ? " DESC" : string.Empty;
-            var result = _fieldName + sortOrder;
-            return result;
+            return _fieldName + sortOrder;
         }
     }
 }
