@@ -109,8 +109,7 @@ namespace Evmeto.Salesforce.Command
             // Stored picklist values are replaced by their labels for readable output.
             if (FieldType.IsPicklistType(field.Type))
             {
-                string label = field.GetPicklistLabel(value.ToString());
-                return label;
+                return field.GetPicklistLabel(value.ToString());
             }
 
             return value;

@@ -24,8 +24,7 @@ namespace Evmeto.Salesforce.Command
                 throw new ArgumentNullException(nameof(connection));
 
             SalesforceServiceConfig serviceConfig = CreateServiceConfig(connection);
-            var service = new SalesforceService(serviceConfig);
-            return service;
+            return new SalesforceService(serviceConfig);
         }
         #endregion
 
