@@ -88,7 +88,7 @@ namespace Evmeto.Azure.Infrastructure.Integration.Data
         {
             string strDtMaxNoSuffix = null, strDtMaxWithSuffix = null, strDtFirst = null;
             // Default DateTime is the minimum value, so the first parsed date always replaces it.
-            DateTime dtMaxNoSuffix = default(DateTime), dtMaxWithuSffix = default(DateTime), dtFirst = default(DateTime);
+            DateTime dtMaxNoSuffix = default(DateTime), dtMaxWithSuffix = default(DateTime), dtFirst = default(DateTime);
 
             foreach (var ver in resType.ApiVersions)
             {
@@ -107,7 +107,7 @@ namespace Evmeto.Azure.Infrastructure.Integration.Data
 
                     if (DateTime.TryParse(strPreviewDt, out DateTime dtPreview))
                     {
-                        GetNewest(ver, dtPreview, ref strDtMaxWithSuffix, ref dtMaxWithuSffix);
+                        GetNewest(ver, dtPreview, ref strDtMaxWithSuffix, ref dtMaxWithSuffix);
                     }
                 }
                 else

@@ -89,7 +89,7 @@ namespace Evmeto.Azure.Infrastructure.Integration.Exceptions
             return new AzureServiceException(FormatInvariant("Cannot find provider with namespace '{0}'.", providerNamespace));
         }
 
-        public static Exception AquireTokenFailure(string subscriptionId, string tenantId)
+        public static Exception AcquireTokenFailure(string subscriptionId, string tenantId)
         {
             // Also built by FormatInvariant, so the message is culture-independent.
             return new AzureServiceException(FormatInvariant("Failed to obtain the JWT token for subscription '{0}', tenant '{1}'.", subscriptionId, tenantId));

@@ -32,7 +32,7 @@ namespace Evmeto.Azure.Infrastructure.Integration.Service
             return ArmClient.GetGenericResources().CreateOrUpdate(WaitUntil.Completed, id, data).Value.Id;
         }
 
-        public void DealocateVm(AzureResourceId vmId)
+        public void DeallocateVm(AzureResourceId vmId)
         {
             ArmClient.GetVirtualMachineResource(new ResourceIdentifier((string)vmId)).Deallocate(WaitUntil.Completed);
         }

@@ -31,7 +31,7 @@ namespace Evmeto.Azure.Infrastructure.Integration.Service.Authenticate
 
             if (result == null)
             {
-                throw ExceptionFactory.AquireTokenFailure(config.SubscriptionId, config.TenantId);
+                throw ExceptionFactory.AcquireTokenFailure(config.SubscriptionId, config.TenantId);
             }
 
             return result;

@@ -13,9 +13,9 @@ namespace Evmeto.Azure.Infrastructure.Integration.Service.Interface
         string CreateDynamicIpAddress(string name, string resourceGroupName);
 
         /// <summary>
-        /// Dealocates a VM
+        /// Deallocates a VM
         /// </summary>
-        void DealocateVm(AzureResourceId vmId);
+        void DeallocateVm(AzureResourceId vmId);
 
         /// <summary>
         /// Deletes a VM, and optionally its dependent resources
