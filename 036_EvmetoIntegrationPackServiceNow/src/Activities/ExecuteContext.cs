@@ -64,7 +64,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Activities
                 Directory.CreateDirectory(destinationFolder);
             }
 
-            var attachments = ListAttachmenbts(table, sysId, fileMask);
+            var attachments = ListAttachments(table, sysId, fileMask);
 
             foreach (var attachment in attachments)
             {
@@ -74,7 +74,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Activities
             }
         }
 
-        private IEnumerable<Attachment> ListAttachmenbts(string tableName, string sysId, string fileMask)
+        private IEnumerable<Attachment> ListAttachments(string tableName, string sysId, string fileMask)
         {
             var attachments = _provider.GetAttachments(tableName, sysId);
 

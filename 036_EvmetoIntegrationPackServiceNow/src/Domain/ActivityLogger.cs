@@ -77,8 +77,8 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
       /// </summary>
       private string Format(string message, params object[] arguments)
       {
-         var formatteds = string.Format(CultureInfo.InvariantCulture, message, arguments);
-         return string.Format(CultureInfo.InvariantCulture, "[{0}] {1}", _context, formatteds);
+         var formatted = string.Format(CultureInfo.InvariantCulture, message, arguments);
+         return string.Format(CultureInfo.InvariantCulture, "[{0}] {1}", _context, formatted);
       }
    }
 }

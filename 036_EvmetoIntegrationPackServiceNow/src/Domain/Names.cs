@@ -243,7 +243,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
         /// <summary>
         /// The status message of the import.
         /// </summary>
-        public const string ImporttatusMessage = "Import Status Message";
+        public const string ImportStatusMessage = "Import Status Message";
       
         /// <summary>
         /// The web service name
