@@ -8,11 +8,11 @@ namespace Evmeto.IntegrationLibrary.ServiceNow.Domain;
 /// </summary>
 public class DateTimeFormatProvider : IDateTimeFormatProvider
 {
-    private readonly ServiceNowConfig _configuation;
+    private readonly ServiceNowConfig _configuration;
 
     public DateTimeFormatProvider(ServiceNowConfig config, FormatType formatType)
     {
-        _configuation = config;
+        _configuration = config;
         _formatType = formatType;
     }
 
@@ -27,9 +27,9 @@ public class DateTimeFormatProvider : IDateTimeFormatProvider
     /// </summary>
     public string DateTimeFormat => DateFormat + " " + TimeFormat;
 
-    public string DateFormat => UseSystemFormat ? "yyyy-MM-dd" : _configuation.UserDateFormat;
+    public string DateFormat => UseSystemFormat ? "yyyy-MM-dd" : _configuration.UserDateFormat;
 
-    public string TimeFormat => UseSystemFormat ? "HH:mm:ss" : _configuation.UserTimeFormat;
+    public string TimeFormat => UseSystemFormat ? "HH:mm:ss" : _configuration.UserTimeFormat;
 
     private bool UseSystemFormat => _formatType == FormatType.SystemFormat;
     private readonly FormatType _formatType;

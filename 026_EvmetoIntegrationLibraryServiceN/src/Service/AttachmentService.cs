@@ -74,7 +74,7 @@ namespace Evmeto.IntegrationLibrary.ServiceNow.Service
 
             // The sysId is placed straight into the resource path; the null argument means no
             // extra query parameters.
-            return _restClient.DowloadBytes($"attachment/{sysId}/file", null);
+            return _restClient.DownloadBytes($"attachment/{sysId}/file", null);
         }
 
         private Attachment ToAttachment(IDictionary<string, string> record)

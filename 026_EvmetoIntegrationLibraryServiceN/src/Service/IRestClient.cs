@@ -34,7 +34,7 @@ namespace Evmeto.IntegrationLibrary.ServiceNow.Service
         /// </summary>
         TableApiResponse UploadBytes(string resource, IDictionary<string, object> queryStringParams, string contentType, byte[] bytes);
 
-        byte[] DowloadBytes(string resource, IDictionary<string, object> queryStringParams);
+        byte[] DownloadBytes(string resource, IDictionary<string, object> queryStringParams);
 
         InsertImportSetResponse InsertImportSet(string resource, string json);
 

@@ -175,7 +175,7 @@ public class RestClient : IRestClient
     /// <summary>
     /// No response check is made here; RawBytes is returned whatever the status.
     /// </summary>
-    public byte[] DowloadBytes(string resource, IDictionary<string, object> queryStringParams)
+    public byte[] DownloadBytes(string resource, IDictionary<string, object> queryStringParams)
     {
         var request = CreateRequest(resource, Method.GET, queryStringParams);
         var response = _restClient.Execute(request);
