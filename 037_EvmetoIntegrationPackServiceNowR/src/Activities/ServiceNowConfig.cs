@@ -42,7 +42,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Activities
         public string AuthorizationUrl { get { return ServiceConfig.AuthorizationUrl; } set { ServiceConfig.AuthorizationUrl = value; } }
         
         [ActivityInput(Names.RefreshToken)]
-        public string RefreshTokn { get { return ServiceConfig.RefreshToken; } set { ServiceConfig.RefreshToken = value; } }
+        public string RefreshToken { get { return ServiceConfig.RefreshToken; } set { ServiceConfig.RefreshToken = value; } }
 
         [ActivityInput(Names.ProxyServerUrl)]
         public string ProxyServerUrl { get { return ServiceConfig.ProxyServerUrl; } set { ServiceConfig.ProxyServerUrl = value; } }
