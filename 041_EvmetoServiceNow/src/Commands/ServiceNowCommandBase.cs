@@ -103,7 +103,7 @@ namespace Evmeto.ServiceNow.Commands
             // config.Validate decides which combinations are acceptable.
             var serviceNowUrl = GetMandatoryConnectionField(Names.ServiceNowUrl);
             var userName = GetOptionalConnectionField(Names.UserName);
-            var passwod = GetOptionalConnectionField(Names.Password);
+            var password = GetOptionalConnectionField(Names.Password);
             var authorizationUrl = GetOptionalConnectionField(Names.AuthorizationUrl);
             var clientId = GetOptionalConnectionField(Names.ClientId);
             var clientSecret = GetOptionalConnectionField(Names.ClientSecret);
@@ -126,7 +126,7 @@ namespace Evmeto.ServiceNow.Commands
             {
                 ServiceNowUrl = serviceNowUrl,
                 UserName = userName,
-                Password = passwod,
+                Password = password,
                 AuthorizationUrl = authorizationUrl,
                 ClientId = clientId,
                 ClientSecret = clientSecret,
