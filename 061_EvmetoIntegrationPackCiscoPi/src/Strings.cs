@@ -164,7 +164,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi
                 /// filters from matching.
                 /// </summary>
                 public const string AddedInitialState = "ADDED_ININITIALSTATE";
-                public const string InServiceMantanance = "INSERVICE_MAINTENANCE";
+                public const string InServiceMaintenance = "INSERVICE_MAINTENANCE";
                 public const string ManagedAndSynchronized = "MANAGED_AND_SYNCHRONIZED";
                 public const string ManagedButAgentShuttingDown = "MANAGED_BUT_AGENTSHUTTINGDOWN";
                 public const string ManagedButConflictingCredentials = "MANAGED_BUT_CONFLICTINGCREDENTIALS";
@@ -179,14 +179,10 @@ namespace Evmeto.IntegrationPack.Cisco.Pi
                 public const string Unknown = "UNKNOWN";
                 public const string Unmanaged = "UNMANAGED";
                 public const string UnmanagedUnlicensed = "UNMANAGED_UNLICENSED";
-                public const string List = AddedInitialState + "," + InServiceMantanance + "," + ManagedAndSynchronized + "," + ManagedButAgentShuttingDown + "," + ManagedButConflictingCredentials + "," + ManagedButDuplicate + "," + ManagedButIncomplete + "," + ManagedButLossOfConnectivity + "," + ManagedButNeverSynchronized + "," + ManagedButOutOfSync + "," + ManagedButSynchronizing + "," + ManagedPreparingForMaintenance + "," + PreProvisioned + "," + Unknown + "," + Unmanaged + "," + UnmanagedUnlicensed;
+                public const string List = AddedInitialState + "," + InServiceMaintenance + "," + ManagedAndSynchronized + "," + ManagedButAgentShuttingDown + "," + ManagedButConflictingCredentials + "," + ManagedButDuplicate + "," + ManagedButIncomplete + "," + ManagedButLossOfConnectivity + "," + ManagedButNeverSynchronized + "," + ManagedButOutOfSync + "," + ManagedButSynchronizing + "," + ManagedPreparingForMaintenance + "," + PreProvisioned + "," + Unknown + "," + Unmanaged + "," + UnmanagedUnlicensed;
             }
 
-            /// <summary>
-            /// The class name is spelled as it stands, and Device uses that spelling, so renaming
-            /// it means changing Device too.
-            /// </summary>
-            public static class ReachablityOptions
+            public static class ReachabilityOptions
             {
                 public const string AgentUnloaded = "AGENT_UNLOADED";
                 public const string AgentUnreachable = "AGENT_UNREACHABLE";

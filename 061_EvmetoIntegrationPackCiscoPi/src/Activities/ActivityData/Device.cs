@@ -161,7 +161,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Activities.ActivityData
 
         [ActivityOutput("Reachability")]
         [ActivityFilter("Reachability",
-            Options = Strings.Display.ReachablityOptions.List,
+            Options = Strings.Display.ReachabilityOptions.List,
             Relations = EnumFilterRelations)]
         [InternalName("reachability")]
         public string Reachability { get; set; }
