@@ -5,7 +5,7 @@ using Evmeto.IntegrationModule.Discovery;
 
 namespace Evmeto.Azure.Monitor.Extensions
 {
-    public static class DesignContextExtentsions
+    public static class DesignContextExtensions
     {
         /// <summary>
         /// If any of the dependencies are present in the context's changed properties, returns null,
