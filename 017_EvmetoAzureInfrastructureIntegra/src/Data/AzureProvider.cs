@@ -37,9 +37,7 @@ namespace Evmeto.Azure.Infrastructure.Integration.Data
                 return locations == null || HasLocation(rt, locations);
             });
 
-            var res = resTypes.Select(rt => new AzureResourceType(Namespace, rt.ResourceType));
-
-            return res;
+            return resTypes.Select(rt => new AzureResourceType(Namespace, rt.ResourceType));
         }
 
         /// <summary>
