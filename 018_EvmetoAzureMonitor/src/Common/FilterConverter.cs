@@ -46,8 +46,7 @@ namespace Evmeto.Azure.Monitor.Common
             var name = fd.Name;
             var op = Convert(fd.Operator);
             var value = GetFilterValue(fd, filterInfo);
-            var filter = new Filter(name, op, value, filterInfo.InternalType);
-            return filter;
+            return new Filter(name, op, value, filterInfo.InternalType);
         }
 
         private static object GetFilterValue(FilterDescriptor fd, FieldInfo.FilterInfo filterInfo)

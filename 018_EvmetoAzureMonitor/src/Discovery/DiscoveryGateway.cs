@@ -36,9 +36,7 @@ namespace Evmeto.Azure.Monitor.Discovery
         {
             var config = ConfigHelper.CreateAzureServiceConfig(contextProperties);
             var service = new AzureService(config);
-            var provider = new AzureServiceProvider(service);
-
-            return provider;
+            return new AzureServiceProvider(service);
         }
 
         /// <summary>
