@@ -160,9 +160,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph
             EnsureArg.IsNotNull(parameters, nameof(parameters));
 
             var requestUrl = BuildGetObjectsUrl("groups", parameters);
-            var groups = await GetItems<Group>(requestUrl, parameters.Limit);
-
-            return groups;
+            return await GetItems<Group>(requestUrl, parameters.Limit);
         }
 
         public async Task<Group> GetGroup(string groupId)
@@ -207,9 +205,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph
             }
 
             var requestUrl = BuildGetObjectsUrl(memberEndpoint, parameters);
-            var users = await GetItems<DirectoryObject>(requestUrl, parameters.Limit);
-
-            return users;
+            return await GetItems<DirectoryObject>(requestUrl, parameters.Limit);
         }
 
         public async Task<User> GetUser(string userId)
@@ -240,9 +236,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph
             EnsureArg.IsNotNull(parameters, nameof(parameters));
 
             var requestUrl = BuildGetObjectsUrl("users", parameters);
-            var users = await GetItems<User>(requestUrl, parameters.Limit);
-
-            return users;
+            return await GetItems<User>(requestUrl, parameters.Limit);
         }
 
         public async Task<IEnumerable<LicenseDetails>> GetUserLicenses(string userId)

@@ -85,9 +85,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Command
       }
 
       // The item count goes to "Group Member Count" alongside the per-member outputs.
-      var publisher = new Publisher.Publisher(groupMembers, OutputBindings) {ItemCountPublishName = "Group Member Count" };
-
-      return publisher;
+      return new Publisher.Publisher(groupMembers, OutputBindings) {ItemCountPublishName = "Group Member Count" };
     }
 
     protected override void Validate(IExecuteContext ctx)
