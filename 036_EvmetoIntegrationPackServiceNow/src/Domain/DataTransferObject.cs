@@ -22,8 +22,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
                return Reflect.GetProperties(_source).Select(property => property.Name);
             }
 
-            IEnumerable<string> emptyElements = new string[0];
-            return emptyElements;
+            return new string[0];
          }
       }
 

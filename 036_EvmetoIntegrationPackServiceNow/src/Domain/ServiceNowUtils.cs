@@ -30,8 +30,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
             // Length between the brackets: total length minus the opening index, minus one for
             // each bracket.
             var endIndex = name.Length - paren - 2;
-            var result = name.Substring(paren + 1, endIndex);
-            return result;
+            return name.Substring(paren + 1, endIndex);
         }
 
         /// <summary>
