@@ -111,9 +111,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Activities
 
             config.Validate();
 
-            var restService = new RestClient(config);
-
-            return restService;
+            return new RestClient(config);
         }
     }
 }
