@@ -18,7 +18,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Activities
         /// </summary>
         public GetRecordsActivity()
         {
-                Limit = 1000;
+                Limit = Defaults.RecordLimit;
                 FirstRow = 0;
                 AscendingOrder = true;
                 DisplayValue = true;
@@ -27,7 +27,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Activities
         [ActivityOutput("Table Name", "The name of the ServiceNow table.")]
         public string TableName { get { return ValueOf("Table Name").AsString(); } }
 
-        [ActivityInput("Record Limit", Default = 1000)]
+        [ActivityInput("Record Limit", Default = Defaults.RecordLimit)]
         public int Limit { get; set; }
 
         [ActivityInput("First Record", Optional = true, Default = 0)]

@@ -14,7 +14,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Activities
         /// </summary>
         public QueryRecordsActivity()
         {
-            Limit = 1000;
+            Limit = Defaults.RecordLimit;
             FirstRow = 0;
             AscendingOrder = true;
             DisplayValue = true;
@@ -33,7 +33,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Activities
         [ActivityOutput(Names.EncodedQuery, "The encoded query used to retrieve records from ServiceNow.")]
         public string EncodedQuery { get; set; }
 
-        [ActivityInput(Names.Limit, Default = 1000)]
+        [ActivityInput(Names.Limit, Default = Defaults.RecordLimit)]
         public int Limit { get; set; }
 
         [ActivityInput(Names.FirstRow, Optional = true, Default = 0)]
