@@ -15,7 +15,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Activities
     public class MonitorRecordActivity : ServiceNowActivityBase
     {
         /// <summary>
-        /// The default here is 15 seconds, which differs from Defaults.MonitorInteval (30).
+        /// The default here is 15 seconds, which differs from Defaults.MonitorInterval (30).
         /// </summary>
         private const int DefaultPollingIntervalInSeconds = 15;
 

@@ -9,7 +9,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
         public const string OrchestratorDateTimeFormat = "yyyy-MM-ddTHH:mm:ss";
         public const string ServiceNowDateTimeFormat = "yyyy-MM-dd HH:mm:ss";
         public const string ServiceNowDate = "yyyy-MM-dd";
-        public const int MonitorInteval = 30;
+        public const int MonitorInterval = 30;
         public const string TimeZone = "Pacific Standard Time";
         /// <summary>
         /// This is the default page size for Query Records.
