@@ -25,7 +25,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Activities
             }
         }
 
-        [ActivityInput(Names.MonitorInterval, Default = Defaults.MonitorIntevalSeconds)]
+        [ActivityInput(Names.MonitorInterval, Default = Defaults.MonitorIntervalSeconds)]
         [ActivityOutput(Names.MonitorInterval, "The monitor polling interval in seconds.")]
         public int MonitorInterval { get; set; }
 

@@ -5,7 +5,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Domain
         /// <summary>
         /// Polling interval in seconds used when none is entered.
         /// </summary>
-        public const int MonitorIntevalSeconds = 15;
+        public const int MonitorIntervalSeconds = 15;
         public const int RecordLimit = 1000;
     }
 }
