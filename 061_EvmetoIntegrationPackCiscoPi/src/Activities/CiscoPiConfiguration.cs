@@ -50,35 +50,35 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Activities
             set => ServiceConfig.Password = value;
         }
         
-        [ActivityInput("Request Timeout (seconds)", Default = 60)]
+        [ActivityInput("Request Timeout (seconds)", Default = CiscoPiServiceConfig.RequestTimeoutSecondsDefault)]
 	    public int RequestTimeoutSeconds
 	    {
 		    get => ServiceConfig.RequestTimeoutSeconds;
 		    set => ServiceConfig.RequestTimeoutSeconds = value;
 	    }
 
-		[ActivityInput("Max Batch Results", Default = 1000)]
+		[ActivityInput("Max Batch Results", Default = CiscoPiServiceConfig.MaxBatchResultsDefault)]
 	    public int MaxBatchResults
 	    {
 		    get => ServiceConfig.MaxBatchResults;
 		    set => ServiceConfig.MaxBatchResults = value;
 	    }
 
-		[ActivityInput("Batch Interval (milliseconds)", Default = 300)]
+		[ActivityInput("Batch Interval (milliseconds)", Default = CiscoPiServiceConfig.BatchIntervalMillisecondsDefault)]
 	    public int BatchIntervalMilliseconds
 	    {
 		    get => ServiceConfig.BatchIntervalMilliseconds;
 		    set => ServiceConfig.BatchIntervalMilliseconds = value;
 	    }
 
-		[ActivityInput("Max Retry Count", Default = 5)]
+		[ActivityInput("Max Retry Count", Default = CiscoPiServiceConfig.MaxRetryCountDefault)]
 	    public int MaxRetryCount
 	    {
 		    get => ServiceConfig.MaxRetryCount;
 		    set => ServiceConfig.MaxRetryCount = value;
 	    }
 
-		[ActivityInput("Retry Interval (seconds)", Default = 5)]
+		[ActivityInput("Retry Interval (seconds)", Default = CiscoPiServiceConfig.RetryIntervalSecondsDefault)]
 	    public int RetryIntervalSeconds
 	    {
 		    get => ServiceConfig.RetryIntervalSeconds;
