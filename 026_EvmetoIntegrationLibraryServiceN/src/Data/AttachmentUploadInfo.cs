@@ -13,6 +13,6 @@ namespace Evmeto.IntegrationLibrary.ServiceNow.Data
         /// </summary>
         public byte[] Attachment { get; set; }
         public string ContentType { get; set; }
-        public string EncriptionContext { get; set; }
+        public string EncryptionContext { get; set; }
     }
 }

@@ -30,9 +30,9 @@ namespace Evmeto.IntegrationLibrary.ServiceNow.Service
 
             // The encryption context is sent only when it is set, so the query stays free of an
             // empty parameter.
-            if (!info.EncriptionContext.IsNullOrEmpty())
+            if (!info.EncryptionContext.IsNullOrEmpty())
             {
-               queryParameters.Add("encryption_context", info.EncriptionContext);
+               queryParameters.Add("encryption_context", info.EncryptionContext);
             }
 
             var response = _restClient.UploadBytes("attachment/file", queryParameters, info.ContentType, info.Attachment);

@@ -60,7 +60,7 @@ namespace Evmeto.ServiceNow.Commands
                 TableName = tableName,
                 TableSysId = SysId,
                 ContentType = string.IsNullOrEmpty(ContentType) ? MimeType.SelectMimeType(FileName).MediaType : ContentType,
-                EncriptionContext = EncryptionContext
+                EncryptionContext = EncryptionContext
             };
 
             var attachment = service.UploadAttachment(info);
