@@ -93,7 +93,7 @@ namespace Evmeto.IntegrationLibrary.ServiceNow.Domain
                                 // A field is mandatory only when the target field is mandatory and
                                 // the map enforces mandatory fields, and each match overwrites the
                                 // last.
-                                explorerField.Mandatory = targetField.Mandatory && transformMap.EnforeceMandatoryFields;
+                                explorerField.Mandatory = targetField.Mandatory && transformMap.EnforceMandatoryFields;
                             }
                         }
                     }

@@ -11,7 +11,7 @@ namespace Evmeto.IntegrationLibrary.ServiceNow.Domain
         public string Name { get; set; }
         public string SourceTable { get; set; }
         public string TargetTable { get; set; }
-        public bool EnforeceMandatoryFields { get; set; }
+        public bool EnforceMandatoryFields { get; set; }
         public int Order { get; set; }
 
         private List<TransformEntry> _transformEntries;
@@ -54,7 +54,7 @@ namespace Evmeto.IntegrationLibrary.ServiceNow.Domain
                 SourceTable = source.GetValue<string>("source_table"),
                 TargetTable = source.GetValue<string>("target_table"),
                 Order = source.GetValue<int>("order"),
-                EnforeceMandatoryFields = !string.Equals(source.GetValue<string>("enforce_mandatory_fields"), "No")
+                EnforceMandatoryFields = !string.Equals(source.GetValue<string>("enforce_mandatory_fields"), "No")
             };
         }
     }
