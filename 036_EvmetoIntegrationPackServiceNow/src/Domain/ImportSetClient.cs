@@ -60,7 +60,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
 
                                 // Overwritten on every matching entry, so mandatory holds only if
                                 // the target field is mandatory and the map enforces it.
-                                existingFieldMap.Mandatory = targetTableField.Mandatory && transformMap.EnforeceMandatoryFields;
+                                existingFieldMap.Mandatory = targetTableField.Mandatory && transformMap.EnforceMandatoryFields;
                             }
                         }
                     }

@@ -16,7 +16,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
 
         public string TargetTable { get; set; }
 
-        public bool EnforeceMandatoryFields { get; set; }
+        public bool EnforceMandatoryFields { get; set; }
         
         public int Order { get; set; }
 
@@ -58,7 +58,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
                     SourceTable = source.GetValue<string>("source_table"),
                     TargetTable = source.GetValue<string>("target_table"),
                     Order = source.GetValue<int>("order"),
-                    EnforeceMandatoryFields = source.GetValue<string>("enforce_mandatory_fields") != "No"
+                    EnforceMandatoryFields = source.GetValue<string>("enforce_mandatory_fields") != "No"
                 };
         }
     }
