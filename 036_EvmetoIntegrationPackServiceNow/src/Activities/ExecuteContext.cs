@@ -264,7 +264,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Activities
             LogInfo("Running scripted web service '{0}'.", serviceName);
           
             var ws = _provider.GetSystemWebService(serviceName);
-            var wsInputs = _provider.GetSystemWebServceInputs(serviceName);
+            var wsInputs = _provider.GetSystemWebServiceInputs(serviceName);
 
             var inputs = new Dictionary<string, string>();
             // Only inputs the scripted service declares are forwarded. Declared inputs that the

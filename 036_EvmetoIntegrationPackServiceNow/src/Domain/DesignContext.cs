@@ -156,7 +156,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
         /// <returns></returns>
         public IEnumerable<string> GetScriptedWebServiceInputs(string webServiceName)
         {
-            return _provider.GetSystemWebServceInputs(webServiceName);
+            return _provider.GetSystemWebServiceInputs(webServiceName);
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
         /// <returns></returns>
         public IEnumerable<string> GetScriptedWebServiceOutputs(string webServiceName)
         {
-            return _provider.GetSystemWebServceOutputs(webServiceName);
+            return _provider.GetSystemWebServiceOutputs(webServiceName);
         }
 
         /// <summary>

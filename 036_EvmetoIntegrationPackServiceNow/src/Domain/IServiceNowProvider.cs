@@ -39,9 +39,9 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
 
         IEnumerable<SystemWebService> GetSystemWebServices();
 
-        IEnumerable<string> GetSystemWebServceInputs(string name);
+        IEnumerable<string> GetSystemWebServiceInputs(string name);
 
-        IEnumerable<string> GetSystemWebServceOutputs(string name);
+        IEnumerable<string> GetSystemWebServiceOutputs(string name);
 
         SystemWebService GetSystemWebService(string name);
 

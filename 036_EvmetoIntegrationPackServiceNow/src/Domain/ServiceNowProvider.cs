@@ -206,20 +206,20 @@ namespace Evmeto.IntegrationPack.ServiceNow.Domain
         }
 
         /// <summary>
-        /// Gets the system web servce inputs.
+        /// Gets the system web service inputs.
         /// </summary>
         /// <param name="name">The web service's name.</param>
-        public IEnumerable<string> GetSystemWebServceInputs(string name)
+        public IEnumerable<string> GetSystemWebServiceInputs(string name)
         {
             var webService = GetSystemWebService(name);
             return _clientFactory.GetSystemWebServicesInputParameters().FindParameterNames(webService);
         }
 
         /// <summary>
-        /// Gets the system web servce outputs.
+        /// Gets the system web service outputs.
         /// </summary>
         /// <param name="name">The web service's name.</param>
-        public IEnumerable<string> GetSystemWebServceOutputs(string name)
+        public IEnumerable<string> GetSystemWebServiceOutputs(string name)
         {
             var webService = GetSystemWebService(name);
             return _clientFactory.GetSystemWebServicesOutputParameters().FindParameterNames(webService);
