@@ -99,7 +99,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi
             /// Unlike the option classes below, this one is a real list and not a comma string,
             /// because it feeds a sort-order choice and not a filter's Options.
             /// </summary>
-            public static class SortOderOptions
+            public static class SortOrderOptions
             {
                 public const string Ascending = "Ascending";
                 public const string Descending = "Descending";

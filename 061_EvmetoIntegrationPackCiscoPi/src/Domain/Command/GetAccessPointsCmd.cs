@@ -82,7 +82,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Domain.Command
                 .NotRequired();
 
             ctx.DesignInput("Sort Order").AsString()
-                .WithListBrowser(Strings.Display.SortOderOptions.List)
+                .WithListBrowser(Strings.Display.SortOrderOptions.List)
                 .WithDefaultValue("Ascending")
                 .NotRequired();
 

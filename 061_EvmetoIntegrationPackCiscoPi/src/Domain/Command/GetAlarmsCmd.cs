@@ -28,7 +28,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Domain.Command
                 .NotRequired();
 
             ctx.DesignInput("Sort Order").AsString()
-                .WithListBrowser(Strings.Display.SortOderOptions.List)
+                .WithListBrowser(Strings.Display.SortOrderOptions.List)
                 .WithDefaultValue("Ascending")
                 .NotRequired();
 

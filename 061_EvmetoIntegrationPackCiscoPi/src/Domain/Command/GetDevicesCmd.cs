@@ -26,7 +26,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Domain.Command
                              .WithDefaultValue(Device.SortFields.First())
                              .NotRequired();
             ctx.DesignInput("Sort Order").AsString()
-                             .WithListBrowser(SortOderOptions.List)
+                             .WithListBrowser(SortOrderOptions.List)
                              .WithDefaultValue("Ascending")
                              .NotRequired();
             // Validate rejects values below 1 when this input is present.

@@ -25,7 +25,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Domain.Command
                 .WithDefaultValue(Event.SortFields.First())
                 .NotRequired();
             ctx.DesignInput("Sort Order").AsString()
-                .WithListBrowser(SortOderOptions.List)
+                .WithListBrowser(SortOrderOptions.List)
                 .WithDefaultValue("Ascending")
                 .NotRequired();
             ctx.DesignInput("Max Results").AsInt32().WithDefaultValue(1000).NotRequired();

@@ -31,7 +31,7 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Domain.Command
                 .WithListBrowser(Alarm.SortFields)
                 .WithDefaultValue(Alarm.SortFields.First())
                 .NotRequired();
-            ctx.DesignInput("Sort Order").AsString().WithListBrowser(SortOderOptions.List).WithDefaultValue("Ascending").NotRequired();
+            ctx.DesignInput("Sort Order").AsString().WithListBrowser(SortOrderOptions.List).WithDefaultValue("Ascending").NotRequired();
 
             ctx.DesignOutput("Count").AsNumber();
             ctx.DesignCorrelatedOutputs(typeof(Alarm));
