@@ -83,14 +83,14 @@ namespace Evmeto.IntegrationPack.Cisco.Pi.Domain.Command
         private void UpdatePreviouslyDetected(IEnumerable<T> newRecords, ref System.DateTime lastTime)
         {
             var stored = new List<T>(_previouslyDetected.Count);
-            foreach (T stored1 in _previouslyDetected)
+            foreach (T record in _previouslyDetected)
             {
-                if (RecordTime(stored1) < lastTime) continue;
+                if (RecordTime(record) < lastTime) continue;
 
-                stored.Add(stored1);
-                if (RecordTime(stored1) > lastTime)
+                stored.Add(record);
+                if (RecordTime(record) > lastTime)
                 {
-                    lastTime = RecordTime(stored1);
+                    lastTime = RecordTime(record);
                 }
             }
 
