@@ -9,7 +9,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
     /// <summary>
     /// Revokes launch permissions on an image for the given accounts.
     /// </summary>
-    public class RemoveImagePersmissions : CommandBase
+    public class RemoveImagePermissions : CommandBase
     {
         protected override void DoDesign(IDesignContext context)
         {

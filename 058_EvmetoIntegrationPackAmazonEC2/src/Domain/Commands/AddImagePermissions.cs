@@ -8,7 +8,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
     /// <summary>
     /// Adds launch permission on an image for the given account numbers.
     /// </summary>
-    public class AddImagePersmissions : CommandBase
+    public class AddImagePermissions : CommandBase
     {
         protected override void DoDesign(IDesignContext context)
         {
