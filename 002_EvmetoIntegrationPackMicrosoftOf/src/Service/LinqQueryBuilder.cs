@@ -42,7 +42,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Service
                 (BuildWhereClause(BuildFilterExpression<T>(activityFilters, parameterExpression)), parameterExpression);
 
             // Where Method Call
-            MethodCallExpression whereMethodCallExpresion = Expression.Call(
+            MethodCallExpression whereMethodCallExpression = Expression.Call(
                 typeof(Queryable),
                 "Where",
                 new Type[] { typeof(T) },
@@ -50,7 +50,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Service
 
             // Building through the provider keeps the query deferred, so the filter runs wherever
             // the source is evaluated.
-            return queryableData.Provider.CreateQuery<T>(whereMethodCallExpresion);
+            return queryableData.Provider.CreateQuery<T>(whereMethodCallExpression);
         }
 
         private List<Expression> BuildFilterExpression<T>(IFilterCollection activityFilters,

@@ -72,11 +72,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Strings.SharePoint
         public const string EncodedClaim = "Encoded Claim";
         public const string DecodedClaim = "Decoded Claim";
         public const string IdentifierToEncode = "Identifier to Encode";
-        /// <summary>
-        /// The constant name differs from its value; references must use the name exactly as
-        /// spelled.
-        /// </summary>
-        public const string AssingFor = "Assign For";
+        public const string AssignFor = "Assign For";
         public const string RemoveFor = "Remove For";
         public const string Permissions = "Permissions";
         public const string User = "User";
