@@ -157,7 +157,7 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Support
             return entity.IsCustom && _customPrefixes.Any(prefix => entity.LogicalName.StartsWith(prefix));
         }
 
-        private static bool FailsOnRetrive(string name) => Defaults.FailsOnRetrieveNotSupported.Contains(name) ||
+        private static bool FailsOnRetrieve(string name) => Defaults.FailsOnRetrieveNotSupported.Contains(name) ||
                                                            Defaults.FailsOnRetrieveOther.Contains(name);
 
         /// <summary>
