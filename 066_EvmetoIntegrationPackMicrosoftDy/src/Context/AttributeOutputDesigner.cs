@@ -206,10 +206,10 @@ namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Context
         {
             // With includeTimestampFilters false, only createdon and modifiedon are dropped; other
             // date fields still get filters.
-            return attrSupport.IsSupportedForFilter(attr) && (includeTimestampFilters || !IsTimestapmAttr(attr));
+            return attrSupport.IsSupportedForFilter(attr) && (includeTimestampFilters || !IsTimestampAttr(attr));
         }
 
-        private static bool IsTimestapmAttr(IAttributeInfo attributeInfo)
+        private static bool IsTimestampAttr(IAttributeInfo attributeInfo)
         {
             //This checks if this is the timestamp (CreateOn, ModifiedOn) of the entity.
             //It does NOT match DateTime timestamp of custom datetime attributes.
