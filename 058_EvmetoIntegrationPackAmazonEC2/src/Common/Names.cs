@@ -87,7 +87,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Common
         public const string ConfigurationCount = "Configuration Count";
         public const string ConsoleOutput = "Console Output";
         public const string CopySnapshotId = "Copy Snapshot ID";
-        public const string ConverionTaskId = "Conversion Task ID";
+        public const string ConversionTaskId = "Conversion Task ID";
         /// <summary>
         /// CreateTime, StartTime and UpdateTime use past-tense single words ("Created", "Started",
         /// "Updated") rather than "... Time".
@@ -109,7 +109,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Common
         public const string DestinationCidrBlock = "Destination";
         public const string DeviceIndex = "Device Index";
         public const string DeviceName = "Device Name";
-        public const string DhcpCongiuration = "DHCP Configuration";
+        public const string DhcpConfiguration = "DHCP Configuration";
         public const string DhcpOptionsCount = "DHCP Options Count";
         public const string DhcpOptionsId = "DHCP Options ID";
         public const string DisableApiTermination = "Disable Termination Protection";
