@@ -10,7 +10,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.PsGateway
         /// Always uses CredSSP and the "wsman" application, and opens the runspace before
         /// returning, so connection failures surface here.
         /// </summary>
-        public static IPsGateway CreateRemoteGateway(string server, string port, string userName, string password, bool useSsl, bool skipCaCheck, bool skipCnCheck, bool skipRevocatinCheck, IActivityLogger logger)
+        public static IPsGateway CreateRemoteGateway(string server, string port, string userName, string password, bool useSsl, bool skipCaCheck, bool skipCnCheck, bool skipRevocationCheck, IActivityLogger logger)
         {
             PsConnectionInfo psConnectionInfo = new PsConnectionInfo
             {
@@ -22,7 +22,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.PsGateway
                 UseSsl = useSsl,
                 SkipCaCheck = skipCaCheck,
                 SkipCnCheck = skipCnCheck,
-                SkipRevocationCheck = skipRevocatinCheck
+                SkipRevocationCheck = skipRevocationCheck
             };
 
 

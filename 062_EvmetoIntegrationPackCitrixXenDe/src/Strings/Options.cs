@@ -295,10 +295,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Strings
             public static IEnumerable<string> List => new[] { LogonEnabled, Draining, DrainingUntilRestart, LogonDisabled };
         }
 
-        /// <summary>
-        /// The class name is kept as spelled; renaming it changes every reference.
-        /// </summary>
-        public static class DeskopCondition
+        public static class DesktopCondition
         {
             public const string Cpu = "CPU";
             /// <summary>

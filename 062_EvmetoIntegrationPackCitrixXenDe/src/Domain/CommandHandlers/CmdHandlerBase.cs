@@ -80,7 +80,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.CommandHandlers {
         /// Passes when neither property exists; when either is present, both must be non-empty and
         /// equal, or a mismatch is thrown.
         /// </summary>
-        protected static void ValidatePassowrdsMatch( ActivityCommand command, string passwordDisplayName, string passwordConfirmDisplayName ) {
+        protected static void ValidatePasswordsMatch( ActivityCommand command, string passwordDisplayName, string passwordConfirmDisplayName ) {
             if ( !command.ContainsProperty( passwordDisplayName ) && !command.ContainsProperty( passwordConfirmDisplayName ) ) {
                 return;
             }

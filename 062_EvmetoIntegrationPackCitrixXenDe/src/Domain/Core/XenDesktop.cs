@@ -298,7 +298,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.Core
         /// Looks a catalog up by name. Returns null if the broker reports that the catalog does not
         /// exist.
         /// </summary>
-        public PSObject GetCatalogByNamme(string catalogName)
+        public PSObject GetCatalogByName(string catalogName)
         {
             PsRequest request = NewLimitedGetRequest("Get-BrokerCatalog").WithParameter("Name", catalogName);
             return _psGateway.GetFirstResult(request);

@@ -29,7 +29,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.CommandHandlers.Resolv
             if (!string.IsNullOrEmpty(catalogUid))
                 catalog = XenDesktop.GetCatalogByUid(catalogUid);
             else if (!string.IsNullOrEmpty(catalogName))
-                catalog = XenDesktop.GetCatalogByNamme(catalogName);
+                catalog = XenDesktop.GetCatalogByName(catalogName);
 
             if (catalog == null)
                 throw ExceptionFactory.CatalogNotFoundException(catalogUid, catalogName);
