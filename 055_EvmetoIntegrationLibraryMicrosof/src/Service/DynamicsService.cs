@@ -50,8 +50,7 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service
             if (attributes == null) throw new ArgumentNullException(nameof(attributes));
 
             var entityInput = new EntityInputRec(entity, attributes);
-            var result = OrgSvc.Create(entityInput);
-            return result;
+            return OrgSvc.Create(entityInput);
         }
 
         public void UpdateRecord(IEntityInfo entity, IDictionary<string, object> attributes)
@@ -103,8 +102,7 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service
             if (result == null) throw new DynamicsServiceException("GetRecordCount error");
             // The count comes back as an AliasedValue under the alias "record_count", set in the
             // fetch above.
-            var count = (int)(((AliasedValue)result["record_count"]).Value);
-            return count;
+            return (int)(((AliasedValue)result["record_count"]).Value);
         }
 
 
