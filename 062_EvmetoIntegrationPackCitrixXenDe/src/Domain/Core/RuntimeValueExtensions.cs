@@ -89,8 +89,7 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.Core
             }
 
             var ar = str.Trim().Split(',');
-            var trimmedAr = ar.Select(x => x.Trim()).ToArray();
-            return trimmedAr;
+            return ar.Select(x => x.Trim()).ToArray();
         }
     }
 }
