@@ -432,8 +432,7 @@ namespace EC2.Server
 
         private static XElement Strip(XElement item)
         {
-            var copy = new XElement(Ns + "item", item.Elements());
-            return copy;
+            return new XElement(Ns + "item", item.Elements());
         }
 
         private static XElement Item(params object[] content) => new XElement(Ns + "item", content);
