@@ -180,11 +180,11 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.Exchange
 
             // First() throws when the lookup returns nothing, so the activity fails here even
             // though the update has already been applied.
-            identity = GetDistributinGroup(ctx["Name"].AsString(), ctx).GetValue<string>("Identity");
+            identity = GetDistributionGroup(ctx["Name"].AsString(), ctx).GetValue<string>("Identity");
             return identity;
         }
 
-        private static IPsObject GetDistributinGroup(string identity, IExecuteContext ctx)
+        private static IPsObject GetDistributionGroup(string identity, IExecuteContext ctx)
         {
             var request = PsRequest.Create("Get-DistributionGroup").WithParameter("Identity", identity);
 

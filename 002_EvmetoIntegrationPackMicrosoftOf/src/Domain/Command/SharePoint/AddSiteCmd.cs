@@ -51,7 +51,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.SharePoint
                 Description = ctx["Description"].AsString(),
                 UseSamePermissionsAsParentSite = ctx["Use Same Permissions As Parent Site"].AsBoolean(),
                 Language = ((IExecuteContextSp)ctx).SpService.Config.LanguageOptions.LcidFrom(ctx["Language"].AsString()),
-                WebTemplate = GetWebTemplatename(ctx["Web Template"].AsString())
+                WebTemplate = GetWebTemplateName(ctx["Web Template"].AsString())
             };
 
             var newSite = ((IExecuteContextSp)ctx).SpService.CreateSite(parentUrl, props);
@@ -64,7 +64,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Office365.Domain.Command.SharePoint
         /// "Team Site (STS#0)" yields "STS#0". A string lacking either parenthesis is passed
         /// through unchanged.
         /// </summary>
-        private static string GetWebTemplatename(string template)
+        private static string GetWebTemplateName(string template)
         {
             var start = template.LastIndexOf("(", System.StringComparison.InvariantCulture);
             var end = template.LastIndexOf(")", System.StringComparison.InvariantCulture);
