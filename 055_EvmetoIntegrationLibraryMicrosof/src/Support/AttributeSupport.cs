@@ -147,8 +147,7 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Support
 
         public bool IsSupportedForOutput(IAttributeInfo attr)
         {
-            // IsRetrivable is the member name exactly as declared on IAttributeInfo.
-            return attr.IsRetrivable &&
+            return attr.IsRetrievable &&
                    OutputFieldTypes.Contains(attr.AttributeType);
         }
 

@@ -24,11 +24,11 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Support
         /// queried and is never reset afterwards, so later changes to the supplied map are not
         /// picked up by this instance.
         /// </summary>
-        private IList<string> _supporetedForCreate;
-        private IList<string> _supporetedForUpdate;
-        private IList<string> _supporetedForRetrieve;
-        private IList<string> _supporetedForMonitor;
-        private IList<string> _supporetedForDelete;
+        private IList<string> _supportedForCreate;
+        private IList<string> _supportedForUpdate;
+        private IList<string> _supportedForRetrieve;
+        private IList<string> _supportedForMonitor;
+        private IList<string> _supportedForDelete;
 
         /// <summary>
         /// Must not be null for any instance. IsUserDefined calls Any on it whenever a queried type
@@ -68,15 +68,15 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Support
         /// and flag. Swapping a field, default or predicate between lines would silently grant one
         /// operation's permissions to another.
         /// </summary>
-        private IList<string> SupportedForCreate => Get(ref _supporetedForCreate, Defaults.SupportedForCreate, s => s.CanCreate);
+        private IList<string> SupportedForCreate => Get(ref _supportedForCreate, Defaults.SupportedForCreate, s => s.CanCreate);
 
-        private IList<string> SupportedForUpdate => Get(ref _supporetedForUpdate, Defaults.SupportedForUpdate, s => s.CanUpdate);
+        private IList<string> SupportedForUpdate => Get(ref _supportedForUpdate, Defaults.SupportedForUpdate, s => s.CanUpdate);
 
-        private IList<string> SupportedForRetrieve => Get(ref _supporetedForRetrieve, Defaults.SupportedForRetrieve, s => s.CanRetrieve);
+        private IList<string> SupportedForRetrieve => Get(ref _supportedForRetrieve, Defaults.SupportedForRetrieve, s => s.CanRetrieve);
 
-        private IList<string> SupportedForMonitor => Get(ref _supporetedForMonitor, Defaults.SupportedForMonitor, s => s.CanMonitor);
+        private IList<string> SupportedForMonitor => Get(ref _supportedForMonitor, Defaults.SupportedForMonitor, s => s.CanMonitor);
 
-        private IList<string> SupportedForDelete => Get(ref _supporetedForDelete, Defaults.SupportedForDelete, s => s.CanDelete);
+        private IList<string> SupportedForDelete => Get(ref _supportedForDelete, Defaults.SupportedForDelete, s => s.CanDelete);
 
 
         /// <summary>

@@ -149,7 +149,7 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service.Metadata
         /// <summary>
         /// Child attributes (those with AttributeOf set) are excluded even when readable.
         /// </summary>
-        public bool IsRetrivable => IsValidForRead && !IsChildAttribute;
+        public bool IsRetrievable => IsValidForRead && !IsChildAttribute;
 
         public bool IsSortable
         {

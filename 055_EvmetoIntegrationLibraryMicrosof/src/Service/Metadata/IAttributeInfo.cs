@@ -51,7 +51,7 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service.Metadata
         /// <summary>
         /// Spelling kept as declared; implementers must match it.
         /// </summary>
-        Boolean IsRetrivable { get; }
+        Boolean IsRetrievable { get; }
 
         Boolean IsSortable { get; }
 
