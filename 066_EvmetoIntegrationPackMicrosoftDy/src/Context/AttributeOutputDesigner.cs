@@ -53,7 +53,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Context
                     DesignOutput(attr);
                 }
 
-                if (ShouldFilterbyAttr(attr, attrSupport, includeTimestampFilters))
+                if (ShouldFilterByAttr(attr, attrSupport, includeTimestampFilters))
                 {
                     DesignFilter(attr);
                 }
@@ -113,7 +113,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Context
             // stay distinct.
             if (AttributeType.IsEntityRefType(attr.AttributeType))
             {
-                DesignEntitRefOutputs(attr);
+                DesignEntityRefOutputs(attr);
             }
             else if (AttributeType.DateTime == attr.AttributeType)
             {
@@ -145,7 +145,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Context
             }
         }
 
-        private void DesignEntitRefOutputs(IAttributeInfo attr)
+        private void DesignEntityRefOutputs(IAttributeInfo attr)
         {
             DesignOutput(EntityRefIdName(attr), attr.AttributeType);
             // The friendly name is always text, whatever the reference's own type.
@@ -202,7 +202,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Context
             return attrSupport.IsSupportedForOutput(attr) && (publishAllFields || IsSummaryAttr(attr));
         }
 
-        private static bool ShouldFilterbyAttr(IAttributeInfo attr, IAttributeSupport attrSupport, bool includeTimestampFilters)
+        private static bool ShouldFilterByAttr(IAttributeInfo attr, IAttributeSupport attrSupport, bool includeTimestampFilters)
         {
             // With includeTimestampFilters false, only createdon and modifiedon are dropped; other
             // date fields still get filters.

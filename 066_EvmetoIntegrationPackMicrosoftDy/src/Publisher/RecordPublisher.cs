@@ -47,7 +47,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Publisher
                         // Dictionary.Add throws if two attributes produce the same output name,
                         // which would fail the whole publish.
                         data.Add(AttributeOutputDesigner.EntityRefIdName(attr), GetEntityRefIdValue(rec, attr.LogicalName));
-                        data.Add(AttributeOutputDesigner.EntityRefFriendlyName(attr), GetEntitRefFriendlyValue(rec, attr.LogicalName));
+                        data.Add(AttributeOutputDesigner.EntityRefFriendlyName(attr), GetEntityRefFriendlyValue(rec, attr.LogicalName));
                     }
                     else if (AttributeType.DateTime == attr.AttributeType)
                     {
@@ -106,7 +106,7 @@ namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Publisher
             return outputValue is DateTime ? ((DateTime)outputValue).ToUniversalTime() : outputValue;
         }
 
-        private static object GetEntitRefFriendlyValue(EntityOutputRec record, string attr)
+        private static object GetEntityRefFriendlyValue(EntityOutputRec record, string attr)
         {
             AttributeOutputValue output = GetAttributeValue(record, attr);
             return output != null ? output.FriendlyValue : null;
