@@ -26,7 +26,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Common
         /// <summary>
         /// The identifier spelling is used as it stands; only the string value is shown to users.
         /// </summary>
-        public const string VMIMport = "VM Import";
+        public const string VMImport = "VM Import";
         public const string VPCs = "VPCs";
         public const string VPNConnections = "VPN Connections";
         public const string VirtualPrivateGateways = "Virtual Private Gateways";
