@@ -14,7 +14,7 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain
         private readonly IPsObject _psCmd;
 
         public const string ParameterSets = "ParameterSets";
-        public const string Commonparameters = "<CommonParameters>";
+        public const string CommonParameters = "<CommonParameters>";
 
         public PsCmdInfo(IPsObject psCmd)
         {
@@ -88,7 +88,7 @@ namespace Evmeto.IntegrationPack.Microsoft.SystemCenter.Domain
                 int idxStartOfParamStart = String.IsNullOrEmpty(paramSet) ? -1 : IndexOfParam(paramSet, srcParam);
                 if (idxStartOfParamStart != -1)
                 {
-                    int idxStartOfCommonParms = paramSet.IndexOf(Commonparameters, StringComparison.InvariantCulture);
+                    int idxStartOfCommonParms = paramSet.IndexOf(CommonParameters, StringComparison.InvariantCulture);
                     // The search starts one past the dash, so the name's own dash is skipped; a
                     // hyphen inside a type name would be taken as the next parameter.
                     int idxNextParamStart = paramSet.IndexOf('-', idxStartOfParamStart + 1);
