@@ -21,10 +21,10 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.PsGateway
             OpenLocalRunspace();
             // The snap-in is loaded once here, so every later command on this runspace can use its
             // cmdlets.
-            AddXendDesktopPsSnapin();
+            AddXenDesktopPsSnapin();
         }
 
-        private void AddXendDesktopPsSnapin()
+        private void AddXenDesktopPsSnapin()
         {
             string commandText = string.Format(CultureInfo.InvariantCulture, "Add-PSSnapIn -Name {0}", SnapinName);
             ExecuteScript(commandText);

@@ -19,11 +19,11 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.PsGateway
         public override void OpenRunspace()
         {
             OpenRemoteRunspace();
-            AddXendDesktopPsSnapin();
+            AddXenDesktopPsSnapin();
             SetSecurityProtocol();
         }
 
-        private void AddXendDesktopPsSnapin()
+        private void AddXenDesktopPsSnapin()
         {
             string commandText = string.Format(CultureInfo.InvariantCulture, "Add-PSSnapIn -Name {0}", SnapinName);
             ExecuteScript(commandText);
