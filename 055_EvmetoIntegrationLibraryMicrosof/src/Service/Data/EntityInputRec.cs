@@ -11,13 +11,13 @@ namespace Evmeto.IntegrationLibrary.Microsoft.Dynamics.Service.Data
     {
         private readonly Entity _entity;
 
-        public EntityInputRec(Metadata.IEntityInfo entityInfo, IDictionary<string, object> atributes)
-            : this(entityInfo.LogicalName, atributes) { }
+        public EntityInputRec(Metadata.IEntityInfo entityInfo, IDictionary<string, object> attributes)
+            : this(entityInfo.LogicalName, attributes) { }
 
-        public EntityInputRec(string name, IDictionary<string, object> atributes)
+        public EntityInputRec(string name, IDictionary<string, object> attributes)
         {
             _entity = new Entity(name);
-            foreach (var a in atributes)
+            foreach (var a in attributes)
             {
                 // Indexer assignment, so a duplicate key keeps the last value instead of throwing.
                 _entity.Attributes[a.Key] = a.Value;
