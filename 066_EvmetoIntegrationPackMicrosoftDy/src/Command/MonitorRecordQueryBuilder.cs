@@ -14,10 +14,10 @@ namespace Evmeto.IntegrationPack.Microsoft.Dynamics.Command
     {
         public static Query Build(Query query, IEntityInfo entity, DateTime startTime, DateTime endTime, bool monitorNew, bool monitorUpdated)
         {
-            var ttimestampFilterAttr = GetTimestampFilterAttr(entity, monitorNew, monitorUpdated);
+            var timestampFilterAttr = GetTimestampFilterAttr(entity, monitorNew, monitorUpdated);
 
-            var monitorStartFilter = new Filter(ttimestampFilterAttr.LogicalName, Filter.Operator.GreaterThanEq, startTime);
-            var monitorEndFilter = new Filter(ttimestampFilterAttr.LogicalName, Filter.Operator.LessThan, endTime);
+            var monitorStartFilter = new Filter(timestampFilterAttr.LogicalName, Filter.Operator.GreaterThanEq, startTime);
+            var monitorEndFilter = new Filter(timestampFilterAttr.LogicalName, Filter.Operator.LessThan, endTime);
 
             // Filters are copied into a new list, so the stored base query does not collect window
             // filters between polls.
