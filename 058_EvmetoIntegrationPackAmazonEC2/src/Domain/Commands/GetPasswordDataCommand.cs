@@ -57,9 +57,9 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands
 
             var encryptedBytes = Convert.FromBase64String(passwordData);
             var decryptBytes = provider.Decrypt(encryptedBytes, false);
-            var decrypteData = Encoding.ASCII.GetString(decryptBytes);
+            var decryptedData = Encoding.ASCII.GetString(decryptBytes);
 
-            return decrypteData;
+            return decryptedData;
         }
 
         /// <summary>
