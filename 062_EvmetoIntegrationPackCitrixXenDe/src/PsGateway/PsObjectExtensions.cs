@@ -50,14 +50,14 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.PsGateway
         /// For a value type T, a null property value makes this unboxing cast throw
         /// NullReferenceException outside the try block.
         /// </summary>
-        public static T GetProperty<T>(this PSObject psPobject, string propertyName)
+        public static T GetProperty<T>(this PSObject psObject, string propertyName)
         {
-            return (T) GetProperty(psPobject, propertyName, typeof(T));
+            return (T) GetProperty(psObject, propertyName, typeof(T));
         }
 
-        public static object GetProperty(this PSObject psPobject, string propertyName)
+        public static object GetProperty(this PSObject psObject, string propertyName)
         {
-            return GetProperty<object>(psPobject, propertyName);
+            return GetProperty<object>(psObject, propertyName);
         }
     }
 }

@@ -127,9 +127,9 @@ namespace Evmeto.IntegrationPack.Citrix.XenDesktop.Domain.Interface
         /// The UID and name are both shown, because either may be the one the caller supplied. An
         /// absent one formats as empty.
         /// </summary>
-        private static Exception ObjectNotFoundException(string objType, string objUd, string objName)
+        private static Exception ObjectNotFoundException(string objType, string objUid, string objName)
         {
-            return new InvalidActivityException(FormatMessage("{0} not found for UID '{1}', Name '{2}'", objType, objUd, objName));
+            return new InvalidActivityException(FormatMessage("{0} not found for UID '{1}', Name '{2}'", objType, objUid, objName));
         }
 
         public static Exception UnsupportedRelationException(Relation relation)
