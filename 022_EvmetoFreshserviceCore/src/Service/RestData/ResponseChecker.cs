@@ -8,26 +8,23 @@ using RestSharp;
 namespace Evmeto.Freshservice.Core.Service.RestData
 {
     /// <summary>
-    /// Judges a typed response: the HTTP result first, then the deserialized data.
+    /// Judges from the raw content string, for calls with no typed body.
     /// </summary>
-    abstract class ResponseChecker<TResponse> : ResponseCheckerBase
+    public abstract class ResponseChecker : ResponseCheckerBase
     {
-        public void CheckResponse(IRestResponse<TResponse> response, string requestUrl)
+        public void CheckResponse(IRestResponse response, string requestUrl)
         {
             if (response == null)
             {
                 throw new ArgumentNullException(nameof(response));
             }
 
-            // The transport check runs first; a completed 2xx/3xx reply still fails when the body
-            // check rejects it.
-            if (IsSuccessful(response) && IsSuccessful(response.Data))
+            if (IsSuccessful(response) && IsSuccessful(response.Content))
             {
                 return;
             }
 
             string message = BuildMessage(requestUrl, response);
-            // The RestSharp exception is kept as the inner exception only when there is one.
             if (response.ErrorException == null)
             {
                 throw new FreshserviceRestException(message);
@@ -36,7 +33,7 @@ namespace Evmeto.Freshservice.Core.Service.RestData
             throw new FreshserviceRestException(message, response.ErrorException);
         }
 
-        private static string BuildMessage(string requestUrl, IRestResponse<TResponse> response)
+        private static string BuildMessage(string requestUrl, IRestResponse response)
         {
             var msgBuilder = new StringBuilder();
             AddHttpStatusCode(msgBuilder, requestUrl, response);
@@ -51,24 +48,15 @@ namespace Evmeto.Freshservice.Core.Service.RestData
                 AddRetryAfter(response, msgBuilder);
             }
 
-            // For a non-empty text/html reply the body is already in the message, so RestSharp
-            // parse errors and null-data notes are left out.
-            if (!IsTextOrHtml(response))
+            // No null-data note here, since no deserialized data is involved.
+            if (!IsTextOrHtml(response) && HasRestSharpError(response))
             {
-                if (HasRestSharpError(response))
-                {
-                    AddRestSharpError(response, msgBuilder);
-                }
-
-                if (response.Data == null)
-                {
-                    msgBuilder.Append(" Null response data.");
-                }
+                AddRestSharpError(response, msgBuilder);
             }
 
             return msgBuilder.ToString();
         }
 
-        protected abstract bool IsSuccessful(TResponse response);
+        protected abstract bool IsSuccessful(string responseContent);
     }
 }

@@ -8,23 +8,26 @@ using RestSharp;
 namespace Evmeto.Freshservice.Core.Service.RestData
 {
     /// <summary>
-    /// Judges from the raw content string, for calls with no typed body.
+    /// Judges a typed response: the HTTP result first, then the deserialized data.
     /// </summary>
-    public abstract class ResponseChecker : ResponseCheckerBase
+    abstract class ResponseChecker<TResponse> : ResponseCheckerBase
     {
-        public void CheckResponse(IRestResponse response, string requestUrl)
+        public void CheckResponse(IRestResponse<TResponse> response, string requestUrl)
         {
             if (response == null)
             {
                 throw new ArgumentNullException(nameof(response));
             }
 
-            if (IsSuccessful(response) && IsSuccessful(response.Content))
+            // The transport check runs first; a completed 2xx/3xx reply still fails when the body
+            // check rejects it.
+            if (IsSuccessful(response) && IsSuccessful(response.Data))
             {
                 return;
             }
 
             string message = BuildMessage(requestUrl, response);
+            // The RestSharp exception is kept as the inner exception only when there is one.
             if (response.ErrorException == null)
             {
                 throw new FreshserviceRestException(message);
@@ -33,7 +36,7 @@ namespace Evmeto.Freshservice.Core.Service.RestData
             throw new FreshserviceRestException(message, response.ErrorException);
         }
 
-        private static string BuildMessage(string requestUrl, IRestResponse response)
+        private static string BuildMessage(string requestUrl, IRestResponse<TResponse> response)
         {
             var msgBuilder = new StringBuilder();
             AddHttpStatusCode(msgBuilder, requestUrl, response);
@@ -48,15 +51,24 @@ namespace Evmeto.Freshservice.Core.Service.RestData
                 AddRetryAfter(response, msgBuilder);
             }
 
-            // No null-data note here, since no deserialized data is involved.
-            if (!IsTextOrHtml(response) && HasRestSharpError(response))
+            // For a non-empty text/html reply the body is already in the message, so RestSharp
+            // parse errors and null-data notes are left out.
+            if (!IsTextOrHtml(response))
             {
-                AddRestSharpError(response, msgBuilder);
+                if (HasRestSharpError(response))
+                {
+                    AddRestSharpError(response, msgBuilder);
+                }
+
+                if (response.Data == null)
+                {
+                    msgBuilder.Append(" Null response data.");
+                }
             }
 
             return msgBuilder.ToString();
         }
 
-        protected abstract bool IsSuccessful(string responseContent);
+        protected abstract bool IsSuccessful(TResponse response);
     }
 }
