@@ -4,7 +4,7 @@ using Evmeto.SolarWinds.ServiceDesk.Library.Service.Data;
 
 namespace Evmeto.SolarWinds.ServiceDesk.Command
 {
-    public static class CommentExtensons
+    public static class CommentExtensions
     {
         /// <summary>
         /// Scripts read these property names, so renaming any of them changes what callers see.
