@@ -17,7 +17,7 @@ namespace Evmeto.IntegrationPack.SolarWinds.Command.FieldHandlers
             // field would get a generic handler.
             if (IsMultiObjectAlertField(fieldInfo))
             {
-                return new FieldHanlderIsMultiObjectAlert(fieldInfo);
+                return new FieldHandlerIsMultiObjectAlert(fieldInfo);
             }
 
             // A field with both a browser list and a map gets the list handler, because the list

@@ -11,9 +11,9 @@ namespace Evmeto.IntegrationPack.SolarWinds.Command.FieldHandlers
     /// <summary>
     /// Exposes the alert trigger field as a boolean: true when any XPath-selected node has text.
     /// </summary>
-    public class FieldHanlderIsMultiObjectAlert : FieldHandler
+    public class FieldHandlerIsMultiObjectAlert : FieldHandler
     {
-        public FieldHanlderIsMultiObjectAlert(FieldInfo fieldInfo)
+        public FieldHandlerIsMultiObjectAlert(FieldInfo fieldInfo)
             : base(fieldInfo)
         {
         }
