@@ -13,7 +13,7 @@ namespace Evmeto.SolarWinds.ServiceDesk.Library.Service
             return new SolarWindsServiceException("Invalid object type: " + objectType);
         }
 
-        public static Exception CatalogIdRequeired(string objectType)
+        public static Exception CatalogIdRequired(string objectType)
         {
             return new SolarWindsServiceException("Catalog ID must be provided for " + objectType + ".");
         }

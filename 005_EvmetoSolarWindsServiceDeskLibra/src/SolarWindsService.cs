@@ -41,7 +41,7 @@ namespace Evmeto.SolarWinds.ServiceDesk.Library.Service
             // is rejected before any request is sent.
             if (catalogId <= 0)
             {
-                throw ExceptionFactory.CatalogIdRequeired(objectType);
+                throw ExceptionFactory.CatalogIdRequired(objectType);
             }
 
             var resource = GetResource(objectType, catalogId);
