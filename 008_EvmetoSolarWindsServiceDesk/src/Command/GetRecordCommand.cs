@@ -165,14 +165,14 @@ namespace Evmeto.SolarWinds.ServiceDesk.Command
                 psObject.Properties.Add(new PSNoteProperty(fieldDef.Name, value));
             }
 
-            SetAsigneeGroupId(psObject, objectDef);
+            SetAssigneeGroupId(psObject, objectDef);
         }
 
         /// <summary>
         /// For incidents and problems assigned to a group, the assignee ID is copied into
         /// AssigneeGroupId when that property is empty.
         /// </summary>
-        private static void SetAsigneeGroupId(PSObject psObject, ObjectDef objectDef)
+        private static void SetAssigneeGroupId(PSObject psObject, ObjectDef objectDef)
         {
             if (objectDef.RecordType != "Incident" &&
                 objectDef.RecordType != "Problem")
