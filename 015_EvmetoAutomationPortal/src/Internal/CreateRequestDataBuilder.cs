@@ -23,7 +23,7 @@ namespace Evmeto.AutomationPortal.Internal
         /// </summary>
         public CreateRequestData BuildData(IInputCollection inputs, string externalId)
         {
-            var result = new CreateRequestData { OfferignId = _offering.Id, ExternalId = externalId };
+            var result = new CreateRequestData { OfferingId = _offering.Id, ExternalId = externalId };
             foreach (var field in _offering.Fields.Where(x => x.IsMutable()))
             {
                 if (!inputs.Contains(field.Name) || string.IsNullOrEmpty(inputs[field.Name].AsString()))

@@ -11,7 +11,7 @@ public sealed class CreateRequestData
     private List<RequestDataInput> _data;
 
     [JsonProperty("offeringId")]
-    public int OfferignId { get; set; }
+    public int OfferingId { get; set; }
 
     /// <summary>
     /// A null external ID is left out of the JSON instead of being sent as null.
