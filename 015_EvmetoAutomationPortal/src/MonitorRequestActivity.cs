@@ -52,7 +52,7 @@ namespace Evmeto.AutomationPortal
             // Intervals under 15 seconds are rejected before any polling begins.
             if (MonitorInterval < 15)
             {
-                throw ExceptionFactory.MonitorIntervalOutofRangeException();
+                throw ExceptionFactory.MonitorIntervalOutOfRangeException();
             }
 
             // At least one trigger must be on, or no request could ever fire the monitor.

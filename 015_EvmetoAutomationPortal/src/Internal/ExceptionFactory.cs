@@ -19,7 +19,7 @@ namespace Evmeto.AutomationPortal.Internal
             return new RejectReasonRequiredException($"Request #{requestId} requires a rejection reason.");
         }
 
-        public static System.Exception MonitorIntervalOutofRangeException()
+        public static System.Exception MonitorIntervalOutOfRangeException()
         {
             return new System.ArgumentOutOfRangeException("Monitor Interval (seconds)", "The monitor interval must be at least 15 seconds.");
         }
