@@ -288,8 +288,7 @@ namespace Evmeto.IntegrationLibrary.SolarWinds.Service
             ResponseErrorChecker.CheckStringResponse(response, "Create error");
             // The reply is a JSON string literal holding the new object's URI, so it is decoded to
             // remove the quotes.
-            string createReponse = JsonSerializer.Deserialize<string>(response.Content ?? string.Empty);
-            return createReponse;
+            return JsonSerializer.Deserialize<string>(response.Content ?? string.Empty);
         }
 
         public void Delete(string swisUri)
