@@ -57,8 +57,7 @@ namespace Evmeto.SolarWinds.ServiceDesk.Library.Service
             // count as no id.
             if (response?.Data?.TryGetValue("id", out recordIdVal) == true && recordIdVal is long)
             {
-                var recordId = (long)recordIdVal;
-                return recordId;
+                return (long)recordIdVal;
             }
 
             // Zero means "no id", which is why callers accept only ids above zero.

@@ -61,8 +61,7 @@ namespace Evmeto.SolarWinds.ServiceDesk.Library.Service
             // A record without a "comments" key gives an empty list, not null.
             if (!GetRecord(objectType, recordId).TryGetValue("comments", out commentsVal))
             {
-                IEnumerable<Comment> emptyList = new List<Comment>();
-                return emptyList;
+                return new List<Comment>();
             }
 
             return Comment.Convert(commentsVal);
