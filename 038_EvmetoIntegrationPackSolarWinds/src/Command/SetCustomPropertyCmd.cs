@@ -132,8 +132,7 @@ namespace Evmeto.IntegrationPack.SolarWinds.Command
             var customPropertyMetadata = CustomPropertiesMetadata(ctx)
                 .Single(p => (string) p["EntityName"] == parentEntity);
             
-            var childEntity = (string) customPropertyMetadata["Type"];
-            return childEntity;
+            return (string) customPropertyMetadata["Type"];
         }
 
         protected override IPublisher DoExecute(IExecuteContext ctx)
