@@ -98,9 +98,9 @@ namespace Evmeto.IntegrationLibrary.SolarWinds.Service
 
         private static bool IsSuccessfulStatusCode(HttpStatusCode responseCode)
         {
-            var _successCode = (int)responseCode;
+            var statusCode = (int)responseCode;
             // Redirect codes 3xx count as success as well. For example, 302 passes and 400 fails.
-            return _successCode >= 200 && _successCode < 400;
+            return statusCode >= 200 && statusCode < 400;
         }
 
         private static void CheckErrorResponse(RestResponse response, string info)
