@@ -34,9 +34,7 @@ namespace Evmeto.Freshservice.Core.Service.RestData
         {
             var statusCode = (int)responseCode;
             // Redirects count as success: 200 to 399 pass, 400 and up fail.
-            var isSuccessfulStatusCode = statusCode >= 200 && statusCode < 400;
-
-            return isSuccessfulStatusCode;
+            return statusCode >= 200 && statusCode < 400;
         }
 
         protected static void AddHttpStatusCode(StringBuilder msgBuilder, string requestUrl, IRestResponse response)
