@@ -84,7 +84,7 @@ namespace Evmeto.AutomationPortal
                 options.OrderBy = context.ResolveSortOrder<AutomationOffering>();
                 // When the runbook leaves these empty, Limit falls back to 500 and Descending
                 // Order to false.
-                options.Limit = context.GetValueOrDefault("Limit", 500);
+                options.Limit = context.GetValueOrDefault("Limit", Constants.DefaultLimit);
                 options.Descending = context.GetValueOrDefault("Descending Order", false);
             });
 

@@ -87,7 +87,7 @@ namespace Evmeto.AutomationPortal
                 options.Descending = context.GetValueOrDefault("Descending Order", false);
                 //these options actually have a default set in Designer, but we must also set them here,
                 //because custom data may have been introduced by the user in the RunBook.
-                options.Limit = context.GetValueOrDefault("Limit", 500);
+                options.Limit = context.GetValueOrDefault("Limit", Constants.DefaultLimit);
             });
 
             // Request Count reflects the returned list after Limit is applied, not the portal

@@ -39,7 +39,7 @@ namespace Evmeto.AutomationPortal
             // Order to false when left empty.
             IList<AutomationAttachment> attachments = context.Requests.Attachments(requestId).List(options =>
             {
-                options.Limit = context.GetValueOrDefault<int>("Limit", 500);
+                options.Limit = context.GetValueOrDefault<int>("Limit", Constants.DefaultLimit);
                 options.Descending = context.GetValueOrDefault<bool>("Descending Order", false);
                 options.Filters.AddRange(context.GetFilters<AutomationAttachment>());
                 options.OrderBy = context.ResolveSortOrder<AutomationAttachment>();

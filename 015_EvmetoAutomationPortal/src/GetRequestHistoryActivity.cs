@@ -23,7 +23,7 @@ namespace Evmeto.AutomationPortal
             // The designer shows descending as the default, but execution falls back to false when
             // the value is absent, so an unset property sorts ascending.
             context.AddProperty("Descending Order").NotRequired().WithBooleanBrowser().WithDefaultValue(true);
-            context.AddProperty("Limit").NotRequired().WithDefaultValue(500);
+            context.AddProperty("Limit").NotRequired().WithDefaultValue(Constants.DefaultLimit);
 
             IEnumerable<string> options = context.GetSortOrderOptions<AutomationRequestHistory>();
 
@@ -46,7 +46,7 @@ namespace Evmeto.AutomationPortal
                 .List(options =>
                 {
                     // With no Limit supplied, at most 500 records are returned.
-                    options.Limit = context.GetValueOrDefault("Limit", 500);
+                    options.Limit = context.GetValueOrDefault("Limit", Constants.DefaultLimit);
                     options.Descending = context.GetValueOrDefault("Descending Order", false);
                     options.OrderBy = context.ResolveSortOrder<AutomationRequestHistory>();
                     options.Filters.AddRange(context.GetFilters<AutomationRequestHistory>());

@@ -129,7 +129,7 @@ namespace Evmeto.AutomationPortal
                 options.OrderBy = context.ResolveSortOrder<AutomationService>();
                 // Without a Limit at most 500 services come back; without a value the order is
                 // ascending.
-                options.Limit = context.GetValueOrDefault("Limit", 500);
+                options.Limit = context.GetValueOrDefault("Limit", Constants.DefaultLimit);
                 options.Descending = context.GetValueOrDefault("Descending Order", false);
             });
 

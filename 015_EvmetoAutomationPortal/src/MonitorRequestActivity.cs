@@ -50,7 +50,7 @@ namespace Evmeto.AutomationPortal
         protected override void HandleExecute(ExecuteContext context)
         {
             // Intervals under 15 seconds are rejected before any polling begins.
-            if (MonitorInterval < 15)
+            if (MonitorInterval < Constants.MinimumMonitorInterval)
             {
                 throw ExceptionFactory.MonitorIntervalOutOfRangeException();
             }

@@ -38,7 +38,7 @@ namespace Evmeto.AutomationPortal.Internal
         /// </summary>
         public void AddOutputsForCollectionOf<T>() where T : ResourceBase => new ActivityOutputDesigner(_designer).Design<T>();
 
-        public void AddLimitProperty() => AddProperty("Limit").NotRequired().WithDefaultValue(500);
+        public void AddLimitProperty() => AddProperty("Limit").NotRequired().WithDefaultValue(Constants.DefaultLimit);
 
         public void AddDescendingProperty() => AddProperty("Descending Order").NotRequired().WithBooleanBrowser().WithDefaultValue(true);
 
