@@ -33,7 +33,7 @@ namespace Evmeto.SolarWinds.ServiceDesk.Command
         /// </summary>
         [Parameter(ParameterSetName = "Default", Mandatory = false)]
         [Parameter(ParameterSetName = "ByFilter", Mandatory = false)]
-        public int Limit { get; set; } = 500;
+        public int Limit { get; set; } = GetRecordsInfo.LimitDefault;
 
         [ValidateNotNull]
         [Parameter(ParameterSetName = "ByFilter", Mandatory = true)]
