@@ -57,7 +57,7 @@ namespace Evmeto.IntegrationPack.SolarWinds.Activities
         /// Defaults to 100 seconds when the user leaves it unset. Range checks, if any, happen
         /// outside this class.
         /// </summary>
-        [ActivityInput(Display.RequestTimeoutSeconds, Default = 100)]
+        [ActivityInput(Display.RequestTimeoutSeconds, Default = SolarWindsServiceConfig.DefaultRequestTimeoutSeconds)]
         public int RequestTimeoutSeconds
         {
             get { return ServiceConfig.RequestTimeoutSeconds; }
