@@ -35,7 +35,7 @@ namespace Evmeto.IntegrationPack.SolarWinds.Command
 
             var fields = ctx.GetFields("AlertActive");
             string tables = ctx.GetTables("AlertActive");
-            var dateTimeField = FieldInfo.FindField(MonitorAlertProcessor.TriggeredDateTimeFiledName, fields);
+            var dateTimeField = FieldInfo.FindField(MonitorAlertProcessor.TriggeredDateTimeFieldName, fields);
             var baseQuery = BuildQuery(ctx, fields, tables);
 
             // The processor survives between runs, so the test query runs only on the first
@@ -142,7 +142,7 @@ namespace Evmeto.IntegrationPack.SolarWinds.Command
         protected override bool IsMonitorDateTimeField(FieldInfo field)
         {
             // F735048 - only offer up this type of filter on the TriggeredDateTime field
-            return field.Type == "DateTime" && field.Name == MonitorAlertProcessor.TriggeredDateTimeFiledName;
+            return field.Type == "DateTime" && field.Name == MonitorAlertProcessor.TriggeredDateTimeFieldName;
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Evmeto.IntegrationPack.SolarWinds.Command
 
             var fields = ctx.GetFields("AlertHistory");
             string tables = ctx.GetTables("AlertHistory");
-            var timeStampField = FieldInfo.FindField(MonitorAlertHistoryProcessor.TimeStampFiledName, fields);
+            var timeStampField = FieldInfo.FindField(MonitorAlertHistoryProcessor.TimeStampFieldName, fields);
             var baseQuery = BuildQuery(ctx, fields, tables);
 
             // The processor survives between runs, so initialization and the test query happen
@@ -142,7 +142,7 @@ namespace Evmeto.IntegrationPack.SolarWinds.Command
         protected override bool IsMonitorDateTimeField(FieldInfo field)
         {
             // F735048 - only offer up this type of filter on the TimeStamp field
-            return field.Type == "DateTime" && field.Name == MonitorAlertHistoryProcessor.TimeStampFiledName;
+            return field.Type == "DateTime" && field.Name == MonitorAlertHistoryProcessor.TimeStampFieldName;
         }
     }
 }

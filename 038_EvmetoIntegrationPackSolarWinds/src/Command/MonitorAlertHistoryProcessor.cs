@@ -11,7 +11,7 @@ namespace Evmeto.IntegrationPack.SolarWinds.Command
     /// </summary>
     public class MonitorAlertHistoryProcessor : MonitorProcessor<IDictionary<string, object>>
     {
-        public static string TimeStampFiledName = "AlertHistory.TimeStamp";
+        public static string TimeStampFieldName = "AlertHistory.TimeStamp";
         public static string AlertHistoryIdFieldName = "AlertHistory.AlertHistoryID";
 
         public IList<FieldInfo> AlertHistoryFields { get; private set; }
@@ -33,7 +33,7 @@ namespace Evmeto.IntegrationPack.SolarWinds.Command
         {
             // Records are keyed by display name, so the field's display name, not its name,
             // selects the value.
-            var field = FieldInfo.GetField(TimeStampFiledName, AlertHistoryFields);
+            var field = FieldInfo.GetField(TimeStampFieldName, AlertHistoryFields);
             var value = rec[field.DisplayName];
             if (FieldHandlerDateTime.IsNull(value))
             {

@@ -11,7 +11,7 @@ namespace Evmeto.IntegrationPack.SolarWinds.Command
     /// </summary>
     public class MonitorAlertProcessor : MonitorProcessor<IDictionary<string, object>>
     {
-        public static string TriggeredDateTimeFiledName = "AlertActive.TriggeredDateTime";
+        public static string TriggeredDateTimeFieldName = "AlertActive.TriggeredDateTime";
 
         public IList<FieldInfo> AlertFields { get; private set; }
 
@@ -34,7 +34,7 @@ namespace Evmeto.IntegrationPack.SolarWinds.Command
 
         private DateTime TriggeredDateTime(IDictionary<string, object> rec)
         {
-            var triggeredDateTimeField = FieldInfo.GetField(TriggeredDateTimeFiledName, AlertFields);
+            var triggeredDateTimeField = FieldInfo.GetField(TriggeredDateTimeFieldName, AlertFields);
             // Records are keyed by the field's display name, not its qualified name.
             var triggeredDateTimeValue = rec[triggeredDateTimeField.DisplayName];
 
