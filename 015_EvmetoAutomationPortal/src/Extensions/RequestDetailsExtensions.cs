@@ -25,7 +25,7 @@ namespace Evmeto.AutomationPortal.Extensions
          var psObj = new PSObject();
          foreach (var field in requestDetails.Data)
          {
-            var fieldValue = GetFiledValue(field);
+            var fieldValue = GetFieldValue(field);
             psObj.Properties.Add(new PSNoteProperty(field.Name, fieldValue));
          }
 
@@ -36,7 +36,7 @@ namespace Evmeto.AutomationPortal.Extensions
       /// Field types are matched as exact, case-sensitive strings; any unlisted type passes its raw
       /// value through unchanged.
       /// </summary>
-      private static object GetFiledValue(OfferingField field)
+      private static object GetFieldValue(OfferingField field)
       {
          Ensure.Any.IsNotNull(field, nameof(field));
 
