@@ -49,7 +49,7 @@ namespace Evmeto.AutomationPortal.Core.Domain
             {
                 // secureData is always sent, as true or false. AccessToken is read once here,
                 // which may trigger a token acquisition.
-                var rdrtask = this.Config.PortalUrl
+                var resourceTask = this.Config.PortalUrl
                     .AppendPathSegment($"api/v1/requests/{requestId}")
                     .SetQueryParam("secureData", includeSecureData)
                     .WithOAuthBearerToken(this.AccessToken)
@@ -57,7 +57,7 @@ namespace Evmeto.AutomationPortal.Core.Domain
                     .ConfigureAwait(false);
                 // ConfigureAwait(false) keeps the continuation off any captured synchronization
                 // context, avoiding the usual deadlock when blocking on it with GetResult.
-                RequestDetailsResource resource = rdrtask.GetAwaiter().GetResult();             
+                RequestDetailsResource resource = resourceTask.GetAwaiter().GetResult();             
                 return resource.Resource;
             }
             // Catch and wrap REST exceptions if possible
@@ -321,11 +321,11 @@ namespace Evmeto.AutomationPortal.Core.Domain
         {
             try
             {
-                var rdrtask = this.Config.PortalUrl
+                var resourceTask = this.Config.PortalUrl
                     .AppendPathSegment($"api/v1/offerings/{offeringId}")
                     .WithOAuthBearerToken(this.AccessToken)
                     .GetJsonAsync<OfferingDetailsResource>().ConfigureAwait(false);
-                OfferingDetailsResource resource = rdrtask.GetAwaiter().GetResult();
+                OfferingDetailsResource resource = resourceTask.GetAwaiter().GetResult();
                 return resource.Resource;
             }
             catch (FlurlHttpException rex)
@@ -384,12 +384,12 @@ namespace Evmeto.AutomationPortal.Core.Domain
                         flurlUrl.SetQueryParam("sort", combinedSortValue);
                     }                                      
                     // Fetch the REST Request URI
-                    var rrstask = flurlUrl.WithOAuthBearerToken(this.AccessToken)
+                    var resourcesTask = flurlUrl.WithOAuthBearerToken(this.AccessToken)
                         .GetJsonAsync<RequestResources>()
                         .ConfigureAwait(false);
                     // limit caps each page, not the total. All pages are fetched until HasNext is
                     // false.
-                    resources = rrstask.GetAwaiter().GetResult();
+                    resources = resourcesTask.GetAwaiter().GetResult();
                     requests.AddRange(resources.Items);
                     lastId = resources.LastId;
                 } while (resources.HasNext);
@@ -424,13 +424,13 @@ namespace Evmeto.AutomationPortal.Core.Domain
             {
                 // The PUT body is the whole resource as JSON. The portal's reply is read as the
                 // updated request from the same response.
-                var rrstask = this.Config.PortalUrl
+                var resourceTask = this.Config.PortalUrl
                     .AppendPathSegment($"api/v1/requests/{requestId}")
                     .WithOAuthBearerToken(this.AccessToken)
                     .PutJsonAsync(updateRequestResource)
                     .ReceiveJson<RequestResource>()
                     .ConfigureAwait(false);
-                RequestResource resource = rrstask.GetAwaiter().GetResult();
+                RequestResource resource = resourceTask.GetAwaiter().GetResult();
                 return resource.Resource;
             }
             catch (FlurlHttpException rex)
@@ -461,13 +461,13 @@ namespace Evmeto.AutomationPortal.Core.Domain
             {
                 // History is posted to one shared path. The reply carries the created entry, which
                 // is returned.
-                var rrstask = this.Config.PortalUrl
+                var resourceTask = this.Config.PortalUrl
                     .AppendPathSegment("api/v1/requests/history")
                     .WithOAuthBearerToken(this.AccessToken)
                     .PostJsonAsync(newRequestHistoryResource)
                     .ReceiveJson<RequestHistoryResource>()
                     .ConfigureAwait(false);
-                RequestHistoryResource resource = rrstask.GetAwaiter().GetResult();
+                RequestHistoryResource resource = resourceTask.GetAwaiter().GetResult();
                 return resource.Resource;
             }
             catch (FlurlHttpException rex)
