@@ -31,7 +31,7 @@ namespace Evmeto.HaloItsm.Commands
         /// Gets or sets the maximum number of assets that will be returned.
         /// </summary>
         [SmartParameter, Parameter(ParameterSetName="Default", Mandatory=false)]
-        public int Limit { get; set; } = 50;
+        public int Limit { get; set; } = DefaultLimit;
 
         [SmartParameter, Parameter(ParameterSetName="Default", Mandatory=false)]
         public string Search { get; set; }

@@ -31,7 +31,7 @@ namespace Evmeto.HaloItsm.Commands
         public string Search { get; set; }
 
         [SmartParameter, Parameter(ParameterSetName="Default", Mandatory=false)]
-        public int Limit { get; set; } = 50;
+        public int Limit { get; set; } = DefaultLimit;
 
         [SmartParameter, Parameter(ParameterSetName="Default", Mandatory=false)]
         public int? TopLevelId { get; set; }

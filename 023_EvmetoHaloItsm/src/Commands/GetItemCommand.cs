@@ -47,7 +47,7 @@ namespace Evmeto.HaloItsm.Commands
         [SmartParameter]
         [System.Management.Automation.ValidateRange(1, int.MaxValue)]
         [System.Management.Automation.Parameter(ParameterSetName = "Default", Mandatory = false)]
-        public int Limit { get; set; } = 50;
+        public int Limit { get; set; } = DefaultLimit;
 
         private IEnumerable<Item> ListItems(IDomainMapper mapper)
         {

@@ -31,7 +31,7 @@ namespace Evmeto.HaloItsm.Commands
         /// </summary>
         [SmartParameter]
         [System.Management.Automation.Parameter(ParameterSetName = "Default", Mandatory = false)]
-        public int Limit { get; set; } = 50;
+        public int Limit { get; set; } = DefaultLimit;
 
         /// <summary>
         /// Defaults to an empty string, so the request gets an empty string rather than null when

@@ -58,7 +58,7 @@ namespace Evmeto.HaloItsm.Commands
         /// </summary>
         [SmartParameter]
         [System.Management.Automation.Parameter(ParameterSetName = "Default", Mandatory = false)]
-        public int Limit { get; set; } = 50;
+        public int Limit { get; set; } = DefaultLimit;
 
         /// <summary>
         /// In the ID set each ID becomes one GetUser call, deferred until WriteObject enumerates
