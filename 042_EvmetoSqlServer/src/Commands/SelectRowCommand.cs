@@ -1,119 +1,149 @@
+using Evmeto.IntegrationModule.Common;
+using Evmeto.SqlServer.CustomAppDomain;
+using System;
+using System.Linq;
+using System.Management.Automation;
+
 namespace Evmeto.SqlServer.Commands
 {
-    using System;
-    using System.Management.Automation;
-    using Evmeto.SqlServer.CustomAppDomain;
-
     /// <summary>
-    /// This class contains the implementation for the Select-SqlRow cmdlet, which is used to read rows from SQL databases.
+    /// Selects a data row from a table in a SQL Server database using the specified filters.
     /// </summary>
-    [Cmdlet(VerbsCommon.Select, "SqlRow")]
-    [Alias("Select-SqlRows")]
+    [Cmdlet("Select", "SqlRow", DefaultParameterSetName = Domain.Constants.ParameterSet.Default)]
+    [Alias("Select-SqlRows", "Get-SqlRow")]
     [OutputType(typeof(PSObject))]
     public class SelectRowCommand : SqlServerCommandBase
     {
+        /// <summary>
+        /// Backing field for Filters; the getter replaces null with an empty array so ParseFilters
+        /// always receives a sequence, even when the caller binds $null.
+        /// </summary>
         private PSObject[] _filters;
 
-        /// <summary>
-        /// Gets or sets a value indicating whether to use encryption on the connection string.
-        /// </summary>
-        [Parameter(ParameterSetName = "Offset", Mandatory = false)]
-        [Parameter(ParameterSetName = "Top", Mandatory = false)]
-        [System.Diagnostics.CodeAnalysis.SuppressMessage("Usage", "CA1721:Property names should not match get methods", Justification = "OK")]
-        public SwitchParameter EnableEncryption { get; set; }
+        #region Parameters
 
         /// <summary>
-        /// Gets or sets a filters hashtable to constrain the query.
+        /// Indicates whether to order the results by descending order.
         /// </summary>
-        [Parameter(ParameterSetName = "Offset", Mandatory = false)]
-        [Parameter(ParameterSetName = "Top", Mandatory = false)]
-        [AllowEmptyCollection]
-        [System.Diagnostics.CodeAnalysis.SuppressMessage("Usage", "CA1819:Properties should not return arrays", Justification = "OK")]
-        public PSObject[] Filters { get => this._filters ?? Array.Empty<PSObject>(); set => this._filters = value; }
-
-        /// <summary>
-        /// Gets or sets a value indicating whether to order in descending sequence.
-        /// </summary>
-        [Parameter(ParameterSetName = "Offset", Mandatory = false)]
-        [Parameter(ParameterSetName = "Top", Mandatory = false)]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Default)]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Offset)]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Top)]
         public SwitchParameter Descending { get; set; }
 
         /// <summary>
-        /// Gets or sets row number to fetch next.
+        /// Filter to be used in a where statement of the select query.
         /// </summary>
-        [Parameter(ParameterSetName = "Offset", Mandatory = false)]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Default)]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Offset)]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Top)]
+        [AllowEmptyCollection]
+        public PSObject[] Filters
+        {
+            // Assigning inside the getter stores the empty array, so later reads return the same
+            // instance instead of allocating a new one each time.
+            get => _filters = _filters ?? Array.Empty<PSObject>();
+            set => _filters = value;
+        }
+
+        /// <summary>
+        /// This indicates whether to enable Always Encrypted on the database connections.
+        /// </summary>
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Default)]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Offset)]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Top)]
+        public SwitchParameter EnableEncryption { get; set; }
+
+        /// <summary>
+        /// Specifies the number of rows to be returned after the offset in the data row.
+        /// </summary>
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Offset)]
         public int? FetchNext { get; set; }
 
         /// <summary>
-        /// Gets or sets number of rows from tope of table to omit result for.
+        /// Name of the table in the database referenced by the database connection from
+        /// which to retrieve the data row.
         /// </summary>
-        [Parameter(ParameterSetName = "Offset", Mandatory = false)]
-        public int Offset { get; set; }
-
-        /// <summary>
-        /// Gets or sets the column to sort by.  Table must include column name unless using group by.
-        /// </summary>
-        [Parameter(ParameterSetName = "Offset", Mandatory = false)]
-        [Parameter(ParameterSetName = "Top", Mandatory = false)]
-        public string OrderBy { get; set; }
-
-        /// <summary>
-        /// Gets or sets a value indicating whether to evaluate the top-n predicate as a percent rather than count or rows.
-        /// </summary>
-        [Parameter(ParameterSetName = "Top", Mandatory = false)]
-        public SwitchParameter Percent { get; set; }
-
-        /// <summary>
-        /// Gets or sets the name of the database table to interact with, or interrogate with a query.
-        /// </summary>
-        [Parameter(ParameterSetName = "Offset", Mandatory = false)]
-        [Parameter(ParameterSetName = "Top", Mandatory = false)]
-        [System.Diagnostics.CodeAnalysis.SuppressMessage("Usage", "CA1721:Property names should not match get methods", Justification = "OK")]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Default, Mandatory = true)]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Offset, Mandatory = true)]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Top, Mandatory = true)]
+        [ValidateNotNullOrEmpty]
         public string TableName { get; set; }
 
         /// <summary>
-        /// Gets or sets the top-n rows to fetch from the table.
+        /// Specifies the number of rows to be skipped in the preceding result set.
         /// </summary>
-        [Parameter(ParameterSetName = "Top", Mandatory = false)]
-        [System.Diagnostics.CodeAnalysis.SuppressMessage("Usage", "CA1721:Property names should not match get methods", Justification = "OK")]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Offset, Mandatory = true)]
+        public int Offset { get; set; }
+
+        /// <summary>
+        /// Specifies the order of the result set. Multiple columns must be separated by comma.
+        /// </summary>
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Default)]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Offset, Mandatory = true)]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Top)]
+        public string OrderBy { get; set; }
+
+        /// <summary>
+        /// When Max_row_count is expressed as a percentage, the number of rows returned is rounded up
+        /// to the next whole number.
+        /// </summary>
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Top)]
+        public SwitchParameter Percent { get; set; }
+
+        /// <summary>
+        /// Specifies the number of rows to be returned from the query result set.
+        /// </summary>
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Top, Mandatory = true)]
         public int Top { get; set; }
 
         /// <summary>
-        /// Gets or sets a value including ties in the relevant top-n predicate.
+        /// When this is specific, additional rows that tie for the last place in the limited results set are returned.
         /// </summary>
-        [Parameter(ParameterSetName = "Top", Mandatory = false)]
+        [Parameter(ParameterSetName = Domain.Constants.ParameterSet.Top)]
         public SwitchParameter WithTies { get; set; }
 
-        /// <inheritdoc/>
+        #endregion
+
+        #region Methods
+
+        /// <see cref="SqlServerCommandBase.ProcessCmd" />
         protected override void ProcessCmd()
         {
-            var databaseSettings = this.CreateDatabaseSettings(this.EnableEncryption);
-            var filters = this.ParseFilters(this.Filters);
-            var processor = CommandProcessorFactory.CreateCommandProcessor<SelectRowCmdProcessor>()
-                .WithDatabaseSettings(databaseSettings, this.CommandTimeout)
+            var databaseSettings = CreateDatabaseSettings(EnableEncryption);
+            var filters = ParseFilters(Filters);
+            // All parameters are passed regardless of the active parameter set; Offset and Top
+            // read 0 when unbound, so the processor must pick which ones apply by
+            // ParameterSetName.
+            var commandProcessor = CommandProcessorFactory
+                .CreateCommandProcessor<SelectRowCmdProcessor>()
+                .WithDatabaseSettings(databaseSettings, CommandTimeout)
+                .WithDescending(Descending)
+                .WithFetchNext(FetchNext)
                 .WithFilters(filters)
-                .WithDescending(this.Descending)
-                .WithFetchNext(this.FetchNext)
-                .WithOffset(this.Offset)
-                .WithOrderBy(this.OrderBy)
-                .WithPercent(this.Percent)
-                .WithTableName(this.TableName)
-                .WithTop(this.Top)
-                .WithTies(this.WithTies);
-
+                .WithOffset(Offset)
+                .WithOrderBy(OrderBy)
+                .WithPercent(Percent)
+                .WithTableName(TableName)
+                .WithTop(Top)
+                .WithTies(WithTies);
             try
             {
-                // With no set-specific parameter bound the set name may not match either set, and
-                // then no paging is applied.
-                var result = processor.ProcessCmd(this.ParameterSetName);
-                // Each selected row is written as its own object.
-                this.WriteObject(result, true);
+                // The parameter set name tells the processor which SELECT shape to build: Default,
+                // Offset with FetchNext, or Top with Percent and WithTies.
+                var rows = commandProcessor.ProcessCmd(base.ParameterSetName);
+
+                // Passing true enumerates the rows so each one reaches the pipeline as its own
+                // object rather than as one collection.
+                WriteObject(rows, true);
             }
             finally
             {
-                // Unloading runs after all rows are written, since they were already listed.
-                UnloadAppDomain(processor.AppDomain);
+                // Runs even when the query throws, so a failing select still has its app domain
+                // unloaded.
+                UnloadAppDomain(commandProcessor.AppDomain);
             }
         }
+
+        #endregion
     }
 }

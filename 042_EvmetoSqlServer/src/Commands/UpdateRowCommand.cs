@@ -1,84 +1,105 @@
+using Evmeto.IntegrationModule.Common;
+using Evmeto.SqlServer.CustomAppDomain;
+using System;
+using System.Collections;
+using System.Management.Automation;
+
 namespace Evmeto.SqlServer.Commands
 {
-    using System;
-    using System.Collections;
-    using System.Management.Automation;
-    using Evmeto.SqlServer.CustomAppDomain;
-
     /// <summary>
-    /// This class contains the implementation for the Update-SqlRow cmdlet, which is used to update rows in SQL databases.
+    /// Command to update row(s) within a SQLServer table
     /// </summary>
-    [Cmdlet(VerbsData.Update, "SqlRow")]
-    [Alias("Invoke-SqlUpdate")]
+    [Cmdlet("Update", "SqlRow")]
+    [Alias("Update-SqlRows", "Set-SqlRow")]
     [OutputType(typeof(int))]
     public class UpdateRowCommand : SqlServerCommandBase
     {
         /// <summary>
-        /// Gets or sets a value indicating whether to use encryption on the connection string.
+        /// Backing field for Filters; as in the select command, null becomes an empty array on
+        /// first read.
+        /// </summary>
+        private PSObject[] _filters;
+
+        #region Parameters
+
+        /// <summary>
+        /// This indicates whether to enable Always Encrypted on the database connections.
         /// </summary>
         [Parameter(Mandatory = false)]
-        [System.Diagnostics.CodeAnalysis.SuppressMessage("Usage", "CA1721:Property names should not match get methods", Justification = "OK")]
         public SwitchParameter EnableEncryption { get; set; }
 
         /// <summary>
-        /// Gets or sets a filters hashtable to constrain the query.  This hashtable should contain primary key fields in order to avoid multiple-matches.
+        /// Filters to be used in the where statement of the update query.
         /// </summary>
-        [Parameter(Mandatory = true)]
-        [ValidateNotNull]
-        [System.Diagnostics.CodeAnalysis.SuppressMessage("Usage", "CA1819:Properties should not return arrays", Justification = "OK")]
-        public PSObject[] Filters { get; set; }
+        [Parameter(Mandatory = false)]
+        [AllowEmptyCollection]
+        public PSObject[] Filters
+        {
+            // An empty filter array gives an update with no WHERE filter from this command.
+            get => _filters = _filters ?? Array.Empty<PSObject>();
+            set => _filters = value;
+        }
 
         /// <summary>
-        /// Gets or sets the name of the database table to interact with, or interrogate with a query.
+        /// Name of the table to be updated
         /// </summary>
         [Parameter(Mandatory = true)]
         [ValidateNotNullOrEmpty]
-        [System.Diagnostics.CodeAnalysis.SuppressMessage("Usage", "CA1721:Property names should not match get methods", Justification = "OK")]
         public string TableName { get; set; }
 
         /// <summary>
-        /// Gets or sets a top predicate to use with the update.
-        /// </summary>
-        [Parameter(Mandatory = false)]
-        public int? Top { get; set; }
-
-        /// <summary>
-        /// Gets or sets a value indicating whether to evaluate the top as a percent rather than a row count.
-        /// </summary>
-        [Parameter(Mandatory = false)]
-        public SwitchParameter Percent { get; set; }
-
-        /// <summary>
-        /// Gets or sets the values obtained from the argument hashtable (or generated from the values.. @key/value pair).
+        /// Values to insert into the table
         /// </summary>
         [Parameter(Mandatory = true)]
         [ValidateNotNull]
         public Hashtable Values { get; set; }
 
-        /// <inheritdoc/>
+        /// <summary>
+        /// Specifies the number of rows to be returned from the query result set.
+        /// </summary>
+        [Parameter(Mandatory = false)]
+        public int? Top { get; set; }
+
+        /// <summary>
+        /// When Max_row_count is expressed as a percentage, the number of rows returned is rounded up
+        /// to the next whole number.
+        /// </summary>
+        [Parameter(Mandatory = false)]
+        public SwitchParameter Percent { get; set; }
+
+        #endregion
+
+        #region Methods
+
+
+        /// <see cref="SqlServerCommandBase.ProcessCmd" />
         protected override void ProcessCmd()
         {
-            var databaseSettings = this.CreateDatabaseSettings(this.EnableEncryption);
-            var filters = this.ParseFilters(this.Filters);
-            var processor = CommandProcessorFactory.CreateCommandProcessor<UpdateRowCmdProcessor>()
-                .WithDatabaseSettings(databaseSettings, this.CommandTimeout)
+            // Top is nullable here, so an unbound value stays null rather than reading as 0.
+            var databaseSettings = CreateDatabaseSettings(EnableEncryption);
+            var filters = ParseFilters(Filters);
+            var commandProcessor = CommandProcessorFactory
+                .CreateCommandProcessor<UpdateRowCmdProcessor>()
+                .WithDatabaseSettings(databaseSettings, CommandTimeout)
                 .WithFilters(filters)
-                .WithTableName(this.TableName)
-                .WithTop(this.Top)
-                .WithPercent(this.Percent)
-                .WithValues(this.Values);
-
+                .WithTableName(TableName)
+                .WithValues(Values)
+                .WithTop(Top)
+                .WithPercent(Percent);
             try
             {
-                var result = processor.ProcessCmd();
-                // The affected-row count is written as one int.
-                this.WriteObject(result);
+                var rowsAffected = commandProcessor.ProcessCmd();
+
+                // One integer, the number of rows changed, is written to the pipeline.
+                WriteObject(rowsAffected);
             }
             finally
             {
-                // The app domain is unloaded whether the update succeeds or throws.
-                UnloadAppDomain(processor.AppDomain);
+                // The app domain is unloaded even when the update throws.
+                UnloadAppDomain(commandProcessor.AppDomain);
             }
         }
+
+        #endregion
     }
 }
