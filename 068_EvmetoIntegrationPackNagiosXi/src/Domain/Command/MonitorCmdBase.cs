@@ -25,7 +25,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
 
             ctx.DesignInput(LagToleranceMinutes)
                 .AsInt32()
-                .WithDefaultValue(LagToleranceMintues);
+                .WithDefaultValue(DefaultLagToleranceMinutes);
 
             ctx.DesignOutput(StartTimeOut)
                 .AsDateTime();
@@ -115,10 +115,10 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
         protected static int GetLagToleranceMinutes(IExecuteContext ctx) =>
             ctx.ContainsInput(LagToleranceMinutes)
                 ? ctx[LagToleranceMinutes].AsInt32()
-                : LagToleranceMintues;
+                : DefaultLagToleranceMinutes;
 
         protected const int MinMonitorInterval = 15;
-        protected const int LagToleranceMintues = 5;
+        protected const int DefaultLagToleranceMinutes = 5;
 
         protected const string DateTimeFormat = "yyyy-MM-ddTHH:mm:ss";
     }
