@@ -126,13 +126,13 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
         public DateTime next_notification { get; set; }
 
         /// <summary>
-        /// Published as the enum name of AcknowlegementType; the enum's spelling is used as it
+        /// Published as the enum name of AcknowledgementType; the enum's spelling is used as it
         /// stands.
         /// </summary>
         [ActivityOutput("Acknowledgement Type")]
         public string acknowledgement_type_published { get { return acknowledgement_type.ToString(); } }
 
-        public AcknowlegementType acknowledgement_type { get; set; }
+        public AcknowledgementType acknowledgement_type { get; set; }
 
         [ActivityOutput("Current Notification Number")]
         public int current_notification_number { get; set; }

@@ -130,7 +130,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData
 		/// <summary>
 		/// Published through acknowledgement_type_published as the enum name.
 		/// </summary>
-		public AcknowlegementType acknowledgement_type { get; set; }
+		public AcknowledgementType acknowledgement_type { get; set; }
 
 		[ActivityOutput("Current Notification Number")]
 		public int current_notification_number { get; set; }

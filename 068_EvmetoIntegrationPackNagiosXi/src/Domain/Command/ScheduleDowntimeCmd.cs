@@ -163,7 +163,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
             };
 
             // Publishes the original input strings, not the reformatted times sent to the server.
-            return new ScheduledDowntimePublicsher(scope, names, ctx["Start Time"].AsString(),
+            return new ScheduledDowntimePublisher(scope, names, ctx["Start Time"].AsString(),
                 ctx["End Time"].AsString());
         }
 
@@ -203,14 +203,14 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
             ValidateRequiredInput("Duration Minutes", ctx);
         }
 
-        private class ScheduledDowntimePublicsher : IPublisher
+        private class ScheduledDowntimePublisher : IPublisher
         {
             private readonly string _endTime;
             private readonly IDictionary<string, string> _names;
             private readonly DowntimeScope _scope;
             private readonly string _startTime;
 
-            public ScheduledDowntimePublicsher(DowntimeScope scope, IDictionary<string, string> names, string startTime,
+            public ScheduledDowntimePublisher(DowntimeScope scope, IDictionary<string, string> names, string startTime,
                 string endTime)
             {
                 _scope = scope;

@@ -1,6 +1,6 @@
 namespace Evmeto.IntegrationPack.NagiosXi.Activities.ActivityData.Common
 {
-	public enum AcknowlegementType
+	public enum AcknowledgementType
 	{
 		NONE,
 		NORMAL,
