@@ -64,18 +64,18 @@ namespace Evmeto.DalnoVik.Commands
             var service = new DalnoVikService(ServiceConfig);
             var provider = new DalnoVikProvider(service);
 
-            var monitorOuputs = provider.GetDepartmentOutputs;
+            var outputs = provider.GetDepartmentOutputs;
             var metadata = provider.Metadata;
 
             // Both "Default" and "ByFilter" fall through to the query path; Filters is null in
             // "Default".
             if (ParameterSetName == "ByDepartmentId")
             {
-                GetDepartment(service, monitorOuputs);
+                GetDepartment(service, outputs);
             }
             else
             {
-                GetDepartments(service, monitorOuputs, metadata);
+                GetDepartments(service, outputs, metadata);
             }
         }
 

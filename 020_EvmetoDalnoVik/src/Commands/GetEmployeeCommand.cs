@@ -61,18 +61,18 @@ namespace Evmeto.DalnoVik.Commands
             var service = new DalnoVikService(ServiceConfig);
             var provider = new DalnoVikProvider(service);
 
-            var monitorOuputs = provider.GetEmployeeOutputs;
+            var outputs = provider.GetEmployeeOutputs;
             var metadata = provider.Metadata;
 
             // Both "Default" and "ByFilter" fall through to the query path; Filters is null in
             // "Default".
             if (ParameterSetName == "ByEmployeeId")
             {
-                GetEmployee(service, monitorOuputs);
+                GetEmployee(service, outputs);
             }
             else
             {
-                GetEmployees(service, monitorOuputs, metadata);
+                GetEmployees(service, outputs, metadata);
             }
         }
 

@@ -61,18 +61,18 @@ namespace Evmeto.DalnoVik.Commands
             var service = new DalnoVikService(ServiceConfig);
             var provider = new DalnoVikProvider(service);
 
-            var monitorOuputs = provider.GetLocationOutputs;
+            var outputs = provider.GetLocationOutputs;
             var metadata = provider.Metadata;
 
             // Both "Default" and "ByFilter" fall through to the query path; Filters is null in
             // "Default".
             if (ParameterSetName == "ByLocationId")
             {
-                GetLocation(service, monitorOuputs);
+                GetLocation(service, outputs);
             }
             else
             {
-                GetLocations(service, monitorOuputs, metadata);
+                GetLocations(service, outputs, metadata);
             }
         }
 

@@ -55,7 +55,7 @@ namespace Evmeto.DalnoVik.Commands
             var service = new DalnoVikService(ServiceConfig);
             var provider = new DalnoVikProvider(service);
 
-            var monitorOuputs = provider.GetRequestCatalogOutputs;
+            var outputs = provider.GetRequestCatalogOutputs;
             var metadata = provider.Metadata;
 
             // Filters are passed in explicitly, so the "Default" branch queries with no filter at
@@ -63,13 +63,13 @@ namespace Evmeto.DalnoVik.Commands
             switch (ParameterSetName)
             {
                 case "ByCatalogId":
-                    GetRequestCatalog(service, monitorOuputs, CatalogId);
+                    GetRequestCatalog(service, outputs, CatalogId);
                     break;
                 case "ByFilter":
-                    GetRequestCatalogs(service, monitorOuputs, metadata, Filters);
+                    GetRequestCatalogs(service, outputs, metadata, Filters);
                     break;
                 default:
-                    GetRequestCatalogs(service, monitorOuputs, metadata);
+                    GetRequestCatalogs(service, outputs, metadata);
                     break;
             }
         }
