@@ -40,7 +40,7 @@ namespace Evmeto.DalnoVik.Common
                 {
                     // An empty folder name means the assembly location could not be resolved, so
                     // the file path cannot be built.
-                    throw ExceptionFactory.CannotObtainAsemblyFolder();
+                    throw ExceptionFactory.CannotObtainAssemblyFolder();
                 }
                 var retVal = Path.Combine(folder, "Evmeto.DalnoVik.Configuration.xml");
                 return retVal;

@@ -44,7 +44,7 @@ namespace Evmeto.DalnoVik.Exceptions
 
 
 
-        public static Exception CannotObtainAsemblyFolder()
+        public static Exception CannotObtainAssemblyFolder()
         {
             return new ApplicationException("Cannot obtain assembly folder");
         }
