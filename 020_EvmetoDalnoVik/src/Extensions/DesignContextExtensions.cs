@@ -10,7 +10,7 @@ namespace Evmeto.DalnoVik.Extensions
     /// Reads saved design-time selections, dropping a selection when any property it depends on has
     /// changed in this context.
     /// </summary>
-    public static class DesignContextExtentsions
+    public static class DesignContextExtensions
     {
         public static string GetSelection(this IDesignContext context, string name)
         {
