@@ -17,6 +17,6 @@ namespace Evmeto.IntegrationPack.SqlServer.Domain
 
         int Select(Action<ISelectCommandBuilder> configure);
 
-        int Monitor(Action<IMonitorBuilder> conigureDelegate);
+        int Monitor(Action<IMonitorBuilder> configure);
     }
 }
