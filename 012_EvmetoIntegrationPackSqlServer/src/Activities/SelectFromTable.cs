@@ -90,7 +90,7 @@ namespace Evmeto.IntegrationPack.SqlServer.Activities
 
             if (context.IsDefined(Names.FetchNext) && context.IsNotDefined(Names.Offset))
             {
-                throw ExceptionFactory.CannotUseFetchWitoutOffset();
+                throw ExceptionFactory.CannotUseFetchWithoutOffset();
             }
         }
 

@@ -14,7 +14,7 @@ namespace Evmeto.IntegrationPack.SqlServer.Domain
             return new ActivityInputException($"You must provide a value for the {name} property.");
         }
 
-        public static Exception CannotUseFetchWitoutOffset()
+        public static Exception CannotUseFetchWithoutOffset()
         {
             return new ActivityInputException("The 'Fetch Next' property can only be used in conjunction with the 'Offset' property.");
         }
