@@ -24,7 +24,7 @@ public static class ExceptionFactory
 
     public static Exception EmptyValuesException() => new InvalidOperationException("You must assign a value to at least one column in the table.");
 
-    public static Exception NullValueNotAllowedException(string tableName, string columName) => new InvalidOperationException("The column " + columName + " in table " + tableName + " does not allow NULL values.");
+    public static Exception NullValueNotAllowedException(string tableName, string columnName) => new InvalidOperationException("The column " + columnName + " in table " + tableName + " does not allow NULL values.");
 
     public static Exception InvalidColumnException(string tableName, string columnName) => new InvalidOperationException("The column '" + columnName + "' is not a valid column for the table '" + tableName + "'.");
 
