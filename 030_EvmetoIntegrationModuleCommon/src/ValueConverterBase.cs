@@ -49,24 +49,24 @@ namespace Evmeto.IntegrationModule.Common
 		/// Converts an object to the specified type, using the InvariantCulture as default.
 		/// </summary>
 		/// <param name="value">Object to convert.</param>
-		/// <param name="converionType">Type of object to convert the value to.</param>
+		/// <param name="conversionType">Type of object to convert the value to.</param>
 		/// <param name="cultureInfo">Culture info used for conversions.</param>
 		/// <param name="result">Result of the conversion</param>
 		/// <returns>$true if conversion succeeded, otherwise $false.</returns>
-		public bool TryConvert(object value, Type converionType, CultureInfo cultureInfo, out object result)
+		public bool TryConvert(object value, Type conversionType, CultureInfo cultureInfo, out object result)
 		{
 			// Any exception from Convert, including the cast's, counts as failure, never a
 			// rethrow.
 			try
 			{
-				result = Convert(value, converionType, cultureInfo);
+				result = Convert(value, conversionType, cultureInfo);
 				return true;
 			}
 			catch (Exception)
 			{
 				// On failure the result is the type's default. Value types get a zero-initialized
 				// instance, and Nullable types and reference types get null.
-				result = converionType.IsValueType ? Activator.CreateInstance(converionType) : null;
+				result = conversionType.IsValueType ? Activator.CreateInstance(conversionType) : null;
 				return false;
 			}
 		}
@@ -75,12 +75,12 @@ namespace Evmeto.IntegrationModule.Common
 		/// Converts an object to the specified type, using the InvariantCulture as default.
 		/// </summary>
 		/// <param name="value">Object to convert.</param>
-		/// <param name="converionType">Type of object to convert the value to.</param>
+		/// <param name="conversionType">Type of object to convert the value to.</param>
 		/// <param name="result">Result of the conversion</param>
 		/// <returns>$true if conversion succeeded, otherwise $false.</returns>
-		public bool TryConvert(object value, Type converionType, out object result)
+		public bool TryConvert(object value, Type conversionType, out object result)
 		{
-			return TryConvert(value, converionType, CultureInfo.InvariantCulture, out result);
+			return TryConvert(value, conversionType, CultureInfo.InvariantCulture, out result);
 		}
 
 		/// <summary>
