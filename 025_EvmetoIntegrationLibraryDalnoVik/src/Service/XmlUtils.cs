@@ -24,8 +24,8 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
         public static XmlDocument Load(string xml)
         {
             var document = new XmlDocument();
-            using (StringReader sreader = new StringReader(xml))
-            using (XmlTextReader reader = new XmlTextReader(sreader))
+            using (StringReader stringReader = new StringReader(xml))
+            using (XmlTextReader reader = new XmlTextReader(stringReader))
             {
                 // Disable namespaces, to handle "parent::*[1] node" issues
                 reader.Namespaces = false;
