@@ -65,9 +65,9 @@ namespace Evmeto.Common.PowerShellFramework.Bind
         /// Credential and indirect To methods are public while the others are explicit, because
         /// several interfaces share the signature To(string).
         /// </summary>
-        public CredentialInputBinding To(string userDisplayName, string passwordDiplayName)
+        public CredentialInputBinding To(string userDisplayName, string passwordDisplayName)
         {
-            return new CredentialInputBinding(_targetName, userDisplayName, passwordDiplayName);
+            return new CredentialInputBinding(_targetName, userDisplayName, passwordDisplayName);
         }
 
         /// <summary>

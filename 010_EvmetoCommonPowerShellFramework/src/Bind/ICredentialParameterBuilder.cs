@@ -5,6 +5,6 @@ namespace Evmeto.Common.PowerShellFramework.Bind
     /// </summary>
     public interface ICredentialParameterBuilder
     {
-        CredentialInputBinding To(string userDisplayName, string passwordDiplayName);
+        CredentialInputBinding To(string userDisplayName, string passwordDisplayName);
     }
 }

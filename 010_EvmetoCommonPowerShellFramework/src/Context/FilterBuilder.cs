@@ -43,7 +43,7 @@ namespace Evmeto.Common.PowerShellFramework.Context
 
                 // The separator is read before appending, so only the second and later clauses get
                 // " -and ".
-                string filterSeperator = GetFilterSeparator(builtFilters);
+                string filterSeparator = GetFilterSeparator(builtFilters);
                 string internalName = GetInternalName(activityFilter);
                 Type type = GetValueType(activityFilter);
                 string filterOperator = GetOperator(activityFilter, type);
@@ -51,7 +51,7 @@ namespace Evmeto.Common.PowerShellFramework.Context
                 // the value being wrapped in wildcards.
                 string filterValue = GetFilterValue(activityFilter, type);
 
-                builtFilters += string.Format(CultureInfo.InvariantCulture, "{0}({1} {2} {3})", filterSeperator, internalName, filterOperator, filterValue);
+                builtFilters += string.Format(CultureInfo.InvariantCulture, "{0}({1} {2} {3})", filterSeparator, internalName, filterOperator, filterValue);
             }
 
             return builtFilters;

@@ -203,9 +203,9 @@ namespace Evmeto.Common.PowerShellFramework.PsGateway
                 powerShell.AddScript("$ErrorActionPreference = 'Stop';");
                 powerShell.AddStatement();
 
-                foreach (PsStatement statment in statements)
+                foreach (PsStatement statement in statements)
                 {
-                    foreach (object part in statment.PipelineParts)
+                    foreach (object part in statement.PipelineParts)
                     {
                         if (part is PsRequest)
                         {

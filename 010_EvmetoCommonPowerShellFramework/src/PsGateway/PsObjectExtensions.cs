@@ -59,13 +59,13 @@ namespace Evmeto.Common.PowerShellFramework.PsGateway
         /// <summary>
         /// Gets the value.
         /// </summary>
-        /// <param name="psPobject">The ps pobject.</param>
+        /// <param name="psObject">The ps object.</param>
         /// <param name="propertyName">Name of the property.</param>
         /// <param name="type">The type.</param>
         /// <returns></returns>
-        public static object GetValue(this PSObject psPobject, string propertyName, Type type)
+        public static object GetValue(this PSObject psObject, string propertyName, Type type)
         {
-            object retVal = GetValue(psPobject, propertyName);
+            object retVal = GetValue(psObject, propertyName);
             try
             {
                 // The only conversion done is to string. Any other requested type gets the value
@@ -87,15 +87,15 @@ namespace Evmeto.Common.PowerShellFramework.PsGateway
         /// Gets the value.
         /// </summary>
         /// <typeparam name="T"></typeparam>
-        /// <param name="psPobject">The ps pobject.</param>
+        /// <param name="psObject">The ps object.</param>
         /// <param name="propertyName">Name of the property.</param>
         /// <returns></returns>
-        public static T GetValue<T>(this PSObject psPobject, string propertyName)
+        public static T GetValue<T>(this PSObject psObject, string propertyName)
         {
             // The plain cast throws InvalidCastException when the stored type differs, e.g. an
             // Int32 value requested as Int64. It throws NullReferenceException when T is a value
             // type and the property is missing or null.
-            return (T)GetValue(psPobject, propertyName, typeof(T));
+            return (T)GetValue(psObject, propertyName, typeof(T));
         }
     }
 }
