@@ -272,15 +272,15 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Service
 		/// Duplicate a string
 		/// </summary>
 		/// <param name="source">Source</param>
-		/// <param name="sourceLegth">Length of source in bytes</param>
+		/// <param name="sourceLength">Length of source in bytes</param>
 		/// <returns>Destination</returns>
-		public unsafe static sbyte* Strdup(sbyte* source, int sourceLegth)
+		public unsafe static sbyte* Strdup(sbyte* source, int sourceLength)
 		{
 			sbyte* ptr;
-			// One byte is added for the terminator, so sourceLegth must be the byte length without
+			// One byte is added for the terminator, so sourceLength must be the byte length without
 			// it. For example, "abc" gives 3 and allocates 4. strcpy_s fails if source is longer
-			// than sourceLegth.
-			int bufferSize = sourceLegth + 1;
+			// than sourceLength.
+			int bufferSize = sourceLength + 1;
 			ptr = (sbyte*)Malloc((uint)bufferSize);
 			NativeRuntime.strcpy_s(ptr, (uint)bufferSize, source);
 			return ptr;

@@ -70,13 +70,13 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Service
             {
                 // listStyle says which union member holds valid data. Reading the other member
                 // would interpret the same bytes as a different structure.
-                uint fieldLimtsType = (*fieldLimits).u.enumLimits.listStyle;
+                uint fieldLimitsType = (*fieldLimits).u.enumLimits.listStyle;
 
-                if (fieldLimtsType == EnumStyleRegular)
+                if (fieldLimitsType == EnumStyleRegular)
                 {
                     AddRegularEnumFieldLimits(remedyField, &((*fieldLimits).u.enumLimits.u.regularList));
                 }
-                else if (fieldLimtsType == EnumStyleCustom)
+                else if (fieldLimitsType == EnumStyleCustom)
                 {
                     AddCustomEnumFieldLimits(remedyField, &((*fieldLimits).u.enumLimits.u.customList));
                 }
@@ -97,13 +97,13 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Service
             // method does nothing.
             if (fieldDataType == RemedyDataType.RD_ENUM)
             {
-                uint fieldLimtsType = (*fieldLimits).u.enumLimits.listStyle;
+                uint fieldLimitsType = (*fieldLimits).u.enumLimits.listStyle;
 
-                if (fieldLimtsType == EnumStyleRegular)
+                if (fieldLimitsType == EnumStyleRegular)
                 {
                     AddRegularEnumFieldLimits(field, &((*fieldLimits).u.enumLimits.u.regularList));
                 }
-                else if (fieldLimtsType == EnumStyleCustom)
+                else if (fieldLimitsType == EnumStyleCustom)
                 {
                     AddCustomEnumFieldLimits(field, &((*fieldLimits).u.enumLimits.u.customList));
                 }
