@@ -11,11 +11,11 @@ namespace Evmeto.IntegrationPack.NagiosXi.Service
     {
         private const string Get = "GET";
 
-        private readonly CertificateValidator _certificateValidatator;
+        private readonly CertificateValidator _certificateValidator;
 
         public NagiosCmdCgiService(ServiceConfiguration configuration)
         {
-            _certificateValidatator = new CertificateValidator(configuration);
+            _certificateValidator = new CertificateValidator(configuration);
 
             Configuration = configuration;
 
@@ -98,7 +98,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Service
 
             if (Configuration.SkipCertificateValidation)
             {
-                request.ServerCertificateValidationCallback = _certificateValidatator.ValidateCertificate;
+                request.ServerCertificateValidationCallback = _certificateValidator.ValidateCertificate;
             }
             return request;
         }
