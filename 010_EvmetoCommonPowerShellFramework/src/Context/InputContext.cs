@@ -88,8 +88,7 @@ namespace Evmeto.Common.PowerShellFramework.Context
             {
                 // Returns a null-object value instead of null so callers can chain calls without a
                 // null check.
-                IRuntimeValue defaultValue = NullRuntimeValue.Instance;
-                return defaultValue;
+                return NullRuntimeValue.Instance;
             }
 
             return _activityInputs[name];
