@@ -42,8 +42,7 @@ namespace Evmeto.DalnoVik.Common
                     // the file path cannot be built.
                     throw ExceptionFactory.CannotObtainAssemblyFolder();
                 }
-                var retVal = Path.Combine(folder, "Evmeto.DalnoVik.Configuration.xml");
-                return retVal;
+                return Path.Combine(folder, "Evmeto.DalnoVik.Configuration.xml");
             }
         }
 
