@@ -35,8 +35,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
 
             var queryResults = ExecuteRequestSingleRecordResponse(request, "GetComment");
 
-            var result = GetCommentValue(queryResults.Data, objectType);
-            return result;
+            return GetCommentValue(queryResults.Data, objectType);
         }
 
         /// <summary>

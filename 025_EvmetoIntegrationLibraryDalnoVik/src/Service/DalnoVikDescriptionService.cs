@@ -33,8 +33,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
 
             // Action and Request each read the other's field name, so keep this in step with the
             // paths below.
-            var result = GetDescriptionValue(queryResults.Data, objectType);
-            return result;
+            return GetDescriptionValue(queryResults.Data, objectType);
         }
 
         private static string GetDescriptionValue(IReadOnlyDictionary<string, object> restResponseData, string objectType)

@@ -38,8 +38,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
             var documents = documentsResponseData?.Data?.Documents;
             if (documents != null)
             {
-                var result = documents.Select(doc => new DalnoVikDocumentInfo(doc)).ToList();
-                return result;
+                return documents.Select(doc => new DalnoVikDocumentInfo(doc)).ToList();
             }
 
             // An empty list is returned both when the request has no documents and when the
@@ -52,9 +51,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
         {
             var request = $"requests/{requestNumber}/documents/{documentId}";
 
-            var responseData = DownloadData(request);
-
-            return responseData;
+            return DownloadData(request);
         }
 
         /// <inheritdoc />

@@ -154,8 +154,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
         protected byte[] DownloadData(string resource)
         {
             var request = new RestRequest(resource, Method.GET) { RequestFormat = DataFormat.Json }; // Note: No Accept header
-            var response = _restClient.DownloadData(request);
-            return response;
+            return _restClient.DownloadData(request);
         }
 
         /// <summary>
