@@ -14,8 +14,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
             // Only FormatException is caught; other exceptions reach the caller.
             try
             {
-                var sb = Resource(request) + ". " + Parameters(request);
-                return sb;
+                return Resource(request) + ". " + Parameters(request);
             }
             catch (FormatException)
             {
