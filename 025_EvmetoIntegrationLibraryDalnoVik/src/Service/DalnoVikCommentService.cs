@@ -27,7 +27,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
         public string GetComment(string objectType, object recordId)
         {
             // An unknown objectType throws here, before any HTTP call is made.
-            var request = new RestRequest(GetCommentResoruce(recordId, objectType))
+            var request = new RestRequest(GetCommentResource(recordId, objectType))
             {
                 Method = Method.GET,
                 RequestFormat = DataFormat.Json
@@ -39,7 +39,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
         }
 
         /// <summary>
-        /// Keys here must stay in step with the paths in GetCommentResoruce; the returned field
+        /// Keys here must stay in step with the paths in GetCommentResource; the returned field
         /// must be present and non-null.
         /// </summary>
         private static string GetCommentValue(IReadOnlyDictionary<string, object> restResponseData, string objectType)
@@ -62,7 +62,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
                 case "Request":
                     return restResponseData["DESCRIPTION"].ToString();
                 default:
-                    // Only reachable if this switch and GetCommentResoruce stop listing the same
+                    // Only reachable if this switch and GetCommentResource stop listing the same
                     // six types.
                     throw new DalnoVikServiceException($"Invalid object type specified: {objectType}.");
             }
@@ -72,7 +72,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
         /// recordId is formatted with its own ToString, so any type that formats as the record key
         /// works.
         /// </summary>
-        private static string GetCommentResoruce(object recordId, string objectType)
+        private static string GetCommentResource(object recordId, string objectType)
         {
             switch (objectType)
             {

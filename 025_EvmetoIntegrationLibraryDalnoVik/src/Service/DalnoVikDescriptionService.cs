@@ -23,7 +23,7 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
         /// <inheritdoc />
         public string GetDescription(string objectType, object recordId)
         {
-            var request = new RestRequest(GetDescriptionResoruce(recordId, objectType))
+            var request = new RestRequest(GetDescriptionResource(recordId, objectType))
             {
                 Method = Method.GET,
                 RequestFormat = DataFormat.Json
@@ -47,13 +47,13 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Service
                     // comment sub-resource below.
                     return restResponseData["COMMENT"].ToString();
                 default:
-                    // Only reachable if this switch and GetDescriptionResoruce stop listing the
+                    // Only reachable if this switch and GetDescriptionResource stop listing the
                     // same types.
                     throw new DalnoVikServiceException($"Invalid object type specified: {objectType}.");
             }
         }
 
-        private static string GetDescriptionResoruce(object recordId, string objectType)
+        private static string GetDescriptionResource(object recordId, string objectType)
         {
             // An unknown objectType throws before any request is built or sent.
             switch (objectType)
