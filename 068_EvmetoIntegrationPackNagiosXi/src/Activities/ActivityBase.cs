@@ -98,8 +98,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities
 
             // The service gets the whole ServiceConfig object, which also carries
             // SkipCertificateValidation, a setting not checked here.
-            var service = new NagiosApiService(Config.ServiceConfig);
-            return service;
+            return new NagiosApiService(Config.ServiceConfig);
         }
 
         protected abstract void Design(IDesignContext ctx);
@@ -129,8 +128,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Activities
         {
             var logSource = "Evmeto.NagiosXi.IP";
 
-            var logger = new ActivityLogger(logSource, response);
-            return logger;
+            return new ActivityLogger(logSource, response);
         }
 
         protected static void ValidateLicense()

@@ -42,8 +42,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain
         {
             if (!ContainsInput(name))
             {
-                IRuntimeValue nullRtv = NullRuntimeValue.Instance;
-                return nullRtv;
+                return NullRuntimeValue.Instance;
             }
             return _activityInputs[name];
         }
