@@ -25,7 +25,7 @@ namespace Evmeto.SqlServer.Discovery
 
             // Filters are rendered as a PowerShell expression from the filter parameters the
             // designer added for this table.
-            context.UseParameterSet(CommandActivtyParameterSets.Default)
+            context.UseParameterSet(CommandActivityParameterSets.Default)
                    .SetParameter(CommandActivityParameters.Connection).ToParameter(DesignTimeKeys.Connection)
                    .SetParameter(CommandActivityParameters.DatabaseName).ToConstantValue(databaseName)
                    .SetParameter(SchemaBasedActivityParameters.EnableEncryption).ToConstantValue(alwaysEncrypted)

@@ -106,7 +106,7 @@ namespace Evmeto.SqlServer.Discovery
     /// <summary>
     /// The cmdlets' parameter set names.
     /// </summary>
-    public static class CommandActivtyParameterSets
+    public static class CommandActivityParameterSets
     {
         public const string Default = Constants.ParameterSet.Default;
     }

@@ -44,7 +44,7 @@ namespace Evmeto.SqlServer.Discovery
             else if (context.IsParameterSet(DesignTimeKeys.ColumnName))
             {
                 // Default set plus column options, with no Group By.
-                context.UseParameterSet(CommandActivtyParameterSets.Default)
+                context.UseParameterSet(CommandActivityParameterSets.Default)
                     .SetParameter(CommandActivityParameters.Connection).ToParameter(DesignTimeKeys.Connection)
                     .SetParameter(GetRowCountActivityParameters.Distinct).ToParameter(DesignTimeKeys.Distinct)
                     .SetParameter(GetRowCountActivityParameters.ColumnName).ToParameter(DesignTimeKeys.ColumnName)
@@ -61,7 +61,7 @@ namespace Evmeto.SqlServer.Discovery
             else
             {
                 // Plain count over the filtered table, with no column, distinct or grouping.
-                context.UseParameterSet(CommandActivtyParameterSets.Default)
+                context.UseParameterSet(CommandActivityParameterSets.Default)
                             .SetParameter(CommandActivityParameters.Connection).ToParameter(DesignTimeKeys.Connection)
                             .SetParameter(CommandActivityParameters.TableName).ToConstantValue(tableName)
                             .SetParameter(CommandActivityParameters.DatabaseName).ToConstantValue(databaseName)

@@ -23,7 +23,7 @@ namespace Evmeto.SqlServer.Discovery
             // A missing or unparseable value leaves alwaysEncrypted false.
             bool.TryParse(context.Properties.GetValueOrDefault(DesignTimeKeys.IncludeEncryptedColumns), out var alwaysEncrypted);
 
-            context.UseParameterSet(CommandActivtyParameterSets.Default)
+            context.UseParameterSet(CommandActivityParameterSets.Default)
                    .SetParameter(CommandActivityParameters.Connection).ToParameter(DesignTimeKeys.Connection)
                    .SetParameter(CommandActivityParameters.DatabaseName).ToConstantValue(databaseName)
                    .SetParameter(CommandActivityParameters.TableName).ToConstantValue(tableName)

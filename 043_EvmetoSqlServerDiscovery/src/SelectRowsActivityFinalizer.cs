@@ -100,7 +100,7 @@ namespace Evmeto.SqlServer.Discovery
 
             // With no Top or Offset, the plain select still passes Order By and Descending when
             // they are given.
-            context.UseParameterSet(CommandActivtyParameterSets.Default)
+            context.UseParameterSet(CommandActivityParameterSets.Default)
                 .SetParameter(SelectRowsActivityParameters.Connection).ToParameter(CommandActivityParameters.Connection)
                 .SetParameter(SelectRowsActivityParameters.DatabaseName).ToConstantValue(databaseName)
                 .SetParameter(SelectRowsActivityParameters.TableName).ToConstantValue(tableName)
