@@ -94,13 +94,13 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain
             return new RunbookException(string.Format(CultureInfo.InvariantCulture,"Invalid State value specified: {0}.", value));
         }
 
-        public static Exception GetHostStatusFailre(string hostName)
+        public static Exception GetHostStatusFailure(string hostName)
         {
             // Raised when a status query returns null or no rows for the host.
             return new RunbookException(string.Format(CultureInfo.InvariantCulture, "Failed to retrieve host status for host: {0}.", hostName));
         }
 
-        public static Exception GetServiceStatusFailre(string hostName, string service)
+        public static Exception GetServiceStatusFailure(string hostName, string service)
         {
             return new RunbookException(string.Format(CultureInfo.InvariantCulture, "Failed to retrieve service status for host: {0}, service: {1}.", hostName, service));
         }

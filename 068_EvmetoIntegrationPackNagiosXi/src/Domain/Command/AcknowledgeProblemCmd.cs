@@ -158,7 +158,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
 
             if (status == null || status.Count == 0)
             {
-                throw ExceptionFactory.GetHostStatusFailre(ctx["Host Name"].AsString());
+                throw ExceptionFactory.GetHostStatusFailure(ctx["Host Name"].AsString());
             }
 
             // Only the first match is used when several statuses come back.
@@ -184,7 +184,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
 
             if (status == null || status.Count == 0)
             {
-                throw ExceptionFactory.GetServiceStatusFailre(ctx["Host Name"].AsString(), ctx["Service Name"].AsString());
+                throw ExceptionFactory.GetServiceStatusFailure(ctx["Host Name"].AsString(), ctx["Service Name"].AsString());
             }
 
             return status.First();

@@ -136,7 +136,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
             // An empty result means the host is unknown to the server, so confirmation cannot
             // proceed and the activity fails.
             if (result == null || result.Count == 0)
-                throw ExceptionFactory.GetHostStatusFailre(ctx["Host Name"].AsString());
+                throw ExceptionFactory.GetHostStatusFailure(ctx["Host Name"].AsString());
 
             // Only the first match is checked; the filter is by exact host name.
             return result.First();
@@ -153,7 +153,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
             var result = ctx.Service.GetServiceStatus(filter);
 
             if (result == null || result.Count == 0)
-                throw ExceptionFactory.GetServiceStatusFailre(ctx["Host Name"].AsString(), ctx["Service Name"].AsString());
+                throw ExceptionFactory.GetServiceStatusFailure(ctx["Host Name"].AsString(), ctx["Service Name"].AsString());
 
             return result.First();
         }
