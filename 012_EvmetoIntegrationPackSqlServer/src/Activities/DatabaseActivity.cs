@@ -53,13 +53,13 @@ namespace Evmeto.IntegrationPack.SqlServer.Activities
         }
         protected DatabaseActivity()
         {
-            CommandTimeout = 30;
+            CommandTimeout = Defaults.CommandTimeout;
         }
 
         [ActivityConfiguration, ActivityOutput]
         public Evmeto.IntegrationPack.SqlServer.Data.ActivityOptions Configuration { get; set; }
 
-        [ActivityInput("Command Timeout", Optional = true, Default = 30)]
+        [ActivityInput("Command Timeout", Optional = true, Default = Defaults.CommandTimeout)]
         public int CommandTimeout { get; set; }
 
         [ActivityOutput("Database Name", "The name of the SQL Server database.")]
