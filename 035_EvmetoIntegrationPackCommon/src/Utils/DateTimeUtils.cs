@@ -1,4 +1,5 @@
 using System;
+using Evmeto.IntegrationPack.Common.Data;
 
 namespace Evmeto.IntegrationPack.Common.Utils
 {
@@ -13,7 +14,7 @@ namespace Evmeto.IntegrationPack.Common.Utils
         public static DateTime FromJulianDate(long value)
         {
             // Orchestrator uses the julian date format that does not match standard VB/VBA
-            return DateTime.FromOADate(value - 2415019);
+            return DateTime.FromOADate(value - Defaults.MinJulianDate);
         }
 
         /// <summary>
