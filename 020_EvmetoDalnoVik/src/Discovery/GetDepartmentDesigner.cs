@@ -49,7 +49,7 @@ namespace Evmeto.DalnoVik.Discovery
         {
             // Record Limit defaults to 1000. Order By choices come from OrderByValues over the
             // department outputs.
-            Context.AddParameter("Record Limit").WithDataType(typeof(int)).WithDefaultValue(1000);
+            Context.AddParameter("Record Limit").WithDataType(typeof(int)).WithDefaultValue(Commands.GetDepartmentCommand.LimitDefault);
             Context.AddParameter("Order By").WithDataType(typeof(string)).WithValues(OrderByValues(Provider.GetDepartmentOutputs));
             Context.AddParameter("Descending").WithDataType(typeof(bool)).WithDefaultValue(false);
 

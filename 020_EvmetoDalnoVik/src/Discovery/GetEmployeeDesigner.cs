@@ -60,7 +60,7 @@ namespace Evmeto.DalnoVik.Discovery
             this.Context
                 .AddParameter("Record Limit")
                 .WithDataType(typeof(int))
-                .WithDefaultValue(1000);
+                .WithDefaultValue(Commands.GetEmployeeCommand.LimitDefault);
 
             // The Order By choices come from the same employee outputs that the activity returns.
             this.Context

@@ -64,7 +64,7 @@ namespace Evmeto.DalnoVik.Discovery
             this.Context
                 .AddParameter("Record Limit")
                 .WithDataType(typeof(int))
-                .WithDefaultValue(1000);
+                .WithDefaultValue(Commands.GetRequestCommand.LimitDefault);
 
             // The Order By choices come from the same request outputs that the activity returns.
             this.Context
