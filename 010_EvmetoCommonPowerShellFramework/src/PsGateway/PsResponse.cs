@@ -12,7 +12,7 @@ namespace Evmeto.Common.PowerShellFramework.PsGateway
         #region Instance Variables
 
         private readonly ICollection<IPsObject> _psObjects;
-        private readonly ICollection<IPsWarning> _psPsWarnings;
+        private readonly ICollection<IPsWarning> _psWarnings;
 
         #endregion
         
@@ -25,16 +25,16 @@ namespace Evmeto.Common.PowerShellFramework.PsGateway
         public PsResponse(ICollection<PSObject> psObjects, ICollection<WarningRecord> warnings)
         {
             _psObjects = ToPsObjects(psObjects);
-            _psPsWarnings = ToPsWarnings(warnings);
+            _psWarnings = ToPsWarnings(warnings);
         }
 
         /// <summary>
         /// Both collections are stored as given, with no null handling.
         /// </summary>
-        public PsResponse(ICollection<IPsObject> psObjects, ICollection<IPsWarning> psPsWarnings)
+        public PsResponse(ICollection<IPsObject> psObjects, ICollection<IPsWarning> psWarnings)
         {
             _psObjects = psObjects;
-            _psPsWarnings = psPsWarnings;
+            _psWarnings = psWarnings;
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace Evmeto.Common.PowerShellFramework.PsGateway
         {
             get
             {
-                return _psPsWarnings;
+                return _psWarnings;
             }
         }
 
