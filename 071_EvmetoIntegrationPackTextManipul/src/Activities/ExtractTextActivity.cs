@@ -5,7 +5,7 @@ using Microsoft.SystemCenter.Orchestrator.Integration;
 
 namespace Evmeto.IntegrationPack.TextManipulation.Activities
 {
-    [Activity(Names.ExractText, ShowFilters = false)]
+    [Activity(Names.ExtractText, ShowFilters = false)]
     public class ExtractTextActivity : ActivityBase, IActivityWithRedesign
     {
         [ActivityOutput(Names.OutputText, "The extract output text.")]

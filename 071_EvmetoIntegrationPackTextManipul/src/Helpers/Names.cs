@@ -25,11 +25,7 @@ namespace Evmeto.IntegrationPack.TextManipulation.Helpers
         public const string RegexReplace = "Regex Replace";
         public const string RegexMatch = "Regex Match";
         public const string RegexSplit = "Regex Split";
-        /// <summary>
-        /// The constant's spelling differs from its value; attributes refer to the constant, so it
-        /// has to be renamed everywhere at once.
-        /// </summary>
-        public const string ExractText = "Extract Text";
+        public const string ExtractText = "Extract Text";
         public const string SelectLines = "Select Lines";
         public const string SplitText = "Split Text";
         public const string TrimText = "Trim Text";
@@ -80,11 +76,7 @@ namespace Evmeto.IntegrationPack.TextManipulation.Helpers
         public const string RegularExpression = "Regular expression";
         public const string MatchCount = "Match Count";
         public const string Matches = "Matches";
-        /// <summary>
-        /// The constant's spelling differs from its value, and attributes refer to the constant
-        /// name.
-        /// </summary>
-        public const string CulureInvariant = "Culture Invariant";
+        public const string CultureInvariant = "Culture Invariant";
         public const string ExplicitCapture = "Explicit Capture";
         public const string IgnorePatternWhitespace = "Ignore Pattern White space";
         public const string Multiline = "Multi-line";
