@@ -45,10 +45,10 @@ namespace Evmeto.Vmware.Vsphere.Commands
             {
                 // The filter is created before the duplicate check, so an unknown name or operator
                 // is reported before a duplicate.
-                Filter vsphreFilter = CreateVsphreFilter(filterDescriptor);
+                Filter vsphereFilter = CreateVsphereFilter(filterDescriptor);
 
                 ValidateFilter(filterDescriptor, vsphereFilters);
-                vsphereFilters.Add(filterDescriptor.Name, (string)vsphreFilter);
+                vsphereFilters.Add(filterDescriptor.Name, (string)vsphereFilter);
             }
 
             return vsphereFilters;
@@ -68,13 +68,13 @@ namespace Evmeto.Vmware.Vsphere.Commands
             }
         }
 
-        private Filter CreateVsphreFilter(FilterDescriptor fd)
+        private Filter CreateVsphereFilter(FilterDescriptor fd)
         {
             Filter.Operator filterOperator = GetFilterOperator(fd);
 
             FilterInfo filterInfo = GetFilterInfo(fd);
-            var vsphreFilter = new Filter(fd.Name, filterOperator, fd.Value, filterInfo.InternalType);
-            return vsphreFilter;
+            var vsphereFilter = new Filter(fd.Name, filterOperator, fd.Value, filterInfo.InternalType);
+            return vsphereFilter;
         }
 
         private FilterInfo GetFilterInfo(FilterDescriptor filter)

@@ -82,21 +82,21 @@ namespace Evmeto.Vmware.Vsphere.Discovery
 
             // Reads the selection with the same arguments as DesignCdDriveTypeDiscovery, so the
             // discovery and the inputs see the same value. Keep both calls in step.
-            string cdrDriveType = Context.GetSelectionOrDefault("CD/DVD Drive Type", "Device Type", CdDriveTypes.FirstOrDefault());
-            if (cdrDriveType == "Datastore ISO File")
+            string cdDriveType = Context.GetSelectionOrDefault("CD/DVD Drive Type", "Device Type", CdDriveTypes.FirstOrDefault());
+            if (cdDriveType == "Datastore ISO File")
             {
                 Context.AddParameter("IsoFilePath").WithDisplayName("ISO File Path").WithDataType(typeof(string)).IsMandatory();
                 // The ISO datastore ID is optional here, but the finalizer maps it in every case.
                 Context.AddParameter("IsoDatastoreId").WithDisplayName("ISO Datastore ID").WithDataType(typeof(string));
             }
-            if (cdrDriveType == "Host Device")
+            if (cdDriveType == "Host Device")
             {
                 Context.AddParameter("HostDevicePath").WithDisplayName("Host Device Path").WithDataType(typeof(string)).IsMandatory();
             }
 
             // Every drive type except Client Device gets this input. This matches the finalizer,
             // whose client device set maps no ConnectAtPowerOn.
-            if (cdrDriveType != "Client Device")
+            if (cdDriveType != "Client Device")
             {
                 Context.AddParameter("ConnectAtPowerOn").WithDisplayName("Connect At Power On").WithDataType(typeof(bool));
             }

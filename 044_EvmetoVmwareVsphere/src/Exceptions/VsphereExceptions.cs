@@ -98,7 +98,7 @@ namespace Evmeto.Vmware.Vsphere.Exceptions
             return string.Format(CultureInfo.InvariantCulture, format, arguments);
         }
 
-        public static Exception VsphreObjectNotFound(string objectType, string objectPath)
+        public static Exception VsphereObjectNotFound(string objectType, string objectPath)
         {
             return new ApplicationException(
                 FormatInvariant(

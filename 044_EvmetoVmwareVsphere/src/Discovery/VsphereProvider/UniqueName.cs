@@ -10,11 +10,11 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
     /// </summary>
     public class UniqueName
     {
-        private readonly string _unqueName;
+        private readonly string _uniqueName;
 
         public UniqueName(string uniqueName)
         {
-            _unqueName = uniqueName;
+            _uniqueName = uniqueName;
         }
 
         /// <summary>
@@ -23,12 +23,12 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
         /// </summary>
         public UniqueName(string name, string path)
         {
-            _unqueName = string.Format(CultureInfo.InvariantCulture, "{0} ({1})", name, path);
+            _uniqueName = string.Format(CultureInfo.InvariantCulture, "{0} ({1})", name, path);
         }
 
         public override string ToString()
         {
-            return _unqueName;
+            return _uniqueName;
         }
 
         /// <summary>
@@ -70,13 +70,13 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
         {
             // string.Equals on two strings compares ordinally and is case-sensitive. Two
             // null-wrapped names are equal.
-            return string.Equals(_unqueName, other._unqueName);
+            return string.Equals(_uniqueName, other._uniqueName);
         }
 
         public override int GetHashCode()
         {
             // Returns 0 for a null-wrapped name, consistent with two such names being equal.
-            return _unqueName?.GetHashCode() ?? 0;
+            return _uniqueName?.GetHashCode() ?? 0;
         }
 
         public static string ExtractDatacenterPath(string uniqueName)
@@ -93,7 +93,7 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
 
         public bool IsNullOrEmpty()
         {
-            return _unqueName.IsNullOrEmpty();
+            return _uniqueName.IsNullOrEmpty();
         }
     }
 }

@@ -53,7 +53,7 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
                 return datacenter;
             }
 
-            throw ExceptionFactory.VsphreObjectNotFound("Datacenter", (string)datacenterName);
+            throw ExceptionFactory.VsphereObjectNotFound("Datacenter", (string)datacenterName);
         }
 
         private IDictionary<UniqueName, IVsphereDatacenter> GetDatacenters()
@@ -144,7 +144,7 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
                 return template;
             }
 
-            throw ExceptionFactory.VsphreObjectNotFound("Template", templateName);
+            throw ExceptionFactory.VsphereObjectNotFound("Template", templateName);
         }
 
         private IDictionary<UniqueName, IVsphereVm> GetTemplates(UniqueName datacenterName)
@@ -224,7 +224,7 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
                 return nonTemplate;
             }
 
-            throw ExceptionFactory.VsphreObjectNotFound("VM", vmName);
+            throw ExceptionFactory.VsphereObjectNotFound("VM", vmName);
         }
 
         private IDictionary<UniqueName, IVsphereVm> GetNonTemplates(UniqueName datacenterName)
@@ -235,12 +235,12 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
                 return result;
             }
 
-            result = RetrieveNonTempaltes(datacenterName);
+            result = RetrieveNonTemplates(datacenterName);
             _cache.AddNonTemplates(datacenterName, result);
             return result;
         }
 
-        private IDictionary<UniqueName, IVsphereVm> RetrieveNonTempaltes(UniqueName datacenterName)
+        private IDictionary<UniqueName, IVsphereVm> RetrieveNonTemplates(UniqueName datacenterName)
         {
             var datacenterRef = MoRef.DatacenterRef(GetDatacenter(datacenterName).Mor);
             var vms = Service.Vm.GetNonTemplates(datacenterRef);
@@ -324,7 +324,7 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
                 return host;
             }
 
-            throw ExceptionFactory.VsphreObjectNotFound("Host", hostName);
+            throw ExceptionFactory.VsphereObjectNotFound("Host", hostName);
         }
 
         private IDictionary<UniqueName, IVsphereHost> GetHosts(UniqueName datacenterName, UniqueName clusterName)
@@ -437,7 +437,7 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
             var computeRes = GetComputeResName(UniqueName(datacenterName), clusterName, hostName);
             if (computeRes.IsNullOrEmpty())
             {
-                throw ExceptionFactory.VsphreObjectNotFound("Resource Pool", resPoolName);
+                throw ExceptionFactory.VsphereObjectNotFound("Resource Pool", resPoolName);
             }
 
             var result = GetResPoolsForComputeRes(UniqueName(datacenterName), UniqueName(computeRes)).GetValueOrDefault(UniqueName(resPoolName));
@@ -446,7 +446,7 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
                 return result;
             }
 
-            throw ExceptionFactory.VsphreObjectNotFound("Resource Pool", resPoolName);
+            throw ExceptionFactory.VsphereObjectNotFound("Resource Pool", resPoolName);
         }
 
         private IDictionary<UniqueName, IVsphereResPool> GetResPoolsForComputeRes(UniqueName datacenterName, UniqueName computeResName)
@@ -488,7 +488,7 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
                 return computeResource;
             }
 
-            throw ExceptionFactory.VsphreObjectNotFound("ComputeResource", (string)computeRes);
+            throw ExceptionFactory.VsphereObjectNotFound("ComputeResource", (string)computeRes);
         }
 
         private IDictionary<UniqueName, IVsphereResPool> RetrieveResPools(MoRef computeResRef)
@@ -560,7 +560,7 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
             var computeRes = GetComputeResName(UniqueName(datacenterName), clusterName, hostName);
             if (computeRes.IsNullOrEmpty())
             {
-                throw ExceptionFactory.VsphreObjectNotFound("Datastore", datastoreName);
+                throw ExceptionFactory.VsphereObjectNotFound("Datastore", datastoreName);
             }
 
             var result = GetDatastoresForComputeRes(UniqueName(datacenterName), UniqueName(computeRes)).GetValueOrDefault(UniqueName(datastoreName));
@@ -569,7 +569,7 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
                 return result;
             }
 
-            throw ExceptionFactory.VsphreObjectNotFound("Datastore", datastoreName);
+            throw ExceptionFactory.VsphereObjectNotFound("Datastore", datastoreName);
         }
 
         private IDictionary<UniqueName, IVsphereDatastore> GetDatastoresForComputeRes(UniqueName datacenterName, UniqueName computeResName)
