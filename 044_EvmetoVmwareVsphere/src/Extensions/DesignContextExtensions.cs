@@ -8,7 +8,7 @@ namespace Evmeto.Vmware.Vsphere.Extensions
     /// <summary>
     /// Reads design-time selections, discarding any whose dependencies have changed.
     /// </summary>
-    public static class DesignContextExtentsions
+    public static class DesignContextExtensions
     {
         public static string GetSelection(this IDesignContext context, string name)
         {
