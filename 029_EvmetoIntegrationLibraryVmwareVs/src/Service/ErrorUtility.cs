@@ -130,7 +130,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
         /// <param name="msg">Message.</param>
         /// <param name="ex">Exception.</param>
         /// <returns>Error message.</returns>
-        private static string VimExeptionMsg(string msg, VimException ex)
+        private static string VimExceptionMsg(string msg, VimException ex)
         {
             if (ex == null)
             {
@@ -168,7 +168,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
         {
             // The original exception is kept as the inner exception for callers who need the raw
             // fault.
-            return new VsphereServiceException(VimExeptionMsg(msg, ex), ex);
+            return new VsphereServiceException(VimExceptionMsg(msg, ex), ex);
         }
 
         /// <summary>

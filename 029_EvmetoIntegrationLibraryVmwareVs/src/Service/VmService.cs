@@ -622,8 +622,8 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
             ManagedObjectReference provisionCheckerMor = VimClient.ServiceContent.VmProvisioningChecker;
             // The checker view is fetched with a null property list on every relocation and is not
             // cached.
-            var provisonChecker = (VirtualMachineProvisioningChecker)VimClient.GetView(provisionCheckerMor, null);
-            provisonChecker.CheckRelocate(vm.MoRef, relocateSpec, null);
+            var provisionChecker = (VirtualMachineProvisioningChecker)VimClient.GetView(provisionCheckerMor, null);
+            provisionChecker.CheckRelocate(vm.MoRef, relocateSpec, null);
         }
 
         public void DestroyVm(MoRef vmRef)

@@ -32,7 +32,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
             _waitIntervalMs = waitIntervalMs > 0 ? waitIntervalMs : WaitIntervalMsDefault;
         }
 
-        public WaitResult DoWait(Func<bool> checkCondion, int timeoutSeconds)
+        public WaitResult DoWait(Func<bool> checkCondition, int timeoutSeconds)
         {
             var waitResult = new WaitResult();
             while (true)
@@ -41,7 +41,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
                 waitResult.WaitedMs += _waitIntervalMs;
                 waitResult.WaitedCycles++;
 
-                if (checkCondion.Invoke())
+                if (checkCondition.Invoke())
                     break;
 
                 if (timeoutSeconds > 0)
@@ -57,11 +57,11 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
             return waitResult;
         }
 
-        public static WaitResult Wait(Func<bool> checkCondion, int timeoutSeconds)
+        public static WaitResult Wait(Func<bool> checkCondition, int timeoutSeconds)
         {
             // static method, pass a default wait interval
             var waiter = new Waiter();
-            return waiter.DoWait(checkCondion, timeoutSeconds);
+            return waiter.DoWait(checkCondition, timeoutSeconds);
         }
     }
 

@@ -153,7 +153,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Strings
         /// <summary>
         /// Sub-class that conatins the ManagedObject types (i.e. the supported vsphere object types)
         /// </summary>
-        public static class ManagedObjctTypeOptions
+        public static class ManagedObjectTypeOptions
         {
             /// <summary>
             /// Managed object type names; these are the objType values the custom field methods

@@ -5,25 +5,25 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface.VsphereObjec
 {
     public class VsphereDvPortGroup : VsphereObject, IVsphereDvPortGroup
     {
-        private readonly DistributedVirtualPortgroup _portgGroup;
+        private readonly DistributedVirtualPortgroup _portGroup;
 
-        public VsphereDvPortGroup(DistributedVirtualPortgroup portgGroup)
+        public VsphereDvPortGroup(DistributedVirtualPortgroup portGroup)
         {
-            if (portgGroup == null)
+            if (portGroup == null)
             {
-                throw new ArgumentNullException(nameof(portgGroup));
+                throw new ArgumentNullException(nameof(portGroup));
             }
-            _portgGroup = portgGroup;
+            _portGroup = portGroup;
         }
 
-        public string Mor => _portgGroup.MoRef?.ToString();
-        public string Name => _portgGroup.Config?.Name;
-        public string Key => _portgGroup.Key;
+        public string Mor => _portGroup.MoRef?.ToString();
+        public string Name => _portGroup.Config?.Name;
+        public string Key => _portGroup.Key;
 
         /// <summary>
         /// The owning switch reference as text, or null when Config was not loaded.
         /// </summary>
-        public string DvSwitchMor => _portgGroup.Config?.DistributedVirtualSwitch?.ToString();
+        public string DvSwitchMor => _portGroup.Config?.DistributedVirtualSwitch?.ToString();
 
         /// <summary>
         /// Property paths to fetch. A getter whose path is missing here reads null.

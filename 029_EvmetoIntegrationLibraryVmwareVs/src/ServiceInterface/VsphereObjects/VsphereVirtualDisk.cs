@@ -155,7 +155,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface.VsphereObjec
             return value;
         }
 
-        #region Tings for internal use....
+        #region Things for internal use....
 
         /// <summary>
         /// Each of these casts yields null when the backing is of another type, so at most a
