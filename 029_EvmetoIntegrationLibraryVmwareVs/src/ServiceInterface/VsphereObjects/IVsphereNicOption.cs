@@ -21,9 +21,9 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface.VsphereObjec
         bool Deprecated { get; }
 
         /// <summary>
-        /// Conectable
+        /// Connectable
         /// </summary>
-        bool Conectable { get; }
+        bool Connectable { get; }
 
         /// <summary>
         /// WakeOnLanSupported

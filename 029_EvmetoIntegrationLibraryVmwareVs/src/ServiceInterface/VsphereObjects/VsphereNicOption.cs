@@ -27,7 +27,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface.VsphereObjec
         /// A card counts as connectable whenever any connect option is present, whatever its
         /// contents.
         /// </summary>
-        public bool Conectable => _nicOption.ConnectOption != null;
+        public bool Connectable => _nicOption.ConnectOption != null;
         public bool? WakeOnLanSupported => _nicOption.WakeOnLanEnabled?.Supported;
 
         public string MacOptions

@@ -32,7 +32,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Activities.ActivityData
 
     [ActivityOutput("Connectable")]
     [ActivityFilter("Connectable", Relations = BoolRelations)]
-    public bool Conectable => _nicOption.Conectable;
+    public bool Connectable => _nicOption.Connectable;
 
     [ActivityOutput("Wake-on-LAN Supported")]
     [ActivityFilter("Wake-on-LAN Supported", Relations = BoolRelations, Options = "True,False")]
