@@ -26,19 +26,19 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.CommandPowerCli
 
         public override string FormatConnectScript()
         {
-            return FormatScript(ConnectParmeters, ConnectScript);
+            return FormatScript(ConnectParameters, ConnectScript);
         }
 
         public override string FormatDisconnectScript()
         {
-            return FormatScript(ConnectParmeters, DisconnectScript);
+            return FormatScript(ConnectParameters, DisconnectScript);
         }
 
         /// <summary>
         /// These names must match the keys in BuildConnectArguments, since arguments bind to the
         /// param block by name.
         /// </summary>
-        private static string ConnectParmeters
+        private static string ConnectParameters
         {
             get
             {

@@ -62,8 +62,8 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Activities.ActivityData
         {
             // The match is exact and case-sensitive, and the first matching property in reflection
             // order wins if two share a display name.
-            var rta = type.GetProperties(BindingFlags.Instance | BindingFlags.Public);
-            foreach (var prop in rta)
+            var properties = type.GetProperties(BindingFlags.Instance | BindingFlags.Public);
+            foreach (var prop in properties)
             {
                 var attr = prop.GetCustomAttribute<ActivityOutputAttribute>();
                 if (attr != null && attr.Name == displayName) { return prop; }
