@@ -33,7 +33,7 @@ namespace Evmeto.IntegrationLibrary.Ivanti.Metadata
 
         public override string ToString()
         {
-            return FormatFilterExpression(Field, IvanitiFilterOp, IvantiFilterValue);
+            return FormatFilterExpression(Field, IvantiFilterOp, IvantiFilterValue);
         }
 
         private static string FormatFilterExpression(Field field, string ivantiOp, object? ivantiValue)
@@ -41,7 +41,7 @@ namespace Evmeto.IntegrationLibrary.Ivanti.Metadata
             return $"{field.Name} {ivantiOp} {ivantiValue}";
         }
 
-        protected virtual string IvanitiFilterOp
+        protected virtual string IvantiFilterOp
         {
             get
             {
