@@ -38,8 +38,8 @@ namespace Evmeto.IntegrationPack.Ivanti.Domain.Command
 
         protected override IPublisher DoExecute( IExecuteContext ctx )
         {
-            var businessObment = ctx["Business Object Type"].AsString();
-            var metadata = ctx.IvantiMetadata.GetBusinessObject(businessObment);
+            var businessObjectName = ctx["Business Object Type"].AsString();
+            var metadata = ctx.IvantiMetadata.GetBusinessObject(businessObjectName);
             var objectId = ctx[metadata.RecIdField.DisplayName].AsString();
             var relationName = ctx["Relationship"].AsString();
 
