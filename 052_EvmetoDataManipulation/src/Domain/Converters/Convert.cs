@@ -38,11 +38,11 @@ namespace Evmeto.DataManipulation.Domain.Converters
         private static string JsonArrayToXml(string jsonText, string rootElementName, string arrayElementName)
         {
             string fixedArrayElementName = string.IsNullOrEmpty(arrayElementName) ? ArrayElementNameDefault : arrayElementName;
-            string fixedRootElementname = string.IsNullOrEmpty(rootElementName) ? RootElementNameDefault : rootElementName;
+            string fixedRootElementName = string.IsNullOrEmpty(rootElementName) ? RootElementNameDefault : rootElementName;
             
             // convert the json array to xml
             string jsonObject = string.Format("{{\"{0}\":{1}}}", fixedArrayElementName, jsonText);
-            return JsonObjectToXml(jsonObject, fixedRootElementname);
+            return JsonObjectToXml(jsonObject, fixedRootElementName);
         }
         
         private static string JsonObjectToXml(string jsonText, string rootElementName = null)

@@ -44,7 +44,7 @@ namespace Evmeto.DataManipulation.Domain.Publish
         {
             PopulateCommonData();
             PopulateNameValueCollectionData();
-            PopulateCorrulatedData();
+            PopulateCorrelatedData();
             return _dataSet;
         }
 
@@ -91,7 +91,7 @@ namespace Evmeto.DataManipulation.Domain.Publish
             }
         }
 
-        private void PopulateCorrulatedData()
+        private void PopulateCorrelatedData()
         {
             // build the field data
             var correlatedSelections = _outputs.Where(config => config.Correlated == LogicOptions.Yes)
@@ -139,10 +139,10 @@ namespace Evmeto.DataManipulation.Domain.Publish
             {
                 // Outputs with an empty Select take their value from the name-value collection by
                 // output name.
-                var commonselections = _outputs.Where(config => config.Correlated == LogicOptions.No &&
+                var commonSelections = _outputs.Where(config => config.Correlated == LogicOptions.No &&
                                                                 config.Select == "");
 
-                foreach (var outputConfiguration in commonselections)
+                foreach (var outputConfiguration in commonSelections)
                 {
                     string value = _namedValueCollection[GetFieldName(outputConfiguration)];
 

@@ -21,7 +21,7 @@ namespace Evmeto.DataManipulation.Domain.Publish
         public DataSet FilterSet()
         {
             FilterCommonData();
-            FilterCorrulatedData();
+            FilterCorrelatedData();
             return _dataSet;
         }
 
@@ -44,7 +44,7 @@ namespace Evmeto.DataManipulation.Domain.Publish
             }
         }
 
-        public void FilterCorrulatedData()
+        public void FilterCorrelatedData()
         {
             if (_filters.Count > 0)
             {
