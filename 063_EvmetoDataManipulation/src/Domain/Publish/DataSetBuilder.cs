@@ -48,7 +48,7 @@ namespace Evmeto.DataManipulation.Domain.Publish
             // the parsers already filled.
             PopulateCommonData();
             PopulateNameValueCollectionData();
-            PopulateCorrulatedData();
+            PopulateCorrelatedData();
 
             return dataSet;
         }
@@ -94,7 +94,7 @@ namespace Evmeto.DataManipulation.Domain.Publish
             }
         }
 
-        private void PopulateCorrulatedData()
+        private void PopulateCorrelatedData()
         {
             Logger.Instance.LogInfo("Building correlated data ...");
 

@@ -26,7 +26,7 @@ namespace Evmeto.DataManipulation.Domain.Publish
             Logger.Instance.LogInfo("Filtering dataset ...");
 
             FilterCommonData();
-            FilterCorrulatedData();
+            FilterCorrelatedData();
             return dataSet;
         }
 
@@ -54,7 +54,7 @@ namespace Evmeto.DataManipulation.Domain.Publish
             }
         }
 
-        public void FilterCorrulatedData()
+        public void FilterCorrelatedData()
         {
             Logger.Instance.LogInfo("Filtering corrulated data ...");
 
