@@ -246,8 +246,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
                 return computeResources;
             }
 
-            var computeOnly = computeResources.Where(cr => !cr.IsCluster).ToList();
-            return computeOnly;
+            return computeResources.Where(cr => !cr.IsCluster).ToList();
         }
 
         public IList<IVsphereComputeResource> GetClusterComputeResources(NameValueCollection filters)
@@ -264,8 +263,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
             string methodSummary = string.Format(CultureInfo.InvariantCulture, "GetComputeResource error for {0}", computeResRef);
             try
             {
-                var view = (ComputeResource)VimClient.GetView(computeResRef, properties);
-                return view;
+                return (ComputeResource)VimClient.GetView(computeResRef, properties);
             }
             catch (VimException vEx)
             {

@@ -275,8 +275,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service
         public IVsphereGuestInfo GetVmGuestInfo(MoRef vmRef)
         {
             VirtualMachine vm = GetVm(vmRef, VsphereGuestInfo.Properties);
-            IVsphereGuestInfo vmGuestInfo = new VsphereGuestInfo(vm.Guest);
-            return vmGuestInfo;
+            return new VsphereGuestInfo(vm.Guest);
         }
 
         public void UnregisterVm(MoRef vmRef)

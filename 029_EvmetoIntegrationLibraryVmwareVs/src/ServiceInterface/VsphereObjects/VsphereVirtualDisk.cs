@@ -151,8 +151,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.ServiceInterface.VsphereObjec
             if (type == null) return null;
 
             PropertyInfo prop = type.GetProperty(name);
-            object value = prop?.GetValue(obj);
-            return value;
+            return prop?.GetValue(obj);
         }
 
         #region Things for internal use....

@@ -42,8 +42,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service.ConfigSpec.Factory
             // power on unless asked otherwise.
             nic.Connectable = new VirtualDeviceConnectInfo { StartConnected = nicInfo.ConnectAtPowerOn ?? false };
 
-            var nicSpec = new VirtualDeviceConfigSpec { Operation = VirtualDeviceConfigSpecOperation.add, Device = nic };
-            return nicSpec;
+            return new VirtualDeviceConfigSpec { Operation = VirtualDeviceConfigSpecOperation.add, Device = nic };
         }
 
         /// <summary>
@@ -94,8 +93,7 @@ namespace Evmeto.IntegrationLibrary.Vmware.Vsphere.Service.ConfigSpec.Factory
         {
             nic.Backing = nicBackingInfo;
 
-            var spec = new VirtualDeviceConfigSpec { Operation = VirtualDeviceConfigSpecOperation.edit, Device = nic };
-            return spec;
+            return new VirtualDeviceConfigSpec { Operation = VirtualDeviceConfigSpecOperation.edit, Device = nic };
         }
 
         private static VirtualEthernetCardNetworkBackingInfo NetworkBackingInfo(string networkName)
