@@ -39,13 +39,13 @@ namespace Evmeto.IntegrationPack.Vmware.Vrops.Context
 
         public IRuntimeValue GetInputValue(string name)
         {
-            var infOutput = _activityInputs[name];
+            var inputValue = _activityInputs[name];
             if (!ContainsInput(name))
             {
                 IRuntimeValue result = NullRuntimeValue.Instance;
                 return result;
             }
-            return infOutput;
+            return inputValue;
         }
 
         public IFilterCollection ActivityFilters => _activityFilters;
