@@ -42,8 +42,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vrops.Context
             var inputValue = _activityInputs[name];
             if (!ContainsInput(name))
             {
-                IRuntimeValue result = NullRuntimeValue.Instance;
-                return result;
+                return NullRuntimeValue.Instance;
             }
             return inputValue;
         }
