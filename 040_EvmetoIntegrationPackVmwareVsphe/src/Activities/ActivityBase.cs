@@ -131,8 +131,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Activities
         {
             string configName = ctx.GetInputValue("Configuration").AsString();
             VsphereServiceConfigProvider configProvider = new VsphereServiceConfigProvider(Config);
-            VsphereServiceConfig serviceConfig = configProvider.GetServiceConfig(configName);
-            return serviceConfig;
+            return configProvider.GetServiceConfig(configName);
         }
     }
 }

@@ -62,8 +62,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.ActivitiesPowerCli
         // An empty Program Files path gives a null default rather than a relative path.
         if (!programFilesFolder.IsNullOrEmpty())
         {
-          string cfgFilePath = $@"{programFilesFolder }\Common Files\Microsoft System Center 2012\Orchestrator\Extensions\Support\Integration Toolkit\{IpGuid}\{ConfigFileName}";
-          return cfgFilePath;
+          return $@"{programFilesFolder }\Common Files\Microsoft System Center 2012\Orchestrator\Extensions\Support\Integration Toolkit\{IpGuid}\{ConfigFileName}";
         }
         return null;
       }

@@ -63,8 +63,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Command
             // The filter value always has to be passed as string. The underlying library knows how to cast types.
             string filterValue = GetFilterValue(filter);
 
-            var vSphereFilter = new Filter(internalName, filterOp, filterValue, filterType);
-            return vSphereFilter;
+            return new Filter(internalName, filterOp, filterValue, filterType);
         }
 
         /// <summary>

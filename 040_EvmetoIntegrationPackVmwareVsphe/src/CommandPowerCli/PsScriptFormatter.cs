@@ -35,8 +35,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.CommandPowerCli
         private static string ScriptConfigParameters(ScriptConfig scriptConfig)
         {
             // A null configuration gives no parameters, not an error.
-            var parameters = FormatParameters(scriptConfig?.Parameters);
-            return parameters;
+            return FormatParameters(scriptConfig?.Parameters);
         }
 
         public static string FormatParameters(IEnumerable<Parameter> parameters)

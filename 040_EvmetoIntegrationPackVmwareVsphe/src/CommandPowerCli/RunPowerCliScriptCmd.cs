@@ -116,8 +116,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.CommandPowerCli
             var wrappedScript = scriptBuilder.FormatScript(scriptConfig, script);
 
             var args = scriptBuilder.BuildArguments(scriptConfig);
-            var result = ctx.PsGateway.ExecuteScript(wrappedScript, args);
-            return result;
+            return ctx.PsGateway.ExecuteScript(wrappedScript, args);
         }
 
         private void Connect(IExecuteContextPowerCli ctx)
