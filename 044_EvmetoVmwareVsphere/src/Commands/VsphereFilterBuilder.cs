@@ -73,8 +73,7 @@ namespace Evmeto.Vmware.Vsphere.Commands
             Filter.Operator filterOperator = GetFilterOperator(fd);
 
             FilterInfo filterInfo = GetFilterInfo(fd);
-            var vsphereFilter = new Filter(fd.Name, filterOperator, fd.Value, filterInfo.InternalType);
-            return vsphereFilter;
+            return new Filter(fd.Name, filterOperator, fd.Value, filterInfo.InternalType);
         }
 
         private FilterInfo GetFilterInfo(FilterDescriptor filter)

@@ -169,8 +169,7 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
             // VMs.
             var datacenterRef = MoRef.DatacenterRef(GetDatacenter(datacenterName).Mor);
             var vms = Service.Vm.GetTemplates(datacenterRef);
-            var vmMap = BuildVmMap(datacenterName, vms);
-            return vmMap;
+            return BuildVmMap(datacenterName, vms);
         }
 
         private IDictionary<UniqueName, IVsphereVm> BuildVmMap(UniqueName datacenter, IEnumerable<IVsphereVm> vms)
@@ -244,8 +243,7 @@ namespace Evmeto.Vmware.Vsphere.Discovery.VsphereProvider
         {
             var datacenterRef = MoRef.DatacenterRef(GetDatacenter(datacenterName).Mor);
             var vms = Service.Vm.GetNonTemplates(datacenterRef);
-            var vmMap = BuildVmMap(datacenterName, vms);
-            return vmMap;
+            return BuildVmMap(datacenterName, vms);
         }
 
         #endregion VirtualMachine
