@@ -21,7 +21,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.Activities
             ValidateRequiredConfigProperty("Server URL", ActivityConfig.ServerUrl);
 
             // Sets are numbered 1 to 9, matching the numbered properties in VsphereConfiguration.
-            for (int index = 1; index < 10; index++)
+            for (int index = 1; index < MaxConfigCount; index++)
             {
                 string configNameProperty = ConfigurationNamePropertyName(index);
                 // A set with no name is unused and is skipped, so its other fields may stay blank.

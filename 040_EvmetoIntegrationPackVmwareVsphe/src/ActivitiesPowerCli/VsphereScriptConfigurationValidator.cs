@@ -30,7 +30,7 @@ namespace Evmeto.IntegrationPack.Vmware.Vsphere.ActivitiesPowerCli
 
             // Index runs 1 to 9 to match the numbered slots. Slot 0 is the unnumbered default
             // checked above.
-            for (int index = 1; index < 10; ++index)
+            for (int index = 1; index < MaxConfigCount; ++index)
             {
                 string configNamePropertyName = ConfigurationHelper<VsphereScriptConfiguration>.ConfigurationNamePropertyName(index);
                 string configName = (string) GetPropertyValue(configNamePropertyName);
