@@ -115,13 +115,13 @@ namespace Evmeto.Vmware.Vsphere.Commands
         /// </summary>
         private static PSObject ToPsObject(IVsphereCustomField customField)
         {
-            PSObject customFiledObj = ToPsObject(customField, vSphereObject.CustomField.Fields);
-            var attrPropertyInfo = customFiledObj.Properties["Attribute Type"];
+            PSObject customFieldObj = ToPsObject(customField, vSphereObject.CustomField.Fields);
+            var attrPropertyInfo = customFieldObj.Properties["Attribute Type"];
             // The cast assumes the "Attribute Type" property exists and holds a string or null. A
             // missing property would make attrPropertyInfo null here.
             attrPropertyInfo.Value = vSphereObject.CustomField.AttributeType((string)attrPropertyInfo.Value);
 
-            return customFiledObj;
+            return customFieldObj;
         }
     }
 }
