@@ -137,7 +137,7 @@ namespace Evmeto.DataManipulation.Domain
             if (output.Filtered == LogicOptions.Yes)
             {
                 var qikFilter = qikOutput.WithFilter();
-                ConfigureFilterBrowswerWithValues(qikFilter, output);
+                ConfigureFilterBrowserWithValues(qikFilter, output);
             }
 
             if (!string.IsNullOrEmpty(output.Description))
@@ -146,7 +146,7 @@ namespace Evmeto.DataManipulation.Domain
             }
         }
 
-        private void ConfigureFilterBrowswerWithValues(IActivityFilter filter, Output output)
+        private void ConfigureFilterBrowserWithValues(IActivityFilter filter, Output output)
         {
             // A filtered output with no values gets a plain filter without a list browser.
             if (!string.IsNullOrEmpty(output.Values))
