@@ -44,7 +44,7 @@ namespace Evmeto.BMC.Helix.Itsm.Activities
         public bool UseFieldLabelsByDefault { get; set; }
 
         [ActivityInput("Disable Certificate Validation", Default = false)]
-        public bool DisableCertificateValiation { get; set; }
+        public bool DisableCertificateValidation { get; set; }
 
         [ActivityInput("Include Stack Trace with Errors", Default = false)]
         public bool IncludeStackTrace { get; set; }

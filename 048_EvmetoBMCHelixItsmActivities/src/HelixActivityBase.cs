@@ -188,7 +188,7 @@ namespace Evmeto.BMC.Helix.Itsm.Activities
 
             var settings = new HelixClientSettings(baseUrl, authenticator)
             {
-                DisableCertificateValiation = Configuration.DisableCertificateValiation
+                DisableCertificateValidation = Configuration.DisableCertificateValidation
             };
 
             string proxyAddress = Configuration.ProxyServer;

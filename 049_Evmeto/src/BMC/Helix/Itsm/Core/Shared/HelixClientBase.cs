@@ -32,7 +32,7 @@ namespace Evmeto.BMC.Helix.Itsm.Core.Shared
             {
                 builder.ConfigureInnerHandler(innerHandler =>
                 {
-                    if (clientSettings.DisableCertificateValiation)
+                    if (clientSettings.DisableCertificateValidation)
                     {
                         innerHandler.ServerCertificateCustomValidationCallback = (message, cert, chain, errors) => true;
                     }

@@ -16,6 +16,6 @@ namespace Evmeto.BMC.Helix.Itsm.Core.Shared
         public Uri ProxyServer { get; set; }
         public NetworkCredential ProxyCredentials { get; set; }
         public IAuthenticator Authenticator { get; }
-        public bool DisableCertificateValiation { get; set; }
+        public bool DisableCertificateValidation { get; set; }
     }
 }
