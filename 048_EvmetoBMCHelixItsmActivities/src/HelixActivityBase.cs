@@ -148,9 +148,9 @@ namespace Evmeto.BMC.Helix.Itsm.Activities
         /// Passes straight to the logger. Monitor uses it so client errors are reported as warnings
         /// instead of failing the activity.
         /// </summary>
-        protected void ReportWarning(string summer, string message)
+        protected void ReportWarning(string summary, string message)
         {
-            _logger.ReportWarning(summer, message);
+            _logger.ReportWarning(summary, message);
         }
 
         private IAuthenticator GetAuthenticator(Uri baseUrl)
