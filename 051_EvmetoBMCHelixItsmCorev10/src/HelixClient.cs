@@ -49,7 +49,7 @@ namespace Evmeto.BMC.Helix.Itsm.Core.v10
             {
                 // The same menu path is fetched with GET for metadata but with POST here to expand
                 // its items.
-                var menuRepsonse = await CreateRequest("menu", menuName)
+                var menuResponse = await CreateRequest("menu", menuName)
                     .WithHeader("Content-Type", "application/json")
                     .PostJsonAsync(new { menuName = menuName })
                     .ReceiveJson<ExpandMenuResponse>()
@@ -57,7 +57,7 @@ namespace Evmeto.BMC.Helix.Itsm.Core.v10
 
                 // Items with a null type would throw in Equals; only "Value" entries, in any case,
                 // survive.
-                return menuRepsonse.Items
+                return menuResponse.Items
                     .Where(x => x.MenuItemType.Equals("Value", StringComparison.OrdinalIgnoreCase))
                     .Select(x => x.Value)
                     .ToList();
