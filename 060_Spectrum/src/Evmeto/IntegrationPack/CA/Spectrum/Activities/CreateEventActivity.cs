@@ -18,13 +18,13 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
     {
         protected override void Design(DesignContext context)
         {
-            context.AddModelBrowswer();
+            context.AddModelBrowser();
             context.AddEventCodeBrowser();
         }
 
         protected override void Redesign(DesignContext context)
         {
-            context.AddModelBrowswer();
+            context.AddModelBrowser();
             context.AddEventCodeBrowser();
 
             if (context.HasInputValue("Event Code"))

@@ -78,7 +78,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
             }
         }
 
-        public void AddEqaulsOnlyFilters(IEnumerable<AttributeInfo> attributes)
+        public void AddEqualsOnlyFilters(IEnumerable<AttributeInfo> attributes)
         {
             foreach (AttributeInfo attribute in attributes)
             {
@@ -114,7 +114,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
             }
         }
 
-        private void AddBrowswer(string inputName, IEnumerable<string> names)
+        private void AddBrowser(string inputName, IEnumerable<string> names)
         {
             // The value is read before AddInput and set again after the list browser is attached,
             // so the earlier choice survives the browser being added.
@@ -122,13 +122,13 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
             AddInput(inputName).WithListBrowser(names).WithDefaultValue(currentValue);
         }
 
-        private void AddWithRedesignBrowswer(string inputName, IEnumerable<string> names)
+        private void AddWithRedesignBrowser(string inputName, IEnumerable<string> names)
         {
             string currentValue = GetStringValue(inputName);
             AddInput(inputName).WithListBrowser(names).WithDefaultValue(currentValue).WithRedesign();
         }
 
-        private void AddBrowswerNotRequired(string inputName, IEnumerable<string> names)
+        private void AddBrowserNotRequired(string inputName, IEnumerable<string> names)
         {
             string currentValue = GetStringValue(inputName);
             AddInput(inputName).WithListBrowser(names).WithDefaultValue(currentValue).NotRequired();
@@ -139,7 +139,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
             _designer.AddOutput("Event Id");
         }
 
-        public void AddModelBrowswer()
+        public void AddModelBrowser()
         {
             var trueValue = new attributevaluetype { id = "0x1295d", value = "true" };
             var attribute = new comparisonopertype {Item = trueValue, ItemElementName = ItemChoiceType.attribute};
@@ -204,7 +204,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
             List<string> modelNames = responseList.modelresponses.Select(model => model.attribute[0].Text[0] + " (" + model.mh + ")")
                                                          .ToList();
 
-            AddBrowswer("Model Handle", modelNames);
+            AddBrowser("Model Handle", modelNames);
         }
 
         public void AddTroubleShooterBrowser()
@@ -261,10 +261,10 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
                          .modelresponses.Select(model => model.attribute[0].Text[0] + " (" + model.mh + ")")
                          .ToList();
 
-            AddBrowswerNotRequired("Troubleshooter Model Handle", troubleShooterModelNames);
+            AddBrowserNotRequired("Troubleshooter Model Handle", troubleShooterModelNames);
         }
 
-        private void AddModelBrowswerWithRedesign(IEnumerable<string> names)
+        private void AddModelBrowserWithRedesign(IEnumerable<string> names)
         {
             string currentValue = GetStringValue("Model Handle");
             AddInput("Model Handle").WithListBrowser(names).WithDefaultValue(currentValue).WithRedesign();
@@ -329,7 +329,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
                 case MonitorType.Updated:
                     // Updated monitors restrict every filter to EqualTo, while New keeps the
                     // relations chosen from the data type.
-                    AddEqaulsOnlyFilters(attributes);
+                    AddEqualsOnlyFilters(attributes);
                     break;
             }
         }
@@ -358,11 +358,11 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
                 case MonitorType.Updated:
                     // Unlike AddOutputForGetAlarm, this excludes "Model ID", matching the filters
                     // built for monitoring.
-                    foreach (AttributeInfo attrivveInfo in _alarmAttributeProvider.GetItems()
+                    foreach (AttributeInfo attributeInfo in _alarmAttributeProvider.GetItems()
                         .Where(attributeInfo => attributeInfo.Label != "Model ID"))
                     {
-                        _designer.AddOutput(attrivveInfo.Label)
-                            .WithType(attrivveInfo.AttributeType.DataType);
+                        _designer.AddOutput(attributeInfo.Label)
+                            .WithType(attributeInfo.AttributeType.DataType);
                     }
                     break;
                 case MonitorType.Cleared:
@@ -386,7 +386,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
             // AddFiltersForGetModel and AddOutputForGetModel later receive.
             List<string> modelTypeFileNames =
                 Directory.GetFiles(HostSystem.GetModelTypesFolderPath).Select(Path.GetFileName).ToList();
-            AddWithRedesignBrowswer("Model Type ID", modelTypeFileNames);
+            AddWithRedesignBrowser("Model Type ID", modelTypeFileNames);
         }
 
         public void AddFiltersForGetModel(string modelTypeFileName)
@@ -410,7 +410,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
         /// Monitor Type triggers a redesign so filters and outputs can be rebuilt for the chosen
         /// monitor type.
         /// </summary>
-        public void AddMonitorTypeBrowswerWithRedesign()
+        public void AddMonitorTypeBrowserWithRedesign()
         {
             string currentValue = GetStringValue("Monitor Type");
             AddInput("Monitor Type")

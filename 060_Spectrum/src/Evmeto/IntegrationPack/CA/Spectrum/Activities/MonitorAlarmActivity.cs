@@ -17,12 +17,12 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
 
         protected override void Design(DesignContext context)
         {
-            context.AddMonitorTypeBrowswerWithRedesign();
+            context.AddMonitorTypeBrowserWithRedesign();
         }
 
         protected override void Redesign(DesignContext context)
         {
-            context.AddMonitorTypeBrowswerWithRedesign();
+            context.AddMonitorTypeBrowserWithRedesign();
 
             if (context.HasInputValue("Monitor Type"))
             {

@@ -16,7 +16,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Activities
 
         protected override void Design(DesignContext context)
         {
-            context.AddModelBrowswer();
+            context.AddModelBrowser();
         }
 
         protected override void Execute(ExecuteContext context)

@@ -52,7 +52,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain
 
             SkipCertificateValidation = skipCertificateValidation;
 
-            IntializeService();
+            InitializeService();
         }
 
         public SpectrumProvider(Uri serverUri, string username, string password, bool skipCertificateValidation)
@@ -63,10 +63,10 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain
 
             SkipCertificateValidation = skipCertificateValidation;
 
-            IntializeService();
+            InitializeService();
         }
 
-        private void IntializeService()
+        private void InitializeService()
         {
             //Create binding based on Uri
             WebHttpBinding binding = null;
@@ -93,8 +93,8 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain
             //Proxy configuration
             if (ProxyUri != null)
             {
-                var proxyCredentails = new NetworkCredential(ProxyUser, ProxyPassword, ProxyDomain);
-                WebRequest.DefaultWebProxy = new WebProxy(ProxyUri) {Credentials = proxyCredentails};
+                var proxyCredentials = new NetworkCredential(ProxyUser, ProxyPassword, ProxyDomain);
+                WebRequest.DefaultWebProxy = new WebProxy(ProxyUri) {Credentials = proxyCredentials};
             }
 
             var endPoint = new EndpointAddress(ServerUri);
@@ -210,8 +210,8 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain
 
             if (ProxyUri != null)
             {
-                var proxyCredentails = new NetworkCredential(ProxyUser, ProxyPassword, ProxyDomain);
-                request.Proxy = new WebProxy(ProxyUri) { Credentials = proxyCredentails };
+                var proxyCredentials = new NetworkCredential(ProxyUser, ProxyPassword, ProxyDomain);
+                request.Proxy = new WebProxy(ProxyUri) { Credentials = proxyCredentials };
             }
 
             request.Credentials = new NetworkCredential(Username, Password);
