@@ -294,9 +294,9 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Domain
         /// The options are shown as a pick list in the designer. The relations are limited to the
         /// enumeration set, whichever list is passed.
         /// </summary>
-        private static void AddEnumFilters(string filterName, object[] browserOptios, IActivityDesigner designer)
+        private static void AddEnumFilters(string filterName, object[] browserOptions, IActivityDesigner designer)
         {
-            designer.AddFilter(filterName).WithRelations(Relation.SUPPORTED_RELATIONS_ENUMERATION).WithListBrowser(browserOptios);
+            designer.AddFilter(filterName).WithRelations(Relation.SUPPORTED_RELATIONS_ENUMERATION).WithListBrowser(browserOptions);
         }
     }
 }

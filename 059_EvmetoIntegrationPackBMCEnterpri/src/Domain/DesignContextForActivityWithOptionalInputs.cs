@@ -27,7 +27,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Domain
         /// Return true for any slot name that the derived activity already exposes as a required
         /// input. Such slots are left out of the optional inputs.
         /// </summary>
-        protected abstract bool SlotIsRequiredFiled(string slotName);
+        protected abstract bool SlotIsRequiredField(string slotName);
         #endregion
 
         #region Overridden methods
@@ -53,7 +53,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Domain
             {
                 // Required slots are skipped so that they are not added a second time as optional
                 // inputs. The derived class decides which names count as required.
-                if (SlotIsRequiredFiled(slot.SlotName))
+                if (SlotIsRequiredField(slot.SlotName))
                 {
                     continue;
                 }

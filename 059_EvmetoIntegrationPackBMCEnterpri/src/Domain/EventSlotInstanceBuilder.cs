@@ -24,11 +24,11 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Domain
             // Required inputs go in first, so they come before the optional ones in the returned
             // collection.
             AddRequiredInputs(requiredInputs, eventInstanceSlotList);
-            AddOptinalInputs(optionalInputs, eventInstanceSlotList);
+            AddOptionalInputs(optionalInputs, eventInstanceSlotList);
             return eventInstanceSlotList;
         }
 
-        private void AddOptinalInputs(IActivityInputs inputs, ICollection<Slot> eventInstanceSlots)
+        private void AddOptionalInputs(IActivityInputs inputs, ICollection<Slot> eventInstanceSlots)
         {
             // Returning early skips the slot-definition lookup, and so any web service call, when
             // no optional inputs are given.

@@ -176,9 +176,9 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.WebService
 
         #endregion
 
-        private static TimeSpan GetSendTimeout(int sendTiemoutMinutes)
+        private static TimeSpan GetSendTimeout(int sendTimeoutMinutes)
         {
-            return new TimeSpan(0 ,0, sendTiemoutMinutes, 0);
+            return new TimeSpan(0 ,0, sendTimeoutMinutes, 0);
         }
 
         private void LogChannelCleanupError(Exception ex)

@@ -84,7 +84,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Domain.CreateEvent
         /// These three slots are filled from required inputs, so they are excluded from the
         /// optional slot inputs to avoid sending them twice.
         /// </summary>
-        protected override bool SlotIsRequiredFiled(string slotName)
+        protected override bool SlotIsRequiredField(string slotName)
         {
             return slotName == "msg" ||
                    slotName == "severity" || slotName == "mc_priority";

@@ -153,7 +153,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Domain.MonitorEvent
         /// empty result and simply loops again.
         /// </summary>
         private QueryResult MonitorEvent(string primaryCellName, string backupCellName, string eventClass,
-            bool monitorNew, bool monitorUpdated, int queryTimeout, TimeSpan monitorInterval, int retryDealy)
+            bool monitorNew, bool monitorUpdated, int queryTimeout, TimeSpan monitorInterval, int retryDelay)
         {
             DateTime endTime;
             QueryResult queryResult;
@@ -162,7 +162,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Domain.MonitorEvent
                 Thread.Sleep(monitorInterval);
                 endTime = DateTime.UtcNow;
                 queryResult = TryQueryEvents(primaryCellName, backupCellName, eventClass, monitorNew, monitorUpdated,
-                    queryTimeout, endTime, retryDealy);
+                    queryTimeout, endTime, retryDelay);
 
                 //no additional events found, query again
             } while (queryResult.Events == null || queryResult.Events.Count == 0);
@@ -275,8 +275,8 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Domain.MonitorEvent
             var builder = new QueryBuilder(eventClass);
             foreach (var filter in _filters)
             {
-                var criteriValueType = GetCriteriaValueType(cellName, filter, eventClass);
-                var criteria = FilterCriteriaFactory.CreateFromQikCriteria(filter, criteriValueType);
+                var criteriaValueType = GetCriteriaValueType(cellName, filter, eventClass);
+                var criteria = FilterCriteriaFactory.CreateFromQikCriteria(filter, criteriaValueType);
 
                 builder.Add(criteria);
             }

@@ -76,7 +76,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Domain.SetEventStatu
         /// Returning false means no slot is excluded by this check; the optional inputs are limited
         /// to mc_owner in RedesignOptionalProperties.
         /// </summary>
-        protected override bool SlotIsRequiredFiled(string slotName)
+        protected override bool SlotIsRequiredField(string slotName)
         {
             return false;
         }

@@ -83,7 +83,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Domain.UpdateEvent
         /// Only mc_ueid is treated as required here, so it is not offered again among the optional
         /// slot inputs.
         /// </summary>
-        protected override bool SlotIsRequiredFiled(string slotName)
+        protected override bool SlotIsRequiredField(string slotName)
         {
             return (slotName == "mc_ueid");
         }
