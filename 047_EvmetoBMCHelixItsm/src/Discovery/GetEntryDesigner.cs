@@ -92,7 +92,7 @@ namespace Evmeto.BMC.Helix.Itsm.Discovery
         private void OnSearchByFilters()
         {
             // Only searchable fields become filters; outputs still cover all fields.
-            SeachableFields.Accept(new SmartFilterVisitor(DesignContext)
+            SearchableFields.Accept(new SmartFilterVisitor(DesignContext)
             {
                 UseFieldLabels = UseFieldLabels
             });

@@ -107,22 +107,22 @@ namespace Evmeto.BMC.Helix.Itsm.Internal
             return true;
         }
 
-        private bool TryConvertObject(object value, Type converionType, out object result)
+        private bool TryConvertObject(object value, Type conversionType, out object result)
         {
             try
             {
                 switch (value)
                 {
                     case JObject obj:
-                        result = obj.ToObject(converionType, JsonSerializer.CreateDefault(_serializerSettings));
+                        result = obj.ToObject(conversionType, JsonSerializer.CreateDefault(_serializerSettings));
                         return true;
 
                     case JArray array:
-                        result = array.Select(x => x.ToObject(converionType));
+                        result = array.Select(x => x.ToObject(conversionType));
                         return true;
 
                     case JToken token:
-                        result = token.ToObject(converionType);
+                        result = token.ToObject(conversionType);
                         return true;
 
                     default:
