@@ -8,6 +8,6 @@ namespace Evmeto.IntegrationPack.BMC.AtriumCMDB.Data
     /// </summary>
     public interface IAttributeValueBuilder
     {
-        IEnumerable<AttributeValue> GetAttibuteValues();
+        IEnumerable<AttributeValue> GetAttributeValues();
     }
 }

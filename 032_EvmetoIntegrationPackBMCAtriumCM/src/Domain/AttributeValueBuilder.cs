@@ -31,7 +31,7 @@ namespace Evmeto.IntegrationPack.BMC.AtriumCMDB.Domain
         /// Attributes without a matching input are skipped rather than set to null, so an update
         /// leaves those attributes untouched. Values are produced lazily, in attribute order.
         /// </summary>
-        public IEnumerable<AttributeValue> GetAttibuteValues()
+        public IEnumerable<AttributeValue> GetAttributeValues()
         {
             foreach (var attribute in _attributes)
             {

@@ -199,7 +199,7 @@ namespace Evmeto.IntegrationPack.BMC.AtriumCMDB.Domain
 
         private IEnumerable<AttributeValue> GetAttributeValues(IEnumerable<AttributeInfo> attributes)
         {
-            return _activityRequest.Inputs.WithAttributes(attributes).GetAttibuteValues();
+            return _activityRequest.Inputs.WithAttributes(attributes).GetAttributeValues();
         }
 
         private string GetDatasetId(string datasetName)
