@@ -57,7 +57,7 @@ namespace Evmeto.BMC.Helix.Itsm.Discovery
         /// <summary>
         /// Field id 15 is left out of the searchable fields.
         /// </summary>
-        protected IEnumerable<HelixField> SearchableFields => Form.GetFields().Where(@field => @field.Id != 15);
+        protected IEnumerable<HelixField> SearchableFields => Form.GetFields().Where(@field => @field.Id != CoreFields.StatusHistory);
 
         /// <summary>
         /// Field id 1 is treated as the entry id field; the name comes from the selected form.
