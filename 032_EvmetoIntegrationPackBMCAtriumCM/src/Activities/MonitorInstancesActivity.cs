@@ -43,7 +43,7 @@ namespace Evmeto.IntegrationPack.BMC.AtriumCMDB.Activities
         /// </summary>
         protected override void Design(IDesignContext context)
         {
-            context.WithInput(Names.MonitorInterval).WithDefaultValue(15);
+            context.WithInput(Names.MonitorInterval).WithDefaultValue(Defaults.MonitorInterval);
             context.WithInput(Names.MonitorNew).WithDefaultValue(true).WithBooleanBrowser();
             context.WithInput(Names.MonitorUpdated).WithDefaultValue(true).WithBooleanBrowser();
             context
