@@ -22,7 +22,7 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Activities
         /// The interval is in seconds and defaults to 15. No range check is made here, so zero or
         /// negative values pass through unchanged.
         /// </summary>
-        [ActivityInput("Monitor Interval (seconds)", Default = 15)]
+        [ActivityInput("Monitor Interval (seconds)", Default = Defaults.MonitorInterval)]
         public int MonitorInterval { get; set; }
 
         [ActivityOutput("Request Count", "The number of requests that were retrieved.")]
