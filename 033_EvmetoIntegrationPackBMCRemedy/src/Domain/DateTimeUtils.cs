@@ -1,4 +1,5 @@
 using System;
+using Evmeto.IntegrationPack.BMC.Remedy.Data;
 
 namespace Evmeto.IntegrationPack.BMC.Remedy.Domain
 {
@@ -9,7 +10,7 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Domain
         /// </summary>
         public static DateTime FromJulianDate(long value)
         {
-            return DateTime.FromOADate(value - 2415019);
+            return DateTime.FromOADate(value - Defaults.MinJulianDate);
         }
 
         /// <summary>

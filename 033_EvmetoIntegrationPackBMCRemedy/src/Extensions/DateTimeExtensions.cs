@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using Evmeto.IntegrationPack.BMC.Remedy.Data;
 
 namespace Evmeto.IntegrationPack.BMC.Remedy.Extensions
 {
@@ -40,7 +41,7 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Extensions
         {
             // OLE date 0 is 30 Dec 1899, so the offset gives Julian day numbers; for example, 1
             // Jan 2000 is OA 36526 and becomes 2451545. The time of day is dropped.
-            return (long)source.ToOADate() + 2415019;
+            return (long)source.ToOADate() + Defaults.MinJulianDate;
         }
     }
 }
