@@ -232,8 +232,7 @@ namespace Evmeto.IntegrationPack.BMC.AtriumCMDB.Domain
 
             // The id is read through the attribute definition looked up above rather than by a
             // fixed attribute name.
-            var datasetId = instanceInfo.GetValue(idAttribute).GetValue<string>();
-            return datasetId;
+            return instanceInfo.GetValue(idAttribute).GetValue<string>();
         }
     }
 }

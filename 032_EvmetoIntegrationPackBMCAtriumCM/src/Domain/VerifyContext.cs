@@ -55,8 +55,7 @@ namespace Evmeto.IntegrationPack.BMC.AtriumCMDB.Domain
             // inputs read as empty and required ones fail in IsNotNullOrEmpty.
             if (!_inputs.Contains(name))
             {
-                IRuntimeValue defaultRuntimeValue = NullRuntimeValue.Instance;
-                return defaultRuntimeValue;
+                return NullRuntimeValue.Instance;
             }
             return _inputs[name];
         }
