@@ -38,8 +38,7 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Domain
         {
             if (!_inputs.Contains(name))
             {
-                var value = NullRuntimeValue.Instance;
-                return value;
+                return NullRuntimeValue.Instance;
             }
                 
             return _inputs[name];
