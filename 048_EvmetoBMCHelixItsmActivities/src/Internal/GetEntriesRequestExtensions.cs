@@ -82,8 +82,7 @@ namespace Evmeto.BMC.Helix.Itsm.Activities.Internal
             }
 
             // Join the fields up into a comma-separated list again
-            string result = string.Join(",", fields);
-            return result;
+            return string.Join(",", fields);
         }
 
         public static string ResolveSortOrderField(this GetEntriesRequest source, IHelixFormResource formResource)
