@@ -21,8 +21,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Helpers
             // Floor rounds toward negative infinity, so times before 1970 with a fraction of a
             // second move one second earlier, and sub-second parts are never rounded up. The Kind
             // of date is ignored; a local time is treated as if it were UTC.
-            long seconds = (long)Math.Floor((date - time).TotalSeconds);
-            return seconds;
+            return (long)Math.Floor((date - time).TotalSeconds);
         }
 
         /// <summary>
