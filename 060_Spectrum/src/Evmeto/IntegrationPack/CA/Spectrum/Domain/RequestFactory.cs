@@ -48,8 +48,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain
             }
 
            @event evt = new @event() {eventtype = eventType, targetmodels = models, varbind = attributes.ToArray()};
-           var request = new eventrequest() { @event = new @event[] { evt }, throttlesize = 10, throttlesizeSpecified = true};
-           return request;
+           return new eventrequest() { @event = new @event[] { evt }, throttlesize = 10, throttlesizeSpecified = true};
        }
 
        public static alarmrequest CreateAlarmRequest(GetAlarmCommand command, IListProvider<AttributeInfo> provider)
@@ -195,8 +194,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain
                maxnotifications = 50,
                pullinterval = Convert.ToUInt32(command.MonitorInterval * 1000)
            };
-           var subscriptionRequest = new subscriptionrequest() {Item = pullDeliveryMode, alarmrequest = new simplealarmrequest[] {alarmRequest}};
-           return subscriptionRequest;
+           return new subscriptionrequest() {Item = pullDeliveryMode, alarmrequest = new simplealarmrequest[] {alarmRequest}};
        }
 
        private static string GetValue(IFilterCriteria filter, AttributeInfo attributeInfo)

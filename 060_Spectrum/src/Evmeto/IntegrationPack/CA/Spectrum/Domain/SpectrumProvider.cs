@@ -235,8 +235,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain
         {
             string mergedCredentials = string.Format("{0}:{1}", Username, Password);
             byte[] byteCredentials = UTF8Encoding.UTF8.GetBytes(mergedCredentials);
-            var encodedCredentials = Convert.ToBase64String(byteCredentials);
-            return encodedCredentials;
+            return Convert.ToBase64String(byteCredentials);
         }
     }
 }

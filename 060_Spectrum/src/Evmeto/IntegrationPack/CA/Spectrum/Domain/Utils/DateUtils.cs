@@ -14,8 +14,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain.Utils
         public static long DateTimeToUnixTimestamp(DateTime target)
         {
             var date = new DateTime(1970, 1, 1, 0, 0, 0, target.Kind);
-            var unixTimestamp = Convert.ToInt64((target - date).TotalSeconds);
-            return unixTimestamp;
+            return Convert.ToInt64((target - date).TotalSeconds);
         }
     }
 }
