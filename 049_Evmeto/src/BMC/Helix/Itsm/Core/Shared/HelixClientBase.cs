@@ -25,7 +25,7 @@ namespace Evmeto.BMC.Helix.Itsm.Core.Shared
 
         public HelixClientBase(HelixClientSettings clientSettings)
         {
-            BaseUrl = clientSettings.Baseurl;
+            BaseUrl = clientSettings.BaseUrl;
             _authenticator = clientSettings.Authenticator;
 
             FlurlHttp.Clients.WithDefaults(builder =>

@@ -5,13 +5,13 @@ namespace Evmeto.BMC.Helix.Itsm.Core.Shared
 {
     public sealed class HelixClientSettings
     {
-        public HelixClientSettings(Uri baseurl, IAuthenticator authenticator)
+        public HelixClientSettings(Uri baseUrl, IAuthenticator authenticator)
         {
-            Baseurl = baseurl;
+            BaseUrl = baseUrl;
             Authenticator = authenticator;
         }
 
-        public Uri Baseurl { get; }
+        public Uri BaseUrl { get; }
 
         public Uri ProxyServer { get; set; }
         public NetworkCredential ProxyCredentials { get; set; }
