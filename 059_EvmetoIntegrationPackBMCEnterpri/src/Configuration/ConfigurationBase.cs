@@ -22,7 +22,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Configuration
         /// <summary>
         /// Kept as a string although the default is numeric, matching WebServiceConfig.Port.
         /// </summary>
-        [ActivityInput("Enterprise Manager Port", Default = 9443)]
+        [ActivityInput("Enterprise Manager Port", Default = WebServiceConfig.DefaultPort)]
         [ActivityOutput("Enterprise Manager Port")]
         public string Port
         {
@@ -33,7 +33,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Configuration
         /// <summary>
         /// In minutes, unlike the cell and query timeouts, which are in seconds.
         /// </summary>
-        [ActivityInput("Web Service Timeout (minutes)", Default = 1)]
+        [ActivityInput("Web Service Timeout (minutes)", Default = WebServiceConfig.DefaultTimeoutMinutes)]
         [ActivityOutput("Web Service Timeout (minutes)")]
         public int WebServiceTimeout
         {

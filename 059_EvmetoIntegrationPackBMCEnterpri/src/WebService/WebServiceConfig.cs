@@ -2,8 +2,8 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.WebService
 {
     public class WebServiceConfig
     {
-        private string initPort = 9443.ToString();
-        private int initTimeoutMinutes = 1;
+        private string initPort = DefaultPort.ToString();
+        private int initTimeoutMinutes = DefaultTimeoutMinutes;
         private string initProtocol = "HTTPS";
 
         public const int DefaultTimeoutMinutes = 1;
