@@ -34,7 +34,7 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Extensions
 
             // A request whose modification time equals its creation time has never been changed
             // since it was created, so it is dropped in place.
-            source.RemoveAll(x => x.GetValue(6u) == x.GetValue(3u));
+            source.RemoveAll(x => x.GetValue((uint)DateField.LastModifiedDate) == x.GetValue((uint)DateField.CreateDate));
         }
 
         public static DateTime GetCreateDate(this RemedyRequest source)
@@ -42,14 +42,14 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Extensions
             if (source == null) { throw new ArgumentNullException("source"); }
 
             // Throws if field 3 is absent or not boxed as an int, since the cast unboxes directly.
-            return DateTimeUtils.FromUnixTime((int)source.GetValue(3u).Value);
+            return DateTimeUtils.FromUnixTime((int)source.GetValue((uint)DateField.CreateDate).Value);
         }
 
         public static DateTime GetLastModifiedDate(this RemedyRequest source)
         {
             if (source == null) { throw new ArgumentNullException("source"); }
 
-            return DateTimeUtils.FromUnixTime((int)source.GetValue(6u).Value);
+            return DateTimeUtils.FromUnixTime((int)source.GetValue((uint)DateField.LastModifiedDate).Value);
         }
 
         public static DateTime GetLastModifiedDate(this IEnumerable<RemedyRequest> source)
@@ -60,7 +60,7 @@ namespace Evmeto.IntegrationPack.BMC.Remedy.Extensions
             var lastModified = 0;
             foreach (var request in source)
             {
-                var date = (int)request.GetValue(6u).Value;
+                var date = (int)request.GetValue((uint)DateField.LastModifiedDate).Value;
                 // Keeps the largest timestamp; ties leave the earlier value, which is identical
                 // anyway.
                 if (lastModified < date)
