@@ -19,14 +19,14 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
         protected override void Design(DesignContext context)
         {
 			// The browser is shown first because every other input depends on the chosen project.
-			context.AddProjectBrowswer(true);
+			context.AddProjectBrowser(true);
         }
         protected override void Redesign(DesignContext context)
 		{
 			// Fetched first so that the outputs below can match cloud or server.
 			var deploymentType = context.GetJiraDeploymentType();
 			// Added again on redesign; otherwise the project selection would no longer appear.
-			context.AddProjectBrowswer(true);
+			context.AddProjectBrowser(true);
 
 			// Until a project is chosen the roles cannot be listed, so only the project browser is
 			// shown.

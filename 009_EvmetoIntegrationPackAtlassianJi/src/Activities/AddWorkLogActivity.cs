@@ -29,7 +29,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
 
         protected override void Design(DesignContext context)
         {
-            context.AddProjectBrowswer(true);
+            context.AddProjectBrowser(true);
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
         {
             var jiraDeploymentType = context.GetJiraDeploymentType();
 
-            context.AddProjectBrowswer(true);
+            context.AddProjectBrowser(true);
 
             if (!context.HasInputValue("Project"))
             {

@@ -16,7 +16,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
         /// <param name="context">Context.</param>
         protected override void Design(DesignContext context)
         {
-            context.AddProjectBrowswer(true);
+            context.AddProjectBrowser(true);
 
             context.AddOutput("Issue Id").WithDescription("Unique Id of issue");
             context.AddOutput("Issue Key").WithDescription("Key of the issue");
@@ -28,7 +28,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
         /// <param name="context">Context.</param>
         protected override void Redesign(DesignContext context)
         {
-            context.AddProjectBrowswer(true);
+            context.AddProjectBrowser(true);
 
             if (context.HasInputValue("Project"))
             {

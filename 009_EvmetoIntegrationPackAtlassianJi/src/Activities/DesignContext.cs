@@ -115,7 +115,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
             return _provider.GetJiraDeploymentType();
         }
 
-        public void AddProjectBrowswer(bool withRedesign = true)
+        public void AddProjectBrowser(bool withRedesign = true)
         {
             var projects = GetProjects();
 

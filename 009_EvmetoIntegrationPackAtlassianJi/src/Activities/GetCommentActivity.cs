@@ -19,7 +19,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
 
         protected override void Design(DesignContext context)
         {
-            context.AddProjectBrowswer(true);
+            context.AddProjectBrowser(true);
             context.AddOutputForGetComment(context.GetJiraDeploymentType());
         }
 
@@ -31,7 +31,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
         {
             var jiraDeploymentType = context.GetJiraDeploymentType();
 
-            context.AddProjectBrowswer(true);
+            context.AddProjectBrowser(true);
 
             if (context.HasInputValue("Project"))
             {

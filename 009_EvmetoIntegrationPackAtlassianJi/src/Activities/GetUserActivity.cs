@@ -17,7 +17,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
         {
             var jiraDeploymentType = context.GetJiraDeploymentType();
 
-            context.AddProjectBrowswer(false);
+            context.AddProjectBrowser(false);
             context.AddGetUserFilters(jiraDeploymentType);
             context.AddOutputForGetUser(jiraDeploymentType);
         }

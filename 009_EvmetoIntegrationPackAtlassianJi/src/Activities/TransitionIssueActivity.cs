@@ -27,7 +27,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
 
         protected override void Design(DesignContext context)
         {
-            context.AddProjectBrowswer(true);
+            context.AddProjectBrowser(true);
             context.AddOutput("Transition Id");
             context.AddOutput("Transition Name");
             context.AddOutput("Issue Id");
@@ -38,7 +38,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
         /// </summary>
         protected override void Redesign(DesignContext context)
         {
-            context.AddProjectBrowswer(true);
+            context.AddProjectBrowser(true);
             if (context.HasInputValue("Project"))
             {
                 if (context.HasPropertyChanged("Project"))

@@ -31,7 +31,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
         /// <param name="context">Context.</param>
         protected override void Design(DesignContext context)
         {
-            context.AddProjectBrowswer(true);
+            context.AddProjectBrowser(true);
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
         {
             var deploymentType = context.GetJiraDeploymentType();
 
-            context.AddProjectBrowswer(true);
+            context.AddProjectBrowser(true);
 
             // Returning early leaves only the project browser visible until a project is chosen.
             if (!context.HasInputValue("Project"))

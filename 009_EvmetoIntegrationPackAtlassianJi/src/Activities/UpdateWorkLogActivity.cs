@@ -37,7 +37,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
         /// <param name="context">Context.</param>
         protected override void Design(DesignContext context)
         {
-            context.AddProjectBrowswer(true);
+            context.AddProjectBrowser(true);
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace Evmeto.IntegrationPack.Atlassian.Jira.Activities
             // Read once up front so the author outputs below match the tracker's deployment type.
             var deploymentType = context.GetJiraDeploymentType();
 
-            context.AddProjectBrowswer(true);
+            context.AddProjectBrowser(true);
 
             // Without a project nothing further is added, so the roles browser never gets a
             // project to list roles from.
