@@ -7,7 +7,7 @@ namespace Evmeto.ServiceDeskPlus.Helpers
         /// <summary>
         /// One shared converter instance serves every call made through these extensions.
         /// </summary>
-        private static readonly ServiceDeskkPlusValueConverter ValueConverter = new ServiceDeskkPlusValueConverter();
+        private static readonly ServiceDeskPlusValueConverter ValueConverter = new ServiceDeskPlusValueConverter();
 
         public static TValue ConvertTo<TValue>(this object value) => ValueConverter.Convert<TValue>(value);
 

@@ -4,7 +4,7 @@ using Evmeto.IntegrationModule.Discovery;
 
 namespace Evmeto.ServiceDeskPlus.Discovery.Finalizers
 {
-    internal static class CommandActivityBuildertExtensions
+    internal static class CommandActivityBuilderExtensions
     {
         /// <summary>
         /// Runs action on the builder only when condition returns true, and returns the builder

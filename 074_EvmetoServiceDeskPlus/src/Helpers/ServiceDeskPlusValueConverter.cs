@@ -11,7 +11,7 @@ namespace Evmeto.ServiceDeskPlus.Helpers
 	/// <summary>
 	/// Converter for converting values to the requested types
 	/// </summary>
-	internal sealed class ServiceDeskkPlusValueConverter : ValueConverterBase
+	internal sealed class ServiceDeskPlusValueConverter : ValueConverterBase
 	{
 		#region Overrides
 
