@@ -51,7 +51,7 @@ namespace Evmeto.ServiceDeskPlus.Commands
         private protected override void ExecuteCommand(IDomainService domainService)
         {
             // One scheduler object is built up front and shared by every request in this record.
-            var onHoldScheduler = GetOnHoldSceduler();
+            var onHoldScheduler = GetOnHoldScheduler();
 
             if (ParameterSetName == _parameterSetNameRequestId)
             {
@@ -69,7 +69,7 @@ namespace Evmeto.ServiceDeskPlus.Commands
 
         #endregion
 
-        private OnHoldSchedulerInfo GetOnHoldSceduler()
+        private OnHoldSchedulerInfo GetOnHoldScheduler()
         {
             var onHoldSchedulerInfo = new OnHoldSchedulerInfo
             {

@@ -175,9 +175,9 @@ namespace Evmeto.ServiceDeskPlus.Core
             return mapper.Get();
         }
 
-        public IEnumerable<dynamic> GetObjects(ResourceType resourceType, IEnumerable<SearchCriteria> searchCritera)
+        public IEnumerable<dynamic> GetObjects(ResourceType resourceType, IEnumerable<SearchCriteria> searchCriteria)
         {
-            var info = new SearchInfo(searchCritera);
+            var info = new SearchInfo(searchCriteria);
 
             var mapper = CreateResourceMapper(resourceType);
             return mapper.Get(info);
@@ -210,7 +210,7 @@ namespace Evmeto.ServiceDeskPlus.Core
         /// </summary>
         public IEnumerable<dynamic> GetRequesters(SearchInfo searchInfo)
         {
-            var isTechnicanField = GetFieldInfo(ResourceTypes.Technician, "is_technician");
+            var isTechnicianField = GetFieldInfo(ResourceTypes.Technician, "is_technician");
 
             var mapper = CreateUserMapper();
             var requests = mapper.Get(searchInfo);
@@ -218,15 +218,15 @@ namespace Evmeto.ServiceDeskPlus.Core
             // The value is cast straight to bool. A missing property, a null value or a non-bool
             // value throws here, during enumeration, instead of being skipped. Only users whose
             // value is false are kept.
-            return requests.Where(x => !(bool) x.Properties[isTechnicanField.DisplayName].Value);
+            return requests.Where(x => !(bool) x.Properties[isTechnicianField.DisplayName].Value);
         }
 
         /// <summary>
         /// The note lives under the request, so the note mapper is built from the request id first.
         /// </summary>
-        public dynamic GetRequestNote(string requestid, string noteId)
+        public dynamic GetRequestNote(string requestId, string noteId)
         {
-            var mapper = CreateRequestNoteMapper(requestid);
+            var mapper = CreateRequestNoteMapper(requestId);
 
             return mapper.Get(noteId);
         }

@@ -52,7 +52,7 @@ namespace Evmeto.ServiceDeskPlus.Core
 
             // User-defined fields are looked up against the same resource type and become
             // properties on the same object, next to the standard ones.
-            mappedData = MapUserDefiniedFields(resourceType, udfValues);
+            mappedData = MapUserDefinedFields(resourceType, udfValues);
             result.Properties.AddRange(mappedData);
 
             return result;
@@ -77,7 +77,7 @@ namespace Evmeto.ServiceDeskPlus.Core
             return value;
         }
 
-        private IEnumerable<PSNoteProperty> MapUserDefiniedFields(ResourceType resourceType, object value)
+        private IEnumerable<PSNoteProperty> MapUserDefinedFields(ResourceType resourceType, object value)
         {
             // Anything other than a dictionary gives no properties at all instead of an error.
             if ( !(value is IDictionary<string, object> userFieldDictionary) )

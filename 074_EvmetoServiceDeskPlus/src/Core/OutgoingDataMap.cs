@@ -77,7 +77,7 @@ namespace Evmeto.ServiceDeskPlus.Core
                     case ResourceFieldType.Double: return (value as object).ConvertToDouble();
                     case ResourceFieldType.DateTime: return ConvertToDateTime(value);
                     case ResourceFieldType.TimeDiff: return ToTimeDiff(value);
-                    case ResourceFieldType.OnHoldScheduler: return ToOnHoldSceduler(value);
+                    case ResourceFieldType.OnHoldScheduler: return ToOnHoldScheduler(value);
                     case ResourceFieldType.ClosureInfo: return ToClosureInfo(value);
                     case ResourceFieldType.Reference: return ToReferredField(field.ReferenceInfo.ResourceType, value);
                     case ResourceFieldType.Resolution: return ToResolution(value);
@@ -110,7 +110,7 @@ namespace Evmeto.ServiceDeskPlus.Core
         /// Accepts a typed scheduler object, or a dictionary, PSObject or Hashtable keyed by the
         /// display names of the scheduler's attribute fields.
         /// </summary>
-        private object ToOnHoldSceduler(object value)
+        private object ToOnHoldScheduler(object value)
         {
             switch (value)
             {

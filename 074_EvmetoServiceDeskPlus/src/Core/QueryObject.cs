@@ -373,9 +373,9 @@ namespace Evmeto.ServiceDeskPlus.Core
         /// <summary>
         /// With no resource type given, the type this query was built for is used.
         /// </summary>
-        public ResourceInfo GetResourceInfo(ResourceType resouceType = null)
+        public ResourceInfo GetResourceInfo(ResourceType resourceType = null)
         {
-            return _dataMap.GetResourceInfo(resouceType ?? _resourceType);
+            return _dataMap.GetResourceInfo(resourceType ?? _resourceType);
         }
 
         private IServiceDeskMapper CreateResourceMapper(ResourceType resourceType)

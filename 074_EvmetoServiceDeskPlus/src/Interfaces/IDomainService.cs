@@ -42,7 +42,7 @@ namespace Evmeto.ServiceDeskPlus.Interfaces
         /// </summary>
         IEnumerable<object> GetObjects(ResourceType resourceType, params SearchCriteria[] searchCriteria);
         object GetRequestById(string requestId);
-        object GetRequestNote(string requestid, string noteId);
+        object GetRequestNote(string requestId, string noteId);
         IEnumerable<object> GetRequestNotes(string requestId, SearchInfo searchInfo);
         IEnumerable<object> GetRequestNotes(object inputObject, SearchInfo searchInfo);
         IEnumerable<object> GetRequests(SearchInfo searchInfo);

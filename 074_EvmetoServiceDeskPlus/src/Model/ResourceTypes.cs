@@ -14,7 +14,7 @@ namespace Evmeto.ServiceDeskPlus.Model
         private static readonly Dictionary<string, ResourceType> ByTypeName;
 
         public static ResourceType Undefined;
-        public static ResourceType AppovalStatus;
+        public static ResourceType ApprovalStatus;
         public static ResourceType Attachment;
         public static ResourceType Category;
         public static ResourceType ClosureCode;
@@ -56,7 +56,7 @@ namespace Evmeto.ServiceDeskPlus.Model
             // Relationships between resources types reflect the definition from ServiceDesk Plus REST API here:
             // https://help.servicedeskplus.com/api/index.html#server-resources (in the 'Related API' section of each resource)
             Undefined = Define("Undefined", string.Empty, string.Empty);
-            AppovalStatus = Define("ApprovalStatus", "approval_status", "approval_statuses");
+            ApprovalStatus = Define("ApprovalStatus", "approval_status", "approval_statuses");
             Attachment = Define("Attachment", "attachment", "attachments");
             ClosureCode = Define("ClosureCode", "closure_code", "closure_codes");
             // The lookup key is the literal "Department"; configuration files saved before hold

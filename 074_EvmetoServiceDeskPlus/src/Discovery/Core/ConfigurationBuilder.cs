@@ -74,7 +74,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
             WithRequestWorklogInfo();
             WithRequestTaskWorklogInfo();
 
-            AddResourceInfoFor(ResourceTypes.AppovalStatus)
+            AddResourceInfoFor(ResourceTypes.ApprovalStatus)
                 .WithPrimaryKey("id")
                 .WithDisplayValue("name");
 
@@ -428,7 +428,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
                 .WithBoolField("is_first_response_overdue").ReadOnly()
                 .WithBoolField("is_fcr", "IsFirstCallResolution")
                 .WithReferredField("approval_status")
-                    .RefersTo(ResourceTypes.AppovalStatus)
+                    .RefersTo(ResourceTypes.ApprovalStatus)
                     .FieldValues("Approved", "Pending Approval", "Reject")
                     .ReadOnly()
                 .WithOnHoldSchedulerField("onhold_scheduler").NotSearchable().ReadOnly()

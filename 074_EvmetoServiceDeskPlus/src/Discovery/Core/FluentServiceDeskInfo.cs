@@ -32,7 +32,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
         /// </summary>
         /// <param name="id">Specifies the serviceRequestTemplateId to use for the template.</param>
         /// <param name="name">ServiceDesk Plus' display string for the template.</param>
-        public FluentRequestTemplate WithRequestTempate(string id, string name)
+        public FluentRequestTemplate WithRequestTemplate(string id, string name)
         {
             // The template is stored twice: in RequestTemplates, and as a reference under
             // ResourceTypes.RequestTemplate keyed by id with name as its display string. Both
@@ -47,7 +47,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
         {
             _ = Any.IsNotNull(requestTemplate, nameof(requestTemplate));
             _configuration.RequestTemplates.Add(requestTemplate);
-            // Same double registration as WithRequestTempate, here made from the template object
+            // Same double registration as WithRequestTemplate, here made from the template object
             // itself.
             _configuration.References.Add(requestTemplate);
             return this;

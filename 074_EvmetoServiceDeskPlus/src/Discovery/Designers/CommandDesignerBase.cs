@@ -150,20 +150,20 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Designers
                 // Each attribute gets its own dotted filter id, for example
                 // "closure_info.closure_code" for attribute "closure_code" of field
                 // "closure_info".
-                var attributeFilterbuilder = AddFilter(fieldInfo.Name + "." + attribute.Name)
+                var attributeFilterBuilder = AddFilter(fieldInfo.Name + "." + attribute.Name)
                     .WithDisplayName(fieldInfo.DisplayName + "." + attribute.DisplayName)
                     .WithFieldType(attribute.FieldType);
 
                 if (fieldInfo.FieldValues.Any())
                 {
-                    attributeFilterbuilder.WithOptions(fieldInfo.FieldValues);
+                    attributeFilterBuilder.WithOptions(fieldInfo.FieldValues);
                     continue;
                 }
 
                 if (attribute.ReferenceInfo != null)
                 {
                     var references = GetReferences(attribute.ReferenceInfo.ResourceType);
-                    attributeFilterbuilder.WithReferences(attribute.ReferenceInfo, references);
+                    attributeFilterBuilder.WithReferences(attribute.ReferenceInfo, references);
                 }
             }
         }
