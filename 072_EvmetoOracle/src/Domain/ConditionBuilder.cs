@@ -104,7 +104,7 @@ namespace Evmeto.Oracle.Domain
         /// Adds an EndsWith filter; the value gets a leading wildcard only when the text is
         /// generated.
         /// </summary>
-        public IWhereClauseBuilder EndssWith(object value)
+        public IWhereClauseBuilder EndsWith(object value)
         {
             _parent.Filters.Add(new FilterDescriptor(_name, FilterOperator.EndsWith, value));
 

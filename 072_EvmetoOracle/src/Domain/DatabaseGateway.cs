@@ -222,7 +222,7 @@ namespace Evmeto.Oracle.Domain
             else
             {
                 ParameterDirection direction;
-                if (!ParameterInfoParser.TryParseParameterDiretion(record.GetString(2), out direction))
+                if (!ParameterInfoParser.TryParseParameterDirection(record.GetString(2), out direction))
                 {
                     throw ExceptionFactory.InvalidParameterDirectionException(info.ParameterName);
                 }

@@ -10,7 +10,7 @@ namespace Evmeto.Oracle.Domain
     /// </summary>
     public static class ExceptionFactory
     {
-        public static Exception ProcedureInfoExeption(string procedureName)
+        public static Exception ProcedureInfoException(string procedureName)
         {
             return new ProcedureInfoException("Failed to retrieve information for procedure '" + procedureName + "'.");
         }
@@ -78,7 +78,7 @@ namespace Evmeto.Oracle.Domain
             return new MissingParameterException(message);
         }
 
-        public static Exception MisingIdentityColumnException(string tableName)
+        public static Exception MissingIdentityColumnException(string tableName)
         {
             // Signals that a table lacks an identity column; it is an InvalidColumnException, not
             // a parameter error.
@@ -87,9 +87,9 @@ namespace Evmeto.Oracle.Domain
             return new InvalidColumnException(message);
         }
 
-        public static Exception NullValueNotAllowedException(string columName)
+        public static Exception NullValueNotAllowedException(string columnName)
         {
-            var message = "The column '" + columName + "' does not allow NULL values.";
+            var message = "The column '" + columnName + "' does not allow NULL values.";
 
             return new InvalidParameterValueException(message);
         }

@@ -43,7 +43,7 @@ namespace Evmeto.Oracle.Domain
         IWhereClauseBuilder StartsWith(
             object value);
 
-        IWhereClauseBuilder EndssWith(
+        IWhereClauseBuilder EndsWith(
             object value);
     }
 }

@@ -118,7 +118,7 @@ namespace Evmeto.Oracle.Domain
             return value.Equals("YES", StringComparison.OrdinalIgnoreCase);
         }
 
-        public static bool TryParseParameterDiretion(string value, out ParameterDirection result)
+        public static bool TryParseParameterDirection(string value, out ParameterDirection result)
         {
             return ParameterDirectionDictionary.TryGetValue(value, out result);
         }
@@ -182,7 +182,7 @@ namespace Evmeto.Oracle.Domain
 
             ParameterDirection direction;
 
-            if (!ParameterInfoParser.TryParseParameterDiretion(dataRecord.GetString(2), out direction))
+            if (!ParameterInfoParser.TryParseParameterDirection(dataRecord.GetString(2), out direction))
                 throw ExceptionFactory.InvalidParameterDataTypeException(name);
 
             // The provider type is left at its default here; only the data type and direction are

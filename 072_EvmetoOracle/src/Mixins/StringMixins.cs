@@ -286,7 +286,7 @@ namespace Evmeto.Oracle.Mixins
         /// Parses the stored procedure parameter diretion.
         /// </summary>
         /// <param name="value">The value.</param>
-        public static ParameterDirection ParseParameterDiretion(this string value)
+        public static ParameterDirection ParseParameterDirection(this string value)
         {
             // The match is exact and case sensitive: "in" or "IN OUT " with a trailing space
             // throws.
