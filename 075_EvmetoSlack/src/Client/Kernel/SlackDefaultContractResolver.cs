@@ -33,9 +33,9 @@ namespace Evmeto.Slack.Client.Kernel
             }
 
             // Passing true to GetSetMethod also finds non-public setters, so a private setter
-            // counts as well, whatever the variable name suggests.
-            bool hasNonPrivateSetter = prop.GetSetMethod(true) != null;
-            property.Writable = hasNonPrivateSetter;
+            // counts as well.
+            bool hasSetter = prop.GetSetMethod(true) != null;
+            property.Writable = hasSetter;
 
             return property;
         }
