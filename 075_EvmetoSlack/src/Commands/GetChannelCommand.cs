@@ -36,7 +36,7 @@ namespace Evmeto.Slack.Commands
         /// Unlike the history command, each page is written as soon as it arrives, so output stays
         /// written even if a later page fails.
         /// </summary>
-        private void GetConversataionsList(Client.ISlackClient client)
+        private void GetConversationsList(Client.ISlackClient client)
         {
             // Page size is capped at 100. For example, Limit 150 takes pages of 100 and then 50.
             var limit = System.Math.Min(100, Limit);
@@ -93,7 +93,7 @@ namespace Evmeto.Slack.Commands
             }
             else
             {
-                GetConversataionsList(client);
+                GetConversationsList(client);
             }
         }
     }

@@ -333,7 +333,7 @@ namespace Evmeto.Slack.Helpers
                 Handle = dto.Handle,
                 TeamId = dto.TeamId,
                 UpdatedAt = ValueConverterEx.ConvertToDateTimeOffset(dto.UpdatedAt),
-                UpatedBy = dto.UpatedBy,
+                UpatedBy = dto.UpdatedBy,
                 UserCount = dto.UserCount
             };
         }

@@ -6,11 +6,7 @@ namespace Evmeto.Slack.Helpers
     /// </summary>
     public static class ParameterSets
     {
-        /// <summary>
-        /// The constant name is misspelled but its value is "Identifiers", which is what parameter
-        /// set attributes see.
-        /// </summary>
-        public const string Indentifiers = "Identifiers";
+        public const string Identifiers = "Identifiers";
         public const string InputObject = nameof(InputObject);
         public const string Default = nameof(Default);
         public const string Channel = nameof(Channel);

@@ -32,7 +32,7 @@ namespace Evmeto.Slack.Client.Data
         public long UpdatedAt { get; set; }
 
         [JsonProperty("updated_by")]
-        public string UpatedBy { get; set; }
+        public string UpdatedBy { get; set; }
 
         [JsonProperty("date_delete")]
         public long DeletedAt { get; set; }

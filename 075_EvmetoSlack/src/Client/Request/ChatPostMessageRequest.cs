@@ -37,7 +37,7 @@ namespace Evmeto.Slack.Client.Request
         public bool? LinkNames { get; set; } = true;
 
         [JsonProperty("mrkdwn", NullValueHandling = NullValueHandling.Ignore)]
-        public bool? Mrkdown { get; set; }
+        public bool? Mrkdwn { get; set; }
 
         [JsonProperty("parse")]
         public string Parse { get; set; } = "full";

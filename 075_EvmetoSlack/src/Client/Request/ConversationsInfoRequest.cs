@@ -15,7 +15,7 @@ namespace Evmeto.Slack.Client.Request
 
         public bool IncludeLocale { get; set; }
 
-        public bool IncliudeNumMembers { get; set; }
+        public bool IncludeNumMembers { get; set; }
 
         public override object GetUrlEncodedContent()
         {
@@ -24,7 +24,7 @@ namespace Evmeto.Slack.Client.Request
             dynamic content = new ExpandoObject();
             content.channel = Channel;
             content.include_locale = IncludeLocale;
-            content.include_num_members = IncliudeNumMembers;
+            content.include_num_members = IncludeNumMembers;
 #pragma warning restore IDE1006 // Naming Styles
 
             return content;

@@ -20,7 +20,7 @@ namespace Evmeto.Slack.Client.Request
 
         public IConversationsInfoRequestBuilder IncludeNumMembers(bool value = true)
         {
-            _request.IncliudeNumMembers = value;
+            _request.IncludeNumMembers = value;
             return this;
         }
 
