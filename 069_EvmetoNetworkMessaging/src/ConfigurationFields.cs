@@ -35,7 +35,7 @@ namespace Evmeto.NetworkMessaging
         /// <summary>
         /// Defines the authentication level to use when connecting to the receive service
         /// </summary>
-        public const string AuthenticaionLevel = "Authentication Level";
+        public const string AuthenticationLevel = "Authentication Level";
 
         /// <summary>
         /// Defines the level of impersonation to use when connecting to the receive service

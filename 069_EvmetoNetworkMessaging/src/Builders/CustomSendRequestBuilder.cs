@@ -83,7 +83,7 @@ namespace Evmeto.NetworkMessaging.Builders
       /// <returns></returns>
       public CustomSendRequestBuilder WithoutCookies()
       {
-         _configuration.CoookiesEnabled = YesNoType.No;
+         _configuration.CookiesEnabled = YesNoType.No;
 
          return this;
       }
@@ -142,7 +142,7 @@ namespace Evmeto.NetworkMessaging.Builders
       /// <returns>The current builder</returns>
       public CustomSendRequestBuilder WithCookies()
       {
-         _configuration.CoookiesEnabled = YesNoType.Yes;
+         _configuration.CookiesEnabled = YesNoType.Yes;
 
          return this;
       }

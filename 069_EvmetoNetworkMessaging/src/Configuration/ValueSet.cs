@@ -608,7 +608,7 @@ namespace Evmeto.NetworkMessaging.Configuration
          // Timeout default is 10000. No unit is stated here; read as milliseconds it is 10
          // seconds.
          Timeout = 10000;
-         CoookiesEnabled = YesNoType.No;
+         CookiesEnabled = YesNoType.No;
          Name = string.Empty;
          UserAgent = string.Empty;
          AuthenticationLevel = RequestAuthenticationLevel.Requested;
@@ -697,7 +697,7 @@ namespace Evmeto.NetworkMessaging.Configuration
       /// </summary>
       /// <value>Whether cookies are enabled.</value>
       [XmlAttribute("enableCookies")]
-      public YesNoType CoookiesEnabled { get; set; }
+      public YesNoType CookiesEnabled { get; set; }
 
       /// <summary>
       ///    Gets or sets the user agent.

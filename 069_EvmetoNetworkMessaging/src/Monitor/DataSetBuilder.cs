@@ -53,7 +53,7 @@ namespace Evmeto.NetworkMessaging.Monitor
             Logger.Instance.LogInfo("Building dataset ...");
             PopulateCommonData();
             PopulateNameValueCollectionData();
-            PopulateCorrulatedData();
+            PopulateCorrelatedData();
             return dataSet;
         }
 
@@ -102,7 +102,7 @@ namespace Evmeto.NetworkMessaging.Monitor
         /// of each output, and shorter outputs are padded with empty strings. Example: 3 and 1
         /// matches give 3 rows.
         /// </summary>
-        private void PopulateCorrulatedData()
+        private void PopulateCorrelatedData()
         {
             Logger.Instance.LogInfo("Building corrulated data ...");
 

@@ -30,7 +30,7 @@ namespace Evmeto.NetworkMessaging.Monitor
             Logger.Instance.LogInfo("Filtering dataset ...");
 
             FilterCommonData();
-            FilterCorrulatedData();
+            FilterCorrelatedData();
             // The original dataset is returned, now with its rows removed; filteredDataSet is
             // never filled.
             return dataSet;
@@ -55,7 +55,7 @@ namespace Evmeto.NetworkMessaging.Monitor
             }
         }
 
-        public void FilterCorrulatedData()
+        public void FilterCorrelatedData()
         {
             Logger.Instance.LogInfo("Filtering corrulated data ...");
 
@@ -114,7 +114,7 @@ namespace Evmeto.NetworkMessaging.Monitor
 
             // Even when there are filters, we need to publish the data where there isn't 
             // any common data (typical of row-based data). In that case we depend on the 
-            // filters working in FilterCorrulatedData
+            // filters working in FilterCorrelatedData
 
             if (!commonDataMatches)
             {

@@ -50,7 +50,7 @@ namespace Evmeto.NetworkMessaging.Send
         {
             get
             {
-                return YesNoType.Yes == _sendConfig.CoookiesEnabled;
+                return YesNoType.Yes == _sendConfig.CookiesEnabled;
             }
         }
 
