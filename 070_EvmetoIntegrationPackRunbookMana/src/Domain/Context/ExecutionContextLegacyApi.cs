@@ -158,16 +158,16 @@ namespace Evmeto.IntegrationPack.RunbookManagement.Domain.Context
 
         protected override RunbookServerData GetRunbookServer(Guid id)
         {
-            var rsvr = _orchestrator.RunbookServers
+            var runbookServer = _orchestrator.RunbookServers
                 .Where(x => x.Id == id)
                 .SingleOrDefault();
 
-            if (rsvr == null)
+            if (runbookServer == null)
             {
                 throw ExceptionFactory.RunbookServerNotFound(id);
             }
 
-            return new RunbookServerData(rsvr);
+            return new RunbookServerData(runbookServer);
         }
 
         protected override IEnumerable<RunbookInstanceData> GetRunbookInstances(Guid jobId)
