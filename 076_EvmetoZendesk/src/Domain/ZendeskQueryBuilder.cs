@@ -207,11 +207,11 @@ namespace Evmeto.Zendesk.Domain
         public static string ConvertToBoolString(object value)
         {
             var converter = new ZendeskValueConverter();
-            var isueSolution = (bool)converter.Convert(value,
+            var boolValue = (bool)converter.Convert(value,
                 typeof(bool));
 
             // The invariant culture gives "True" or "False" regardless of the thread's culture.
-            return isueSolution.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            return boolValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>
