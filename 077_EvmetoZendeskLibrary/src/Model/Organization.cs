@@ -112,6 +112,6 @@ namespace Evmeto.Zendesk.Library.Model
         /// When the organization was last updated, in local time
         /// </summary>
         [Output(Name = "Updated At", Id = "updated_at_local")]
-        public DateTimeOffset? UpdaedAt => UpdatedAtUtc?.ToLocalTime();
+        public DateTimeOffset? UpdatedAt => UpdatedAtUtc?.ToLocalTime();
     }
 }

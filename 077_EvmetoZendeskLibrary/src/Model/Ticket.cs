@@ -94,7 +94,7 @@ namespace Evmeto.Zendesk.Library.Model
         /// Needs its own Id for the same reason as the created-at local value.
         /// </summary>
         [Output(Name = "Updated At", Id = "updated_at_local")]
-        public DateTimeOffset? UpdaedAt => UpdatedAtUtc?.ToLocalTime();
+        public DateTimeOffset? UpdatedAt => UpdatedAtUtc?.ToLocalTime();
 
         /// <summary>
         /// The Comment object is offered as a plain string input, so the caller that builds the

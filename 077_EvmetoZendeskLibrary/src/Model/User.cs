@@ -173,7 +173,7 @@ namespace Evmeto.Zendesk.Library.Model
         /// caller sees in code.
         /// </summary>
         [Output(Name = "Updated At", Id = "updated_at_local")]
-        public DateTimeOffset? UpdaedAt => UpdatedAtUtc?.ToLocalTime();
+        public DateTimeOffset? UpdatedAt => UpdatedAtUtc?.ToLocalTime();
 
         [Output("User ID")]
         [JsonProperty("id")]
