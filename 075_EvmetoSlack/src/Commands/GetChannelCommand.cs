@@ -22,7 +22,7 @@ namespace Evmeto.Slack.Commands
         public SwitchParameter ExcludeArchived { get; set; }
 
         [Parameter(Mandatory = false, ParameterSetName = DefaultParameterSetName)]
-        public int Limit { get; set; } = 100;
+        public int Limit { get; set; } = DefaultLimit;
 
         [Parameter(Mandatory = false, ParameterSetName = DefaultParameterSetName)]
         [ValidateNotNullOrEmpty]
