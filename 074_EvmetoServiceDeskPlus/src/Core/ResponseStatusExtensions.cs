@@ -9,7 +9,7 @@ namespace Evmeto.ServiceDeskPlus.Core
         {
             // Code 4007 in any returned message marks the reply as an invalid-URL response; if
             // there are no messages, the result is false.
-            var result = status.Messages.Any(x => x.StatusCode == 4007);
+            var result = status.Messages.Any(x => x.StatusCode == (long)ServiceDeskErrorCode.InvalidUrl);
 
             return result;
         }
