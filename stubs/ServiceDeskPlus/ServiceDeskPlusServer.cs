@@ -295,15 +295,15 @@ namespace ServiceDeskPlus.Stub
             var start = Math.Max(1, (int?)listInfo["start_index"] ?? 1);
             var rowCount = Math.Max(1, (int?)listInfo["row_count"] ?? 10);
             var page = matched.Skip(start - 1).Take(rowCount).ToList();
-            var result2 = Success(name, new JArray(page));
-            result2.Item2["list_info"] = new JObject
+            var response = Success(name, new JArray(page));
+            response.Item2["list_info"] = new JObject
             {
                 ["has_more_rows"] = start - 1 + page.Count < matched.Count,
                 ["start_index"] = start,
                 ["row_count"] = page.Count,
                 ["sort_field"] = sortField
             };
-            return result2;
+            return response;
         }
 
         private (int, JObject) Add(string path, string[] segments, JObject values)
