@@ -32,8 +32,8 @@ namespace Evmeto.NetworkMessaging.Activities
         /// </summary>
         public void Redesign(IActivityDesigner designer, IRedesignRequest request)
         {
-            var priorValue1 = request.RedesignInputs.Contains("Text Encoding") ? request.RedesignInputs["Text Encoding"].AsString() : "UTF-8";
-            designer.AddInput("Text Encoding").WithListBrowser(TextEncoding.Names).WithDefaultValue(priorValue1);
+            var priorEncoding = request.RedesignInputs.Contains("Text Encoding") ? request.RedesignInputs["Text Encoding"].AsString() : "UTF-8";
+            designer.AddInput("Text Encoding").WithListBrowser(TextEncoding.Names).WithDefaultValue(priorEncoding);
 
             var priorValue = request.RedesignInputs.Contains("Control Character Handling") ? request.RedesignInputs["Control Character Handling"].AsString() : null;
             // An empty prior value falls back to "Remove Characters", matching the default set in

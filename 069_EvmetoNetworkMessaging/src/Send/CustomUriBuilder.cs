@@ -35,8 +35,8 @@ namespace Evmeto.NetworkMessaging.Send
             // whatever the method.
             if(!String.IsNullOrEmpty(_sendRequest.PathTemplate?.Body))
             {
-                var builder1 = new UriPathBuilder(_sendRequest, _dataBus);
-                builder.AppendPathSegments(builder1.BuildPath());
+                var pathBuilder = new UriPathBuilder(_sendRequest, _dataBus);
+                builder.AppendPathSegments(pathBuilder.BuildPath());
                 return builder.Uri;
             }
 
@@ -48,8 +48,8 @@ namespace Evmeto.NetworkMessaging.Send
             }
             else
             {
-                var builder1 = new UriQueryBuilder(_sendRequest.Inputs, _dataBus);
-                var query = builder1.BuildQuery();
+                var queryBuilder = new UriQueryBuilder(_sendRequest.Inputs, _dataBus);
+                var query = queryBuilder.BuildQuery();
                 // Replaces any query already in the base address.
                 builder.Query = query;
                 return builder.Uri;
