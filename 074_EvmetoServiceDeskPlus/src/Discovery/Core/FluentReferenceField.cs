@@ -102,7 +102,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
         /// </summary>
         public FluentReferenceField IsDisplayValue()
         {
-            // Has the same effect as OutputdDisplayValue; both set the mode to DisplayValue.
+            // Has the same effect as OutputDisplayValue; both set the mode to DisplayValue.
             _fieldInfo.ReferenceInfo.OutputMode = ReferenceOutputMode.DisplayValue;
             return this;
         }
@@ -111,7 +111,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
         /// Sets the <see cref="ReferenceInfo.OutputMode"/> property to <see cref="ReferenceOutputMode.DisplayValue"/>,
         /// meaning that the field should be output as a string containing its display value.
         /// </summary>
-        public FluentReferenceField OutputdDisplayValue()
+        public FluentReferenceField OutputDisplayValue()
         {
             _fieldInfo.ReferenceInfo.OutputMode = ReferenceOutputMode.DisplayValue;
             return this;
@@ -124,7 +124,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
         public FluentReferenceField OutputId()
         {
             // The output mode holds a single value, so whichever of IsDisplayValue,
-            // OutputdDisplayValue or OutputId is called last wins.
+            // OutputDisplayValue or OutputId is called last wins.
             _fieldInfo.ReferenceInfo.OutputMode = ReferenceOutputMode.PrimaryKey;
             return this;
         }

@@ -92,7 +92,7 @@ namespace Evmeto.ServiceDeskPlus.Discovery.Core
         /// Sets the <see cref="ReferenceOutputMode"/> property to <see cref="ReferenceOutputMode.DisplayValue"/>,
         /// meaning that the field should be output as a string containing its display value.
         /// </summary>
-        public FluentReferredAttribute OutputdDisplayValue()
+        public FluentReferredAttribute OutputDisplayValue()
         {
             // The output mode holds one value, so the last call between this and OutputId wins.
             _fieldInfo.ReferenceInfo.OutputMode = ReferenceOutputMode.DisplayValue;
