@@ -155,7 +155,7 @@ namespace Evmeto.NetworkMessaging.Activities
             if (customOutput.Filtered == YesNoType.Yes)
             {
                 IActivityFilter filter = qikOutput.WithFilter();
-                ConfigureFilterBrowswerWithValues(filter, customOutput);
+                ConfigureFilterBrowserWithValues(filter, customOutput);
             }
             if (!string.IsNullOrEmpty(customOutput.Description))
             {
@@ -163,7 +163,7 @@ namespace Evmeto.NetworkMessaging.Activities
             }
         }
 
-        void ConfigureFilterBrowswerWithValues(IActivityFilter filter, CustomOutput customOutput)
+        void ConfigureFilterBrowserWithValues(IActivityFilter filter, CustomOutput customOutput)
         {
             // A filtered output with no Values still gets a filter, just without a list browser.
             if (!string.IsNullOrEmpty(customOutput.Values))
