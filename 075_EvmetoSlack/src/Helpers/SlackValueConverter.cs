@@ -269,9 +269,9 @@ namespace Evmeto.Slack.Helpers
 
             // The remaining numeric and bool conversions use Convert.ChangeType, which may throw
             // InvalidCastException or OverflowException, not FormatException.
-            if (value is IConvertible convertable)
+            if (value is IConvertible convertible)
             {
-                return System.Convert.ChangeType(convertable, conversionType, cultureInfo);
+                return System.Convert.ChangeType(convertible, conversionType, cultureInfo);
             }
 
             throw InvalidConversionException(value, conversionType);
