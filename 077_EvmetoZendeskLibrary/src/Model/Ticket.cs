@@ -264,7 +264,7 @@ namespace Evmeto.Zendesk.Library.Model
         [Filter(Name = "Commenter", Id = "commenter", Operators = FilterOperator.Matches | FilterOperator.DoesNotMatch)]
         public string Commenter { get; set; }
         [Filter(Name = "Custom Field Value", Id = "fieldvalue", Operators = FilterOperator.Matches | FilterOperator.DoesNotMatch)]
-        public string CustomFiledValue { get; set; }
+        public string CustomFieldValue { get; set; }
         [Filter(Name = "Group", Id = "group", Operators = FilterOperator.Matches | FilterOperator.DoesNotMatch)]
         public string Group { get; set; }
         [Filter(Name = "Organization", Id = "organization", Operators = FilterOperator.EqualTo | FilterOperator.NotEqualTo)]
