@@ -143,7 +143,7 @@ namespace Evmeto.NetworkMessaging.Send
 
             foreach (var input in _config.Inputs)
             {
-                var value = (string) _parameters[input.Id];
+                var value = _parameters[input.Id];
                 arguments.AddParam(input.Id, string.Empty, FormEncoded ? HttpUtility.UrlEncode(value) : value);
             }
 
