@@ -69,19 +69,19 @@ namespace Evmeto.ServiceDeskPlus.Core
 
                 switch (field.FieldType)
                 {
-                    case ResourceFieldType.Boolean: return (value as object).ConvertToBool();
+                    case ResourceFieldType.Boolean: return value.ConvertToBool();
                     case ResourceFieldType.String:
-                    case ResourceFieldType.Html: return (value as object).ConvertToString();
-                    case ResourceFieldType.Integer: return (value as object).ConvertToInt();
-                    case ResourceFieldType.Long: return (value as object).ConvertToLong();
-                    case ResourceFieldType.Double: return (value as object).ConvertToDouble();
+                    case ResourceFieldType.Html: return value.ConvertToString();
+                    case ResourceFieldType.Integer: return value.ConvertToInt();
+                    case ResourceFieldType.Long: return value.ConvertToLong();
+                    case ResourceFieldType.Double: return value.ConvertToDouble();
                     case ResourceFieldType.DateTime: return ConvertToDateTime(value);
                     case ResourceFieldType.TimeDiff: return ToTimeDiff(value);
                     case ResourceFieldType.OnHoldScheduler: return ToOnHoldScheduler(value);
                     case ResourceFieldType.ClosureInfo: return ToClosureInfo(value);
                     case ResourceFieldType.Reference: return ToReferredField(field.ReferenceInfo.ResourceType, value);
                     case ResourceFieldType.Resolution: return ToResolution(value);
-                    default: return (object)value;
+                    default: return value;
                 }
             }
             catch (Exception e)
@@ -104,7 +104,7 @@ namespace Evmeto.ServiceDeskPlus.Core
         /// <param name="value">Command-line date and time value.</param>
         /// <returns>Milliseconds elapsed since 1970.1.1 00:00:00 (UTC)</returns>
         private static object ConvertToDateTime(object value)
-            => new { value = (value as object).ConvertToDateTime().ToUnixTimeInMilliseconds() };
+            => new { value = value.ConvertToDateTime().ToUnixTimeInMilliseconds() };
 
         /// <summary>
         /// Accepts a typed scheduler object, or a dictionary, PSObject or Hashtable keyed by the
@@ -240,7 +240,7 @@ namespace Evmeto.ServiceDeskPlus.Core
                     // with properties.
                     if (psObject.BaseObject?.GetType() == typeof(string))
                         return ToReferredField(resourceType, (string)psObject.BaseObject);
-                    return ToReferredField(resourceType, (IDictionary<string, object>)psObject.ToDictionary());
+                    return ToReferredField(resourceType, psObject.ToDictionary());
                 default:
                     return null;
             }

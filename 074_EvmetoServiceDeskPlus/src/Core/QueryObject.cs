@@ -251,15 +251,15 @@ namespace Evmeto.ServiceDeskPlus.Core
             switch (criteria.Value)
             {
                 case string email:
-                    return QueryReferredField(fieldInfo, criteria.Operator, (object)email);
+                    return QueryReferredField(fieldInfo, criteria.Operator, email);
                 case IDictionary<string, dynamic> values:
                     return QueryReferredField(fieldInfo, criteria.Operator, values);
                 case Hashtable values:
                     return QueryReferredField(fieldInfo, criteria.Operator, values.ToDictionary());
                 case PSObject o when o.BaseObject?.GetType() == typeof(string):
-                    return QueryReferredField(fieldInfo, criteria.Operator, (object)(string)o.BaseObject);
+                    return QueryReferredField(fieldInfo, criteria.Operator, (string)o.BaseObject);
                 case PSObject o:
-                    return QueryReferredField(fieldInfo, criteria.Operator, (IDictionary<string, object>)o.ToDictionary());
+                    return QueryReferredField(fieldInfo, criteria.Operator, o.ToDictionary());
             }
 
             // A null value gives a condition on the reference field itself, with no values. Any

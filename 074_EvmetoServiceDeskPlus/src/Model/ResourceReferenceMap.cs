@@ -163,7 +163,7 @@ namespace Evmeto.ServiceDeskPlus.Model
         /// <returns>An enumerator that can be used to iterate through the collection.</returns>
         public IEnumerator<ResourceReference> GetEnumerator()
         {
-            return (IEnumerator<ResourceReference>)_idMap.Values.GetEnumerator();
+            return _idMap.Values.GetEnumerator();
         }
 
         /// <summary>
