@@ -59,7 +59,7 @@ namespace Evmeto.Zendesk.Domain
                 return ConvertToDateTimeOffset(value);
             }
 
-            return ((ValueConverterBase)_valueConverter).Convert(value, type);
+            return _valueConverter.Convert(value, type);
         }
 
         private string[] ConvertToStringArray(object value)
@@ -84,7 +84,7 @@ namespace Evmeto.Zendesk.Domain
             }
 
             // Arrays of other element types fall through to the shared converter.
-            return (string[])((ValueConverterBase)_valueConverter).Convert(value, typeof(string[]));
+            return (string[])_valueConverter.Convert(value, typeof(string[]));
         }
 
         private long[] ConvertToLongArray(object value)
@@ -98,7 +98,7 @@ namespace Evmeto.Zendesk.Domain
             }
 
             // A single scalar becomes a one-element array; for example, 42 gives { 42L }.
-            return !value.GetType().IsArray ? new long[] { this.ConvertToLong(value) } : (long[])((ValueConverterBase)_valueConverter).Convert(value, typeof(long[]));
+            return !value.GetType().IsArray ? new long[] { this.ConvertToLong(value) } : (long[])_valueConverter.Convert(value, typeof(long[]));
         }
 
         private int[] ConvertToIntArray(object value)
@@ -109,37 +109,37 @@ namespace Evmeto.Zendesk.Domain
                     return Array.ConvertAll(objArray, ConvertToInt);
             }
 
-            return !value.GetType().IsArray ? new int[] { ConvertToInt(value) } : (int[])((ValueConverterBase)_valueConverter).Convert(value, typeof(int[]));
+            return !value.GetType().IsArray ? new int[] { ConvertToInt(value) } : (int[])_valueConverter.Convert(value, typeof(int[]));
         }
 
         private string ConvertToString(object obj)
         {
-            return (string)((ValueConverterBase)_valueConverter).Convert(obj, typeof(string));
+            return (string)_valueConverter.Convert(obj, typeof(string));
         }
 
         private string ConvertToString(long obj)
         {
-            return (string)((ValueConverterBase)_valueConverter).Convert(obj, typeof(string));
+            return (string)_valueConverter.Convert(obj, typeof(string));
         }
 
         private string ConvertToString(int obj)
         {
-            return (string)((ValueConverterBase)_valueConverter).Convert(obj, typeof(string));
+            return (string)_valueConverter.Convert(obj, typeof(string));
         }
 
         private int ConvertToInt(object obj)
         {
-            return (int)((ValueConverterBase)_valueConverter).Convert(obj, typeof(int));
+            return (int)_valueConverter.Convert(obj, typeof(int));
         }
 
         private long ConvertToLong(object obj)
         {
-            return (long)((ValueConverterBase)_valueConverter).Convert(obj, typeof(long));
+            return (long)_valueConverter.Convert(obj, typeof(long));
         }
 
         private long ConvertToLong(int obj)
         {
-            return (long)((ValueConverterBase)_valueConverter).Convert(obj, typeof(long));
+            return (long)_valueConverter.Convert(obj, typeof(long));
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace Evmeto.Zendesk.Domain
                 return dateTimeOffset.Offset == TimeSpan.Zero ? dateTimeOffset.UtcDateTime : dateTimeOffset.LocalDateTime;
             }
 
-            return (DateTime)((ValueConverterBase)_valueConverter).Convert(value, typeof(DateTime));
+            return (DateTime)_valueConverter.Convert(value, typeof(DateTime));
         }
 
         /// <summary>
@@ -205,7 +205,7 @@ namespace Evmeto.Zendesk.Domain
                 return new DateTimeOffset(dateTime);
             }
 
-            return (DateTimeOffset)((ValueConverterBase)_valueConverter).Convert(value, typeof(DateTimeOffset));
+            return (DateTimeOffset)_valueConverter.Convert(value, typeof(DateTimeOffset));
         }
     }
 }
