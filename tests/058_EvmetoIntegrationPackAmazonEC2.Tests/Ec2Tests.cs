@@ -63,7 +63,7 @@ public class Ec2JobTests : IClassFixture<Ec2Fixture>
         Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_EC2", ec2.Server.Url);
         var settings = new Dictionary<string, string> { ["Access Key ID"] = "AKIDSTANDIN", ["Secret Access Key"] = "secret", ["Region"] = "US East (N. Virginia)" };
         var activities = ActivityHost.Activities(typeof(ActivityBase).Assembly).ToList();
-        Assert.Equal(19, activities.Count);
+        Assert.Equal(20, activities.Count);
         foreach (var activity in activities)
         {
             Assert.NotEmpty(ActivityHost.Design(activity, settings, null).Inputs);
@@ -123,6 +123,14 @@ public class Ec2JobTests : IClassFixture<Ec2Fixture>
 
         Assert.Equal("detached", Ec2Fixture.Out(ec2.Run("Detach Volume", $"Volume ID={id}", $"Instance ID={instance}"), "Status").ToString());
         ec2.Run("Delete Volume", $"Volume ID={id}");
+        Assert.DoesNotContain(ec2.Server.Records("volume"), v => v.Attribute("id").Value == id);
+    }
+
+    [Fact]
+    public void DeleteObject_DeletesTheChosenVolume()
+    {
+        var id = (string)Ec2Fixture.Out(ec2.Run("Create Volume", "Zone=us-east-1a", "Capacity (GiB)=1", "Volume Type=gp2"), "Volume ID");
+        ec2.Run("Delete Object", "Object Type=Volumes", $"Volume ID={id}");
         Assert.DoesNotContain(ec2.Server.Records("volume"), v => v.Attribute("id").Value == id);
     }
 

@@ -8,6 +8,9 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Activities
     using Evmeto.IntegrationPack.Amazon.EC2.Domain;
     using Evmeto.IntegrationPack.Amazon.EC2.Domain.Commands;
 
+    using Microsoft.SystemCenter.Orchestrator.Integration;
+
+    [Activity("Delete Object", ShowInputs = true, ShowFilters = false)]
     public class DeleteObjectActivity : ActivityBase
     {
         /// <summary>
