@@ -178,6 +178,24 @@ public class BemJobTests : IClassFixture<ImFixture>
             Assert.Null(System.Net.ServicePointManager.ServerCertificateValidationCallback);
     }
 
+    private class FailingActivity : ActivityBase
+    {
+        protected override string ActivityName => "Get Event";
+        protected override void DesignActivity(IActivityDesigner designer, string cellName) { }
+        protected override void RedesignActivity(IActivityDesigner designer, IRedesignRequest request, string cellName) { }
+        protected override void ExecuteActivity(IActivityRequest request, IActivityResponse response, IActivityLogger logger, string cellName) => throw new InvalidOperationException("no slot {msg}");
+    }
+
+    [Fact]
+    public void Execute_LogsAndWrapsAnErrorWhoseMessageHoldsBraces()
+    {
+        var response = new ActivityResponse();
+        var activity = new FailingActivity { Config = new Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Configuration.BemConfiguration { PrimaryCellName = "cell1" } };
+        var error = Assert.Throws<ActivityException>(() => activity.Execute(new ActivityRequest(new Dictionary<string, string>()), response));
+        Assert.IsType<InvalidOperationException>(error.InnerException);
+        Assert.Contains("error: [BEM] Get Event error for cell cell1: no slot {msg}.", response.Log);
+    }
+
     [Fact]
     public void Criteria_RefuseRelationsTheSlotTypeCannotTake_AndListsNeedBrackets()
     {

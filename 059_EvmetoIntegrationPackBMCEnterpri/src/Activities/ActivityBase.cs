@@ -110,7 +110,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.Activities
             // Always names the primary cell, even when the error came from the backup attempt.
             var message = string.Format(CultureInfo.InvariantCulture, "{0} error for cell {1}: {2}.", ActivityName, Config.PrimaryCellName, ex.Message);
 
-            logger.LogError(message);
+            logger.LogError("{0}", message);
             throw new ActivityException(message, ex);
         }
 

@@ -56,7 +56,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.WebService
                 var errorMessage = string.Format(CultureInfo.InvariantCulture, "Web service connection exception: {0}.  Host: {1}.  Port: {2}.  Exception type info: {3}", 
                                                                                ex.Message, host, port, ex.GetType().FullName);
 
-                Logger.LogError(errorMessage);
+                Logger.LogError("{0}", errorMessage);
 
                 throw new WebServiceException(errorMessage);
             }
@@ -183,7 +183,7 @@ namespace Evmeto.IntegrationPack.BMC.EnterpriseEventManager.WebService
 
         private void LogChannelCleanupError(Exception ex)
         {
-            Logger.LogError(string.Format(CultureInfo.InvariantCulture, "Web service channel cleanup error: {0}.", ex.Message));
+            Logger.LogError("Web service channel cleanup error: {0}.", ex.Message);
         }
     }
 }
