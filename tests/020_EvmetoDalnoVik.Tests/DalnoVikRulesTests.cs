@@ -119,7 +119,7 @@ public class DalnoVikRulesTests
     {
         object Map(string type, object value, string prefix = null) => DalnoVikOutputValueMapper.FromDalnoVik(value, new OutputInfo { Name = "N", Type = type, Prefix = prefix });
 
-        Assert.Equal(new object[] { true, false, 12L, 1234.5d, 2.5m, null, "" },
+        Assert.Equal(new object[] { true, false, 12L, 1234.5m, 2.5d, null, "" },
             new[] { ("bool", "1"), ("bool", "0"), ("int64", "12"), ("decimal", "1.234,5"), ("double", "2,5"), ("int32", ""), ("string", "") }.Select(p => Map(p.Item1, p.Item2)));
         Assert.Equal(new DateTimeOffset(2026, 3, 5, 10, 0, 0, TimeSpan.Zero), Map("DateTime", "2026-03-05T10:00:00Z"));
         Assert.Equal("x", Map("string", new Dictionary<string, object> { ["N"] = "x" }, "P"));

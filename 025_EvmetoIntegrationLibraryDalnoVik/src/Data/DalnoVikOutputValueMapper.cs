@@ -64,12 +64,12 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Data
                     return int.Parse(evValue);
                 case "int64":
                     return long.Parse(evValue);
-                case "decimal":
-                    double resultD;
-                    return TryParseDecimal(evValue, out resultD) ? resultD : 0d;
                 case "double":
+                    double resultD;
+                    return TryParseDouble(evValue, out resultD) ? resultD : 0d;
+                case "decimal":
                     decimal resultM;
-                    return TryParseDouble(evValue, out resultM) ? resultM : 0M;
+                    return TryParseDecimal(evValue, out resultM) ? resultM : 0M;
                 case "Date":
                 case "DateTime":
                     return DateTimeOffset.Parse(evValue);
@@ -78,12 +78,12 @@ namespace Evmeto.IntegrationLibrary.DalnoVik.Data
             }
         }
 
-        public static bool TryParseDecimal(string input, out double result)
+        public static bool TryParseDouble(string input, out double result)
         {
             result = default(double);
             return TryNormalize(input, out var normalized) && double.TryParse(normalized, NumberStyles.Float, CultureInfo.InvariantCulture, out result);
         }
-        public static bool TryParseDouble(string input, out decimal result)
+        public static bool TryParseDecimal(string input, out decimal result)
         {
             result = default(decimal);
             if (!TryNormalize(input, out var normalized))
