@@ -120,6 +120,15 @@ public class LibraryTests
     }
 
     [Fact]
+    public void ActualValues_DatesAreReadInTheSystemFormat_WhateverTheUserDateFormat()
+    {
+        var config = sn.Config();
+        config.UserDateFormat = "dd/MM/yyyy";
+        var record = new ServiceNowTableClient("incident", new RestClient(config)).GetRecords("", 0, 1, "sys_id", true, false).Single();
+        Assert.Equal(DateTime.ParseExact(record.GetValue("sys_created_on"), Formats.SystemDateTime, null), record.GetDateTimeValue("sys_created_on"));
+    }
+
+    [Fact]
     public void Values_AnEmptyDateReadsAsTheDefault_AndIsPublishedAsNull()
     {
         var record = new DataTransferObject(new Dictionary<string, string> { ["sys_updated_on"] = "", ["due_date"] = "" });

@@ -120,7 +120,7 @@ public class ServiceNowTableClient : IServiceNowTableClient
 
     /// <summary>
     /// One page only. firstRow and limit go straight to sysparm_offset and sysparm_limit, and dates
-    /// are read with the user display format.
+    /// are read with the user display format, or with the system format when display values are off.
     /// </summary>
     public IEnumerable<IDataTransferObject> GetRecords(string encodedQuery, int firstRow, int limit, string orderBy, bool ascending, bool displayValue)
     {
@@ -134,7 +134,7 @@ public class ServiceNowTableClient : IServiceNowTableClient
         var response = _restClient.Get(TableResource, queryParams);
 
         var formatProvider = new DateTimeFormatProvider(_restClient.Configuration,
-            DateTimeFormatProvider.FormatType.DisplayFormat);
+            displayValue ? DateTimeFormatProvider.FormatType.DisplayFormat : DateTimeFormatProvider.FormatType.SystemFormat);
 
         return response.Result.Select(record => new DataTransferObject(record, formatProvider));
     }
