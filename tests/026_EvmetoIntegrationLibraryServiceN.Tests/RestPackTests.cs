@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Evmeto.IntegrationLibrary.ServiceNow.Exceptions;
 using Evmeto.IntegrationPack.ServiceNow.Rest.Activities;
+using Evmeto.IntegrationPack.ServiceNow.Rest.Domain;
 using Evmeto.IntegrationPack.ServiceNow.Rest.Exceptions;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using Orchestrator.Host;
@@ -100,6 +101,9 @@ public class RestPackTests
         var first = sn.Run("Import Set", Inputs("Import Set=Incident Import [u_incident_import]", "Number=INC9990001", "Short description=Imported"));
         Assert.Equal("inserted", first.Response.Items.Single().Single(p => p.Key == "Import Status").Value);
         Assert.StartsWith("ISET", (string)Published(first.Response, "Import Set ID"));
+        var designer = new ActivityDesigner();
+        new ImportSetDesignContext(new DesignContext(designer, null, null), null, null).AddOutputs();
+        Assert.All(designer.Outputs, o => Assert.Contains(first.Response.Items.Single(), p => p.Key == o.Name));
         var second = sn.Run("Import Set", Inputs("Import Set=Incident Import [u_incident_import]", "Number=INC9990001", "Short description=Imported again"));
         Assert.Equal("updated", second.Response.Items.Single().Single(p => p.Key == "Import Status").Value);
         Assert.Equal("Imported again", sn.Rows("incident", "number=INC9990001").Single()["short_description"]);

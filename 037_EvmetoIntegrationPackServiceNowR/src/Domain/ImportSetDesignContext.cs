@@ -43,8 +43,8 @@ namespace Evmeto.IntegrationPack.ServiceNow.Rest.Domain
 
         public ImportSetDesignContext AddOutputs()
         {
-            _designer.AddOutput("Table Name");
-            _designer.AddOutput("Sys ID");
+            _designer.AddOutput("Target Table");
+            _designer.AddOutput("Record Sys ID");
             
             return this;
         }
