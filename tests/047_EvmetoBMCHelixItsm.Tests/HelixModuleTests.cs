@@ -104,6 +104,17 @@ public class HelixModuleTests : IDisposable
         Assert.Equal(new[] { 1, 2 }, found.Select(e => Convert.ToInt32(Value(e, "Hours"))));
     }
 
+    // A query given with filters has its field labels mapped to ids, as a query alone has.
+    [Fact]
+    public void QueryWithFiltersMapsFieldLabels()
+    {
+        var form = (IHelixFormResource)Invoke(typeof(BaseHelixCommand), Cmdlet(Connection()), "GetFormResource");
+
+        var found = new EntryMapper(form).GetEntries(r => { r.Query = "'Summary' LIKE \"%floor%\""; r.Filters = new[] { Filter("Status", "EqualTo", "New") }; });
+
+        Assert.Equal(new[] { "Printer on floor 2 is jammed" }, found.Select(e => (string)Value(e, "Short Description")));
+    }
+
     // Set-HelixItsmEntry and Remove-HelixItsmEntry by id.
     [Fact]
     public void SetThenRemoveEntry()

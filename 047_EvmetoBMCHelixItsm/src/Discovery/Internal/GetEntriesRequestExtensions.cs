@@ -11,8 +11,8 @@ namespace Evmeto.BMC.Helix.Itsm.Discovery.Internal
     {
         /// <summary>
         /// Filters take precedence; a query is combined with them by AND. Example: query "x" and
-        /// filters F give "(x) AND F". Query alone goes through AdvancedQueryMapper, while a query
-        /// combined with filters is used as typed. With neither, it returns null.
+        /// filters F give "(x) AND F". The query goes through AdvancedQueryMapper, alone or combined
+        /// with filters. With neither, it returns null.
         /// </summary>
         public static string ResolveQuery(this GetEntriesRequest source, IHelixFormResource formResource)
         {
@@ -28,7 +28,7 @@ namespace Evmeto.BMC.Helix.Itsm.Discovery.Internal
 
             var builder = new QueryBuilder(formResource);
             var lhs = builder.BuildQuery(source.Filters);
-            var rhs = source.Query;
+            var rhs = !source.Query.IsNullOrEmpty() ? new AdvancedQueryMapper(formResource).Map(source.Query) : source.Query;
             return !string.IsNullOrEmpty(rhs)
                 ? $"({rhs}) AND {lhs}"
                 : lhs;
