@@ -19,16 +19,16 @@ namespace Evmeto.BMC.Helix.Itsm.Discovery.Internal
             Ensure.Any.IsNotNull(source, nameof(source));
             Ensure.Any.IsNotNull(formResource, nameof(formResource));
 
+            var rhs = !source.Query.IsNullOrEmpty()
+                ? new AdvancedQueryMapper(formResource).Map(source.Query)
+                : null;
             if (source.Filters == null || source.Filters.Length == 0)
             {
-                return !source.Query.IsNullOrEmpty()
-                    ? new AdvancedQueryMapper(formResource).Map(source.Query)
-                    : null;
+                return rhs;
             }
 
             var builder = new QueryBuilder(formResource);
             var lhs = builder.BuildQuery(source.Filters);
-            var rhs = !source.Query.IsNullOrEmpty() ? new AdvancedQueryMapper(formResource).Map(source.Query) : source.Query;
             return !string.IsNullOrEmpty(rhs)
                 ? $"({rhs}) AND {lhs}"
                 : lhs;
