@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Evmeto.Common.Integration.Activity.Log;
 using Evmeto.IntegrationPack.NagiosXi;
 using Evmeto.IntegrationPack.NagiosXi.Activities;
@@ -25,12 +26,12 @@ public class NagiosFixture : IDisposable
     public ServiceConfiguration Config(string key = "api-key", string password = "secret") =>
         new NagiosXiConfiguration { ServerUrl = Server.Url, UserName = "nagiosadmin", Password = password, Key = key, TimeoutSeconds = 10 }.ServiceConfig;
 
-    public (ActivityResponse, ExecuteContext) Context(string[] inputs, IFilterCriteria[] filters = null, ServiceConfiguration config = null)
+    public (ActivityResponse, ExecuteContext) Context(string[] inputs, IFilterCriteria[] filters = null, ServiceConfiguration config = null, INagiosApiService service = null)
     {
         var request = new ActivityRequest(inputs.ToDictionary(i => i.Split('=')[0], i => i.Substring(i.IndexOf('=') + 1)), filters);
         var response = new ActivityResponse(request.Filters);
         var logger = new ActivityLogger(Strings.EvmetoNagiosXiIp, response);
-        return (response, new ExecuteContext(request, response, logger, new NagiosApiService(config ?? Config())));
+        return (response, new ExecuteContext(request, response, logger, service ?? new NagiosApiService(config ?? Config())));
     }
 
     /// <summary>Runs a command and returns the response with one "output|output" line an item, of the outputs asked for.</summary>
@@ -211,6 +212,17 @@ public class NagiosXiCommandTests : IClassFixture<NagiosFixture>
         Assert.Equal("MySQL", NagiosFixture.Published(response, "Service Name"));
     }
 
+    [Theory]
+    [InlineData("Acknowledge Problem", "Problem Acknowledged", new[] { "Object Type=HOST", "Host Name=db02", "Is Sticky=true", "Send Notification=false", "Persistent Comment=false", "Comment=x" })]
+    public void WaitWithoutTimeout_EndsAfterOneCheck_WhenTheStatusNeverChanges(string command, string output, string[] inputs)
+    {
+        nx.Server.Add("hoststatus", new Dictionary<string, object> { ["name"] = "db02", ["current_state"] = 1, ["problem_acknowledged"] = 0 });
+        nx.Server.Add("servicestatus", new Dictionary<string, object> { ["host_name"] = "db02", ["name"] = "Backup", ["current_state"] = 2, ["problem_acknowledged"] = 1 });
+        var (response, ctx) = nx.Context(inputs.Concat(new[] { "Wait To Complete=true" }).ToArray(), service: new CommandsNotCarriedOut(nx.Config()));
+        Assert.True(Task.Run(() => CommandFactory.CreateCommand(command).Execute(ctx)).Wait(TimeSpan.FromSeconds(20)));
+        Assert.Equal(false, NagiosFixture.Published(response, output));
+    }
+
     [Fact]
     public void ScheduleDowntime_ForHostGroupServices()
     {
@@ -245,4 +257,12 @@ public class NagiosXiCommandTests : IClassFixture<NagiosFixture>
         var error = Assert.ThrowsAny<Exception>(() => nx.Run(command, inputs));
         Assert.Contains(message, error.Message);
     }
+}
+
+/// <summary>A server that takes each command but never carries it out, so no status changes.</summary>
+public class CommandsNotCarriedOut : NagiosApiService, INagiosApiService
+{
+    public CommandsNotCarriedOut(ServiceConfiguration configuration) : base(configuration) { }
+
+    public new void ExecuteCommand(NagiosCommand command, IFilterBuilder filterBuilder) { }
 }

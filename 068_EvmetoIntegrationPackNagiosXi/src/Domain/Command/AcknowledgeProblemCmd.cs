@@ -115,7 +115,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
         /// <summary>
         /// Returns false at once when waiting is off. Otherwise it polls every 5 seconds. With a
         /// timeout of 30 it stops after the poll where at least 30 seconds have passed, which is
-        /// about six polls. Without a timeout input it polls until the flag is set.
+        /// about six polls. Without a timeout input the timeout is 0, so it checks once.
         /// </summary>
         private static bool ConfirmProblemAcknowledged(IExecuteContext ctx, ObjectType objectType)
         {
@@ -136,11 +136,8 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
                 // rather than returning false.
                 result = objectType == ObjectType.HOST ? GetHostStatus(ctx).problem_acknowledged : GetServiceStatus(ctx).problem_acknowledged;
 
-                if (waitTimeoutSeconds)
-                {
-                    if ((System.DateTime.Now - start).TotalSeconds >= waitTimeout)
-                        break;
-                }
+                if ((System.DateTime.Now - start).TotalSeconds >= waitTimeout)
+                    break;
             }
             return result;
         }
