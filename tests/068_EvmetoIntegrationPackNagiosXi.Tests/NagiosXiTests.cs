@@ -214,6 +214,7 @@ public class NagiosXiCommandTests : IClassFixture<NagiosFixture>
 
     [Theory]
     [InlineData("Acknowledge Problem", "Problem Acknowledged", new[] { "Object Type=HOST", "Host Name=db02", "Is Sticky=true", "Send Notification=false", "Persistent Comment=false", "Comment=x" })]
+    [InlineData("Remove Acknowledgement", "Acknowledgement Removed", new[] { "Object Type=SERVICE", "Host Name=db02", "Service Name=Backup" })]
     public void WaitWithoutTimeout_EndsAfterOneCheck_WhenTheStatusNeverChanges(string command, string output, string[] inputs)
     {
         nx.Server.Add("hoststatus", new Dictionary<string, object> { ["name"] = "db02", ["current_state"] = 1, ["problem_acknowledged"] = 0 });

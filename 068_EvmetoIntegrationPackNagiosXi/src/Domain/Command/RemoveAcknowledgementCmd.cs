@@ -101,8 +101,7 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
             const int defaultSecs = 0;
             var hasTimeout = ctx.ContainsInput("Wait Timeout (sec)");
 
-            // Without a timeout input the loop only ends once the acknowledgement is gone, which
-            // can mean waiting forever.
+            // Without a timeout input the timeout is 0, so the status is checked once.
             var timeOutSecs = hasTimeout
                 ? ctx["Wait Timeout (sec)"].AsInt32()
                 : defaultSecs;
@@ -116,7 +115,6 @@ namespace Evmeto.IntegrationPack.NagiosXi.Domain.Command
                     ? !GetHostStatus(ctx).problem_acknowledged
                     : !GetServiceStatus(ctx).problem_acknowledged;
 
-                if (!hasTimeout) continue;
                 // Timeout is checked after each poll, so total wait can exceed it by up to one
                 // sleep; with timeout 30 the last poll lands around 30 s.
                 if ((DateTime.Now - startTime).TotalSeconds >= timeOutSecs) break;
