@@ -10,6 +10,7 @@ using Evmeto.IntegrationPack.Microsoft.Azure.Ad.AdService;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Command;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Context;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Exception;
+using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Publisher;
 using Evmeto.IntegrationPack.Microsoft.Azure.Ad.Graph;
 using Graph.Stub;
 using Microsoft.SystemCenter.Orchestrator.Integration;
@@ -104,6 +105,16 @@ public class AzureAdPackTests : IDisposable
         Assert.Equal(new object[] { "ada@contoso.example", "alan@contoso.example", "grace@contoso.example" }, all.Items.Select(i => Value(i, "User Principal Name")));
         Assert.Equal(3, Value(all.Published, "User Count"));
         Assert.Equal(2, Run("Get Users", new[] { "Return Max Results=2" }).Items.Count);
+    }
+
+    [Fact]
+    public void PublisherOfAnAdResponsePublishesItsRows()
+    {
+        var response = new ActivityResponse(new FilterCollection(new IFilterCriteria[0]));
+        var rows = new List<Dictionary<string, object>> { new Dictionary<string, object> { ["DisplayName"] = "Ada Lovelace" } };
+        new Publisher(new AdResponse(rows), new[] { new OutputBinding("DisplayName", typeof(string), "Display Name") }) { ItemCountPublishName = "User Count" }.Publish(response, null);
+        Assert.Equal("Ada Lovelace", Value(response.Items.Single(), "Display Name"));
+        Assert.Equal(1, Value(response.Published, "User Count"));
     }
 
     [Fact]

@@ -21,8 +21,8 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Publisher
         public Publisher(AdResponse adResponse, IEnumerable<OutputBinding> bindings)
             : base(adResponse)
         {
-            // This constructor leaves _records null, so Publish throws when it enumerates the
-            // records.
+            // The records are the response's rows, each a dictionary keyed by field name.
+            _records = adResponse.AdObjects;
             _bindings = bindings;
         }
 
@@ -130,6 +130,14 @@ namespace Evmeto.IntegrationPack.Microsoft.Azure.Ad.Domain.Publisher
 
         protected static object GetPropertyValue(object record, OutputBinding binding)
         {
+            // A row of an AdResponse holds the property under its name as a key.
+            var row = record as IDictionary<string, object>;
+            if (row != null)
+            {
+                object field;
+                return row.TryGetValue(binding.PropertyName, out field) ? field : null;
+            }
+
             // A missing property publishes null instead of failing, so a binding to an unknown
             // name yields an empty field.
             var prop = record.GetType().GetProperty(binding.PropertyName);
