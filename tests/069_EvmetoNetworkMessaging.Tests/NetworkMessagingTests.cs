@@ -212,6 +212,17 @@ public class NetworkMessagingTests
     }
 
     [Theory]
+    [InlineData("<order no='42'/>", "Order", true)]
+    [InlineData("<order no='42'><line sku='a'/></order>", "Line", false)]
+    public void MonitorFilter_CommonMatchWithoutCorrelatedRowsTriggers(string body, string filtered, bool expected)
+    {
+        var outputs = new[] { new CustomOutput { Name = "Order", Select = "/order/@no" }, new CustomOutput { Name = "Line", Select = "/order/line/@sku", Correlated = YesNoType.Yes } };
+        var filter = new DataSetFilter(new DataSetBuilder(outputs, body).BuildSet(), new FilterCollection(new[] { new FilterCriteria(filtered, Relation.EqualTo, filtered == "Order" ? "42" : "b") }));
+        filter.FilterSet();
+        Assert.Equal(expected, filter.ShouldTrigger());
+    }
+
+    [Theory]
     [InlineData("UTF-8")]
     [InlineData("UTF-16BE")]
     public void SendTcp_WritesTextAndReadsReplyInChosenEncoding(string encoding)

@@ -1,5 +1,6 @@
 using System.Data;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.SystemCenter.Orchestrator.Integration;
 using Evmeto.NetworkMessaging.Configuration;
 
@@ -123,12 +124,13 @@ namespace Evmeto.NetworkMessaging.Monitor
             else
             {
                 // When filters exist and correlated tables were built, triggering also needs at
-                // least one correlated row left after filtering; Common data alone has matched.
+                // least one correlated row left after filtering, unless a table had no rows and no
+                // filter names its columns; then Common data alone has matched.
                 bool shouldTrigger = dataSet.Tables.Count == 1;
 
                 foreach (DataTable dataTable in dataSet.Tables)
                 {
-                    if (dataTable.TableName != "Common" && dataTable.Rows.Count > 0)
+                    if (dataTable.TableName != "Common" && (dataTable.Rows.Count > 0 || !filters.Any(filter => dataTable.Columns.Contains(filter.Name))))
                     {
                         shouldTrigger = true;
                     }
