@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using Evmeto.IntegrationPack.TextManipulation.Activities;
 using Evmeto.IntegrationPack.TextManipulation.Extensions;
 using Evmeto.IntegrationPack.TextManipulation.Helpers;
+using Microsoft.SystemCenter.Orchestrator.Integration;
 using Orchestrator.Host;
 using Xunit;
 
@@ -43,6 +44,19 @@ public class TextManipulationTests
     {
         var designer = ActivityHost.Design(ActivityHost.Find(Pack, activity), null, Inputs("Input text=hello", from));
         Assert.Contains("Input text", designer.Outputs.Select(o => o.Name));
+    }
+
+    [Theory]
+    [InlineData("Remove Text", "Remove from=Middle", "Output text")]
+    public void DesignAndRedesign_DeclareTheResultOutput(string activity, string input, string output)
+    {
+        var instance = (IActivityWithRedesign)ActivityHost.Create(ActivityHost.Find(Pack, activity), null);
+        var designer = new ActivityDesigner();
+        var redesigner = new ActivityDesigner();
+        instance.Design(designer);
+        instance.Redesign(redesigner, new ActivityRequest(Inputs(input)));
+        Assert.Contains(output, designer.Outputs.Select(o => o.Name));
+        Assert.Contains(output, redesigner.Outputs.Select(o => o.Name));
     }
 
     [Theory]

@@ -31,6 +31,8 @@ namespace Evmeto.IntegrationPack.TextManipulation.Activities
             designer.AddInput("Input text");
             designer.AddOutput("Input text")
                .WithDescription("The input text.");
+            designer.AddOutput("Output text")
+               .WithDescription("The modified output text.");
 
             designer.AddInput("Remove from")
                .WithListBrowser(Options.RemoveFrom())
@@ -52,6 +54,8 @@ namespace Evmeto.IntegrationPack.TextManipulation.Activities
                .WithDefaultValue(request.RedesignInputs.GetString("Input text"));
             designer.AddOutput("Input text")
                .WithDescription("The input text.");
+            designer.AddOutput("Output text")
+               .WithDescription("The modified output text.");
 
             // When no mode is chosen yet, the designer defaults to "Start".
             var removeFrom = request.RedesignInputs.GetString("Remove from", "Start");
@@ -94,6 +98,7 @@ namespace Evmeto.IntegrationPack.TextManipulation.Activities
             if (string.IsNullOrEmpty(inputText))
             {
                 OutputText = string.Empty;
+                response.Publish("Output text", OutputText);
                 return;
             }
 
@@ -112,6 +117,8 @@ namespace Evmeto.IntegrationPack.TextManipulation.Activities
                 default:
                     throw ExceptionFactory.MissingRequiredInputException("Remove from");
             }
+
+            response.Publish("Output text", OutputText);
         }
 
         private void RemoveFromStart(IInputCollection inputs)
