@@ -48,6 +48,7 @@ public class TextManipulationTests
 
     [Theory]
     [InlineData("Remove Text", "Remove from=Middle", "Output text")]
+    [InlineData("Compare Text", "Number of inputs=3", "Equivalent")]
     public void DesignAndRedesign_DeclareTheResultOutput(string activity, string input, string output)
     {
         var instance = (IActivityWithRedesign)ActivityHost.Create(ActivityHost.Find(Pack, activity), null);

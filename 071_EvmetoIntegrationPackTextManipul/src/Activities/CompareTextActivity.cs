@@ -30,6 +30,9 @@ namespace Evmeto.IntegrationPack.TextManipulation.Activities
             designer.AddInput("Case sensitive")
                     .WithBooleanBrowser()
                     .WithDefaultValue(true);
+
+            designer.AddOutput("Equivalent")
+                    .WithDescription("Indicates whether all of the inputs are the same.");
         }
 
         public void Redesign(IActivityDesigner designer, IRedesignRequest request)
@@ -48,6 +51,9 @@ namespace Evmeto.IntegrationPack.TextManipulation.Activities
             designer.AddInput("Case sensitive")
                     .WithBooleanBrowser()
                     .WithDefaultValue(isCaseSensitive);
+
+            designer.AddOutput("Equivalent")
+                    .WithDescription("Indicates whether all of the inputs are the same.");
 
             // Input names are numbered from 1, such as "Input text 1", and Execute reads the same
             // names.
@@ -93,12 +99,14 @@ namespace Evmeto.IntegrationPack.TextManipulation.Activities
 
                 if (string.Compare(previousInput, currentInput, stringComparison) != 0)
                 {
-                    // Stops at the first mismatch and leaves Result false.
+                    // Stops at the first mismatch and publishes false.
+                    response.Publish("Equivalent", false);
                     return;
                 }
             }
 
             Result = true;
+            response.Publish("Equivalent", Result);
         }
 
         IEnumerable<string> GetInputs(IInputCollection inputs, int inputCount)
