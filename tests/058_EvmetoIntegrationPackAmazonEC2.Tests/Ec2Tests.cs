@@ -186,6 +186,18 @@ public class Ec2JobTests : IClassFixture<Ec2Fixture>
         Assert.DoesNotContain("Destination", inputs);
     }
 
+    [Theory]
+    [InlineData("Add Security Group")]
+    [InlineData("Remove Security Group")]
+    public void RunAction_InstanceSecurityGroup_DesignsTheInstanceCommand(string action)
+    {
+        var settings = new Dictionary<string, string> { ["Access Key ID"] = "AKIDSTANDIN", ["Secret Access Key"] = "secret", ["Region"] = "US East (N. Virginia)" };
+        var inputs = ActivityHost.Design(ActivityHost.Find(typeof(ActivityBase).Assembly, "Run EC2 Action"), settings,
+            new Dictionary<string, string> { ["Category"] = "Instances", ["Action"] = action }).Inputs.Select(i => i.Name).ToList();
+        Assert.Contains("Instance ID", inputs);
+        Assert.DoesNotContain("Network Interface ID", inputs);
+    }
+
     [Fact]
     public void GetObjects_NetworkInterfacesFilteredByAttachTime()
     {

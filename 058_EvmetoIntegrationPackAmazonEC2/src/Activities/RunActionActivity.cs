@@ -53,16 +53,16 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Activities
                 return;
             }
 
-            // The action label selects which command adds its inputs; an empty label returns early
-            // and adds nothing.
-            designContext.DesignCommand(action);
+            // The category and action label select which command adds its inputs; an empty label
+            // returns early and adds nothing.
+            designContext.DesignCommand(category, action);
         }
 
         protected override void Execute(IExecuteContext context)
         {
             // The outputs are set only after the action succeeds, so a throwing action publishes
             // no category or action.
-            context.Execute(context["Action"].AsString());
+            context.Execute(context["Category"].AsString(), context["Action"].AsString());
 
             Category = context["Category"].AsString();
             Action = context["Action"].AsString();

@@ -30,7 +30,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Common
         /// <summary>
         /// Lets a generic activity lay out the inputs of the command named by its label.
         /// </summary>
-        IDesignContext DesignCommand(string actionLabel);
+        IDesignContext DesignCommand(string categoryName, string actionLabel);
 
         /// <summary>
         /// Clears a stored input value so that stale choices do not survive a redesign.

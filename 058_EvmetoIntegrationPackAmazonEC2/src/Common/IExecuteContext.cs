@@ -16,7 +16,7 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Common
         IRuntimeValue this[string name, int index] { get; }
         IRuntimeValue this[string prefix, int index, string name] { get; }
         bool HasInput(params string[] names);
-        void Execute(string actionName);
+        void Execute(string categoryName, string actionName);
         IRuntimeValue GetValueOrDefault(string name, object defaultValue);
         Filter[] GetFilters(IEnumerable<FilterMap> filterMaps, string tags);
         List<Filter> GetFilters(IEnumerable<FilterMap> filterMaps);

@@ -172,14 +172,13 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain
         }
 
         /// <summary>
-        /// Looks up an action only by name, ignoring category. Where a name appears in several
-        /// categories, the first entry in list order wins. "Change Description" therefore always
-        /// creates the image command, and "Add Security Group" always creates the network interface
-        /// command.
+        /// Looks up an action by its category and name, so that a name listed in several
+        /// categories, such as "Change Description" or "Add Security Group", creates the command of
+        /// the chosen category.
         /// </summary>
-        public CommandBase CreateCommand(string actionName)
+        public CommandBase CreateCommand(string categoryName, string actionName)
         {
-            var info = _amazonCommands.FirstOrDefault (x => x.Name == actionName);
+            var info = _amazonCommands.FirstOrDefault (x => x.Category == categoryName && x.Name == actionName);
 
             // An unknown or null name ends in an exception from the factory. The method never
             // returns null.

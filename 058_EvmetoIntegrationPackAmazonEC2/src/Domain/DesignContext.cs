@@ -121,12 +121,12 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain
         }
 
         /// <summary>
-        /// Resolves the action by its display label and lets the command add its own fields to this
-        /// context. An unknown label throws from the factory.
+        /// Resolves the action by its category and display label and lets the command add its own
+        /// fields to this context. An unknown label throws from the factory.
         /// </summary>
-        public IDesignContext DesignCommand(string actionLabel)
+        public IDesignContext DesignCommand(string categoryName, string actionLabel)
         {
-            var command = CommandFactory.Instance.CreateCommand(actionLabel);
+            var command = CommandFactory.Instance.CreateCommand(categoryName, actionLabel);
             command.Design(this);
             return this;
         }

@@ -92,13 +92,14 @@ namespace Evmeto.IntegrationPack.Amazon.EC2.Domain
         /// <summary>
         /// Executes the specified action name.
         /// </summary>
+        /// <param name="categoryName">Category of the action.</param>
         /// <param name="actionName">Name of the action.</param>
-        public void Execute(string actionName)
+        public void Execute(string categoryName, string actionName)
         {
-            // The command is looked up by action name on every call and is given this context, so
-            // it reaches inputs, filters, publishing and the service only through the members
-            // below.
-            CommandFactory.Instance.CreateCommand(actionName).Execute(this);
+            // The command is looked up by category and action name on every call and is given this
+            // context, so it reaches inputs, filters, publishing and the service only through the
+            // members below.
+            CommandFactory.Instance.CreateCommand(categoryName, actionName).Execute(this);
         }
 
         /// <summary>
