@@ -145,11 +145,12 @@ public class SpectrumModelJobTests : IClassFixture<SpectrumFixture>
     }
 
     [Fact]
-    public void SetMaintenanceMode_SetsTheAttributeOnTheModelOfTheHandle()
+    public void SetMaintenanceMode_UnmanagesTheModelOfTheHandle_AndDisablingManagesItAgain()
     {
-        sp.Run(new SetMaintenanceModeCommand { ModelHandle = "core-router-1 (0x1000a1)", MaintenanceModeState = MaintenanceModeState.Enable });
+        // 0x1295d is isManaged: a model in maintenance is not managed.
+        sp.Run(new SetMaintenanceModeCommand { ModelHandle = "core-router-1 (0x1000a1)", MaintenanceModeState = MaintenanceModeState.Disable });
         Assert.Equal("true", sp.Server.Model("0x1000a1")["0x1295d"]);
-        sp.Run(new SetMaintenanceModeCommand { ModelHandle = "0x1000a1", MaintenanceModeState = MaintenanceModeState.Disable });
+        sp.Run(new SetMaintenanceModeCommand { ModelHandle = "0x1000a1", MaintenanceModeState = MaintenanceModeState.Enable });
         Assert.Equal("false", sp.Server.Model("0x1000a1")["0x1295d"]);
         Assert.Contains("Model Handle", Assert.ThrowsAny<Exception>(() => sp.Run(new SetMaintenanceModeCommand { ModelHandle = "" })).Message);
     }

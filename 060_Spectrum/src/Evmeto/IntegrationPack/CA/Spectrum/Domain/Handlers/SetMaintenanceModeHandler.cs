@@ -19,7 +19,7 @@ namespace Evmeto.IntegrationPack.CA.Spectrum.Domain.Handlers
 
         public override IActivityPublisher Execute(SetMaintenanceModeCommand command)
         {
-            bool state = command.MaintenanceModeState != MaintenanceModeState.Disable;
+            bool state = command.MaintenanceModeState != MaintenanceModeState.Enable;
             string modelHandle = ParserUtils.GetModelHandle(command.ModelHandle);
 
             LogInfo("SetIsManaged on model {0} with value {1}.", modelHandle, state);
