@@ -130,7 +130,7 @@ public class ModuleTests
     }
 
     [Fact]
-    public void Attachments_AddListAndGetContent()
+    public void Attachments_AddListAndGetContent_AndAMissingOneIsRefused()
     {
         var sysId = NewRecord("Module attachment");
         var service = sn.Cmdlet<AddAttachmentContentCommand>().GetAttachmentService();
@@ -142,6 +142,7 @@ public class ModuleTests
         var listed = service.ListAttachments("incident", sysId).Single();
         Assert.Equal(("data.txt", "text/plain", 3L), (listed.FileName, listed.ContentType, listed.Size));
         Assert.Equal("a,b", Encoding.UTF8.GetString(service.DownloadAttachment(uploaded.SysId)));
+        Assert.Contains("NotFound", Assert.Throws<Evmeto.IntegrationLibrary.ServiceNow.Exceptions.ServiceNowClientException>(() => service.DownloadAttachment("missing")).Message);
         Assert.Throws<Evmeto.IntegrationLibrary.ServiceNow.Exceptions.ServiceNowClientException>(() => service.UploadAttachment(new AttachmentUploadInfo
         {
             Attachment = new byte[1], AttachmentFileName = "x.bin", TableName = "incident", TableSysId = "missing", ContentType = "application/octet-stream"

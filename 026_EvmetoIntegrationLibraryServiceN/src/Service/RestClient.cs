@@ -173,12 +173,18 @@ public class RestClient : IRestClient
     }
 
     /// <summary>
-    /// No response check is made here; RawBytes is returned whatever the status.
+    /// A failed request or a status outside 2xx throws ServiceNowClientException, so an error body
+    /// is never returned as the file's content.
     /// </summary>
     public byte[] DownloadBytes(string resource, IDictionary<string, object> queryStringParams)
     {
         var request = CreateRequest(resource, Method.GET, queryStringParams);
         var response = _restClient.Execute(request);
+
+        if (!response.IsSuccessful)
+        {
+            throw new ServiceNowClientException($"REST request error for resource: {resource}. Response status code: {response.StatusCode}. {response.ErrorException?.Message ?? response.Content}");
+        }
 
         return response.RawBytes;
     }
