@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Evmeto.IntegrationPack.BMC.AtriumCMDB.Activities;
+using Evmeto.IntegrationPack.BMC.AtriumCMDB.Client;
 using Evmeto.IntegrationPack.BMC.AtriumCMDB.Domain;
 using Evmeto.IntegrationPack.BMC.AtriumCMDB.Extensions;
 using Evmeto.IntegrationPack.BMC.AtriumCMDB.Interface;
@@ -161,6 +162,18 @@ public class AtriumJobTests : IClassFixture<AtriumFixture>
         cmdb.Create("watched-01");
         Assert.True(monitor.Wait(TimeSpan.FromSeconds(60)));
         Assert.Equal("watched-01", monitor.Result.Item1.Items.Single().Single(o => o.Key == "Name").Value);
+    }
+
+    [Fact]
+    public void MonitorInstances_KeepsItsClassAttributes_WhenAMonitorForAnotherClassIsBuilt()
+    {
+        using (var client = new AtriumClient())
+        {
+            client.Open(cmdb.Server.Server, "Demo", "secret", "");
+            var computers = new InstanceMonitor(client) { Namespace = "BMC.CORE", ClassName = "BMC_ComputerSystem" };
+            new InstanceMonitor(client) { Namespace = "BMC.CORE.CONFIG", ClassName = "BMC_Dataset" };
+            Assert.Contains(computers.Attributes, a => a.Name == "InstanceId");
+        }
     }
 
     [Fact]

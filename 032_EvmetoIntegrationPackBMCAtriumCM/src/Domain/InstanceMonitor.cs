@@ -42,7 +42,7 @@ namespace Evmeto.IntegrationPack.BMC.AtriumCMDB.Domain
         /// </summary>
         private static DateTime _timeStamp = DateTime.Now;
 
-        private static Lazy<List<AttributeInfo>> _attributes;
+        private readonly Lazy<List<AttributeInfo>> _attributes;
 
         private readonly IAtriumClient _atriumClient;
 
@@ -55,8 +55,7 @@ namespace Evmeto.IntegrationPack.BMC.AtriumCMDB.Domain
         public InstanceMonitor(IAtriumClient atriumClient)
         {
             _atriumClient = atriumClient;
-            // Reassigns the shared static on every construction; attributes load on first use,
-            // after Namespace and ClassName have been set.
+            // Attributes load on first use, after Namespace and ClassName have been set.
             _attributes = new Lazy<List<AttributeInfo>>(GetAttributes);
         }
 
