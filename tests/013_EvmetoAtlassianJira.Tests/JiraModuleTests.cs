@@ -299,6 +299,7 @@ public class JiraModuleTests : IDisposable
     [Theory]
     [InlineData("New-JiraIssue", "", false, "parameter customfield_10020: Dynamic=True, DataType=System.String, DisplayName=Team, Mandatory=False, Options=[Red, Blue]")]
     [InlineData("Get-JiraIssue", "Search By=Filters", true, "filter status: DisplayName=Status, DataType=System.String, Operators=Default, Options=[Done (Done), In Progress (In Progress), To Do (To Do)]")]
+    [InlineData("Get-JiraIssue", "Search By=IssueKey", true, "output IssueKey: DataType=System.String")]
     [InlineData("Set-JiraIssue", "", true, "parameter priority: Dynamic=True, DataType=System.String, DisplayName=Priority, Options=[High, Low, Medium]")]
     [InlineData("Invoke-JiraIssueTransition", "", false, "parameter TransitionId: DataType=System.Int32, Mandatory=True")]
     [InlineData("Get-JiraUser", "Search By=ProjectKey", true, "parameter ProjectKey: DisplayName=Project, Mandatory=True, DataType=System.String, Options=[DEMO (Demo)]")]

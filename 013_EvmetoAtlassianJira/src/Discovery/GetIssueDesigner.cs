@@ -59,6 +59,11 @@ namespace Evmeto.Atlassian.Jira.Discovery
             var fieldsGroupedByName = IssueFields.Where(x => x.IsOutputSupported())
                                                  .GroupBy(x => x.Name, StringComparer.Ordinal);
 
+            AddOutput("IssueId")
+                .WithDataType(typeof(string));
+            AddOutput("IssueKey")
+                .WithDataType(typeof(string));
+
             foreach (var group in fieldsGroupedByName)
             {
                 var fieldCount = group.Count();
@@ -75,11 +80,6 @@ namespace Evmeto.Atlassian.Jira.Discovery
                 }
                 else
                 {
-                    AddOutput("IssueId")
-                        .WithDataType(typeof(string));
-                    AddOutput("IssueKey")
-                        .WithDataType(typeof(string));
-
                     foreach (var field in group)
                     {
                         AddOutput(field.Id)
