@@ -332,6 +332,20 @@ public class OracleModuleTests : IDisposable
         Assert.Contains(lines, l => l.StartsWith("parameter ENAME:") && l.Contains("Mandatory=False"));
     }
 
+    // Designer: Invoke-OracleProcedure offers a CLOB argument as text, as it does an NCLOB one, in and out.
+    [Fact]
+    public void DesignProcedureOffersClobArgumentAsText()
+    {
+        _db.Answer = c => c.CommandText.Contains("USER_PROCEDURES") ? Database.Rows(new[] { "OBJECT_NAME" }, new object[] { "SET_NOTE" })
+            : Database.Rows(new[] { "ARGUMENT_NAME", "DATA_TYPE", "IN_OUT" }, new object[] { "P_NOTE", "CLOB", "IN/OUT" });
+        var properties = new Dictionary<string, object>(Connection) { ["Procedure Name"] = "SET_NOTE" };
+
+        var lines = DesignerHost.Design(new DiscoveryGateway(), "Invoke-OracleProcedure", properties).Lines().ToList();
+
+        Assert.Contains(lines, l => l.StartsWith("parameter P_NOTE:") && l.Contains("DataType=System.String"));
+        Assert.Contains(lines, l => l.StartsWith("output P_NOTE:") && l.Contains("DataType=System.String"));
+    }
+
     // Finalizers: each activity's parameter set and the mappings to the cmdlet's parameters.
     [Theory]
     [InlineData("Select-OracleRow", "Default", "-TableName 'EMP'")]

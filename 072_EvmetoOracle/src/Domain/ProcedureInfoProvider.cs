@@ -28,7 +28,7 @@ namespace Evmeto.Oracle.Domain
                 {"BLOB", typeof (byte[])},
                 {"BOOLEAN", typeof (bool)},
                 {"CHAR", typeof (string)},
-                {"CLOB", typeof (byte[])},
+                {"CLOB", typeof (string)},
                 {"DATE", typeof (DateTime)},
                 {"FLOAT", typeof (decimal)},
                 {"INTERVAL DAY TO SECOND", typeof (TimeSpan)},
