@@ -236,6 +236,16 @@ public class OracleModuleTests : IDisposable
         Assert.Empty(_db.Data);
     }
 
+    // Values as text: a decimal with a dot reads the same under a culture whose decimal separator is a comma.
+    [Fact]
+    public void DecimalTextIsReadWhateverTheCulture()
+    {
+        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try { Assert.Equal(1.5m, Evmeto.Oracle.Mixins.StringMixins.As<decimal>("1.5")); }
+        finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+    }
+
     // Filters: a column not in the table is refused; text operators escape wildcards, Matches (the designer offers it for
     // text) takes the pattern as given; comparisons bind the converted value.
     [Theory]

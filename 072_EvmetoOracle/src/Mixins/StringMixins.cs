@@ -181,9 +181,8 @@ namespace Evmeto.Oracle.Mixins
 
             if (typeof(IConvertible).IsAssignableFrom(type))
             {
-                // Convert.ChangeType uses the current culture, unlike the date parsing above which
-                // uses the invariant culture.
-                return Convert.ChangeType(value, type);
+                // Convert.ChangeType uses the invariant culture, as the date parsing above does.
+                return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
             }
 
             throw new ArgumentException(
