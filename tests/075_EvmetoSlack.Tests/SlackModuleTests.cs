@@ -254,6 +254,18 @@ public class SlackModuleTests : IDisposable
     }
 
     [Fact]
+    public void CloseChannelFailsWhenTheArchiveIsRefused()
+    {
+        var ops = (Channel)Run("New-SlackChannel", "Name", "ops").Single();
+        Run("Close-SlackChannel", "ChannelId", new[] { ops.ChannelId });
+
+        var again = Assert.Throws<RequestFailedException>(() => Run("Close-SlackChannel", "Channel", new[] { ops }));
+        var general = Assert.Throws<RequestFailedException>(() => Run("Close-SlackChannel", "ChannelId", new[] { _server.GeneralId }));
+        Assert.Equal("Channel has already been archived.", again.Message);
+        Assert.Equal("You cannot archive the general channel.", general.Message);
+    }
+
+    [Fact]
     public void DirectMessageOpensOnceAndClosesOnce()
     {
         var ada = _server.AddUser("ada", "Ada Lovelace");

@@ -1,3 +1,4 @@
+using Evmeto.Slack.Helpers;
 using Evmeto.Slack.Models;
 using System.Management.Automation;
 
@@ -22,14 +23,12 @@ namespace Evmeto.Slack.Commands
         private protected override void ProcessRecord(Client.ISlackClient client)
         {
             // Within one record, items are archived in input order, and each item is written only
-            // after its own archive call returns.
+            // after its own archive call succeeds; a refused call throws before the item is written.
             if (ParameterSetName == "InputObject")
             {
                 foreach (var channel in Channel!)
                 {
-                    // This archive result is not checked, so the input is written out whether or
-                    // not the call reports success.
-                    client.Conversations.Archive(channel.ChannelId);
+                    client.Conversations.Archive(channel.ChannelId).ValidOrThrow();
                     WriteObject(channel);
                 }
             }
@@ -37,7 +36,7 @@ namespace Evmeto.Slack.Commands
             {
                 foreach (var id in ChannelId!)
                 {
-                    client.Conversations.Archive(id);
+                    client.Conversations.Archive(id).ValidOrThrow();
                     WriteObject(id);
                 }
             }
