@@ -53,7 +53,7 @@ namespace Evmeto.IntegrationLibrary.ServiceNow.Service
 
         protected abstract void CheckServiceNowResponse(IRestResponse response);
 
-        protected static string FormatErrorMessage(IRestResponse response)
+        protected internal static string FormatErrorMessage(IRestResponse response)
         {
             // Throws NullReferenceException if the response has no Request attached.
             return $"REST request error for resource: {response.Request.Resource}. Response status code: {response.StatusCode}.";

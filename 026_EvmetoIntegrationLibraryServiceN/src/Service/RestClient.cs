@@ -183,7 +183,7 @@ public class RestClient : IRestClient
 
         if (!response.IsSuccessful)
         {
-            throw new ServiceNowClientException($"REST request error for resource: {resource}. Response status code: {response.StatusCode}. {response.ErrorException?.Message ?? response.Content}");
+            throw new ServiceNowClientException(ResponseCheckerBase.FormatErrorMessage(response) + $" {response.ErrorException?.Message ?? response.Content}");
         }
 
         return response.RawBytes;
