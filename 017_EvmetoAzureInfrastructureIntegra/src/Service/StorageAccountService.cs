@@ -1,12 +1,16 @@
+using Azure;
+using Azure.Core;
+using Azure.ResourceManager;
+using Azure.ResourceManager.Resources;
+using Azure.ResourceManager.Resources.Models;
 using Evmeto.Azure.Infrastructure.Integration.Data;
 using Evmeto.Azure.Infrastructure.Integration.Service.Interface;
-using Microsoft.Azure.Management.Fluent;
 
 namespace Evmeto.Azure.Infrastructure.Integration.Service
 {
     public class StorageAccountService : ServiceBase, IStorageAccountService
     {
-        public StorageAccountService(IAzure azure, IAzureService azureService) : base(azure, azureService)
+        public StorageAccountService(ArmClient armClient, SubscriptionResource subscription, IAzureService azureService) : base(armClient, subscription, azureService)
         {
         }
 
@@ -18,11 +22,11 @@ namespace Evmeto.Azure.Infrastructure.Integration.Service
         {
             var rg = this.AzureService.ResourceService.GetResourceGroup(resourceGroup);
 
-            // Get the instance of the created storage account.
-            var myResourceCreated = Azure.StorageAccounts.Define(name)
-                .WithRegion(rg.Location) 
-                .WithExistingResourceGroup(resourceGroup)
-                .Create();
+            // Get the instance of the created storage account: general-purpose v2 with read-access
+            // geo-redundant storage, the kind and SKU the Azure CLI gives a new account by default.
+            var myResourceCreated = ArmClient.GetGenericResources().CreateOrUpdate(WaitUntil.Completed,
+                new ResourceIdentifier(rg.ResourceGroupId + "/providers/Microsoft.Storage/storageAccounts/" + name),
+                new GenericResourceData(rg.Location) { Kind = "StorageV2", Sku = new ResourcesSku { Name = "Standard_RAGRS" } }).Value;
 
             return myResourceCreated.Id;
         }
