@@ -67,7 +67,7 @@ namespace Evmeto.Atlassian.Jira.Internal
         /// <summary>
         /// Builds a flag set from the field's operators; unknown operators are ignored, and a field
         /// with none of the listed ones gives no operator (0). For example "=" and "~" give
-        /// Equal | Contains.
+        /// EqualTo | Contains.
         /// </summary>
         public static FilterOperator GetOperators(this JqlFieldMetadata autocompleteMeta)
         {
